@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Output filled by DamageCalculator.Calculate.
+/// </summary>
+public class DamageResult
+{
+	public bool IsCritical;
+
+	public float FinalDamage;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using ForDev;
+
+/// <summary>
+/// Scroll list item with no members of its own.
+/// </summary>
+public class UIGetPath : UIScrollListBase {
+}

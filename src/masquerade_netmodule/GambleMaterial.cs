@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class GambleMaterial
+	{
+		public long mItemIdx;		 
+		public short mItemCnt;		 
+		
+		public GambleMaterial()
+		{
+		}
+	} 
+}

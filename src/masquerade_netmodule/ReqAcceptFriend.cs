@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqAcceptFriend
+	{
+		public long mAcceptFriendUserIdx;		 
+		
+		public ReqAcceptFriend()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqAcceptQuest
+	{
+		public int mQuestID;		 
+		
+		public ReqAcceptQuest()
+		{
+		}
+	} 
+}

@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class ReqChangeMaskSkin
+	{
+		public int mMaskID;		 
+		public long mSkinIdx;		 
+		
+		public ReqChangeMaskSkin()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqChangeUserName
+	{
+		public string mUserNewName;		 
+		
+		public ReqChangeUserName()
+		{
+		}
+	} 
+}

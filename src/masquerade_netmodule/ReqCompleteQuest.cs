@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqCompleteQuest
+	{
+		public int mQuestID;		 
+		
+		public ReqCompleteQuest()
+		{
+		}
+	} 
+}

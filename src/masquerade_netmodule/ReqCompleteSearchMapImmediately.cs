@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqCompleteSearchMapImmediately
+	{
+		public long mSearchMapIdx;		 
+		
+		public ReqCompleteSearchMapImmediately()
+		{
+		}
+	} 
+}

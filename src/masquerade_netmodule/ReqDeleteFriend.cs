@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqDeleteFriend
+	{
+		public long mDeleteFriendUserIdx;		 
+		
+		public ReqDeleteFriend()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqDenyFriend
+	{
+		public long mDenyFriendUserIdx;		 
+		
+		public ReqDenyFriend()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqEcho
+	{
+		public string mMessage;		 
+		
+		public ReqEcho()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqEncryptTest
+	{
+		public string mKey;		 
+		
+		public ReqEncryptTest()
+		{
+		}
+	} 
+}

@@ -1,0 +1,10 @@
+namespace masquerade_netmodule
+{
+	public class ReqGetEquipItemList : ReqGetItemList
+	{
+		
+		public ReqGetEquipItemList()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqGetItemList
+	{
+		public long mItemVersion;		 
+		
+		public ReqGetItemList()
+		{
+		}
+	} 
+}

@@ -1,0 +1,10 @@
+namespace masquerade_netmodule
+{
+	public class ReqGetJewelItemList : ReqGetItemList
+	{
+		
+		public ReqGetJewelItemList()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqGiveGiftToFriend
+	{
+		public long mGiveGiftUserIdx;		 
+		
+		public ReqGiveGiftToFriend()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqGiveupStage
+	{
+		public int mStageID;		 
+		
+		public ReqGiveupStage()
+		{
+		}
+	} 
+}

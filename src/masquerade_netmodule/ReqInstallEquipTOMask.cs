@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class ReqInstallEquipTOMask
+	{
+		public int mMaskID;		 
+		public long mEquipItemIdx;		 
+		
+		public ReqInstallEquipTOMask()
+		{
+		}
+	} 
+}

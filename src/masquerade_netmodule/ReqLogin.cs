@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class ReqLogin
+	{
+		public string mLoginID;		 
+		public string mPassword;		 
+		
+		public ReqLogin()
+		{
+		}
+	} 
+}

@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class ReqMakeJewelHole
+	{
+		public long mItemIdx;		 
+		public long mMeterialIdx;		 
+		
+		public ReqMakeJewelHole()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqRequestFriend
+	{
+		public long mRequestFriendUserIdx;		 
+		
+		public ReqRequestFriend()
+		{
+		}
+	} 
+}

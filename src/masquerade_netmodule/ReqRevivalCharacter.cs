@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqRevivalCharacter
+	{
+		public int mStageID;		 
+		
+		public ReqRevivalCharacter()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqRewardCorpBattle
+	{
+		public long mCorpBattleIdx;		 
+		
+		public ReqRewardCorpBattle()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqRewardQuest
+	{
+		public int mQuestID;		 
+		
+		public ReqRewardQuest()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqSearchUser
+	{
+		public string mSearchName;		 
+		
+		public ReqSearchUser()
+		{
+		}
+	} 
+}

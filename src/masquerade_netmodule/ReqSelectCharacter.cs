@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqSelectCharacter
+	{
+		public int mCharID;		 
+		
+		public ReqSelectCharacter()
+		{
+		}
+	} 
+}

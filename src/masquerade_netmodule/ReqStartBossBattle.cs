@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqStartBossBattle
+	{
+		public long mCorpBattleIdx;		 
+		
+		public ReqStartBossBattle()
+		{
+		}
+	} 
+}

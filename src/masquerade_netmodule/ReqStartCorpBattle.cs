@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqStartCorpBattle
+	{
+		public long mCorpBattleIdx;		 
+		
+		public ReqStartCorpBattle()
+		{
+		}
+	} 
+}

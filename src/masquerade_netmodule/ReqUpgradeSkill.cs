@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class ReqUpgradeSkill
+	{
+		public int mSkillID;		 
+		public long mMaterialIdx;		 
+		
+		public ReqUpgradeSkill()
+		{
+		}
+	} 
+}

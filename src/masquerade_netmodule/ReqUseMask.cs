@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqUseMask
+	{
+		public int mMaskID;		 
+		
+		public ReqUseMask()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class ReqViewUserInfo
+	{
+		public long mUserIdx;		 
+		
+		public ReqViewUserInfo()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_Friend_DenyLink
+	{
+		public long mDenyFriendUserIdx;		 
+		
+		public Req_Friend_DenyLink()
+		{
+		}
+	} 
+}

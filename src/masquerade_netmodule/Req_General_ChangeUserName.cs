@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_General_ChangeUserName
+	{
+		public string mUserNewName;		 
+		
+		public Req_General_ChangeUserName()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_General_GetStringTable
+	{
+		public string mLanguage;		 
+		
+		public Req_General_GetStringTable()
+		{
+		}
+	} 
+}

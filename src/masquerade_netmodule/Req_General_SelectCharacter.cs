@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_General_SelectCharacter
+	{
+		public int mCharID;		 
+		
+		public Req_General_SelectCharacter()
+		{
+		}
+	} 
+}

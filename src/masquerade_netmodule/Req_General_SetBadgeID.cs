@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_General_SetBadgeID
+	{
+		public int mBadgeID;		 
+		
+		public Req_General_SetBadgeID()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_Item_GetList
+	{
+		public long mItemVersion;		 
+		
+		public Req_Item_GetList()
+		{
+		}
+	} 
+}

@@ -1,0 +1,11 @@
+namespace masquerade_netmodule
+{
+	public class Req_Quest_Reward
+	{
+		public int mQuestID;		 
+		
+		public Req_Quest_Reward()
+		{
+		}
+	} 
+}

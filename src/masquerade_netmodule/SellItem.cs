@@ -1,0 +1,12 @@
+namespace masquerade_netmodule
+{
+	public class SellItem
+	{
+		public long mItemIdx;		 
+		public short mCount;		 
+		
+		public SellItem()
+		{
+		}
+	} 
+}
