@@ -1,0 +1,15 @@
+// Stand-in for outside libraries the game only imports (no type of theirs is used): empty namespaces.
+namespace UnityEngine.UI { }
+namespace UnityEngine.SceneManagement { }
+namespace UnityEngine.Events { }
+namespace CodeStage.AntiCheat.ObscuredTypes { }
+namespace Unity.Linq { }
+namespace Hive.Logger { }
+namespace hive.crash { }
+namespace CloudServerBase.Obfuscation { }
+namespace Ace { }
+namespace galrarex { }
+namespace Torvabex { }
+namespace FSocket { }
+namespace Bazaar.Data { }
+namespace Obfuscation { }
