@@ -38,12 +38,26 @@ namespace UnityEngine
 	{
 		static readonly string[] s_textExt = { ".bytes", ".txt", ".json", ".xml", ".csv" };
 
+		// the file for an asset path, with or without its extension; names match regardless of case, as on the device
 		internal static string FindFile(string folder, string path)
 		{
-			string p = Path.Combine(folder, path);
-			if (File.Exists(p) && Path.HasExtension(p)) return p;
-			foreach (var e in s_textExt) if (File.Exists(p + e)) return p + e;
-			return null;
+			string dir = folder;
+			string[] parts = path.Replace('\\', '/').Trim('/').Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				if (!Directory.Exists(dir)) return null;
+				string next = Path.Combine(dir, parts[i]);
+				if (!Directory.Exists(next)) next = Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase));
+				if (next == null) return null;
+				dir = next;
+			}
+			if (!Directory.Exists(dir)) return null;
+			string last = parts[parts.Length - 1];
+			string[] files = Directory.GetFiles(dir);
+			string hit = files.FirstOrDefault(f => string.Equals(Path.GetFileName(f), last, StringComparison.OrdinalIgnoreCase) && Path.HasExtension(f));
+			foreach (var e in s_textExt)
+				hit = hit ?? files.FirstOrDefault(f => string.Equals(Path.GetFileName(f), last + e, StringComparison.OrdinalIgnoreCase));
+			return hit;
 		}
 
 		internal static Object FromFile(string file, string path, Type type)
@@ -79,6 +93,16 @@ namespace UnityEngine
 		{
 			string name = LastSegment(path);
 			if (type == typeof(TextAsset)) return null;
+			if (type == typeof(Object))
+			{
+				// an untyped load takes the kind of asset from the path's extension
+				string ext = Path.GetExtension(path).ToLowerInvariant();
+				if (ext == ".wav" || ext == ".mp3" || ext == ".ogg") type = typeof(AudioClip);
+				else if (ext == ".mat") type = typeof(Material);
+				else if (ext == ".png" || ext == ".jpg" || ext == ".tga" || ext == ".psd") type = typeof(Texture2D);
+				else if (ext == ".anim") type = typeof(AnimationClip);
+				else if (ext != "" && ext != ".prefab") return null;
+			}
 			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Object))
 			{
 				var go = new GameObject(name, true);
@@ -99,6 +123,13 @@ namespace UnityEngine
 			return null;
 		}
 
+		// a manager-like singleton is never made as a blank part: it would take over the live one
+		static bool IsSingleton(Type t)
+		{
+			for (; t != null; t = t.BaseType) if (t.IsGenericType && t.Name.Contains("Singleton")) return true;
+			return false;
+		}
+
 		// serialized fields get what Unity's deserializer gives: blank objects, empty strings and collections
 		static void Fill(object target, GameObject owner, int depth)
 		{
@@ -116,7 +147,7 @@ namespace UnityEngine
 					if (depth > 2 || ft.IsAbstract && !typeof(Component).IsAssignableFrom(ft)) continue;
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
-						if (owner == null) continue;
+								if (owner == null || IsSingleton(ft)) continue;
 						var child = new GameObject(f.Name, true);
 						child.transform.SetParent(owner.transform, false);
 						Component c = null;
@@ -225,7 +256,21 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			Task.Run(() => Fetch(url, postData, headers));
+			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) || !url.Contains("://")) Fetch(url, postData, headers);
+			else
+			{
+				var task = Task.Run(() => Fetch(url, postData, headers));
+				lock (s_inFlight) s_inFlight.Add(task);
+			}
+		}
+
+		// requests run in the background; a frame waits for them a little (up to one step of real time), like a device would
+		static readonly List<Task> s_inFlight = new List<Task>();
+		internal static void WaitInFlight(int milliseconds)
+		{
+			Task[] tasks;
+			lock (s_inFlight) { s_inFlight.RemoveAll(t => t.IsCompleted); tasks = s_inFlight.ToArray(); }
+			if (tasks.Length > 0) Task.WaitAll(tasks, milliseconds);
 		}
 
 		void Fetch(string url, byte[] postData, Dictionary<string, string> headers)

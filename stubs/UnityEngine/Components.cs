@@ -45,6 +45,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		byte[] m_data = new byte[0];
+		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		public TextureFormat format { get; }
@@ -61,6 +62,7 @@ namespace UnityEngine
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, Default = 7 }
 	public class RenderTexture : Texture
 	{
+		internal RenderTexture() : this(256, 256, 0) { }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
 		public RenderTextureFormat format { get; set; }

@@ -272,6 +272,7 @@ namespace UnityEngine
 				else Invoke(e.owner, m, null);
 			}
 
+			WWW.WaitInFlight((int)(Time.Step * 1000));
 			RunCoroutines(false);
 
 			foreach (var mb in behaviours.ToArray())

@@ -63,6 +63,9 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_go = this;
 			m_components.Add(c);
