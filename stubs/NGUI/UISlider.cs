@@ -1,0 +1,4 @@
+// NGUI stand-in: UISlider, a progress bar the player may drag; no input reaches it.
+public class UISlider : UIProgressBar
+{
+}
