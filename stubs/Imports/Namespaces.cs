@@ -12,4 +12,3 @@ namespace galrarex { }
 namespace Torvabex { }
 namespace FSocket { }
 namespace Bazaar.Data { }
-namespace Obfuscation { }
