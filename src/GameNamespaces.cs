@@ -18,3 +18,4 @@ namespace MaskDataSettings { }
 namespace Masquerade.Define { }
 namespace VersionInfo { }
 namespace AssemblyCSharp { }
+namespace Protocol { }

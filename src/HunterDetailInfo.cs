@@ -7,7 +7,7 @@ using masquerade_netmodule;
 /// </summary>
 public class HunterDetailInfo
 {
-	public UserInfo		Info;						// 유저 정보
+	public masquerade_netmodule.UserInfo	Info;						// 유저 정보
 	public CHARACTERCLASS	CharClass;				// 클래스 종류
 	public int				CostHunting;			// 수색비용 
 	public bool				IsSelect;				// 수색 선택

@@ -59,7 +59,7 @@ public class ItemMgr
 		{
 			return -1;
 		}
-		else if(resGetEquipList.mResult != (short)ERROR_CODE.NONE)
+		else if(resGetEquipList.mResult != (short)ERROR.SUCCESS)
 		{
 			return resGetEquipList.mResult;
 		}
@@ -71,7 +71,7 @@ public class ItemMgr
 		// 0.
 		_itemVersion = 0;
 
-		return ERROR_CODE.NONE;
+		return ERROR.SUCCESS;
 	}
 
 	public int	RequestItemData()
@@ -81,7 +81,7 @@ public class ItemMgr
 		{
 			return -1;
 		}
-		else if(responseItemInfo.mResult != (short)ERROR_CODE.NONE)
+		else if(responseItemInfo.mResult != (short)ERROR.SUCCESS)
 		{
 			return responseItemInfo.mResult;
 		}
@@ -97,7 +97,7 @@ public class ItemMgr
 
 		_itemVersion = responseItemInfo.mItemVersion;
 
-		return ERROR_CODE.NONE;
+		return ERROR.SUCCESS;
 	}
 
 	public int RequestMaskItemData()
@@ -107,7 +107,7 @@ public class ItemMgr
 		{
 			return -1;
 		}
-		else if(responseItemInfo.mResult != (short)ERROR_CODE.NONE)
+		else if(responseItemInfo.mResult != (short)ERROR.SUCCESS)
 		{
 			return responseItemInfo.mResult;
 		}
@@ -140,7 +140,7 @@ public class ItemMgr
 		// group instead of adding a second entry.
 		AddListItem_Mask(responseItemInfo.mMaskList);
 
-		return ERROR_CODE.NONE;
+		return ERROR.SUCCESS;
 	}
 
 	//------------------------- Equip -------------------------------------
@@ -361,7 +361,7 @@ public class ItemMgr
 			GameUIMgr.Inst.ShowAlertDisconnectedMsgbox();
 			return;
 		}
-		else if(responseEquip.mResult != ERROR_CODE.NONE)
+		else if(responseEquip.mResult != ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(responseEquip.mResult);
 			return;
@@ -384,7 +384,7 @@ public class ItemMgr
 			GameUIMgr.Inst.ShowAlertDisconnectedMsgbox();
 			return;
 		}
-		else if(responseEquip.mResult != ERROR_CODE.NONE)
+		else if(responseEquip.mResult != ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(responseEquip.mResult);
 			return;
@@ -508,7 +508,7 @@ public class ItemMgr
 			GameUIMgr.Inst.ShowAlertDisconnectedMsgbox();
 			return null;
 		}
-		else if(responseOtherUserInfo.mResult != ERROR_CODE.NONE)
+		else if(responseOtherUserInfo.mResult != ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(responseOtherUserInfo.mResult);
 			return null;

@@ -203,7 +203,7 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 
 				masquerade_netmodule.ResBase resBase = NetModule.General_CompleteFileDownload(HiveMgr.UserInfo.DID, HiveMgr.OSType);
 
-				if (resBase != null && resBase.mResult == (int)eACTION_RESULT_TYPE.ACTION_RESULT_TYPE_SUCCESS)
+				if (resBase != null && resBase.mResult == (int)masquerade_netmodule.ERROR.SUCCESS)
 				{
 					// FALLBACK 업데이트 성공 했다면~
 					PlayerPrefs.DeleteKey("patch_try");
@@ -247,7 +247,7 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 		{
 			// FALLBACK 업데이트를 통해 패치가 된 경우라면 지정된 파일을 서버로 다시 보내도록 시도
 			masquerade_netmodule.ResBase resBase = NetModule.General_CompleteFileDownload(HiveMgr.UserInfo.DID, HiveMgr.OSType);
-			if (resBase != null && resBase.mResult == (int)eACTION_RESULT_TYPE.ACTION_RESULT_TYPE_SUCCESS)
+			if (resBase != null && resBase.mResult == (int)masquerade_netmodule.ERROR.SUCCESS)
 			{
 				// FALLBACK 업데이트 성공 했다면~
 				PlayerPrefs.DeleteKey("patch_try");

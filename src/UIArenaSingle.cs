@@ -296,7 +296,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return false;
         }
-        if (userInfo.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (userInfo.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(userInfo.mResult);
             return false;
@@ -375,7 +375,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return false;
         }
-        if (nextInfo.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (nextInfo.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(nextInfo.mResult);
             return false;
@@ -452,7 +452,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return false;
         }
-        if (nextInfo.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (nextInfo.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(nextInfo.mResult);
             return false;
@@ -588,7 +588,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        if (res.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult, null, false, false);
             return;
@@ -669,7 +669,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        if (resBase.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (resBase.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(resBase.mResult);
             return;
@@ -713,7 +713,7 @@ public class UIArenaSingle : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        if (resConfirmReward.mResult != (int)NET_MODULE._RESULT_CODE.RESULT_SUCCESS)
+        if (resConfirmReward.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(resConfirmReward.mResult);
             return;

@@ -404,7 +404,7 @@ public class UIChat : MonoBehaviour
 			return;
 		}
 
-		if(res_getNotice.mResult != (int)RESULT.SUCCESS)
+		if(res_getNotice.mResult != (int)ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(res_getNotice.mResult);
 			return;
@@ -605,7 +605,7 @@ public class UIChat : MonoBehaviour
 			return;
 		}
 
-		if(res_sendMessage.mResult != (int)RESULT.SUCCESS)
+		if(res_sendMessage.mResult != (int)ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(res_sendMessage.mResult);
 			return;
@@ -624,7 +624,7 @@ public class UIChat : MonoBehaviour
 			return;
 		}
 
-		if(res_getChannel.mResult != (int)RESULT.SUCCESS)
+		if(res_getChannel.mResult != (int)ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(res_getChannel.mResult);
 			return;
@@ -661,7 +661,7 @@ public class UIChat : MonoBehaviour
 			return;
 		}
 
-		if(res_enter.mResult != (int)RESULT.SUCCESS)
+		if(res_enter.mResult != (int)ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(res_enter.mResult);
 			return;
@@ -1019,7 +1019,7 @@ public class UIChat : MonoBehaviour
 			GameUIMgr.Inst.ShowAlertDisconnectedMsgbox();
 			return;
 		}
-		else if(res_info.mResult != (int)RESULT.SUCCESS)
+		else if(res_info.mResult != (int)ERROR.SUCCESS)
 		{
 			GameUIMgr.Inst.ShowServerErrorMessageBox(res_info.mResult);
 			return;
@@ -1065,7 +1065,7 @@ public class UIChat : MonoBehaviour
 				GameUIMgr.Inst.ShowAlertDisconnectedMsgbox();
 				return;
 			}
-			else if(res.mResult != (int)RESULT.SUCCESS)
+			else if(res.mResult != (int)ERROR.SUCCESS)
 			{
 				GameUIMgr.Inst.ShowServerErrorMessageBox(res.mResult);
 				return;

@@ -81,7 +81,7 @@ public class UIChestbox : BasePopup
 				return false;
 			}
 					
-			if (_infoChestbox.mResult != (int)Common.RESULT.OK)
+			if (_infoChestbox.mResult != (int)ERROR.SUCCESS)
 			{
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_infoChestbox.mResult);
 				return false;
@@ -215,7 +215,7 @@ public class UIChestbox : BasePopup
 				return;
 			}
 			
-			if (res.mResult != (int)Common.RESULT.OK)
+			if (res.mResult != (int)ERROR.SUCCESS)
 			{
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 				_isOnClick_NormalBox = false;
@@ -272,7 +272,7 @@ public class UIChestbox : BasePopup
 				return;
 			}
 			
-			if (res.mResult != (int)Common.RESULT.OK)
+			if (res.mResult != (int)ERROR.SUCCESS)
 			{
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 				return;

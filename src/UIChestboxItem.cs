@@ -323,7 +323,7 @@ public class UIChestboxItem : MonoBehaviour
 			}
 
 
-			if (res.mResult != (int)Common.RESULT.OK)
+			if (res.mResult != (int)ERROR.SUCCESS)
 			{
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 				_onClick_select = false;
@@ -344,7 +344,7 @@ public class UIChestboxItem : MonoBehaviour
 		}
 
 
-		if (_resBaseOpen.mResult != (int)Common.RESULT.OK)
+		if (_resBaseOpen.mResult != (int)ERROR.SUCCESS)
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_resBaseOpen.mResult);
 			_onClick_select = false;

@@ -165,7 +165,7 @@ public class UIFieldMapMenu : BasePage
 				return;
 			}
 
-			if(outResult.mResult != RESULT.SUCCESS) 
+			if(outResult.mResult != ERROR.SUCCESS) 
 			{	
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(outResult.mResult);
 				_lbFreeGacha.transform.parent.gameObject.SetActive(false);

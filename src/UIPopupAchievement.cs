@@ -118,7 +118,7 @@ public class UIPopupAchievement : BasePopup
 			return;
 		}
 			
-		if(Result.mResult != (int) ResultCode.SUCCESS) 
+		if(Result.mResult != (int) ERROR.SUCCESS) 
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(Result.mResult);
 			return;
@@ -331,7 +331,7 @@ public class UIPopupAchievement : BasePopup
 			return;
 		}
 			
-		if(ret.mResult != (int) ResultCode.SUCCESS) 
+		if(ret.mResult != (int) ERROR.SUCCESS) 
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(ret.mResult);	
 			this._onClick_TakeReward = false;

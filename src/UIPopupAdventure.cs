@@ -79,7 +79,7 @@ public class UIPopupAdventure : BasePopup
             return;
         }
 		
-        if(Result.mResult != (int) ResultCode.SUCCESS) 
+        if(Result.mResult != (int) ERROR.SUCCESS) 
         {		
             ShowServerErrorMessageBox(Result.mResult);
             return;
@@ -198,7 +198,7 @@ public class UIPopupAdventure : BasePopup
 		if(LobbyInfo.General_CityInfo.mOpenChestCompleteCnt > 0)
 		{
 			Res_Chestbox_ViewStatusInfo Result = NetModule.Chestbox_ViewStatusInfo();
-			if(Result != null && Result.mResult == (int) ResultCode.SUCCESS)
+			if(Result != null && Result.mResult == (int) ERROR.SUCCESS)
 			{
 				for(int i = 0; i < Result.mAssignChestboxList.Count; ++i)
 				{

@@ -178,7 +178,7 @@ public class UIPopupEquipItemReforge : UIPopupInventoryModifyItemBase
             return;
         }
 
-        if (_res_Equip_Reforge.mResult != (ushort)ERROR_CODE.SUCCESS)
+        if (_res_Equip_Reforge.mResult != (ushort)ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_res_Equip_Reforge.mResult);
             _isProgressing = false;

@@ -157,7 +157,7 @@ public class UIPopupEquipItemUpgrade : UIPopupInventoryModifyItemBase
                 return;
             }
 
-            if (_res_Item_UpgradeStarEquip.mResult != (ushort)ERROR_CODE.SUCCESS)
+            if (_res_Item_UpgradeStarEquip.mResult != (ushort)ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_res_Item_UpgradeStarEquip.mResult);
                 _isProgressing = false;

@@ -487,7 +487,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return;
@@ -754,7 +754,7 @@ public class UIPopupFriends : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;
@@ -808,7 +808,7 @@ public class UIPopupFriends : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;
@@ -853,7 +853,7 @@ public class UIPopupFriends : BasePopup
                 _isRefreshPromoteFriendList = false;
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 _isRefreshPromoteFriendList = false;
@@ -894,7 +894,7 @@ public class UIPopupFriends : BasePopup
                 _isRefreshPromoteFriendList = false;
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 _isRefreshPromoteFriendList = false;
@@ -1067,7 +1067,7 @@ public class UIPopupFriends : BasePopup
                     ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                     return;
                 }
-                else if (_hiveInvitedUserList.mResult != masquerade_netmodule.Protocol.Error.OK) {
+                else if (_hiveInvitedUserList.mResult != masquerade_netmodule.ERROR.SUCCESS) {
                     ShowServerErrorMessageBox(_hiveInvitedUserList.mResult);
                     return;
                 }
@@ -1276,7 +1276,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK) {
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS) {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return;
             }
@@ -1466,7 +1466,7 @@ public class UIPopupFriends : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK) {
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS) {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;
         }
@@ -1500,7 +1500,7 @@ public class UIPopupFriends : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK) {
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS) {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;   
         }
@@ -1686,7 +1686,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return false;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return false;
@@ -1777,7 +1777,7 @@ public class UIPopupFriends : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;
@@ -1823,7 +1823,7 @@ public class UIPopupFriends : BasePopup
             _isShowDetailInfo = false;
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             _isShowDetailInfo = false;
@@ -1851,10 +1851,10 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 // 이미 나의 친구목록에서 처리된 경우 리스트에서 다시 정보를 받아 삭제만 업데이트 시킴
-                if (res.mResult == masquerade_netmodule.Protocol.Error.FRIEND_ALREADY_DELETE)
+                if (res.mResult == masquerade_netmodule.ERR_ID.ERR_FRIEND_DELETE_LINK_NO_FRIEND)
                 {
                     // An already-deleted friend is still removed locally so the list matches the
                     // server, and then the error is shown.
@@ -1912,7 +1912,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return;
@@ -1953,7 +1953,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return;
@@ -1985,7 +1985,7 @@ public class UIPopupFriends : BasePopup
             _isGeneral_GetOtherUserInfo = false;
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             _isGeneral_GetOtherUserInfo = false;
@@ -2013,7 +2013,7 @@ public class UIPopupFriends : BasePopup
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
                 return;
             }
-            else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+            else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
                 return;
@@ -2047,7 +2047,7 @@ public class UIPopupFriends : BasePopup
             _isGeneral_GetOtherUserInfo2 = false;
             return;
         }
-        else if (res.mResult != masquerade_netmodule.Protocol.Error.OK)
+        else if (res.mResult != masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             _isGeneral_GetOtherUserInfo2 = false;

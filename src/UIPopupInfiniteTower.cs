@@ -105,7 +105,7 @@ public class UIPopupInfiniteTower : BasePopup
                 return false;
             }
 
-            if (res.mResult != (int)GameConfig.PACKET_RESULT.SUCCESS)
+            if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
             {
                 ShowServerErrorMessageBox(res.mResult);
                 return false;
@@ -185,7 +185,7 @@ public class UIPopupInfiniteTower : BasePopup
                 return;
             }
 
-            if (res.mResult != (int)GameConfig.PACKET_RESULT.SUCCESS)
+            if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
             {
                 ShowServerErrorMessageBox(res.mResult);
                 return;
@@ -253,7 +253,7 @@ public class UIPopupInfiniteTower : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             return;
         }
-        if (res.mResult != (int)GameConfig.PACKET_RESULT.SUCCESS)
+        if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(res.mResult);
             return;
@@ -340,7 +340,7 @@ public class UIPopupInfiniteTower : BasePopup
             return false;
         }
 
-        if (res.mResult != (int)GameConfig.PACKET_RESULT.SUCCESS)
+        if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ShowServerErrorMessageBox(res.mResult);
 

@@ -164,7 +164,7 @@ public class UIPopupItemAutoSell : UIBaseItemAutoSelect
             return;
         }
 
-        if (res.mResult != (int)masquerade_enum.Result.SUCCESS)
+        if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;

@@ -234,7 +234,7 @@ public class UIPopupMaskItemEnhance : BasePopup
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
             _isProcessing = false;
         }
-        else if (_res_Mask_Upgrade.mResult != (int)RESULT.SUCCESS)
+        else if (_res_Mask_Upgrade.mResult != (int)ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_res_Mask_Upgrade.mResult);
             _isProcessing = false;

@@ -160,7 +160,7 @@ public class UIPopupMaskItemInfo : BasePopup
             _isProcessing = false;
         }
         // 실패 처리
-        else if (result.mResult != (int)RESULT.SUCCESS)
+        else if (result.mResult != (int)ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(result.mResult);
             _isProcessing = false;

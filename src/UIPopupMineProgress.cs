@@ -209,7 +209,7 @@ public class UIPopupMineProgress : BasePopup
             return false;
         }
 
-        if (_viewMineStatus.mResult != (ushort)APIErrorCode.ERR_CODE_COMMON_RESULT_SUCCESS)
+        if (_viewMineStatus.mResult != (ushort)ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_viewMineStatus.mResult);
             return false;
@@ -275,7 +275,7 @@ public class UIPopupMineProgress : BasePopup
         for (int i = 0; i < _viewMineStatus.mlistPlunderMineUser.Count; i++)
         {
             HunterDetailInfo hdInfo = new HunterDetailInfo();
-            hdInfo.Info = new UserInfo();
+            hdInfo.Info = new masquerade_netmodule.UserInfo();
             hdInfo.Info.mUserIdx = _viewMineStatus.mlistPlunderMineUser[i].mUserIdx;
             hdInfo.Info.mUsingCharacterID = _viewMineStatus.mlistPlunderMineUser[i].mUsingCharacterID;
             hdInfo.Info.mMetaData = 0;
@@ -379,7 +379,7 @@ public class UIPopupMineProgress : BasePopup
                 return;
             }
 
-            if (recvData.mResult != (ushort)APIErrorCode.ERR_CODE_COMMON_RESULT_SUCCESS)
+            if (recvData.mResult != (ushort)ERROR.SUCCESS)
             {
                 ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(recvData.mResult);
                 return;

@@ -939,7 +939,7 @@ public class UIPopupPost : BasePopup
 
 		PostFriendDetailInfo data = getListFriendDetail(_curFriendType)[index];
 
-		UserInfo userInfo = data.UserInfo;
+		masquerade_netmodule.UserInfo userInfo = data.UserInfo;
 		scrollPostUserInfo.Init(this, userInfo, data.CharClass, data.IsSelect);
 	}
 

@@ -557,7 +557,7 @@ public class UIPopupSkill : BasePopup
 						return;
 					}
 
-					if (data.mResult != (byte)GAME_RESULT_TYPE.SUCCESS)
+					if (data.mResult != (byte)ERROR.SUCCESS)
 					{
 						ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(data.mResult);
 						return;
@@ -590,7 +590,7 @@ public class UIPopupSkill : BasePopup
 						return;
 					}
 
-					if (data.mResult != (byte)GAME_RESULT_TYPE.SUCCESS)
+					if (data.mResult != (byte)ERROR.SUCCESS)
 					{
 						ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(data.mResult);
 						return;
@@ -721,7 +721,7 @@ public class UIPopupSkill : BasePopup
 				}
 
 
-				if (result.mResult != (byte)GAME_RESULT_TYPE.SUCCESS)
+				if (result.mResult != (byte)ERROR.SUCCESS)
 				{
 					ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(result.mResult);
 
@@ -808,7 +808,7 @@ public class UIPopupSkill : BasePopup
 				}
 
 
-				if (result.mResult != (byte)GAME_RESULT_TYPE.SUCCESS)
+				if (result.mResult != (byte)ERROR.SUCCESS)
 				{
 					ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(result.mResult);
 

@@ -131,7 +131,7 @@ public class UIResultNormalStage : MonoBehaviour
 			}
 
 			// 오류 발생 시 MsgBox 팝업
-			if (_res_ResultStage.mResult != (int)ERROR_CODE.ERR_SUCCESS) {
+			if (_res_ResultStage.mResult != (int)masquerade_netmodule.ERROR.SUCCESS) {
 				if (ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.IsTutorialing()) {
 					ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowMessageBox(Singleton<DataMgr>.Inst.GetStringNameData(_res_ResultStage.mResult) + "\n[" + _res_ResultStage.mResult + "]", MODAL_TYPE.OK, null);
 				} else {
@@ -342,7 +342,7 @@ public class UIResultNormalStage : MonoBehaviour
 						
 						// On a server error the loop moves on and tries the next empty slot with
 						// the same skill.
-						if (res.mResult != (int) ERROR_CODE.ERR_SUCCESS) {
+						if (res.mResult != (int) masquerade_netmodule.ERROR.SUCCESS) {
 							ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 						}
 
@@ -371,7 +371,7 @@ public class UIResultNormalStage : MonoBehaviour
 							return;
 						}
 						
-						if (res.mResult != (int) ERROR_CODE.ERR_SUCCESS) {
+						if (res.mResult != (int) masquerade_netmodule.ERROR.SUCCESS) {
 							ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 						}
 
@@ -911,7 +911,7 @@ public class UIResultNormalStage : MonoBehaviour
 			return;
 		}
 
-		if (resStageStart.mResult != (int) ERROR_CODE.ERR_SUCCESS) {
+		if (resStageStart.mResult != (int) masquerade_netmodule.ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(resStageStart.mResult);
 			return;
 		}
@@ -1038,7 +1038,7 @@ public class UIResultNormalStage : MonoBehaviour
                 return;
             }
 
-			if (res.mResult != (int)ERROR_CODE.ERR_SUCCESS)
+			if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
 			{
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 				return;
@@ -1124,7 +1124,7 @@ public class UIResultNormalStage : MonoBehaviour
 			return;
 		}
 
-		if (resGambleHammerUse.mResult != (int)ERROR_CODE.ERR_SUCCESS)
+		if (resGambleHammerUse.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(resGambleHammerUse.mResult);
 			_isOnClick_GambleHammer = false;

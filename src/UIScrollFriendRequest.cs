@@ -57,7 +57,7 @@ public class UIScrollFriendRequest : UIScrollListBase
 	/// Fills a reused friend-request row; call it again whenever the row is rebound to a different
 	/// user or sort order.
 	/// </summary>
-	public void Init(UIPopupFriends parent, int index, UserInfo userInfo, CHARACTERCLASS charClass, bool activeAddFriend, bool isBadge, SORT_TYPE sortType)
+	public void Init(UIPopupFriends parent, int index, masquerade_netmodule.UserInfo userInfo, CHARACTERCLASS charClass, bool activeAddFriend, bool isBadge, SORT_TYPE sortType)
 	{
 		_parentUI = parent;
 		_curIndex = index;

@@ -51,7 +51,7 @@ public class UIScrollInfiniteTowerFriend : UIScrollListBase
             return;
         }
 
-        if (res.mResult != (int)GameConfig.PACKET_RESULT.SUCCESS)
+        if (res.mResult != (int)masquerade_netmodule.ERROR.SUCCESS)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
             return;

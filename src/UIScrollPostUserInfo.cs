@@ -30,7 +30,7 @@ public class UIScrollPostUserInfo : UIScrollListBase
 	/// <summary>
 	/// isCheck sets the initial check mark. Later changes come through OnSelectFriend.
 	/// </summary>
-	public void Init(UIPopupPost parent, UserInfo userInfo, CHARACTERCLASS charClass, bool isCheck)
+	public void Init(UIPopupPost parent, masquerade_netmodule.UserInfo userInfo, CHARACTERCLASS charClass, bool isCheck)
 	{
 		_parentUI = parent;
 

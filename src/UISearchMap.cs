@@ -90,7 +90,7 @@ public class UISearchMap : BasePopup
 				return false;
 			}
 
-			if (res.mResult != ErrorCode.SUCCESS) {
+			if (res.mResult != ERROR.SUCCESS) {
 				ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox (res.mResult);
 				return false;
 			}
@@ -168,7 +168,7 @@ public class UISearchMap : BasePopup
 			return false;
 		}
 
-		if (_searchMapViewStatus.mResult != ErrorCode.SUCCESS) {
+		if (_searchMapViewStatus.mResult != ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox (_searchMapViewStatus.mResult);
 			return false;
 		}
@@ -355,7 +355,7 @@ public class UISearchMap : BasePopup
 			_isOnClick_SendHunting = false;
 			return false;
 		}
-		if (resBase.mResult != ErrorCode.SUCCESS) {
+		if (resBase.mResult != ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(resBase.mResult);
 			_isOnClick_SendHunting = false;
 			return false;
@@ -457,7 +457,7 @@ public class UISearchMap : BasePopup
 			MonoBehaviourSingleton<LobbyMgr>.Inst.CloseUIPopup(this);
 			return;
 		}
-		if (resBase.mResult != ErrorCode.SUCCESS) {
+		if (resBase.mResult != ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(resBase.mResult);
 			MonoBehaviourSingleton<LobbyMgr>.Inst.CloseUIPopup(this);
 			return;
@@ -784,7 +784,7 @@ public class UISearchMap : BasePopup
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox ();
 			return false;
 		}
-		if (res.mResult != ErrorCode.SUCCESS) {
+		if (res.mResult != ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
 			return false;
 		}
@@ -795,7 +795,7 @@ public class UISearchMap : BasePopup
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox ();
 			return false;
 		}
-		if (resLinkList.mResult != ErrorCode.SUCCESS) {
+		if (resLinkList.mResult != ERROR.SUCCESS) {
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(resLinkList.mResult);
 			return false;
 		}
@@ -828,7 +828,7 @@ public class UISearchMap : BasePopup
 			hunterInfo.CostHunting 		= 0;
 
 			// check unable friend list
-			if(res != null && res.mResult == ErrorCode.SUCCESS)
+			if(res != null && res.mResult == ERROR.SUCCESS)
 			{
 				for(int j=0; j<res.mlistUnableUsingFriend.Count; ++j)
 				{

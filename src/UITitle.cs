@@ -280,7 +280,7 @@ public class UITitle : MonoBehaviour
         }
         else
         {
-            if( resBase.mResult != (int)CommonErrorCode.OK )
+            if( resBase.mResult != (int)masquerade_netmodule.ERROR.SUCCESS )
             {
                 Debug.LogWarning("##[Warning] general_login_hive - " + resBase.mResult);
                 
@@ -304,7 +304,7 @@ public class UITitle : MonoBehaviour
                     ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowDisconnectedMsgbox( false );
                     result = false;
                 }
-                else if( _res_General_GetUserInfo.mResult != (int)CommonErrorCode.OK )
+                else if( _res_General_GetUserInfo.mResult != (int)masquerade_netmodule.ERROR.SUCCESS )
                 {
                     ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(  _res_General_GetUserInfo.mResult, null ,false);
                     result = false;
@@ -466,7 +466,7 @@ public class UITitle : MonoBehaviour
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
 			return;			
 		}
-		else if( resBase.mResult != (int)CommonErrorCode.OK )
+		else if( resBase.mResult != (int)masquerade_netmodule.ERROR.SUCCESS )
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(  resBase.mResult, null,false );
 			return;

@@ -85,7 +85,7 @@ public class UITooltipLevelUp : MonoBehaviour
         
         // Ruby is replaced with the server value, while stamina is increased locally by the reward
         // amount.
-        NetModule.Res_General_GetMoneyInfo res = NetModule.GetMoneyInfo();
+        masquerade_netmodule.Res_General_GetMoneyInfo res = NetModule.GetMoneyInfo();
         ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby = res.mRuby;
         ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Stamina += (int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.LEVELUP_REWARD_ACTIONPOINT);
 
@@ -252,7 +252,7 @@ public class UITooltipLevelUp : MonoBehaviour
                     {
                         if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPassiveSkillID[i] == 0)
                         {
-                            NetModule.Res_Preset_InstallSkill res = new NetModule.Res_Preset_InstallSkill();
+                            masquerade_netmodule.Res_Preset_InstallSkill res = new masquerade_netmodule.Res_Preset_InstallSkill();
                             // The first argument picks the slot set: 0 for passive, 1 for active.
                             // The local slot is updated only after the server reports result 0.
                             res = NetModule.Preset_InstallSkill(0, (Byte)i, skillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
@@ -271,7 +271,7 @@ public class UITooltipLevelUp : MonoBehaviour
                     {
                         if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mActiveSkillID[i] == 0)
                         {
-                            NetModule.Res_Preset_InstallSkill res = new NetModule.Res_Preset_InstallSkill();
+                            masquerade_netmodule.Res_Preset_InstallSkill res = new masquerade_netmodule.Res_Preset_InstallSkill();
                             res = NetModule.Preset_InstallSkill(1, (Byte)i, skillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
                             if (res != null && res.mResult == 0)
                             {

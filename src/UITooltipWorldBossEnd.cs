@@ -44,7 +44,7 @@ public class UITooltipWorldBossEnd : MonoBehaviour
 
             // The player's ranking row is built locally from the active character and the given
             // rank and score, not read from a ranking list.
-            NetModule.WorldBoss_UserInfo info = new NetModule.WorldBoss_UserInfo();
+            masquerade_netmodule.WorldBoss_UserInfo info = new masquerade_netmodule.WorldBoss_UserInfo();
             info.mBadgeID = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.Info.mBadgeID;
             info.mCharID = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.CharProp.ID;
             info.mRank = rank;

@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using NetResult = System.Int32;
 
 namespace masquerade_netmodule
 {
@@ -33,7 +34,7 @@ namespace masquerade_netmodule
 			// the fetch as an empty poll rather than an error.
 			if(!IsExistSessionKey())
 			{
-				mChatGetMessage_Coroutine.mResult = NetResult.SUCCESS;
+				mChatGetMessage_Coroutine.mResult = ERROR.SUCCESS;
 				yield break;
 			}
 			
@@ -70,7 +71,7 @@ namespace masquerade_netmodule
 			
 			// Only a successful, non-null decode is copied over. A failed reply adds nothing, and
 			// the coroutine does not copy the reply's result code into mResult.
-			if(res != null && res.mResult == NetResult.SUCCESS)
+			if(res != null && res.mResult == ERROR.SUCCESS)
 			{
 				for(int i=0; i<res.mChatList.Count; ++i)
 				{
@@ -102,7 +103,7 @@ namespace masquerade_netmodule
 				
 				// A non-success reply carries no payload after the result code. Reading on would
 				// consume bytes that are not there.
-				if(res.mResult != NetResult.SUCCESS) 
+				if(res.mResult != ERROR.SUCCESS) 
 				{
 					return res;
 				}
@@ -144,7 +145,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Chat_SendMessage(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Chat_SendMessage(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -182,7 +183,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();	
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -200,7 +201,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Chat_EnterChannel(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Chat_EnterChannel(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -230,7 +231,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();	
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}		
@@ -248,7 +249,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Chat_GetNoticeMessage(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Chat_GetNoticeMessage(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -282,7 +283,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}
@@ -311,7 +312,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetMonthlyItemInfo(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetMonthlyItemInfo(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -338,7 +339,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();	
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -363,7 +364,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyMonthlyItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyMonthlyItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -410,7 +411,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -433,7 +434,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_RecvMonthlyItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_RecvMonthlyItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -464,7 +465,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -490,7 +491,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetPackageItemInfo_Money(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetPackageItemInfo_Money(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -519,7 +520,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}
@@ -547,7 +548,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyPackageItem_Money(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyPackageItem_Money(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -597,7 +598,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -621,7 +622,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetPackageItemInfo(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetPackageItemInfo(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -654,7 +655,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}
@@ -688,7 +689,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyPackageItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyPackageItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -722,7 +723,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -815,7 +816,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetGachaItemInfo(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetGachaItemInfo(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -848,7 +849,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}
@@ -878,7 +879,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyGachaItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyGachaItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -916,7 +917,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -1023,7 +1024,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetPersonGachaInfo(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetPersonGachaInfo(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -1055,7 +1056,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -1095,7 +1096,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_RefreshPersonGacha(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_RefreshPersonGacha(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -1124,7 +1125,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}			
@@ -1141,7 +1142,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyPersonGachaItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyPersonGachaItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -1177,7 +1178,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}						
@@ -1284,7 +1285,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_GetEventGachaItemInfo(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_GetEventGachaItemInfo(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();
@@ -1318,7 +1319,7 @@ namespace masquerade_netmodule
 			res.mResult = (NetResult)r.readInt();		
 			checkResponse(res);
 			
-			if(res.mResult != NetResult.SUCCESS) 
+			if(res.mResult != ERROR.SUCCESS) 
 			{
 				return res;
 			}
@@ -1367,7 +1368,7 @@ namespace masquerade_netmodule
 		{			
 			if(!IsExistSessionKey())
 			{
-				return (new Res_Shop_BuyEventGachaItem(){mResult = NetResult.SESSION_NOT_FOUND});	
+				return (new Res_Shop_BuyEventGachaItem(){mResult = ERROR.INVALID_SESSION});	
 			}	
 			
 			PacketStream sp = new PacketStream();

@@ -16,7 +16,7 @@ namespace masquerade_netmodule
             // SESSION_ERROR result without sending anything. Callers must therefore handle two
             // failures: a result code from here, and null when the send or receive yields no
             // packet.
-            if (false == IsExistSessionKey()) { return new ResBase() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new ResBase() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_LINK_REQ);
@@ -51,7 +51,7 @@ namespace masquerade_netmodule
         /// </summary>
         public  Res_Friend_AcceptLink   fn_Friend_AcceptLink(Req_Friend_AcceptLink param)
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_AcceptLink() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_AcceptLink() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_LINK_ACCEPT_REQ);
@@ -86,7 +86,7 @@ namespace masquerade_netmodule
         /// </summary>
         public  Res_Friend_DenyLink     fn_Friend_DenyLink(Req_Friend_DenyLink param)
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_DenyLink() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_DenyLink() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_LINK_DENY_REQ);
@@ -121,7 +121,7 @@ namespace masquerade_netmodule
         /// </summary>
         public  Res_Friend_DeleteLink   fn_Friend_DeleteLink(Req_Friend_DeleteLink param)
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_DeleteLink() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_DeleteLink() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_LINK_DELETE_REQ);
@@ -156,7 +156,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_Friend_GetLinkList   fn_Friend_GetLinkList()
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_GetLinkList() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_GetLinkList() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_LINK_LIST_REQ);
@@ -217,7 +217,7 @@ namespace masquerade_netmodule
         /// </summary>
         public  Res_Friend_GiveGift fn_Friend_GiveGift(Req_Friend_GiveGift param)
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_GiveGift() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_GiveGift() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_GIVE_GIFT_REQ);
@@ -260,7 +260,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_Friend_GetRecommandList  fn_Friend_GetRecommandList()
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_GetRecommandList() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_GetRecommandList() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_RECOMMEND_LIST_REQ);
@@ -311,7 +311,7 @@ namespace masquerade_netmodule
         #region 프로토콜_친구요청리스트
         public Res_Friend_GetRequestLinkList fn_Friend_GetRequestLinkList()
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_GetRequestLinkList() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_GetRequestLinkList() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_REQUEST_LINK_LIST_REQ);
@@ -363,7 +363,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_Friend_SearchUser fn_Friend_SearchUser(Req_Friend_SearchUser param)
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_SearchUser() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_SearchUser() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_SEARCH_USER_REQ);
@@ -417,7 +417,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_Friend_GetNotifyInfo  fn_Friend_GetNotifyInfo()
         {
-            if (false == IsExistSessionKey()) { return new Res_Friend_GetNotifyInfo() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Friend_GetNotifyInfo() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_FRIEND_NOTIFY_INFO_REQ);

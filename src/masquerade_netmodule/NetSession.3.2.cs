@@ -13,7 +13,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SNS_Hive_GetInvitedUserList  fn_SNS_Hive_GetInvitedUserList(Req_SNS_Hive_GetInvitedUserList param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SNS_Hive_GetInvitedUserList() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SNS_Hive_GetInvitedUserList() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SNS_HIVE_GET_INVITED_USER_LIST_REQ);
@@ -56,7 +56,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SNS_InviteUser   fn_SNS_InviteUser(Req_SNS_InviteUser param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SNS_InviteUser() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SNS_InviteUser() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SNS_INVITE_USER_REQ);
@@ -96,7 +96,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SNS_Facebook_GetInviteInfo    fn_SNS_Facebook_GetInviteInfo( Req_SNS_Facebook_GetInviteInfo param )
         {
-            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_GetInviteInfo() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_GetInviteInfo() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SNS_FACEBOOK_GET_INVITE_INFO_REQ);
@@ -129,7 +129,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SNS_Facebook_Login   fn_SNS_Facebook_Login( Req_SNS_Facebook_Login param )
         {
-            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_Login() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_Login() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SNS_FACEBOOK_LOGIN_REQ);
@@ -162,7 +162,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SNS_Facebook_NotifyInviter    fn_SNS_Facebook_NotifyInviter(Req_SNS_Facebook_NotifyInviter param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_NotifyInviter() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SNS_Facebook_NotifyInviter() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SNS_FACEBOOK_NOTIFY_INVITER_REQ);

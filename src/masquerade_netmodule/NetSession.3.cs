@@ -17,7 +17,7 @@ namespace masquerade_netmodule
 				return new Res_GambleHammer_Use(){ mResult = 10004 };
 			
 			PacketStream s = new PacketStream();
-			s.MakePacket((int) MSG_ID.CS_GAMBLEHAMMER_USE);
+			s.MakePacket((int) MSG_ID.CS_GAMBLE_HAMMER_USE);
 			s.write (mUserIdx);
 			s.write (mSessionKey);
 			s.write (mPCID);
@@ -138,7 +138,7 @@ namespace masquerade_netmodule
 				return new Res_GambleHammer_GetInfo(){ mResult = 10004 };
 			
 			PacketStream s = new PacketStream();
-			s.MakePacket((int) MSG_ID.CS_GAMBLEHAMMER_GET_INFO);
+			s.MakePacket((int) MSG_ID.CS_GAMBLE_HAMMER_GET_INFO);
 			s.write (mUserIdx);
 			s.write (mSessionKey);
 			s.write (mPCID);

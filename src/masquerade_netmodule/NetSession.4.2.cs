@@ -12,7 +12,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_Dispatch   fn_SearchMap_Dispatch( Req_SearchMap_Dispatch param )
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_Dispatch() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_Dispatch() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_DISPATCH_REQ);
@@ -39,7 +39,7 @@ namespace masquerade_netmodule
             response.mResult = r.readInt();             checkResponse(response);
             // This handler compares against SUCCESS by name, while the others compare against 0.
             // Both paths return early on any other result.
-            if (response.mResult != (int)EN_WEBFUNC_RESULT.SUCCESS)
+            if (response.mResult != (int)ERROR.SUCCESS)
                 return response;
 
             int iDispatchSizeI = r.readInt();                                       // list size
@@ -69,7 +69,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_ViewStatus   fn_SearchMap_ViewStatus()
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_ViewStatus() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_ViewStatus() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_ViewStatus_REQ);
@@ -117,7 +117,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_CompleteDispatchImmediately fn_SearchMap_CompleteDispatchImmediately(Req_SearchMap_CompleteDispatchImmediately param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_CompleteDispatchImmediately() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_CompleteDispatchImmediately() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_ImmediatelyComplete_REQ);
@@ -154,7 +154,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_ConfirmResult fn_SearchMap_ConfirmResult(Req_SearchMap_ConfirmResult param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_ConfirmResult() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_ConfirmResult() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_ConfirmResult_REQ);
@@ -286,7 +286,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_FindUserInBar fn_SearchMap_FindUserInBar()
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_FindUserInBar() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_FindUserInBar() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_FindUserInBar_REQ);
@@ -325,7 +325,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_GetListEnableMap fn_SearchMap_GetListEnableMap()
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_GetListEnableMap() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_GetListEnableMap() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_GetListEnableMap_REQ);
@@ -363,7 +363,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_GetListUnableFriend fn_SearchMap_GetListUnableFriend()
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_GetListUnableFriend() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_GetListUnableFriend() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_GetListUnableFriend_REQ);
@@ -405,7 +405,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_ExistUserInBar fn_SearchMap_ExistUserInBar()
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_ExistUserInBar() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_ExistUserInBar() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_ExistUserInBar_REQ);
@@ -442,7 +442,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_SearchMap_Wakeup_RestUser fn_SearchMap_Wakeup_RestUser(Req_SearchMap_Wakeup_RestUser param)
         {
-            if (false == IsExistSessionKey()) { return new Res_SearchMap_Wakeup_RestUser() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_SearchMap_Wakeup_RestUser() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_SEARCHMAP_Wakeup_RestUser_REQ);

@@ -482,7 +482,7 @@ namespace masquerade_netmodule
                 return new Res_Stage_Reward_TotalClearStar() { mResult = 10004 };
 
             PacketStream s = new PacketStream();
-            s.MakePacket((int)MSG_ID.CS_STAGE_REWARD_TOTAL_CLEAR_STAR);
+            s.MakePacket(MSG_ID.CS_STAGE_REWARD_TOTAL_CLEAR_STAR);
             s.write(mUserIdx);
             s.write(mSessionKey);
             s.write(mPCID);

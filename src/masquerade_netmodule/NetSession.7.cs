@@ -10,7 +10,7 @@ namespace masquerade_netmodule
         /// </summary>
         public Res_Preset_InstallSkill fn_Preset_InstallSkill( Req_Preset_InstallSkill param )
         {
-            if (false == IsExistSessionKey()) { return new Res_Preset_InstallSkill() { mResult = (int)EN_WEBFUNC_RESULT.SESSION_ERROR }; }
+            if (false == IsExistSessionKey()) { return new Res_Preset_InstallSkill() { mResult = (int)ERROR.INVALID_SESSION }; }
 
             PacketStream request = new PacketStream();
             request.MakePacket((int)EN_PACKET_TYPE.CP_PRESET_INSTALL_SKILL_REQ);
@@ -35,7 +35,7 @@ namespace masquerade_netmodule
             // Only results above SUCCESS end the read early, so any value at or below SUCCESS goes
             // on to read the payload fields.
             response.mResult						= r.readInt();		checkResponse(response);
-            if (response.mResult > (int)EN_WEBFUNC_RESULT.SUCCESS)
+            if (response.mResult > (int)ERROR.SUCCESS)
                 return response;
 
             // The request writes these three fields with whatever type the param holds, but the

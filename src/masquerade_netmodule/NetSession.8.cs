@@ -16,7 +16,7 @@ namespace masquerade_netmodule
             // Without a session key no packet is sent. The caller gets a result carrying
             // NotExistSessionKey instead of null.
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_GetList { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_GetList { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -53,7 +53,7 @@ namespace masquerade_netmodule
 
             // On failure only mResult is filled in. The list stays empty and the ticket count
             // stays at its default.
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -94,7 +94,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_StartGame fn_CorpsBattle_StartGame(Req_CorpsBattle_StartGame param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_StartGame { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_StartGame { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -121,7 +121,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -143,7 +143,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_EndGame fn_CorpsBattle_EndGame (Req_CorpsBattle_EndGame param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_EndGame { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_EndGame { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -194,7 +194,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -235,7 +235,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_RewardGame fn_CorpsBattle_RewardGame (Req_CorpsBattle_RewardGame param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_RewardGame { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_RewardGame { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -268,7 +268,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -385,7 +385,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_StartBossGame fn_CorpsBattle_StartBossGame(Req_CorpsBattle_StartBossGame param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_StartBossGame { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_StartBossGame { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -412,7 +412,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -432,7 +432,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_EndBossGame fn_CorpsBattle_EndBossGame (Req_CorpsBattle_EndBossGame param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_EndBossGame { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_EndBossGame { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -485,7 +485,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -602,7 +602,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_GetJoinUserList fn_CorpsBattle_GetJoinUserList(Req_CorpsBattle_GetJoinUserList param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_CorpsBattle_GetJoinUserList { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_GetJoinUserList { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -628,7 +628,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -664,7 +664,7 @@ namespace masquerade_netmodule
         public Res_CorpsBattle_Open fn_CorpsBattle_Open(Req_CorpsBattle_Open param)
         {
             if (IsExistSessionKey() == false)
-                return new Res_CorpsBattle_Open { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_CorpsBattle_Open { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -694,7 +694,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
             res.mCorpsBattleIdx = r.readLong();
@@ -708,7 +708,7 @@ namespace masquerade_netmodule
         public Res_Chestbox_ViewStatusInfo fn_Chestbox_ViewStatusInfo()
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Chestbox_ViewStatusInfo { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Chestbox_ViewStatusInfo { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -737,7 +737,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -781,7 +781,7 @@ namespace masquerade_netmodule
         public Res_Chestbox_Assign fn_Chestbox_Assign(Req_Chestbox_Assign param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Chestbox_Assign { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Chestbox_Assign { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -813,7 +813,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -837,7 +837,7 @@ namespace masquerade_netmodule
         public Res_Chestbox_Open fn_Chestbox_Open(Req_Chestbox_Open param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Chestbox_Open { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Chestbox_Open { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -868,7 +868,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -959,7 +959,7 @@ namespace masquerade_netmodule
         public Res_Chestbox_CompleteImmediately fn_Chestbox_CompleteImmediately(Req_Chestbox_CompleteImmediately param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Chestbox_CompleteImmediately { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Chestbox_CompleteImmediately { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -989,7 +989,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -1008,7 +1008,7 @@ namespace masquerade_netmodule
         public Res_WanderShop_ViewStatusInfo fn_WanderShop_ViewStatusInfo()
         {
             if (IsExistSessionKey() == false) 
-                return new Res_WanderShop_ViewStatusInfo { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_WanderShop_ViewStatusInfo { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -1037,7 +1037,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -1067,7 +1067,7 @@ namespace masquerade_netmodule
         public Res_WanderShop_RefreshItemList fn_WanderShop_RefreshItemList ()
         {
             if (IsExistSessionKey() == false) 
-                return new Res_WanderShop_RefreshItemList { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_WanderShop_RefreshItemList { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -1096,7 +1096,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -1131,7 +1131,7 @@ namespace masquerade_netmodule
         public Res_WanderShop_BuyItem fn_WanderShop_BuyItem (Req_WanderShop_BuyItem param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_WanderShop_BuyItem { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_WanderShop_BuyItem { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -1162,7 +1162,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -1254,7 +1254,7 @@ namespace masquerade_netmodule
         public Res_Mine_GetList fn_Mine_GetList()
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Mine_GetList { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Mine_GetList { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 
@@ -1283,7 +1283,7 @@ namespace masquerade_netmodule
 
             checkResponse(res);
 
-            if (res.mResult != (int)EErrorCode.Success)
+            if (res.mResult != (int)ERROR.SUCCESS)
                 return res;
 
 
@@ -1331,7 +1331,7 @@ namespace masquerade_netmodule
         public Res_Mine_DigStart fn_Mine_DigStart (Req_Mine_DigStart param)
         {
             if (IsExistSessionKey() == false) 
-                return new Res_Mine_DigStart { mResult = (int)EErrorCode.NotExistSessionKey };
+                return new Res_Mine_DigStart { mResult = (int)ERROR.INVALID_SESSION };
 
             PacketStream stream = new PacketStream();
 

@@ -44,7 +44,7 @@ namespace masquerade_netmodule
 		public Res_Mine_DigEnd fn_Mine_DigEnd(Req_Mine_DigEnd param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Mine_DigEnd() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Mine_DigEnd() { mResult = (int)ERROR.INVALID_SESSION};
 
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Mine_DigEnd );
@@ -153,7 +153,7 @@ namespace masquerade_netmodule
 		public Res_Mine_ViewStatusInfo fn_Mine_ViewStatusInfo(Req_Mine_ViewStatusInfo param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Mine_ViewStatusInfo() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Mine_ViewStatusInfo() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Mine_ViewStatusInfo );
@@ -224,7 +224,7 @@ namespace masquerade_netmodule
 		public Res_Mine_GetPlunderList fn_Mine_GetPlunderList(Req_Mine_GetPlunderList param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Mine_GetPlunderList() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Mine_GetPlunderList() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Mine_GetPlunderList );
@@ -287,7 +287,7 @@ namespace masquerade_netmodule
 		public Res_Mine_PlunderStart fn_Mine_PlunderStart(Req_Mine_PlunderStart param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Mine_PlunderStart() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Mine_PlunderStart() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Mine_PlunderStart );
@@ -372,7 +372,7 @@ namespace masquerade_netmodule
 		public Res_Mine_PlunderEnd fn_Mine_PlunderEnd(Req_Mine_PlunderEnd param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Mine_PlunderEnd() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Mine_PlunderEnd() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Mine_PlunderEnd );
@@ -430,7 +430,7 @@ namespace masquerade_netmodule
 		public Res_PVP_GetSeasonRanking fn_PVP_GetSeasonRanking()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_GetSeasonRanking() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_GetSeasonRanking() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_GetSeasonRanking );
@@ -488,7 +488,7 @@ namespace masquerade_netmodule
 		public Res_PVP_GetFriendRanking fn_PVP_GetFriendRanking()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_GetFriendRanking() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_GetFriendRanking() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_GetFriendRanking );
@@ -558,7 +558,7 @@ namespace masquerade_netmodule
 		public Res_PVP_BrowsingUser fn_PVP_BrowsingUser()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_BrowsingUser() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_BrowsingUser() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_BrowsingUser );
@@ -654,7 +654,7 @@ namespace masquerade_netmodule
 		public Res_PVP_RebrowsingUser fn_PVP_RebrowsingUser()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_RebrowsingUser() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_RebrowsingUser() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_RebrowsingUser );
@@ -749,7 +749,7 @@ namespace masquerade_netmodule
 		public Res_PVP_GetUserInfo fn_PVP_GetUserInfo()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_GetUserInfo() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_GetUserInfo() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_GetUserInfo );
@@ -795,7 +795,7 @@ namespace masquerade_netmodule
 		public Res_PVP_ResetTicket fn_PVP_ResetTicket()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_ResetTicket() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_ResetTicket() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_ResetTicket );
@@ -834,7 +834,7 @@ namespace masquerade_netmodule
 		public Res_PVP_ChangeGroup fn_PVP_ChangeGroup()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_ChangeGroup() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_ChangeGroup() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_ChangeGroup );
@@ -871,7 +871,7 @@ namespace masquerade_netmodule
 		public Res_PVP_StartBattle fn_PVP_StartBattle(Req_PVP_StartBattle param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_StartBattle() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_StartBattle() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_StartBattle );
@@ -908,7 +908,7 @@ namespace masquerade_netmodule
 		public Res_PVP_EndBattle fn_PVP_EndBattle(Req_PVP_EndBattle param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_EndBattle() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_EndBattle() { mResult = (int)ERROR.INVALID_SESSION};
 			
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_EndBattle );
@@ -965,7 +965,7 @@ namespace masquerade_netmodule
 		public Res_PVP_ConfirmReward fn_PVP_ConfirmReward()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_PVP_ConfirmReward() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_PVP_ConfirmReward() { mResult = (int)ERROR.INVALID_SESSION};
 
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_ConfirmReward );
@@ -1009,7 +1009,7 @@ namespace masquerade_netmodule
 		public ResBase fn_PVP_JoinReward()
 		{
 			if( !IsExistSessionKey() )
-				return new ResBase() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new ResBase() { mResult = (int)ERROR.INVALID_SESSION};
 
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.PVP_JoinReward );
@@ -1042,7 +1042,7 @@ namespace masquerade_netmodule
 		public Res_Post_GetNonreadCount fn_Post_GetNonreadCount()
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Post_GetNonreadCount() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Post_GetNonreadCount() { mResult = (int)ERROR.INVALID_SESSION};
 
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Post_GetNonreadCount );
@@ -1080,7 +1080,7 @@ namespace masquerade_netmodule
 		public Res_Post_GetListSystem fn_Post_GetListSystem(Req_Post_GetListSystem param)
 		{
 			if( !IsExistSessionKey() )
-				return new Res_Post_GetListSystem() { mResult = (int)ERROR.NOT_FOUND_USER};
+				return new Res_Post_GetListSystem() { mResult = (int)ERROR.INVALID_SESSION};
 
 			PacketStream w_stream = new PacketStream();
 			w_stream.MakePacket( (int)COMMAND.Post_GetListSystem );

@@ -51,7 +51,7 @@ namespace masquerade_netmodule
         {
             // Any reply carrying DualAuthorityError marks the account as in use elsewhere. From
             // then on isNetwork blocks every send until a new login clears the flag.
-            if ((Defines.ErrorCode)err_id == Defines.ErrorCode.DualAuthorityError)
+            if (err_id == ERROR.INVALID_SESSION)
                 mDualLogin = true;
         }
 
@@ -215,7 +215,7 @@ namespace masquerade_netmodule
                     return null;
                 }
 
-                if (ret.mResult != (int)Result.None)
+                if (ret.mResult != (int)ERROR.SUCCESS)
                 {
                     // The fake reply is a 6-byte empty header followed by the result int. Handle_*
                     // methods read mResult from it exactly as from a real packet, and
@@ -780,7 +780,7 @@ namespace masquerade_netmodule
                 return false;
 
             int ret = rs.readInt();
-            if (ret != (int)Defines.ErrorCode.None)
+            if (ret != (int)ERROR.SUCCESS)
                 return false;
 
             mGameServer_IP = rs.readString();
@@ -891,7 +891,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new ResBase { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new ResBase { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -937,7 +937,7 @@ namespace masquerade_netmodule
             int ret = r.readInt();
             checkResponse(ret);
 
-            if (ret != (int)Result.None)
+            if (ret != (int)ERROR.SUCCESS)
             {
                 return false;
             }
@@ -965,7 +965,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -995,7 +995,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1015,7 +1015,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1096,7 +1096,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1125,7 +1125,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new Res_General_GetUserInfo { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new Res_General_GetUserInfo { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1144,7 +1144,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1168,7 +1168,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new Res_General_GetCharacterlist { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new Res_General_GetCharacterlist { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1188,7 +1188,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1213,7 +1213,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new ResBase { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new ResBase { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1233,7 +1233,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult == (int)Defines.ErrorCode.None)
+            if (rb.mResult == (int)ERROR.SUCCESS)
             {
                 // The stored character changes only when the server accepted the selection.
                 mPCID = charID;
@@ -1246,7 +1246,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new ResBase { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new ResBase { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1273,7 +1273,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new Res_General_GetOtherUserInfo { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new Res_General_GetOtherUserInfo { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1293,7 +1293,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1349,7 +1349,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new Res_General_GetMoneyInfo { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new Res_General_GetMoneyInfo { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1371,7 +1371,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }
@@ -1389,7 +1389,7 @@ namespace masquerade_netmodule
         {
             if (IsExistSessionKey() == false)
             {
-                return new Res_General_GetVIPInfo { mResult = (int)Defines.ErrorCode.DualAuthorityError };
+                return new Res_General_GetVIPInfo { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream s = new PacketStream();
@@ -1408,7 +1408,7 @@ namespace masquerade_netmodule
             rb.mResult = r.readInt();
             checkResponse(rb);
 
-            if (rb.mResult != (int)Result.None)
+            if (rb.mResult != (int)ERROR.SUCCESS)
             {
                 return rb;
             }

@@ -6,7 +6,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Equip_GetList { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Equip_GetList { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -76,7 +76,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Equip_Reinforce { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Equip_Reinforce { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -142,7 +142,7 @@ namespace masquerade_netmodule
         {
             if (!IsExistSessionKey())
             {
-                return new Res_Equip_UpgradeStar { mResult = (int)ERROR_CODE.SESSION_KEY };
+                return new Res_Equip_UpgradeStar { mResult = (int)ERROR.INVALID_SESSION };
             }
 
             PacketStream w = new PacketStream();
@@ -215,7 +215,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Equip_Reforge { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Equip_Reforge { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -286,7 +286,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Equip_ResetSubability { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Equip_ResetSubability { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -368,7 +368,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Equip_Compose { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Equip_Compose { mResult = (int)ERROR.INVALID_SESSION };
 			}
 			
 			PacketStream w = new PacketStream();

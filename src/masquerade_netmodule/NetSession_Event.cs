@@ -123,7 +123,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Shop_ReceiveEventGachaItem { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Shop_ReceiveEventGachaItem { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -191,7 +191,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Event_GetAttendanceInfo { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Event_GetAttendanceInfo { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -233,7 +233,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Event_AttendGame { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Event_AttendGame { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -277,7 +277,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Tutorial_GetCompleteList { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Tutorial_GetCompleteList { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -321,7 +321,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Tutorial_ClearStep { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Tutorial_ClearStep { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();

@@ -6,7 +6,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_GetInfo { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_GetInfo { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -56,7 +56,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_GetRanking { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_GetRanking { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -123,7 +123,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_StartGame { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_StartGame { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -169,7 +169,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_EndGame { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_EndGame { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -219,7 +219,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_BuyTicket { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_BuyTicket { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();
@@ -263,7 +263,7 @@ namespace masquerade_netmodule
 		{
 			if (!IsExistSessionKey())
 			{
-				return new Res_Worldboss_GetMyTicketInfo { mResult = (int)ERROR_CODE.SESSION_KEY };
+				return new Res_Worldboss_GetMyTicketInfo { mResult = (int)ERROR.INVALID_SESSION };
 			}
 
 			PacketStream w = new PacketStream();

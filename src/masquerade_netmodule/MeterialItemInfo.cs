@@ -1,0 +1,8 @@
+namespace masquerade_netmodule
+{
+	public class MeterialItemInfo
+	{
+		public long mItemIdx;
+		public short mCnt;
+	}
+}

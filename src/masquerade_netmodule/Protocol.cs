@@ -1,0 +1,29 @@
+namespace masquerade_netmodule
+{
+	/// <summary>
+	/// Socket settings and the request ids of the session's own calls, taken from MSG_ID.
+	/// </summary>
+	public class Protocol
+	{
+		// milliseconds
+		public const int SOCKET_TIMEOUT = 10000;
+		// 4-byte length plus the byte after it
+		public const int LENGTH_HEADER = 5;
+
+		public const short PACKET_SYSTEM_PING = MSG_ID.CS_SYSTEM_PING;
+		public const short PACKET_SYSTEM_ECHO = MSG_ID.CS_SYSTEM_ECHO;
+		public const short PACKET_GENERAL_VERSIONCHECK = MSG_ID.CS_GET_GAMESERVER_INFO;
+		public const short PACKET_GENERAL_VERSIONCHECK_RES = MSG_ID.SC_GET_GAMESERVER_INFO;
+		public const short PACKET_GENERAL_SEQUENCESYNC = MSG_ID.CS_SYSTEM_SYNC_SEQUENCE;
+		public const short PACKET_GENERAL_ISVALIDSESSIONKEY = MSG_ID.CS_GENERAL_ISVALID_SESSIONKEY;
+		public const short PACKET_GENERAL_LOGIN_HIVE = MSG_ID.CS_GENERAL_LOGIN_HIVE;
+		public const short PACKET_GENERAL_LOGINFAKE_HIVE = MSG_ID.CS_GENERAL_LOGIN_HIVE_FAKE;
+		public const short PACKET_GENERAL_GETUSERINFO = MSG_ID.CS_GENERAL_GETUSERINFO;
+		public const short PACKET_GENERAL_GETCHARACTERLIST = MSG_ID.CS_GENERAL_GET_CHARACTER_LIST;
+		public const short PACKET_GENERAL_SELECTPLAYER = MSG_ID.CS_GENERAL_SELECT_CHARACTER;
+		public const short PACKET_GENERAL_CHANGEUSERNAME = MSG_ID.CS_GENERAL_CHANGE_USERNAME;
+		public const short PACKET_GENERAL_GETOTHERUSERINFO = MSG_ID.CS_GENERAL_GET_OTHER_USER_INFO;
+		public const short PACKET_GENERAL_GETMONEYINFO = MSG_ID.CS_GENERAL_GET_MONEY_INFO;
+		public const short PACKET_GENERAL_GETVIPINFO = MSG_ID.CS_GENERAL_GET_VIP_INFO;
+	}
+}

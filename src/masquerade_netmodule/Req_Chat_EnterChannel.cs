@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Chat_EnterChannel
+	{
+		public long mEnterChannelID;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Chat_GetNoticeMessage
+	{
+		public string mLanguage;
+	}
+}

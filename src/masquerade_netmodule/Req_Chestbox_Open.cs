@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Chestbox_Open
+	{
+		public byte mChestboxSlotID;
+	}
+}

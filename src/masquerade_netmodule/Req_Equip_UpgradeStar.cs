@@ -1,0 +1,10 @@
+namespace masquerade_netmodule
+{
+	public class Req_Equip_UpgradeStar
+	{
+		public long mItemIdx;
+		public long mMaterialItemIdx;
+		public short mMaterialCnt;
+		public int mUseGameMoney;
+	}
+}

@@ -1,0 +1,8 @@
+namespace masquerade_netmodule
+{
+	public class Req_InfiniteTop_ContinueStage
+	{
+		public int mPlayStageID;
+		public string mPlaySessionKey;
+	}
+}

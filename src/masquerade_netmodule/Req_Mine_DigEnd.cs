@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Mine_DigEnd
+	{
+		public long mMineIdx;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Mission_GetList
+	{
+		public byte mType;
+	}
+}

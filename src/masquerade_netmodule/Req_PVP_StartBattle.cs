@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_PVP_StartBattle
+	{
+		public long mBrowsingUserIdx;
+	}
+}

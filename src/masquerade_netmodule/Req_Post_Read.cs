@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Post_Read
+	{
+		public long mPostIdx;
+	}
+}

@@ -1,0 +1,6 @@
+namespace masquerade_netmodule
+{
+	public class Req_Shop_GetEventGachaItemInfo
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Shop_RefreshPersonGacha
+	{
+		public int mPersonGachaID;
+	}
+}

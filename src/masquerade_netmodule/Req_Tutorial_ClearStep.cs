@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Tutorial_ClearStep
+	{
+		public int mClearTutorialID;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_WanderShop_BuyItem
+	{
+		public byte mShopItemSlotID;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_WeekDungeon_ContinueStage
+	{
+		public string mPlaySessionKey;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_WeekDungeon_StartStage
+	{
+		public byte mLevel;
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class Req_Worldboss_BuyTicket
+	{
+		public int mUseRuby;
+	}
+}

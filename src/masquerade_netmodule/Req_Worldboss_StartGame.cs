@@ -1,0 +1,6 @@
+namespace masquerade_netmodule
+{
+	public class Req_Worldboss_StartGame
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace masquerade_netmodule
+{
+	public class ResBase
+	{
+		public int mResult;
+	}
+}

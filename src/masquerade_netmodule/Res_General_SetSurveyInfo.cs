@@ -1,0 +1,6 @@
+namespace masquerade_netmodule
+{
+	public class Res_General_SetSurveyInfo : ResBase
+	{
+	}
+}

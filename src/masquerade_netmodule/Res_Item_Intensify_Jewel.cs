@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace masquerade_netmodule
+{
+	public class Res_Item_Intensify_Jewel : ResBase
+	{
+		public int mGameMoney;
+		public long mItemVersion;
+		public byte mIsSuccess;
+		public long mItemIdx;
+		public int mItemID;
+		public short mItemBonus;
+		public List<MeterialItemInfo> mMeterialInfo = new List<MeterialItemInfo>();
+	}
+}

@@ -1,0 +1,8 @@
+namespace masquerade_netmodule
+{
+	public class StringTableData
+	{
+		public int mIndex;
+		public string mMessage;
+	}
+}
