@@ -162,7 +162,7 @@ public class UIPopupShopLimitedMonthly : BasePopup
 			string regionCode = string.Empty;
 			float PurchasePriceMicros = 0f;
 			InAppProductList.GetPriceInfo(InAppProductList.Proudctreceipt.PID, out regionCode, out PurchasePriceMicros);
-			Res_Shop_BuyPackageItem_Money val = NetModule.Shop_BuyPackageItem_Money(_shopIDMonthly, InAppProductList.Proudctreceipt, InAppProductList.Proudctreceipt.Signature, regionCode, PurchasePriceMicros);
+			masquerade_netmodule.Res_Shop_BuyPackageItem_Money val = NetModule.Shop_BuyPackageItem_Money(_shopIDMonthly, InAppProductList.Proudctreceipt, InAppProductList.Proudctreceipt.Signature, regionCode, PurchasePriceMicros);
 			// On a server failure the purchase is neither finished nor unlocked, so the store
 			// transaction stays pending.
 			if (val == null)

@@ -1,10 +1,7 @@
 namespace masquerade_netmodule
 {
-	public class ItemInfo_Jewel
+	public class ItemInfo_Jewel : ItemInfo
 	{
-		public long mIdx;
-		public int mID;
-		public short mCnt;
 		public short mForceBonus;
 		public long mInstallEquipIdx;
 		public byte mLock;

@@ -49,7 +49,7 @@ namespace masquerade_netmodule
         }
         void checkResponse(int err_id)
         {
-            // Any reply carrying DualAuthorityError marks the account as in use elsewhere. From
+            // Any reply carrying INVALID_SESSION marks the account as in use elsewhere. From
             // then on isNetwork blocks every send until a new login clears the flag.
             if (err_id == ERROR.INVALID_SESSION)
                 mDualLogin = true;
