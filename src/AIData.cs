@@ -457,6 +457,10 @@ public class AIData : ScriptableObject
         {
             MoveToStopTime = 0,
             StopTime = 1,
+            /// <summary>
+            /// The default move: walk to the target, then wait MoveToStopTime.
+            /// </summary>
+            Default = MoveToStopTime,
         }
 
         public AIData.Move.TYPE Type;

@@ -777,7 +777,7 @@ public class AIFSM : MonoBehaviour
 			}
 			for (int num3 = 0; num3 < CurPhase.Setting.PhaseOptionInfoList.Count; num3++)
 			{
-				if (CurPhase.Setting.PhaseOptionInfoList[num3] == AI_SETTING_PHASE_OPTION.ANGRY_MODE)
+				if (CurPhase.Setting.PhaseOptionInfoList[num3] == AI_PHASE_OPTION.AngryMode)
 				{
 					_owner.EndAngryMode();
 				}
@@ -795,7 +795,7 @@ public class AIFSM : MonoBehaviour
 		_owner.CharProp.GetAbilityMgr().AddAbility(ABILITY.MULTIPLY_ATTACKSPEED, multiplyValue2, true);
 		for (int num4 = 0; num4 < CurPhase.Setting.PhaseOptionInfoList.Count; num4++)
 		{
-			if (CurPhase.Setting.PhaseOptionInfoList[num4] == AI_SETTING_PHASE_OPTION.ANGRY_MODE)
+			if (CurPhase.Setting.PhaseOptionInfoList[num4] == AI_PHASE_OPTION.AngryMode)
 			{
 				_owner.StartAngryMode();
 			}

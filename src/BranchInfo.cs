@@ -24,6 +24,28 @@ public class BranchInfo
 	public const byte BRANCH_STATUS_REVIEW 				= 11; //리뷰서버
 	public const byte BRANCH_STATUS_LIVE_QA				= 12; //라이브 QA서버
 	public const byte BRANCH_STATUS_DEV_UNITY			= 13; // 개발자 3D 모드 서버
+
+	/// <summary>
+	/// The launch results GameLaunchTool stores in mStatus, on the BRANCH_STATUS_ values where one
+	/// means the same. Maintenance takes the free failure value 9; the region check's block results
+	/// have no constant and use 20 and up.
+	/// </summary>
+	public enum Status
+	{
+		Version_Check_Failed	= BRANCH_STATUS_INTERNET_ERROR,
+		Service_Version			= BRANCH_STATUS_OLD_VERSION,
+		Region_Check_Failed		= BRANCH_STATUS_PARSING_ERROR,
+		ShutDown				= BRANCH_STATUS_EXIT_APP,
+		Maintenance				= 9,
+		Service					= BRANCH_STATUS_LIVE,
+		Live					= BRANCH_STATUS_REVIEW,
+		LIVEQA					= BRANCH_STATUS_LIVE_QA,
+		Block_UDID				= 20,
+		Block_VirtualRoot,
+		Block_UDID_VirtualRoot,
+		Block_Overlapped_UDID,
+		Over_13YearsOld,
+	}
 	/// <summary>
 	/// Starts at NONE until a branch result sets it, so NONE means no status has been assigned yet.
 	/// </summary>

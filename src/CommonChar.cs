@@ -963,12 +963,12 @@ public class CommonChar : MonoBehaviour
         _hits = Physics.RaycastAll(orgin, direction, distance, _layermask);
         for (int i = 0; i != _hits.Length; ++i)
         {
-            if (CharProp.CharType == CHARACTERTYPE.PC && CharProp.Relation == RELATION.ALLY && _hits[i].transform.gameObject.CompareTag("Trigger"))
+            if (CharProp.CharType == CHARACTERTYPE.PC && CharProp.Relation == RELATION_TYPE.Ally && _hits[i].transform.gameObject.CompareTag("Trigger"))
             {
                 _hits[i].transform.gameObject.SendMessage("OnTrigger", gameObject, SendMessageOptions.DontRequireReceiver);
             }
 
-            if (CharProp.Relation == RELATION.ALLY)
+            if (CharProp.Relation == RELATION_TYPE.Ally)
             {
                 if (_hits[i].transform.gameObject.layer == 9)
                 {
@@ -1143,7 +1143,7 @@ public class CommonChar : MonoBehaviour
             return false;
         }
 
-        if (CharProp.Relation == RELATION.ALLY)
+        if (CharProp.Relation == RELATION_TYPE.Ally)
         {
             for (int i = 0; i != StageMgr.Inst.EnemyPCList.Count; i++)
             {

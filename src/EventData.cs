@@ -7,6 +7,17 @@ using UnityEngine;
 /// </summary>
 public class EventData
 {
+	/// <summary>
+	/// Index of the buff events the city tooltip lists.
+	/// </summary>
+	public enum EVENTINDEX
+	{
+		GAMEEXP = 1,
+		GAMEGOLD,
+		GAMESPIRIT,
+		GAMEMASK,
+	}
+
     public int	Index;																			// 인덱스
 	public int	StringIndex;																	// 스트링 테이블
 	public EVENTPATTERN 	EventPattern;														// 이벤트 패턴

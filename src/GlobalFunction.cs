@@ -1,4 +1,4 @@
-public class GlobalFunction
+public static class GlobalFunction
 {
     private const int STATUS_MASK_FULL = 0xFFFFFF;
     private const int STATUS_MASK_ALL = 0xFF0000;
@@ -123,7 +123,7 @@ public class GlobalFunction
     /// Flags match when all their bits are set. Grouped states match only when the whole group
     /// equals value, so a different state in the same nibble does not count as a match.
     /// </summary>
-    public static bool IsStatus(STATUS status, STATUS value)
+    public static bool IsStatus(this STATUS status, STATUS value)
     {
         if (((int)value & STATUS_MASK_ALL) > 0)
         {
@@ -155,7 +155,7 @@ public class GlobalFunction
     /// This is true when the CC nibble is 0x80 or above, that is, when bit 0x80 is set. Lower CC
     /// values such as 0x10 to 0x70 are not counted.
     /// </summary>
-    public static bool IsInCCStatus(STATUS status)
+    public static bool IsInCCStatus(this STATUS status)
     {
         return ((int)status & STATUS_MASK_CC) >= 128;
 

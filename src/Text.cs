@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Text;
 
-public class Text
+public static class Text
 {
     /// <summary>
     /// Concatenates all arguments through one shared builder. Null arguments append nothing.
@@ -10,6 +10,17 @@ public class Text
     public static string Str( params object[] args )
     {
         return Singleton<TextSingleton>.Inst.String( args );
+    }
+
+    /// <summary>
+    /// Str called on a string: the string followed by the arguments.
+    /// </summary>
+    public static string Str( this string first, params object[] args )
+    {
+        object[] all = new object[args.Length + 1];
+        all[0] = first;
+        args.CopyTo( all, 1 );
+        return Str( all );
     }
 
     public static void DebugStr( params object[] args )

@@ -11,6 +11,14 @@ using masquerade_netmodule;
 
 public class UICity : BasePage
 {
+	/// <summary>
+	/// Names of the methods other screens call through SendMessageToPage.
+	/// </summary>
+	public enum FuncMessage
+	{
+		onRefreshFrameInfo,
+	}
+
 	[SerializeField] private Vector3 _startPosQuestIndicator = Vector3.zero;
 
 	[SerializeField] private UILabel _occupationGuildName;

@@ -200,7 +200,7 @@ public class UIPopupAchievement : BasePopup
     /// </summary>
     private bool isBitValue(AchievementData achievementData)
 	{
-		if(achievementData.Argu2_Type != MISSION_ARGU2.NONE)
+		if(achievementData.Argu2_Type != OBJARGUMENT.NONE)
 		{
 			for(int i=0; i<achievementData.Argu2_Value.Length; ++i)
 			{

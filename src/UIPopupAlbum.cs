@@ -8,6 +8,11 @@ using System;
 /// </summary>
 public class UIPopupAlbum : BasePopup
 {
+	public enum PAGE_INDEX
+	{
+		ANIMATION,
+	}
+
 #pragma warning disable 649
 	[SerializeField] UIDraggableRecyclePanel _dragPanelSetEquipList;
 	[SerializeField] UIToggle[] _charToggle;

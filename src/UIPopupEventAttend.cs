@@ -55,7 +55,7 @@ public class UIPopupEventAttend : BasePopup
                 return false;
             }
 
-            List<EventData> eventDataList = Singleton<DataMgr>.Inst.GetEventDataListBy(masquerade_netmodule.Event.EVENTPATTERN.CHECKIN, USERTYPE.NORMAL);
+            List<EventData> eventDataList = Singleton<DataMgr>.Inst.GetEventDataListBy(EVENTPATTERN.CHECKIN, USERTYPE.NORMAL);
             // Rows stop at whichever is shorter, the event data or the cells, so extra data rows
             // or extra cells are ignored.
             for (int i = 0; i < eventDataList.Count && i < _rewardList.Length; ++i)

@@ -64,7 +64,7 @@ public class UIPopupEventAttendWeekly : BasePopup
             // other type.
             _lblTitle.text = Singleton<DataMgr>.Inst.GetStringNameData(eType == USERTYPE.NEWIE ? 102158 /*신규*/ : 102160 /*복귀*/);
 
-            List<EventData> eventDataList = Singleton<DataMgr>.Inst.GetEventDataListBy(masquerade_netmodule.Event.EVENTPATTERN.CONTINUOUSCHECKIN, eType);
+            List<EventData> eventDataList = Singleton<DataMgr>.Inst.GetEventDataListBy(EVENTPATTERN.CONTINUOUSCHECKIN, eType);
             // Init returns false when this user type has no consecutive check-in data.
             if (eventDataList.Count <= 0)
             {

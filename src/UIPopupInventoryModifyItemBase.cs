@@ -325,7 +325,7 @@ public class UIPopupInventoryModifyItemBase : BasePopup
     private void refreshInvenItemCount()
     {
         int invenItemCount = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetInventoryItemCount();
-        int invenMaxInvenItemCount = (int)Singleton<DataMgr>.Inst.GetFormulaValue(ClientAndMaster.FORMULA.DISPLAYINVENTORY_MAX);
+        int invenMaxInvenItemCount = (int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.DISPLAYINVENTORY_MAX);
 
         // The count turns red once it reaches the formula maximum; for example, 200/200 is red and
         // 199/200 is white.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Util;
+using static Util;
 
 //-------------------------------------------------------------------------------
 // 채굴소 : 방어 파티 설정

@@ -392,7 +392,7 @@ public class UIPopupSkill : BasePopup
 		{
 			float temp = 0;
 			// Ability groups end at the first NONE type.
-			if (_info.Data.StructABILITYGROUP[i].Ability_Type == ABILITY_TYPE.NONE) break;
+			if (_info.Data.StructABILITYGROUP[i].Ability_Type == ABILITY.NONE) break;
 			for (int j = 0; j < _info.Data.StructABILITYGROUP[i].Ability_Arg.Length; ++j)
 			{
 				if (_info.Data.StructABILITYGROUP[i].Ability_Arg[j] != 0)
@@ -925,7 +925,7 @@ public class UIPopupSkill : BasePopup
 		{
 			// lv up
 			if (Singleton<DataMgr>.Inst.GetExpData(i).
-				StructCLASSSTATGROUP[ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.CharProp.CharClass - PLAYERCLASS.KNIGHT].GetSkill ==
+				StructCLASSSTATGROUP[ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.CharProp.CharClass - CHARACTERCLASS.LAMBAST].GetSkill ==
 				client.Data.Index)
 			{
 				Lv = (byte)i;
@@ -942,7 +942,7 @@ public class UIPopupSkill : BasePopup
 		{
 			// lv up
 			if (Singleton<DataMgr>.Inst.GetExpData(i).
-				StructCLASSSTATGROUP[ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.CharProp.CharClass - PLAYERCLASS.KNIGHT].GetSkill ==
+				StructCLASSSTATGROUP[ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.CharProp.CharClass - CHARACTERCLASS.LAMBAST].GetSkill ==
 				client.Data.Index)
 			{
 				Lv = (byte)i;

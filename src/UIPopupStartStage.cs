@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 //-- Defines
-using CHARACTERCLASS = PcData.CHARACTERCLASS;
 
 /// <summary>
 /// Popup shown before entering a stage: stage name and story, recommended versus own attack and
@@ -299,7 +298,7 @@ public class UIPopupStartStage : BasePopup
 		{
 			return;
 		}
-		if(GlobalFunction.CheckFullGoodsByContentAction(new DelegateMsgBoxResult(deleCheckFullGoods), DATA.REWARDTYPE.GOLD, DATA.REWARDTYPE.RUBY))
+		if(GlobalFunction.CheckFullGoodsByContentAction(new DelegateMsgBoxResult(deleCheckFullGoods), REWARDTYPE.GOLD, REWARDTYPE.RUBY))
 		{
 			return;
 		}
@@ -357,7 +356,7 @@ public class UIPopupStartStage : BasePopup
 		// unchanged.
 		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetCurrSpot().StageID = _targetStageID;
 
-		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType = GameMgr.STAGE_TYPE.Normal;
+		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType = STAGE_TYPE.Normal;
 
 		// -1 means no quest when no quest info was passed.
 		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.QuestID = -1;
@@ -389,7 +388,7 @@ public class UIPopupStartStage : BasePopup
 		}
 
 		// 클라가 막지는 않지만.. 디자이너 요청으로 막아 놓음.
-		if (Singleton<DataMgr>.Inst.GetFormulaValue(DATA.FORMULA.BREPEATBATTLE) == 0)
+		if (Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.BREPEATBATTLE) == 0)
 		{
 			_goRepeatBattleBtn.SetActive(false);
 			_sprRepeatBattleDisable.gameObject.SetActive(false);

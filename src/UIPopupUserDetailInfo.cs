@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 // Reference
-using CHARACTERCLASS = PcData.CHARACTERCLASS;
 
 /// <summary>
 /// Profile popup for the local player, or for another player when a preset is passed as the first

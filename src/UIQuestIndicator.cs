@@ -220,7 +220,7 @@ public class UIQuestIndicator : MonoBehaviour
 			_uiSpotMgr.SetCurrSpot(_uiSpot);
 
 		// 스팟 타입이 도시라면
-		if(_fieldmapspot != null && _fieldmapspot.Data.SpotType == SPOTCATEGORY.FLOW && LobbyInfo.CurrLobbyPage != "UICity")
+		if(_fieldmapspot != null && _fieldmapspot.Data.SpotType == SPOTTYPE.CITY && LobbyInfo.CurrLobbyPage != "UICity")
 		{
 			LobbyInfo.NextLobbyPage = "UICity";
 			ImmortalMonoBehaviourSingleton<Loading>.Inst.LoadLobby(MYSPACE.Lobby, _fieldmapspot.Data.Theme);

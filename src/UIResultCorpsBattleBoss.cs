@@ -417,7 +417,7 @@ public class UIResultCorpsBattleBoss : MonoBehaviour
 				if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mActiveSkillID[i] == 0)
 				{
 					masquerade_netmodule.Res_Preset_InstallSkill res_Preset_InstallSkill = new masquerade_netmodule.Res_Preset_InstallSkill();
-					res_Preset_InstallSkill = NetModule.Preset_InstallSkill(SkillType.ACTIVE, (byte)i, newskillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
+					res_Preset_InstallSkill = NetModule.Preset_InstallSkill((byte)SKILL_TYPE.ACITVE, (byte)i, newskillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
 					// If the install fails, the loop tries the next empty slot.
 					if (res_Preset_InstallSkill != null && res_Preset_InstallSkill.mResult == 0)
 					{
@@ -434,7 +434,7 @@ public class UIResultCorpsBattleBoss : MonoBehaviour
 				if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPassiveSkillID[j] == 0)
 				{
 					masquerade_netmodule.Res_Preset_InstallSkill res_Preset_InstallSkill2 = new masquerade_netmodule.Res_Preset_InstallSkill();
-					res_Preset_InstallSkill2 = NetModule.Preset_InstallSkill(SkillType.PASSIVE, (byte)j, newskillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
+					res_Preset_InstallSkill2 = NetModule.Preset_InstallSkill((byte)SKILL_TYPE.PASSIVE, (byte)j, newskillindex, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPresetID);
 					if (res_Preset_InstallSkill2 != null && res_Preset_InstallSkill2.mResult == 0)
 					{
 						ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo.mPassiveSkillID[j] = (int)res_Preset_InstallSkill2.mSkillID;

@@ -563,7 +563,7 @@ public class UIResultNormalStage : MonoBehaviour
 		// Combo rewards show only if at least one goal is not NONE; an empty goal array hides
 		// them.
 		for (int i = 0 ; i < stageData.ComboGoal.Length ; i++ ) {
-			if(stageData.ComboGoal[i] != STAGECOMBO_TYPE.NONE)
+			if(stageData.ComboGoal[i] != STAGECOMBO.NONE)
 			{
 				return true;
 			}

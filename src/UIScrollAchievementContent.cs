@@ -252,7 +252,7 @@ public class UIScrollAchievementContent : UIScrollListBase
     /// </summary>
     private bool isBitValue(AchievementData achievementData)
     {
-        if (achievementData.Argu2_Type != ConditionConstraintType.NONE)
+        if (achievementData.Argu2_Type != OBJARGUMENT.NONE)
         {
             for (int i = 0; i < achievementData.Argu2_Value.Length; i++)
             {

@@ -85,7 +85,7 @@ public class UISkillSubAblityInfo : MonoBehaviour {
 	/// because it is dereferenced before any check.
 	/// </summary>
 	public void InitPassiveSkill(PassiveSkillData skill, int SubAblityIndex, bool IsMaxLv = false) {
-		if (PASSIVE_ABILITY.None == skill.StructABILITYGROUP[SubAblityIndex].Ability_Type) {
+		if (ABILITY.NONE == skill.StructABILITYGROUP[SubAblityIndex].Ability_Type) {
 			gameObject.SetActive(false);
 			return;
 		}

@@ -43,7 +43,7 @@ public class UITutorial : MonoBehaviour
 	{
 		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.MySpace != MYSPACE.InGame)
 			return;
-		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType != WAVEMODE.NORMAL)
+		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType != STAGE_TYPE.Normal)
 			return;
 		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetCurrSpot().Data.SpotType != SPOTTYPE.MAIN)
 			return;
@@ -260,7 +260,7 @@ public class UITutorial : MonoBehaviour
 	{
 		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.MySpace != MYSPACE.InGame)
 			return false;
-		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType != WAVEMODE.NORMAL)
+		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType != STAGE_TYPE.Normal)
 			return false;
 		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetCurrSpot().Data.SpotType != SPOTTYPE.TUTORIAL)
 			return false;

@@ -797,6 +797,17 @@ namespace masquerade_netmodule
 		public int mAttendUserCnt;
 		public byte mStatus;
 		public byte mFirstJoin;
+
+		/// <summary>
+		/// mStatus: 1 corps battle, 2 its reward, 3 boss battle, 4 its reward.
+		/// </summary>
+		public enum ECorpBattleStage
+		{
+			Progress = 1,
+			ProgressOver = 2,
+			AppearBossMsg = 3,
+			BossAppearOver = 4,
+		}
 	}
 
 	public class CorpBattleUser

@@ -25,6 +25,14 @@ namespace masquerade_netmodule
 		/// Not initialized, so it can be null when no defender is assigned.
 		/// </summary>
 		public MineUserInfo mineDefenserInfo;
+
+		/// <summary>
+		/// MINE is an empty mine slot ready to be dug (MINE_TYPE.EMPTY).
+		/// </summary>
+		public enum MineType
+		{
+			MINE = (int)MINE_TYPE.EMPTY,
+		}
 	}
 
 	//도굴꾼 정보.
