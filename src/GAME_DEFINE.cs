@@ -964,11 +964,6 @@ public delegate void OnRequestUI();
 		METAL,
 	};
 
-	public enum EFFECTDUMMY
-	{
-		None,
-	};
-
 	/// <summary>
 	/// Element values double as string IDs of the element names, in their own block from 141000.
 	/// </summary>

@@ -28,7 +28,7 @@ public class UIGameSetItemAbilityInfo : MonoBehaviour
 			// extra abilities beyond the label count are dropped.
 			for(int i = 0; i < _values.Length && i < pSetData.StructSETABILITY.Length; i++)
 			{
-				if(pSetData.StructSETABILITY[i].SetAbility_Type == ePropertyType.NONE)
+				if(pSetData.StructSETABILITY[i].SetAbility_Type == ABILITY.NONE)
 					continue;
 
 				_values[resultLabelIndex].gameObject.SetActive(true);

@@ -27,11 +27,14 @@ namespace masquerade_netmodule
 		public MineUserInfo mineDefenserInfo;
 
 		/// <summary>
-		/// MINE is an empty mine slot ready to be dug (MINE_TYPE.EMPTY).
+		/// The same byte as MINE_TYPE: MINE is an empty mine slot ready to be dug, PLUNDER a mine
+		/// being plundered; PVP has no MINE_TYPE name and takes the next free value.
 		/// </summary>
 		public enum MineType
 		{
 			MINE = (int)MINE_TYPE.EMPTY,
+			PLUNDER = (int)MINE_TYPE.PLUNDER,
+			PVP = (int)MINE_TYPE.INFINITY + 1,
 		}
 	}
 
