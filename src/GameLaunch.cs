@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Link between the logo screen and the launcher in the first scene. The logo hands over its
+/// server-info label through Ready once its splash is done; the launcher shows the server info
+/// through ShowServerInfo. Ready starts a launcher when the scene has none yet.
+/// </summary>
+public class GameLaunch
+{
+	public delegate void DelegateShowServerInfo(bool show, string info);
+
+	private DelegateShowServerInfo _showServerInfo = null;
+
+	public void Ready(DelegateShowServerInfo showServerInfo)
+	{
+		_showServerInfo = showServerInfo;
+
+		if (Object.FindObjectOfType<GameLaunchTool>() == null)
+		{
+			new GameObject("GameLaunchTool").AddComponent<GameLaunchTool>();
+		}
+	}
+
+	/// <summary>
+	/// Nothing is shown before the logo has called Ready.
+	/// </summary>
+	public static void ShowServerInfo(bool show, string info)
+	{
+		DelegateShowServerInfo showServerInfo = Singleton<GameLaunch>.Inst._showServerInfo;
+		if (showServerInfo != null)
+		{
+			showServerInfo(show, info);
+		}
+	}
+}
