@@ -224,7 +224,18 @@ namespace GameServer
 				w.writeInt(q.Seq);
 				if (_handlers.TryGetValue(q.Id, out handler))
 				{
-					handler(q, w);
+					long bodyStart = w.GetMemoryStream().Position;
+					try
+					{
+						handler(q, w);
+					}
+					catch (Exception e) when (e is EndOfStreamException || e is IOException || e is ArgumentException)
+					{
+						// A request shorter or other than its fn_ writes: answered with an error, not dropped.
+						_host.Log(_name + ": request id " + q.Id + " could not be read (" + e.Message + "), answered with error " + GameHandlers.UnhandledRequest);
+						w.GetMemoryStream().Position = bodyStart;
+						w.writeInt(GameHandlers.UnhandledRequest);
+					}
 				}
 				else
 				{
