@@ -609,8 +609,8 @@ public class HiveMgr : ImmortalMonoBehaviourSingleton<HiveMgr>
                     // The callback receives VID and UID from the last platform login, together
                     // with the session token just received.
                     UserInfo.SessionToken = arg.ContainsKey("sessionToken") ? arg["sessionToken"] as string : null;
-                    bool isAuthorized = arg.ContainsKey("isAuthorized") ? (bool)arg["isAuthorized"] : false;
-                    if (isAuthorized && HiveMgrCallback.OnFacebookLoginResult != null)
+                    bool isFacebookAuthorized = arg.ContainsKey("isAuthorized") ? (bool)arg["isAuthorized"] : false;
+                    if (isFacebookAuthorized && HiveMgrCallback.OnFacebookLoginResult != null)
                     {
                         HiveMgrCallback.OnFacebookLoginResult(UserInfo.VID, UserInfo.UID,
                                                                 UserInfo.SessionToken, OSType, 

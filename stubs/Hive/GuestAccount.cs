@@ -18,18 +18,10 @@ namespace C2SModule
 		public string UID;
 		public string LoginType;
 
+		/// <summary>In the persistent data folder, beside PlayerPrefs.</summary>
 		internal static string FilePath
 		{
-			get { return Path.Combine(PersistentFolder(), FileName); }
-		}
-
-		static string PersistentFolder()
-		{
-			string folder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
-			if (string.IsNullOrEmpty(folder))
-				folder = Path.Combine(Path.GetTempPath(), "game-persistent");
-			Directory.CreateDirectory(folder);
-			return folder;
+			get { return Path.Combine(UnityEngine.Application.persistentDataPath, FileName); }
 		}
 
 		internal static GuestAccount Load()
