@@ -118,7 +118,7 @@ public class UIPopupAchievement : BasePopup
 			return;
 		}
 			
-		if(Result.mResult != (int) ResultCode.SUCCESS) 
+		if(Result.mResult != (int) ERROR.SUCCESS) 
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(Result.mResult);
 			return;
@@ -200,7 +200,7 @@ public class UIPopupAchievement : BasePopup
     /// </summary>
     private bool isBitValue(AchievementData achievementData)
 	{
-		if(achievementData.Argu2_Type != MISSION_ARGU2.NONE)
+		if(achievementData.Argu2_Type != OBJARGUMENT.NONE)
 		{
 			for(int i=0; i<achievementData.Argu2_Value.Length; ++i)
 			{
@@ -331,7 +331,7 @@ public class UIPopupAchievement : BasePopup
 			return;
 		}
 			
-		if(ret.mResult != (int) ResultCode.SUCCESS) 
+		if(ret.mResult != (int) ERROR.SUCCESS) 
 		{
 			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(ret.mResult);	
 			this._onClick_TakeReward = false;

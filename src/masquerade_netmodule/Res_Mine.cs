@@ -25,6 +25,17 @@ namespace masquerade_netmodule
 		/// Not initialized, so it can be null when no defender is assigned.
 		/// </summary>
 		public MineUserInfo mineDefenserInfo;
+
+		/// <summary>
+		/// The same byte as MINE_TYPE: MINE is an empty mine slot ready to be dug, PLUNDER a mine
+		/// being plundered; PVP has no MINE_TYPE name and takes the next free value.
+		/// </summary>
+		public enum MineType
+		{
+			MINE = (int)MINE_TYPE.EMPTY,
+			PLUNDER = (int)MINE_TYPE.PLUNDER,
+			PVP = (int)MINE_TYPE.INFINITY + 1,
+		}
 	}
 
 	//도굴꾼 정보.
