@@ -134,7 +134,7 @@ namespace UnityEngine
 		static void Fill(object target, GameObject owner, int depth)
 		{
 			if (target is Transform) return;
-			foreach (var f in Cloner.Fields(target.GetType(), false))
+			foreach (var f in Cloner.Fields(target.GetType(), false, true))
 			{
 				if (f.GetValue(target) != null) continue;
 				Type ft = f.FieldType;

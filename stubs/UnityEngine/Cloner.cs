@@ -18,7 +18,7 @@ namespace UnityEngine
 			if (srcGo == null)
 			{
 				var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<object, object>(), true);
+				CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), true);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -36,7 +36,7 @@ namespace UnityEngine
 			rt.localPosition = st.localPosition; rt.localRotation = st.localRotation; rt.localScale = st.localScale;
 			if (parent != null) rt.SetParent(parent, false);
 			if (place.HasValue) { rt.position = place.Value.pos; rt.rotation = place.Value.rot; }
-			else if (parent != null && worldSpace) { rt.position = st.position; rt.rotation = st.rotation; }
+			else if (parent == null || worldSpace) { rt.position = st.position; rt.rotation = st.rotation; }
 			// the copies join the scene now: Awake/OnEnable as Unity does on instantiation
 			foreach (var g in made) { g.m_asset = false; Engine.objects.Add(g); }
 			foreach (var g in made)
@@ -75,17 +75,32 @@ namespace UnityEngine
 
 		// Fields copied: the game's serialized ones (public or [SerializeField], not [NonSerialized]);
 		// for the stand-ins' own types (engine, NGUI) every field, as their state lives in them.
-		internal static IEnumerable<FieldInfo> Fields(Type type, bool all)
+		internal static IEnumerable<FieldInfo> Fields(Type type, bool all, bool serializedOnly = false)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
-				bool allHere = all || IsEngineType(t);
+				bool allHere = !serializedOnly && (all || IsEngineType(t));
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly && !allHere) continue;
-					if (allHere || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized)) yield return f;
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType.IsPointer) continue;
+					if (allHere) { if (!(typeof(IDictionary).IsAssignableFrom(f.FieldType) || IsSet(f.FieldType))) yield return f; continue; }
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (Serialized(f.FieldType, 0)) yield return f;
 				}
 			}
+		}
+
+		static bool IsSet(Type t) => t.IsGenericType && t.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ISet<>));
+
+		// the kinds of field Unity serializes (others keep the copy's own initial value)
+		static bool Serialized(Type t, int depth)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (depth > 1) return false;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType(), depth + 1);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0], depth + 1);
+			if (t.IsValueType) return t.IsSerializable || t.Namespace == "UnityEngine";
+			return t.IsSerializable && !t.IsAbstract && !t.IsGenericType && !typeof(IEnumerable).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		static void CopyFields(object src, object dst, Dictionary<object, object> map, bool all)

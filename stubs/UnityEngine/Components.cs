@@ -126,7 +126,7 @@ namespace UnityEngine
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public class Camera : Behaviour
 	{
-		static readonly List<Camera> s_all = new List<Camera>();
+		internal static readonly List<Camera> s_all = new List<Camera>();
 		public Camera() { s_all.Add(this); }
 		public static Camera main => s_all.FirstOrDefault(c => c != null && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera"));
 		public static Camera current => main;

@@ -333,6 +333,7 @@ namespace UnityEngine
 			Time.ResetClock();
 			PlayerPrefs.Forget();
 			Resources.Forget();
+			Camera.s_all.Clear();
 		}
 	}
 }
