@@ -124,7 +124,7 @@ namespace UnityEngine
 	{
 		public static Touch[] touches => new Touch[0];
 		public static int touchCount => 0;
-		public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index), "no touches");
+		public static Touch GetTouch(int index) => default;
 		public static bool multiTouchEnabled { get; set; }
 		public static bool touchSupported => true;
 		public static Vector3 mousePosition => Vector3.zero;

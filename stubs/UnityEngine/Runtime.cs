@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public const float Step = 1f / 30f;
-		static float s_time, s_unscaled, s_delta;
+		static float s_time, s_unscaled, s_delta = Step;
 		internal static float levelLoadTime;
 		public static float timeScale { get; set; } = 1f;
 		public static float deltaTime => s_delta;
@@ -30,7 +30,7 @@ namespace UnityEngine
 			s_time += s_delta;
 			s_unscaled += Step;
 		}
-		internal static void ResetClock() { s_time = s_unscaled = s_delta = levelLoadTime = 0; timeScale = 1f; frameCount = 0; }
+		internal static void ResetClock() { s_time = s_unscaled = levelLoadTime = 0; s_delta = Step; timeScale = 1f; frameCount = 0; }
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
