@@ -31,6 +31,13 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture t) => m_props[name] = t;
 		public Texture GetTexture(string name) => m_props.TryGetValue(name, out var v) ? v as Texture : null;
 		public void SetVector(string name, Vector4 v) => m_props[name] = v;
+		public Vector4 GetVector(string name) => m_props.TryGetValue(name, out var v) && v is Vector4 x ? x : Vector4.zero;
+		public void SetTextureOffset(string name, Vector2 offset) => m_props[name + "_ST_offset"] = offset;
+		public Vector2 GetTextureOffset(string name) => m_props.TryGetValue(name + "_ST_offset", out var v) && v is Vector2 x ? x : Vector2.zero;
+		public void SetTextureScale(string name, Vector2 scale) => m_props[name + "_ST_scale"] = scale;
+		public Vector2 GetTextureScale(string name) => m_props.TryGetValue(name + "_ST_scale", out var v) && v is Vector2 x ? x : Vector2.one;
+		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+		public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 	}
 	public class Texture : Object
 	{
@@ -242,7 +249,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
-		public float length { get; set; } = 1f;
+		public float length { get; set; }
 		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
@@ -250,26 +257,57 @@ namespace UnityEngine
 		public void AddEvent(AnimationEvent evt) => m_events.Add(evt);
 		public void SampleAnimation(GameObject go, float time) { }
 	}
-	public class AnimationState
+	public class TrackedReference
 	{
+		public static implicit operator bool(TrackedReference r) => !ReferenceEquals(r, null);
+	}
+	// a state plays on the virtual clock from Play until its clip's length has passed (looping states go on)
+	public class AnimationState : TrackedReference
+	{
+		float m_time, m_start;
+		bool m_enabled;
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
-		public bool enabled { get; set; }
 		public float weight { get; set; } = 1f;
 		public float speed { get; set; } = 1f;
-		public float time { get; set; }
-		public float length => clip != null ? clip.length : 0f;
-		public float normalizedTime { get => length > 0 ? time / length : 0f; set => time = value * length; }
 		public WrapMode wrapMode { get; set; }
 		public int layer { get; set; }
 		public AnimationBlendMode blendMode { get; set; }
+		public float length => clip != null ? clip.length : 0f;
+		bool Loops => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever;
+		float Speed => speed == 0 ? 1f : speed;
+		void Tick()
+		{
+			if (!m_enabled) return;
+			float t = (Time.time - m_start) * speed;
+			if (!Loops && t >= length) { m_time = length; m_enabled = false; }
+			else m_time = t;
+		}
+		internal void Begin() { m_time = 0; m_start = Time.time; m_enabled = true; }
+		public bool enabled
+		{
+			get { Tick(); return m_enabled; }
+			set { m_enabled = value; if (value) m_start = Time.time - m_time / Speed; }
+		}
+		public float time
+		{
+			get { Tick(); return m_time; }
+			set { m_time = value; m_start = Time.time - value / Speed; }
+		}
+		public float normalizedTime
+		{
+			get { float t = time; return length > 0 ? t / length : (m_enabled ? 0f : 1f); }
+			set => time = value * length;
+		}
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
 	}
+	// clips the asset didn't bring are blank (length 0), so asking for any state works as on a full prefab
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
-		public AnimationClip clip { get; set; }
+		AnimationClip m_clip;
+		public AnimationClip clip { get => m_clip ?? (m_clip = new AnimationClip { name = "" }); set => m_clip = value; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public bool animatePhysics { get; set; }
@@ -277,44 +315,38 @@ namespace UnityEngine
 		public AnimationState this[string name] => State(name);
 		AnimationState State(string name)
 		{
+			name = name ?? "";
 			var s = m_states.FirstOrDefault(x => x.name == name);
-			if (s == null && clip != null && clip.name == name) { s = new AnimationState { name = name, clip = clip, wrapMode = clip.wrapMode }; m_states.Add(s); }
+			if (s == null)
+			{
+				var c = clip.name == name ? clip : new AnimationClip { name = name };
+				s = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
+				m_states.Add(s);
+			}
 			return s;
 		}
 		public IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();
 		public int GetClipCount() => m_states.Count;
-		public AnimationClip GetClip(string name) => State(name)?.clip;
+		public AnimationClip GetClip(string name) => State(name).clip;
 		public void AddClip(AnimationClip c, string newName)
 		{
 			m_states.RemoveAll(x => x.name == newName);
 			m_states.Add(new AnimationState { name = newName, clip = c, wrapMode = c.wrapMode });
 		}
+		public void AddClip(AnimationClip c, string newName, int firstFrame, int lastFrame) => AddClip(c, newName);
 		public void RemoveClip(string name) => m_states.RemoveAll(x => x.name == name);
 		public void RemoveClip(AnimationClip c) => m_states.RemoveAll(x => x.clip == c);
 
-		// playing is held as state: a state plays from Play until its clip length has passed (on the virtual clock)
-		float m_startedAt;
-		AnimationState m_current;
-		void Advance()
-		{
-			if (m_current == null || !m_current.enabled) return;
-			float t = (Time.time - m_startedAt) * m_current.speed;
-			if (m_current.wrapMode == WrapMode.Loop || m_current.wrapMode == WrapMode.PingPong || m_current.wrapMode == WrapMode.ClampForever) m_current.time = t;
-			else if (t >= m_current.length) { m_current.time = m_current.length; m_current.enabled = false; }
-			else m_current.time = t;
-		}
-		public bool isPlaying { get { Advance(); return m_current != null && m_current.enabled; } }
-		public bool IsPlaying(string name) { Advance(); return m_current != null && m_current.enabled && m_current.name == name; }
-		public bool Play() => clip != null && Play(clip.name);
+		public bool isPlaying => m_states.Any(x => x.enabled);
+		public bool IsPlaying(string name) => m_states.Any(x => x.name == name && x.enabled);
+		public bool Play() => Play(clip.name);
 		public bool Play(PlayMode mode) => Play();
 		public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
 		public bool Play(string name, PlayMode mode)
 		{
 			var s = State(name);
-			if (s == null) return false;
-			foreach (var x in m_states) x.enabled = false;
-			s.enabled = true; s.time = 0;
-			m_current = s; m_startedAt = Time.time;
+			foreach (var x in m_states) if (x != s) x.enabled = false;
+			s.Begin();
 			return true;
 		}
 		public void CrossFade(string name) => Play(name);
@@ -330,10 +362,10 @@ namespace UnityEngine
 		public void Blend(string name) { }
 		public void Blend(string name, float targetWeight) { }
 		public void Blend(string name, float targetWeight, float fadeLength) { }
-		public void Stop() { foreach (var x in m_states) x.enabled = false; m_current = null; }
-		public void Stop(string name) { var s = State(name); if (s != null) s.enabled = false; if (m_current == s) m_current = null; }
-		public void Rewind() { foreach (var x in m_states) x.time = 0; m_startedAt = Time.time; }
-		public void Rewind(string name) { var s = State(name); if (s != null) s.time = 0; if (m_current == s) m_startedAt = Time.time; }
+		public void Stop() { foreach (var x in m_states) x.enabled = false; }
+		public void Stop(string name) => State(name).enabled = false;
+		public void Rewind() { foreach (var x in m_states) x.time = 0; }
+		public void Rewind(string name) => State(name).time = 0;
 		public void Sample() { }
 	}
 	public class Animator : Behaviour
