@@ -82,12 +82,27 @@ namespace UnityEngine
 				bool allHere = !serializedOnly && (all || IsEngineType(t));
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType.IsPointer) continue;
+					if (f.FieldType.IsPointer) continue;
 					if (allHere) { if (!(typeof(IDictionary).IsAssignableFrom(f.FieldType) || IsSet(f.FieldType))) yield return f; continue; }
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					if (Serialized(f.FieldType, 0)) yield return f;
 				}
 			}
+		}
+
+		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		static Delegate Rebind(Delegate d, Dictionary<object, object> map)
+		{
+			Delegate result = null;
+			foreach (var part in d.GetInvocationList())
+			{
+				Delegate one = part;
+				if (part.Target is Object o && map.TryGetValue(o, out var copy))
+					one = Delegate.CreateDelegate(part.GetType(), copy, part.Method, false) ?? part;
+				result = Delegate.Combine(result, one);
+			}
+			return result;
 		}
 
 		static bool IsSet(Type t) => t.IsGenericType && t.GetInterfaces().Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ISet<>));
@@ -113,9 +128,9 @@ namespace UnityEngine
 		{
 			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
 			if (v is Object u) return map.TryGetValue(u, out var m) ? m : u;
-			if (v is Delegate || depth > 8) return v;
+			if (v is Delegate d) return Rebind(d, map);
 			Type t = v.GetType();
-			if (t.IsValueType) return v;
+			if (t.IsValueType || depth > 8) return v;
 			if (v is Array a)
 			{
 				var na = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -127,6 +142,13 @@ namespace UnityEngine
 				var nl = (IList)Activator.CreateInstance(t);
 				foreach (var e in (IList)v) nl.Add(CopyValue(e, map, depth + 1));
 				return nl;
+			}
+			if (IsEngineType(t) && !(v is IEnumerable))
+			{
+				// the stand-ins' own helper objects (e.g. NGUI's EventDelegate) are copied with callbacks re-aimed at the copies
+				var n = s_memberwise.Invoke(v, null);
+				foreach (var f in Fields(t, true)) f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
+				return n;
 			}
 			if (t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null && !(v is IEnumerable))
 			{

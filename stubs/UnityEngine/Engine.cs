@@ -331,6 +331,7 @@ namespace UnityEngine
 			pendingLevel = null; pendingLevelOp = null; loadedLevel = ""; quit = false;
 			s_firstFrame = true;
 			Time.ResetClock();
+			Application.Forget();
 			PlayerPrefs.Forget();
 			Resources.Forget();
 			Camera.s_all.Clear();

@@ -104,6 +104,7 @@ namespace UnityEngine
 		public static string companyName { get; set; } = "Company";
 
 		static string s_persistent;
+		internal static void Forget() { s_persistent = null; }
 		public static string persistentDataPath
 		{
 			get
