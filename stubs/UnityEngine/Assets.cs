@@ -204,33 +204,77 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
+	// A bundle is a folder of asset files, a zip whose entries are the asset paths, or a single asset file.
 	public class AssetBundle : Object
 	{
 		string m_path;
+		Dictionary<string, byte[]> m_zip;
+
 		public static AssetBundle LoadFromFile(string path)
 		{
-			if (!File.Exists(path) && !Directory.Exists(path)) Debug.LogWarning("[Engine] asset bundle not found, placeholders are used: " + path);
-			return new AssetBundle { m_path = path, name = Path.GetFileName(path) };
+			if (!File.Exists(path) && !Directory.Exists(path)) { Debug.LogWarning("[Engine] no asset bundle at " + path); return null; }
+			var ab = new AssetBundle { m_path = path, name = Path.GetFileName(path) };
+			if (File.Exists(path))
+			{
+				try
+				{
+					using (var zip = System.IO.Compression.ZipFile.OpenRead(path))
+					{
+						ab.m_zip = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+						foreach (var e in zip.Entries)
+						{
+							if (e.FullName.EndsWith("/")) continue;
+							using (var st = e.Open()) using (var ms = new MemoryStream()) { st.CopyTo(ms); ab.m_zip[e.FullName.Replace('\\', '/')] = ms.ToArray(); }
+						}
+					}
+				}
+				catch (InvalidDataException) { ab.m_zip = null; }
+			}
+			return ab;
 		}
+
+		(byte[] bytes, string name) Find(string name)
+		{
+			name = name.Replace('\\', '/');
+			if (m_zip != null)
+			{
+				if (m_zip.TryGetValue(name, out var b)) return (b, name);
+				foreach (var kv in m_zip)
+				{
+					string f = kv.Key.Substring(kv.Key.LastIndexOf('/') + 1);
+					if (string.Equals(f, Path.GetFileName(name), StringComparison.OrdinalIgnoreCase)
+						|| string.Equals(Assets.LastSegment(f), Assets.LastSegment(name), StringComparison.OrdinalIgnoreCase) && !Path.HasExtension(name))
+						return (kv.Value, kv.Key);
+				}
+				return (null, null);
+			}
+			string file = null;
+			if (Directory.Exists(m_path)) file = Assets.FindFile(m_path, name) ?? Assets.FindFile(m_path, Path.GetFileName(name));
+			else if (string.Equals(Assets.LastSegment(m_path), Assets.LastSegment(name), StringComparison.OrdinalIgnoreCase)) file = m_path;
+			return file != null ? (File.ReadAllBytes(file), file) : (null, null);
+		}
+
 		public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 		public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 		public Object LoadAsset(string name, Type type)
 		{
-			string file = null;
-			if (Directory.Exists(m_path)) file = Assets.FindFile(m_path, name) ?? Assets.FindFile(m_path, Path.GetFileName(name));
-			else if (File.Exists(m_path) && Assets.LastSegment(m_path) == Assets.LastSegment(name)) file = m_path;
-			Object r = file != null ? Assets.FromFile(file, name, type) : null;
-			return r ?? Assets.Placeholder(name, type);
+			var (bytes, _) = Find(name);
+			string ext = Path.GetExtension(name).ToLowerInvariant();
+			bool text = type.IsAssignableFrom(typeof(TextAsset)) && (type == typeof(TextAsset) || ext == "" || ext == ".bytes" || ext == ".txt" || ext == ".json" || ext == ".xml" || ext == ".csv");
+			if (bytes != null && text) return new TextAsset(bytes, Assets.LastSegment(name));
+			return Assets.Placeholder(name, type);
 		}
 		public Object[] LoadAllAssets()
 		{
-			if (!Directory.Exists(m_path)) return new Object[0];
+			if (m_zip != null) return m_zip.Select(kv => (Object)new TextAsset(kv.Value, Assets.LastSegment(kv.Key))).ToArray();
+			if (!Directory.Exists(m_path)) return new Object[] { new TextAsset(File.ReadAllBytes(m_path), Assets.LastSegment(m_path)) };
 			return Directory.GetFiles(m_path, "*", SearchOption.AllDirectories)
 				.Select(f => (Object)new TextAsset(File.ReadAllBytes(f), Assets.LastSegment(f))).ToArray();
 		}
 		public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets().OfType<T>().ToArray();
-		public string[] GetAllAssetNames() => Directory.Exists(m_path) ? Directory.GetFiles(m_path, "*", SearchOption.AllDirectories) : new string[0];
-		public bool Contains(string name) => Directory.Exists(m_path) && Assets.FindFile(m_path, name) != null;
+		public string[] GetAllAssetNames()
+			=> m_zip != null ? m_zip.Keys.ToArray() : Directory.Exists(m_path) ? Directory.GetFiles(m_path, "*", SearchOption.AllDirectories) : new[] { m_path };
+		public bool Contains(string name) => Find(name).bytes != null;
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
