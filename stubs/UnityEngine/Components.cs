@@ -556,7 +556,9 @@ namespace UnityEngine
 		{
 			int i = Array.IndexOf(s_names, name);
 			if (i >= 0) return i;
-			return string.IsNullOrEmpty(name) ? -1 : 8 + (Math.Abs(name.GetHashCode()) % 24);
+			if (string.IsNullOrEmpty(name)) return -1;
+			int h = 0; foreach (char ch in name) h = (h * 31 + ch) & 0x7FFFFFFF;
+			return 8 + h % 24;
 		}
 		public static string LayerToName(int layer) => layer >= 0 && layer < s_names.Length ? s_names[layer] : "";
 		public static int GetMask(params string[] names) { int m = 0; foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
