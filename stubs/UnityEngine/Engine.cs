@@ -331,8 +331,10 @@ namespace UnityEngine
 			pendingLevel = null; pendingLevelOp = null; loadedLevel = ""; quit = false;
 			s_firstFrame = true;
 			Time.ResetClock();
+			Application.Forget();
 			PlayerPrefs.Forget();
 			Resources.Forget();
+			Camera.s_all.Clear();
 		}
 	}
 }
