@@ -4,11 +4,6 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	/// <summary>
-	/// The button whose onClick list is running.
-	/// </summary>
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	public Color disabledColor = Color.grey;
@@ -43,17 +38,7 @@ public class UIButton : MonoBehaviour
 	/// </summary>
 	protected virtual void OnClick()
 	{
-		if (!isEnabled)
-			return;
-		UIButton prev = current;
-		current = this;
-		try
-		{
+		if (isEnabled)
 			EventDelegate.Execute(onClick);
-		}
-		finally
-		{
-			current = prev;
-		}
 	}
 }

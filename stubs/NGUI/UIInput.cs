@@ -4,11 +4,6 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	/// <summary>
-	/// The input whose onChange list is running.
-	/// </summary>
-	public static UIInput current;
-
 	public UILabel label;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -44,17 +39,7 @@ public class UIInput : MonoBehaviour
 				return;
 			mValue = v;
 			updateLabel();
-
-			UIInput prev = current;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onChange);
-			}
-			finally
-			{
-				current = prev;
-			}
+			EventDelegate.Execute(onChange);
 		}
 	}
 

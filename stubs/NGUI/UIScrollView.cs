@@ -1,6 +1,7 @@
 // NGUI stand-in: UIScrollView, moves its content against its panel's clip region and keeps it within bounds; no input drags it.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement
@@ -97,6 +98,8 @@ public class UIScrollView : MonoBehaviour
 	{
 		mTrans = transform;
 		mPanel = GetComponent<UIPanel>();
+		if (mPanel == null)
+			mPanel = gameObject.AddComponent<UIPanel>();
 	}
 
 	public virtual void Start()

@@ -4,11 +4,6 @@ using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
-	/// <summary>
-	/// The toggle whose onChange list is running.
-	/// </summary>
-	public static UIToggle current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] protected bool mIsActive = false;
@@ -24,16 +19,6 @@ public class UIToggle : MonoBehaviour
 		if (mIsActive == state)
 			return;
 		mIsActive = state;
-
-		UIToggle prev = current;
-		current = this;
-		try
-		{
-			EventDelegate.Execute(onChange);
-		}
-		finally
-		{
-			current = prev;
-		}
+		EventDelegate.Execute(onChange);
 	}
 }

@@ -11,11 +11,6 @@ public abstract class UITweener : MonoBehaviour
 		PingPong,
 	}
 
-	/// <summary>
-	/// The tween whose onFinished list is running.
-	/// </summary>
-	public static UITweener current;
-
 	public Style style = Style.Once;
 
 	/// <summary>
@@ -23,25 +18,15 @@ public abstract class UITweener : MonoBehaviour
 	/// </summary>
 	public AnimationCurve animationCurve;
 
-	public bool ignoreTimeScale = true;
-	public float delay = 0f;
 	public float duration = 1f;
 
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted = false;
-	float mDelayLeft = 0f;
-	float mFactor = 0f;
-	bool mForward = true;
-
 	/// <summary>
 	/// Progress from 0 (from) to 1 (to).
 	/// </summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp(value, 0f, 1f); }
-	}
+	float mFactor = 0f;
+	bool mForward = true;
 
 	float amountPerDelta
 	{
@@ -52,31 +37,17 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Advances by the frame's unscaled time, so UI tweens also run while the game is slowed or paused.
+	/// </summary>
 	void Update()
 	{
-		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-
-		if (!mStarted)
-		{
-			mStarted = true;
-			mDelayLeft = delay;
-		}
-		if (mDelayLeft > 0f)
-		{
-			mDelayLeft -= delta;
-			if (mDelayLeft > 0f)
-				return;
-			delta = -mDelayLeft;
-		}
-
-		mFactor += amountPerDelta * delta;
+		mFactor += amountPerDelta * RealTime.deltaTime;
 
 		if (style == Style.Loop)
 		{
-			if (mFactor > 1f)
+			if (mFactor > 1f || mFactor < 0f)
 				mFactor -= Mathf.FloorToInt(mFactor);
-			else if (mFactor < 0f)
-				mFactor += 1f - Mathf.FloorToInt(mFactor + 1f);
 		}
 		else if (style == Style.PingPong)
 		{
@@ -98,17 +69,7 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = Mathf.Clamp(mFactor, 0f, 1f);
 			Sample(mFactor, true);
 			enabled = false;
-
-			UITweener prev = current;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onFinished);
-			}
-			finally
-			{
-				current = prev;
-			}
+			EventDelegate.Execute(onFinished);
 		}
 		else
 		{
@@ -119,7 +80,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>
 	/// Applies the value at the given progress.
 	/// </summary>
-	public void Sample(float factor, bool isFinished)
+	protected void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp(factor, 0f, 1f);
 		if (animationCurve != null && animationCurve.length > 0)
@@ -142,7 +103,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>
 	/// Runs the tween on from where it is, towards `to` or back towards `from`.
 	/// </summary>
-	public void Play(bool forward)
+	void Play(bool forward)
 	{
 		mForward = forward;
 		enabled = true;
@@ -153,7 +114,6 @@ public abstract class UITweener : MonoBehaviour
 	/// </summary>
 	public void ResetToBeginning()
 	{
-		mStarted = false;
 		mFactor = mForward ? 0f : 1f;
 		Sample(mFactor, false);
 	}
@@ -184,7 +144,6 @@ public abstract class UITweener : MonoBehaviour
 		if (comp == null)
 			comp = go.AddComponent<T>();
 
-		comp.mStarted = false;
 		comp.mForward = true;
 		comp.mFactor = 0f;
 		comp.duration = duration;
