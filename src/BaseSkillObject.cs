@@ -220,7 +220,7 @@ public class BaseSkillObject : MonoBehaviour
             MonoBehaviourSingleton<CameraController>.Inst.OnShake(this._fxData.EventCameraShakeInfo);
     }
 
-    protected void OnHitEvent(CommonChar victim, int hitCount)
+    protected void OnHitEvent(CommonChar victim, int hitCount = 1)
     {
         // Hit callbacks fire only for a real victim; a null victim triggers no energy, no combo
         // and no follow-up passive skill.

@@ -462,7 +462,7 @@ public class CharacterProperty
         else
             return (Attack + _abilityMgr.INC_ATTACK) * (1 + _abilityMgr.MULTIPLY_ATTACK);
     }
-    public float GetBaseArmorPower( bool isPvP, bool isCorpsBattle, bool isBoss)
+    public float GetBaseArmorPower( bool isPvP = false, bool isCorpsBattle = false, bool isBoss = false)
     {
         // Same priority order as GetAttackPower: only one of the PvP, corps or boss armor bonuses
         // is ever added.

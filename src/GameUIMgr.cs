@@ -218,7 +218,7 @@ public class GameUIMgr : ImmortalMonoBehaviourSingleton<GameUIMgr>
             _tooltipBuff.gameObject.SetActive(false);
         }
 
-        ImmortalMonoBehaviourSingleton<Loading>.Inst.LoadLobby(MYSPACE.Title);
+        ImmortalMonoBehaviourSingleton<Loading>.Inst.LoadLobby(MYSPACE.Title, THEME.NONE);
     }
 
     //--------------------------------------------------------------------------------------------------

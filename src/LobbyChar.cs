@@ -43,7 +43,7 @@ public class LobbyChar : MonoBehaviour
 		PlayIdleAnim();
 	}
 
-	public void InitData(int slotIndex, CHARACTERCLASS charClass, int maskID, string assetBundleName, string defaultSkinName, bool showSelectClass, DelegateInt callbackSelectClass, bool dontPlayIdle = false, DefaultDelegate callbackFinishChange = null)
+	public void InitData(int slotIndex, CHARACTERCLASS charClass, int maskID, string assetBundleName, string defaultSkinName, bool showSelectClass, DelegateInt callbackSelectClass = null, bool dontPlayIdle = false, DefaultDelegate callbackFinishChange = null)
 	{
 		_slotIndex = slotIndex;
 		_onSelectClass = callbackSelectClass;

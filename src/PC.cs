@@ -265,7 +265,7 @@ public class PC : CommonChar
 	//End Function
 
 	#region AI
-	public void CreateAI(bool isPVP, bool isEnemy)
+	public void CreateAI(bool isPVP, bool isEnemy = false)
 	{
 		if (_aiPC != null)
 		{

@@ -551,7 +551,7 @@ public class SkillMgr {
 			skillComp.OnFinishSkill += onFinishSkill;
 			if(_owner.CharProp.CharClass != CHARACTERCLASS.NPC)
 			{
-				if(MonoBehaviourSingleton<InGameMain>.Inst.GamePlayer == _owner as PlayerChar)
+				if(MonoBehaviourSingleton<InGameMain>.Inst.GamePlayer == _owner as PC)
 				{
 					skillComp.OnHit += MonoBehaviourSingleton<InGameUIHandler>.Inst.OnComboHit;
 				}

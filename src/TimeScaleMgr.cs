@@ -57,7 +57,7 @@ public class TimeScaleMgr
     /// At most one request per type across both lists; a second request of the same type is
     /// ignored, not updated.
     /// </summary>
-    public void AddRequestRestore(TIMESCALE_TYPE timeScaleType, float timeScale)
+    public void AddRequestRestore(TIMESCALE_TYPE timeScaleType, float timeScale = 0.0f)
     {
         if(timeScaleType == TIMESCALE_TYPE.NONE)
         {

@@ -537,7 +537,7 @@ public class UIPopupShopGachaItemOpen : BasePopup
 		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().ItemVersion = val.mItemVersion;
 		for (int j = 0; j < val.mListModifyItem.Count; j++)
 		{
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().ConsumeMaterial(val.mListModifyItem[j].mItemIdx, val.mListModifyItem[j].mItemCount, isShowWarning: true);
+			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().ConsumeMaterial(val.mListModifyItem[j].mItemIdx, val.mListModifyItem[j].mItemCount, isRest: true);
 		}
 		// For a paid draw the shop popup is only told to simulate the ticket count; for a ticket
 		// draw it is told to refresh the real count.

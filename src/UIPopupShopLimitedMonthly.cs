@@ -139,7 +139,7 @@ public class UIPopupShopLimitedMonthly : BasePopup
 		{
 			Debug.Log("##[info] Failed to purchase shop item !!! : errcode : " + err.code);
 			Singleton<UIThrobber>.Inst.HideThrobber();
-			ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(isSuccess: false);
+			ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(isPurchaseSuccess: false);
 			_isProcessingPurchase = false;
 		}
 		else
@@ -161,7 +161,7 @@ public class UIPopupShopLimitedMonthly : BasePopup
 			Debug.Log("##[info] InAppProductList.Proudctreceipt.Quantity : " + InAppProductList.Proudctreceipt.Quantity);
 			string regionCode = string.Empty;
 			float PurchasePriceMicros = 0f;
-			InAppProductList.GetPriceInfo(InAppProductList.Proudctreceipt.PID, out regionCode, out PurchasePriceMicros);
+			InAppProductList.GetPriceInfo(InAppProductList.Proudctreceipt.PID, ref regionCode, ref PurchasePriceMicros);
 			Res_Shop_BuyPackageItem_Money val = NetModule.Shop_BuyPackageItem_Money(_shopIDMonthly, InAppProductList.Proudctreceipt, InAppProductList.Proudctreceipt.Signature, regionCode, PurchasePriceMicros);
 			// On a server failure the purchase is neither finished nor unlocked, so the store
 			// transaction stays pending.
@@ -184,7 +184,7 @@ public class UIPopupShopLimitedMonthly : BasePopup
 				LobbyInfo.General_CityInfo.mNonReadPostCnt += val.mAddPostCount;
 				MonoBehaviourSingleton<LobbyMgr>.Inst.SendMessageToPage("UICityTopMenu", "onSetPostBadge", LobbyInfo.General_CityInfo.mNonReadPostCnt);
 				Singleton<UIThrobber>.Inst.HideThrobber();
-				ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(isSuccess: true);
+				ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(isPurchaseSuccess: true);
 			}
 		}
 	}

@@ -230,7 +230,7 @@ public class UIPopupWorldBoss : BasePopup
 		for (int i = 0; i < list.Count; ++i) {
 			switch (list[i].Reward_category) {
 				case REWARDCATEGORY.DAILYJOINREWARD:
-					_iconJoinReward.InitByRewardType(list[i].StructREWARDGROUP.reward_type, 1, 0, list[i].StructREWARDGROUP.reward_index, showInfo : false);
+					_iconJoinReward.InitByRewardType(list[i].StructREWARDGROUP.reward_type, 1, 0, list[i].StructREWARDGROUP.reward_index, showDetailInfo : false);
 					_lblJoinRewardCount.text = Text.Str("X", list[i].StructREWARDGROUP.Reward_amount);
 
 					itemdata = Singleton<DataMgr>.Inst.GetItemData(list[i].StructREWARDGROUP.reward_index);
@@ -243,7 +243,7 @@ public class UIPopupWorldBoss : BasePopup
 					break;
 
 				case REWARDCATEGORY.DAILYVICTORYREWARD:
-					_iconWinReward.InitByRewardType(list[i].StructREWARDGROUP.reward_type, 1, 0, list[i].StructREWARDGROUP.reward_index, showInfo : false);
+					_iconWinReward.InitByRewardType(list[i].StructREWARDGROUP.reward_type, 1, 0, list[i].StructREWARDGROUP.reward_index, showDetailInfo : false);
 					_lblWinRewardCount.text = Text.Str("X", list[i].StructREWARDGROUP.Reward_amount);
 
 					itemdata = Singleton<DataMgr>.Inst.GetItemData(list[i].StructREWARDGROUP.reward_index);

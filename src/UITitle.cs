@@ -458,7 +458,7 @@ public class UITitle : MonoBehaviour
 
 		// The flag clears right after the call returns, so a failed request can be retried by
 		// pressing the button again.
-		masquerade_netmodule.ResBase resBase = NetModule.ChangeUserName( _inputNickName.value );
+		masquerade_netmodule.ResBase resBase = NetModule.ChangeUserName( _inputNickName.value, null );
         _isOnClick_OK_CreateNickName = false;
 
 		if ( resBase == null )
