@@ -734,7 +734,7 @@ public class UIPopupSkill : BasePopup
 					// The equipped preset slot is checked with the old index before
 					// _selectSkillIndex is replaced by the upgraded skill id.
 					byte activeSkillIndex = (byte)ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetSelectedActiveSkillIndex(_selectSkillIndex);
-					USERDEVICESCHEMA.USER_PRESET temp = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo;
+					PresetInfo temp = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo;
 					temp.mActiveSkillID[activeSkillIndex] = result.mSkillID;
 				}
 
@@ -821,7 +821,7 @@ public class UIPopupSkill : BasePopup
 				if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.IsSelectSupportSkill(_selectSkillIndex))
 				{
 					byte passiveSkillIndex = (byte)ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetSelectedPassiveSkillIndex(_selectSkillIndex);
-					USERDEVICESCHEMA.USER_PRESET temp = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo;
+					PresetInfo temp = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UsingPresetInfo;
 					temp.mPassiveSkillID[passiveSkillIndex] = result.mSkillID;
 				}
 
