@@ -72,7 +72,7 @@ public class UIChatNotice : MonoBehaviour
                 break;
         }
 
-        showChatNotice(chatDetailInfo, Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.CHAT_REFRESH_TIME));
+        showChatNotice(chatDetailInfo, (float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.CHAT_REFRESH_TIME));
     }
 
 #endregion
@@ -127,7 +127,7 @@ public class UIChatNotice : MonoBehaviour
 
                 // invoke 이미 돌아가는 중이면 통과.
                 if (!IsInvoking("invokeAdminNotice"))
-                    InvokeRepeating("invokeAdminNotice", 0, Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.NOTICE_REFRESH_TIME));
+                    InvokeRepeating("invokeAdminNotice", 0, (float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.NOTICE_REFRESH_TIME));
             }
             return true;
         }
@@ -151,7 +151,7 @@ public class UIChatNotice : MonoBehaviour
         if (_curAdminChatInfoIndex >= _adminChatInfoList.Count)
             _curAdminChatInfoIndex = 0;
 
-        showChatNotice(_adminChatInfoList[_curAdminChatInfoIndex], Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.NOTICE_DISPLAY_TIME));
+        showChatNotice(_adminChatInfoList[_curAdminChatInfoIndex], (float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.NOTICE_DISPLAY_TIME));
     }
     
     public void OnClick_ChatNotice()

@@ -38,7 +38,7 @@ public class UICorpsBattleInfo : MonoBehaviour
 	{
 		_goldCount = 0;
 
-		_uiCorpsBattleTime.Init(Singleton<DataMgr>.Inst.GetFormulaValueByLevel(FORMULA.BATTLECORPS_TIMELIMIT_INGAME, GameMgr.Inst.UserInfo.GetLevel()));
+		_uiCorpsBattleTime.Init((float)Singleton<DataMgr>.Inst.GetFormulaValueByLevel(FORMULA.BATTLECORPS_TIMELIMIT_INGAME, GameMgr.Inst.UserInfo.GetLevel()));
 
 		_corpsBattleData = Singleton<DataMgr>.Inst.GetCorpsBattleData(GameMgr.Inst.CorpsBattleIndex);
 		if (null == _corpsBattleData)
@@ -55,7 +55,7 @@ public class UICorpsBattleInfo : MonoBehaviour
 	public void StartGame(DefaultDelegate deleBattleTime = null)
 	{
         _uiCorpsBattleTime.StartCount(
-            Singleton<DataMgr>.Inst.GetFormulaValueByLevel(FORMULA.BATTLECORPS_TIMELIMIT_INGAME,
+            (float)Singleton<DataMgr>.Inst.GetFormulaValueByLevel(FORMULA.BATTLECORPS_TIMELIMIT_INGAME,
             GameMgr.Inst.UserInfo.GetLevel()),
             deleBattleTime);
 	}

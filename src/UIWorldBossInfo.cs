@@ -50,7 +50,7 @@ public class UIWorldBossInfo : MonoBehaviour
     public void Init()
     {
         ShowUI(false);
-        _uiRemainTime.Init(Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT));
+        _uiRemainTime.Init((float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT));
         ImmortalMonoBehaviourSingleton<StageMgr>.Inst.TotalDamageToWorldBoss = 0L;
         _lblDamage.text = ImmortalMonoBehaviourSingleton<StageMgr>.Inst.TotalDamageToWorldBoss.ToString();
         initUserRanking(ImmortalMonoBehaviourSingleton<GameMgr>.Inst.WorldBossMyRank);
@@ -68,7 +68,7 @@ public class UIWorldBossInfo : MonoBehaviour
         }
         else
         {
-            _uiRemainTime.StartCount(Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT), _deleBattleTime);
+            _uiRemainTime.StartCount((float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT), _deleBattleTime);
         }
 
         _bossChar = bossChar;
@@ -84,7 +84,7 @@ public class UIWorldBossInfo : MonoBehaviour
             yield return null;
         }
 
-        _uiRemainTime.StartCount(Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT), _deleBattleTime);
+        _uiRemainTime.StartCount((float)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.WB_INGAME_TIMELIMIT), _deleBattleTime);
     }
 
     public void StartGame(DefaultDelegate deleBattleTime = null)
