@@ -129,7 +129,7 @@ namespace GameServer
 			if (a == null)
 				w.writeInt(ERR_ID.ERR_GENERAL_ISVALIDSESSIONKEY_NOT_EXIST_USER);
 			else if (a.SessionKey != sessionKey)
-				w.writeInt((int)Defines.ErrorCode.DualAuthorityError); // the account logged in again elsewhere
+				w.writeInt(ERROR.INVALID_SESSION); // the account logged in again elsewhere
 			else
 				w.writeInt(ERR_ID.ERR_OK);
 		}

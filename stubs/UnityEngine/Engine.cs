@@ -319,7 +319,12 @@ namespace UnityEngine
 			loadedLevel = name;
 			Time.levelLoadTime = Time.time;
 			Debug.Log("[Engine] scene " + name);
-			foreach (var t in roots) new GameObject(t.Name).AddComponent(t);
+			// each root is built as a scene file would hold it: its serialized fields filled like a blank prefab's
+			foreach (var t in roots)
+			{
+				var go = Cloner.Clone(((Component)Assets.Placeholder(t.Name, t)).gameObject, null, false, null);
+				go.name = t.Name;
+			}
 			loaded?.Invoke();
 		}
 

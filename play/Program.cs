@@ -1,0 +1,87 @@
+// The start: does the engine's part (first scene, frames) with the server stand-ins on 127.0.0.1.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using GameServer;
+
+namespace Play
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int frames = 3000;
+			for (int i = 0; i + 1 < args.Length; i++)
+				if (args[i] == "--frames")
+					frames = int.Parse(args[i + 1]);
+
+			using (var server = new GameServerHost())
+			{
+				server.Start();
+				Boot(server);
+				var screens = new ScreenLog();
+				int n = 0;
+				while (n < frames)
+				{
+					n++;
+					bool running = EngineHost.Frame();
+					screens.Update();
+					if (!running)
+						break;
+				}
+				Console.WriteLine("[Play] stopped after " + n + " frames in scene " + Application.loadedLevelName);
+			}
+			return 0;
+		}
+
+		/// <summary>Writes the settings the game reads, hands the engine its scenes and loads the first one.</summary>
+		public static void Boot(GameServerHost server)
+		{
+			PlayerPrefs.SetString("GameServer_IP", GameServerHost.Address);
+			PlayerPrefs.SetInt("GameServer_Port", server.TcpPort);
+			PlayerPrefs.SetString("CDNServer_URL", server.CdnRoot);
+			PlayerPrefs.Save();
+
+			var scenes = EngineHost.Scenes;
+			scenes["Start"] = new[] { typeof(Logo), typeof(GameLaunchTool) };
+			scenes["Title"] = new[] { typeof(UITitle) };
+			scenes["loading"] = Type.EmptyTypes;
+			foreach (string lobby in new[] { "Lobby_forest", "Lobby_stone", "Lobby_ruined", "Lobby_lava", "Lobby_desert" })
+				scenes[lobby] = new[] { typeof(LobbyMgr) };
+			EngineHost.SceneLoaded += name =>
+			{
+				Console.WriteLine("[Play] scene " + name);
+				AddStageScenes();
+			};
+			EngineHost.LoadScene("Start");
+		}
+
+		/// <summary>Stage scenes are named by the data (StageData.BackGroundScene_Name): each holds InGameMain.</summary>
+		static void AddStageScenes()
+		{
+			foreach (STAGETYPE type in Enum.GetValues(typeof(STAGETYPE)))
+				foreach (StageData stage in Singleton<DataMgr>.Inst.GetStageDataByStageType(type))
+					EngineHost.Scenes[stage.BackGroundScene_Name] = new[] { typeof(InGameMain) };
+		}
+	}
+
+	/// <summary>Logs each page and popup as it comes into view.</summary>
+	public class ScreenLog
+	{
+		readonly HashSet<MonoBehaviour> _shown = new HashSet<MonoBehaviour>();
+
+		public void Update()
+		{
+			var now = new HashSet<MonoBehaviour>();
+			foreach (BasePage page in UnityEngine.Object.FindObjectsOfType<BasePage>())
+				now.Add(page);
+			foreach (BasePopup popup in UnityEngine.Object.FindObjectsOfType<BasePopup>())
+				now.Add(popup);
+			foreach (MonoBehaviour screen in now)
+				if (!_shown.Contains(screen))
+					Console.WriteLine("[Play] screen " + screen.GetType().Name);
+			_shown.Clear();
+			_shown.UnionWith(now);
+		}
+	}
+}
