@@ -65,12 +65,12 @@ public class GlobalConst
 
 	public const int		LeradSpotID				= 1301010000;	// 실제 지점의 아이디 ( 오인 방지용 )
 
-	// 아이템 ID 자릿수 계산용
+	// Digit blocks of item IDs (ITEMTYPE / star level / enhance level)
 	public const int		const_1K				= 1000;
 	public const int		const_10000				= 10000;
 	public const int		const_100M				= 100000000;
 
-	// 클래스별 유저 인덱스 (const_101L ~ const_103L 연속)
+	// Per-class user indices; GetMyClassBySecondUserIndex needs them consecutive in class order
 	public const long		const_101L				= 101L;
 	public const long		const_102L				= 102L;
 	public const long		const_103L				= 103L;
