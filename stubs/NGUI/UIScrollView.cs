@@ -98,8 +98,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		mTrans = transform;
 		mPanel = GetComponent<UIPanel>();
-		if (mPanel == null)
-			mPanel = gameObject.AddComponent<UIPanel>();
 	}
 
 	public virtual void Start()
