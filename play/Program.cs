@@ -20,12 +20,14 @@ namespace Play
 				server.Start();
 				Boot(server);
 				var screens = new ScreenLog();
+				var driver = new Driver();
 				int n = 0;
 				while (n < frames)
 				{
 					n++;
 					bool running = EngineHost.Frame();
 					screens.Update();
+					driver.Update();
 					if (!running)
 						break;
 				}

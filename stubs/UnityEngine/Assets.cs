@@ -105,7 +105,7 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Object))
 			{
-				var go = new GameObject(name, true);
+				var go = new GameObject(name, true) { m_blank = true };
 				Type comp = TypeNamed(name);
 				if (comp != null && comp != typeof(Transform)) go.AddComponent(comp);
 				if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && go.GetComponent(type) == null && !type.IsAbstract) go.AddComponent(type);
@@ -124,14 +124,14 @@ namespace UnityEngine
 		}
 
 		// a manager-like singleton is never made as a blank part: it would take over the live one
-		static bool IsSingleton(Type t)
+		internal static bool IsSingleton(Type t)
 		{
 			for (; t != null; t = t.BaseType) if (t.IsGenericType && t.Name.Contains("Singleton")) return true;
 			return false;
 		}
 
 		// serialized fields get what Unity's deserializer gives: blank objects, empty strings and collections
-		static void Fill(object target, GameObject owner, int depth)
+		internal static void Fill(object target, GameObject owner, int depth)
 		{
 			if (target is Transform) return;
 			foreach (var f in Cloner.Fields(target.GetType(), false, true))
@@ -148,7 +148,7 @@ namespace UnityEngine
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
 								if (owner == null || IsSingleton(ft)) continue;
-						var child = new GameObject(f.Name, true);
+						var child = new GameObject(f.Name, owner.m_asset) { m_blank = true };
 						child.transform.SetParent(owner.transform, false);
 						Component c = null;
 						if (ft != typeof(GameObject) && ft != typeof(Transform))

@@ -47,7 +47,7 @@ namespace UnityEngine
 
 		static GameObject MakeTree(GameObject src, Dictionary<object, object> map, List<GameObject> made)
 		{
-			var go = new GameObject(src.name, true) { layer = src.layer, tag = src.tag };
+			var go = new GameObject(src.name, true) { layer = src.layer, tag = src.tag, m_blank = src.m_blank };
 			go.m_activeSelf = src.m_activeSelf;
 			made.Add(go);
 			map[src] = go;

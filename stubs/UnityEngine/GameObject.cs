@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_keep;      // DontDestroyOnLoad
 		internal bool m_asset;     // a loaded prefab/asset: not in the scene, no lifecycle
+		internal bool m_blank;     // part of a blank placeholder (missing art): the children and components asked of it are made blank
 		Transform m_transform;
 		string m_tag = "Untagged";
 
@@ -78,8 +79,15 @@ namespace UnityEngine
 		}
 		internal static bool Alive(Component c) => !c.m_destroyed;
 
-		public T GetComponent<T>() { foreach (var c in m_components) if (c is T t && Alive(c)) return t; return default; }
-		public Component GetComponent(Type type) { foreach (var c in m_components) if (type.IsInstanceOfType(c) && Alive(c)) return c; return null; }
+		public T GetComponent<T>() { foreach (var c in m_components) if (c is T t && Alive(c)) return t; return (T)(object)Blank(typeof(T)); }
+		public Component GetComponent(Type type) { foreach (var c in m_components) if (type.IsInstanceOfType(c) && Alive(c)) return c; return Blank(type); }
+		Component Blank(Type type)
+		{
+			if (!m_blank || m_destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform) || Assets.IsSingleton(type)) return null;
+			var c = AddComponent(type);
+			Assets.Fill(c, this, 1);
+			return c;
+		}
 		public Component GetComponent(string type) { foreach (var c in m_components) if (c.GetType().Name == type && Alive(c)) return c; return null; }
 		public T[] GetComponents<T>() => m_components.Where(Alive).OfType<T>().ToArray();
 		public Component[] GetComponents(Type type) => m_components.Where(c => Alive(c) && type.IsInstanceOfType(c)).ToArray();

@@ -58,6 +58,12 @@ namespace UnityEngine
 			{
 				Transform next = null;
 				foreach (var c in t.m_children) if (c.m_go.name == part && !c.m_destroyed) { next = c; break; }
+				if (next == null && t.m_go.m_blank)
+				{
+					var made = new GameObject(part, t.m_go.m_asset) { m_blank = true };
+					made.transform.SetParent(t, false);
+					next = made.transform;
+				}
 				if (next == null) return null;
 				t = next;
 			}
