@@ -40,6 +40,15 @@ namespace Play
 			if (select != null && select.gameObject.activeInHierarchy && Tap(select, ClassHandler))
 				Tap(select, "OnClick_SelectClass");
 
+			// a stage's rooms are level art this tree doesn't have: the player leaves through the pause menu
+			InGameUIHandler stage = UnityEngine.Object.FindObjectOfType<InGameUIHandler>();
+			if (stage != null && Time.timeSinceLevelLoad > 3f && Tap(stage, "OnButtonStagePause"))
+			{
+				UIStagePause pause = UnityEngine.Object.FindObjectOfType<UIStagePause>();
+				if (pause != null)
+					Tap(pause, "OnButtonGameExit");
+			}
+
 			UICity city = UnityEngine.Object.FindObjectOfType<UICity>();
 			if (!InCity && city != null && city.gameObject.activeInHierarchy
 				&& UnityEngine.Object.FindObjectOfType<UICityMenu>() != null && UnityEngine.Object.FindObjectOfType<UICityTopMenu>() != null)
@@ -49,9 +58,18 @@ namespace Play
 			}
 		}
 
-		// The simple message box answers yes (or OK) through its own button.
+		// A message box is answered yes (or OK) through its own button.
 		void answerMessageBox()
 		{
+			UIMsgBox msgBox = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
+			if (msgBox != null && msgBox.gameObject.activeInHierarchy)
+			{
+				Console.WriteLine("[Play] message box: " + Field<UILabel>(msgBox, "_contents").text);
+				Tap(msgBox, Field<GameObject>(msgBox, "_button_TwoCount").activeSelf ? "OnButtonYes" : "OnButtonConfirm");
+				_done.Remove((msgBox, "OnButtonYes"));
+				_done.Remove((msgBox, "OnButtonConfirm"));
+			}
+
 			GameObject box = Field<GameObject>(Singleton<UISimpleMsgBox>.Inst, "_msgbox");
 			if (box == null || !box.activeSelf)
 				return;
