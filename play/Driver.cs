@@ -42,16 +42,14 @@ namespace Play
 
 			// a stage's rooms are level art this tree doesn't have: the player leaves through the pause menu
 			InGameUIHandler stage = UnityEngine.Object.FindObjectOfType<InGameUIHandler>();
-			if (stage != null && Time.timeSinceLevelLoad > 3f && Tap(stage, "OnButtonStagePause"))
+			if (stage != null && !InCity && Time.timeSinceLevelLoad > 3f && Tap(stage, "OnButtonStagePause"))
 			{
 				UIStagePause pause = UnityEngine.Object.FindObjectOfType<UIStagePause>();
 				if (pause != null)
 					Tap(pause, "OnButtonGameExit");
 			}
 
-			UICity city = UnityEngine.Object.FindObjectOfType<UICity>();
-			if (!InCity && city != null && city.gameObject.activeInHierarchy
-				&& UnityEngine.Object.FindObjectOfType<UICityMenu>() != null && UnityEngine.Object.FindObjectOfType<UICityTopMenu>() != null)
+			if (!InCity && ScreenLog.Shown.Contains("UICity") && ScreenLog.Shown.Contains("UICityMenu") && ScreenLog.Shown.Contains("UICityTopMenu"))
 			{
 				InCity = true;
 				Console.WriteLine("[Play] in the city as " + ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.BaseInfo.mName);

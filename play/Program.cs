@@ -19,14 +19,12 @@ namespace Play
 			{
 				server.Start();
 				Boot(server);
-				var screens = new ScreenLog();
 				var driver = new Driver();
 				int n = 0;
 				while (n < frames)
 				{
 					n++;
 					bool running = EngineHost.Frame();
-					screens.Update();
 					driver.Update();
 					if (!running)
 						break;
@@ -50,6 +48,7 @@ namespace Play
 			scenes["loading"] = Type.EmptyTypes;
 			foreach (string lobby in new[] { "Lobby_forest", "Lobby_stone", "Lobby_ruined", "Lobby_lava", "Lobby_desert" })
 				scenes[lobby] = new[] { typeof(LobbyMgr) };
+			ScreenLog.Attach();
 			EngineHost.SceneLoaded += name =>
 			{
 				Console.WriteLine("[Play] scene " + name);
@@ -68,22 +67,20 @@ namespace Play
 	}
 
 	/// <summary>Logs each page and popup as it comes into view.</summary>
-	public class ScreenLog
+	public static class ScreenLog
 	{
-		readonly HashSet<MonoBehaviour> _shown = new HashSet<MonoBehaviour>();
+		public static readonly List<string> Shown = new List<string>();
 
-		public void Update()
+		public static void Attach()
 		{
-			var now = new HashSet<MonoBehaviour>();
-			foreach (BasePage page in UnityEngine.Object.FindObjectsOfType<BasePage>())
-				now.Add(page);
-			foreach (BasePopup popup in UnityEngine.Object.FindObjectsOfType<BasePopup>())
-				now.Add(popup);
-			foreach (MonoBehaviour screen in now)
-				if (!_shown.Contains(screen))
-					Console.WriteLine("[Play] screen " + screen.GetType().Name);
-			_shown.Clear();
-			_shown.UnionWith(now);
+			EngineHost.Enabled += behaviour =>
+			{
+				if (behaviour is BasePage || behaviour is BasePopup)
+				{
+					Shown.Add(behaviour.GetType().Name);
+					Console.WriteLine("[Play] screen " + behaviour.GetType().Name);
+				}
+			};
 		}
 	}
 }

@@ -11,6 +11,9 @@ namespace UnityEngine
 	{
 		public static Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>();
 		public static event Action<string> SceneLoaded;
+		/// <summary>Raised when a behaviour becomes enabled and active (the start logs screens with it).</summary>
+		public static event Action<MonoBehaviour> Enabled;
+		internal static void RaiseEnabled(MonoBehaviour mb) => Enabled?.Invoke(mb);
 
 		public static void LoadScene(string name) => Engine.LoadScene(name, () => SceneLoaded?.Invoke(name));
 		public static bool Frame() => Engine.Frame();
@@ -106,7 +109,7 @@ namespace UnityEngine
 		internal static void Wake(MonoBehaviour mb)
 		{
 			if (!mb.m_awoken) { mb.m_awoken = true; Call(mb, "Awake"); }
-			if (mb.enabled && Live(mb) && mb.m_go.activeInHierarchy) Call(mb, "OnEnable");
+			if (mb.enabled && Live(mb) && mb.m_go.activeInHierarchy) { Call(mb, "OnEnable"); EngineHost.RaiseEnabled(mb); }
 		}
 
 		internal static void Activate(GameObject go, bool active)

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 1-3: from the first scene, as the start joins them, to the city.</summary>
+[Collection("Game")]
+public class StartTests
+{
+	/// <summary>Boots the game in a fresh persistent folder against a server stand-in and runs frames until done or the limit.</summary>
+	public static Driver Run(GameServerHost server, string persistent, Func<Driver, bool> done, int frames = 1500)
+	{
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
+		EngineHost.Reset();
+		Play.Program.Boot(server);
+		var driver = new Driver();
+		for (int i = 0; i < frames && !done(driver); i++)
+		{
+			if (!EngineHost.Frame())
+				break;
+			driver.Update();
+		}
+		return driver;
+	}
+
+	static string NewFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>One new player's way from the first scene to the city, shared by the three jobs' tests.</summary>
+	public class NewPlayer : IDisposable
+	{
+		public readonly GameServerHost Server = new GameServerHost { Logger = null };
+		public readonly Driver Driver;
+		public readonly Account Account;
+
+		public NewPlayer()
+		{
+			Server.Start();
+			Driver = Run(Server, NewFolder(), d => d.InCity);
+			lock (Server.Sync)
+				Account = Server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+		}
+
+		public void Dispose()
+		{
+			Server.Dispose();
+		}
+	}
+}
+
+[Collection("Game")]
+public class NewPlayerTests : IClassFixture<StartTests.NewPlayer>
+{
+	readonly StartTests.NewPlayer _run;
+
+	public NewPlayerTests(StartTests.NewPlayer run)
+	{
+		_run = run;
+	}
+
+	[Fact]
+	public void Launch_SignsInAsTheLocalGuestAndLogsIntoTheServer()
+	{
+		Assert.NotNull(_run.Account);
+		Assert.Equal(_run.Account.UserIdx, NetModule.GetUserIdx());
+	}
+
+	[Fact]
+	public void NewAccount_NicknameTypedOnTheTitleBecomesTheAccountName()
+	{
+		Assert.Equal(_run.Driver.Nickname, _run.Account.Data.Name);
+		Assert.Equal(_run.Driver.Nickname, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.BaseInfo.mName);
+	}
+
+	[Fact]
+	public void ChoosingAClass_SelectsItsCharacterAndReachesTheCity()
+	{
+		Assert.True(_run.Driver.InCity);
+		Assert.Equal(101, _run.Account.ActivePCID);
+		Assert.Equal(101, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterID);
+	}
+}
