@@ -18,8 +18,22 @@ namespace GameServer
 		public int VipLevel { get; set; }
 		public int VipExp { get; set; }
 		public short Stamina { get; set; }
+		/// <summary>World boss tickets held (a new account holds the data's WB_TICKET_MAX).</summary>
+		public int WorldBossTicket { get; set; }
+		/// <summary>Monthly pass: time to its next daily ruby, -1 while the account has none.</summary>
+		public int MonthlyNextRecvTime { get; set; } = -1;
+		/// <summary>Monthly pass: ruby waiting to be collected.</summary>
+		public int MonthlyAddRuby { get; set; }
+		/// <summary>Monthly pass: time until it can be bought again, 0 when it can be bought now.</summary>
+		public int MonthlyNextBuyTime { get; set; }
+		/// <summary>Attendance: the event row due next, 0 while no attendance event runs for the account.</summary>
+		public int NextAttendanceId { get; set; }
+		/// <summary>Attendance: time until the next one can be claimed.</summary>
+		public int NextAttendTime { get; set; }
 		public PushSetting Push { get; set; } = new PushSetting();
 		public List<int> Tutorials { get; set; } = new List<int>();
+		/// <summary>The selected character's PC id, 0 until one is selected.</summary>
+		public int ActivePCID { get; set; }
 		public List<Character> Characters { get; set; } = new List<Character>();
 
 		static readonly JsonSerializerOptions Options = new JsonSerializerOptions
@@ -134,17 +148,31 @@ namespace GameServer
 		public int NextRequestSeq = 1;
 		/// <summary>The response sequence the client decrypts the next keyed reply with.</summary>
 		public int ResponseSeq = 1;
-		public int ActivePCID;
 		/// <summary>The last chat message this account's polling has been given.</summary>
 		public long LastChatSeq;
 		public AccountSeed Data;
 		long _nextItemIdx = 1;
 
+		/// <summary>The selected character (kept in Data so that the state file keeps it).</summary>
+		public int ActivePCID
+		{
+			get { return Data.ActivePCID; }
+			set { Data.ActivePCID = value; }
+		}
+
+		/// <param name="seed">the seed of a new account, or the saved state of a known one (copied either way).</param>
 		public Account(string loginId, long userIdx, AccountSeed seed)
 		{
 			LoginId = loginId;
 			UserIdx = userIdx;
 			Data = AccountSeed.FromJson(seed.ToJson());
+			foreach (Character c in Data.Characters)
+			{
+				foreach (Item i in c.Items)
+					_nextItemIdx = Math.Max(_nextItemIdx, i.Idx + 1);
+				foreach (Equip e in c.Equips)
+					_nextItemIdx = Math.Max(_nextItemIdx, e.Idx + 1);
+			}
 			foreach (Character c in Data.Characters)
 			{
 				if (c.Presets.Count == 0)

@@ -54,6 +54,10 @@ namespace GameServer
 			game.Register((short)PACKET.REQ_MASK_GET_LIST, MaskGetList);
 			game.Register((short)PACKET.REQ_SKILL_GETLIST, SkillGetList);
 			game.Register((short)PacketID.NtoS_Chat_GetMessage, ChatGetMessage);
+			game.Register((short)PacketID.NtoS_Shop_GetMonthlyItemInfo, ShopGetMonthlyItemInfo);
+			game.Register((short)PacketID.NtoS_Shop_GetGachaItemInfo, ShopGetGachaItemInfo);
+			game.Register((short)EGlobal_PacketID.WORLDBOSS_GETMYTICKETINFO, WorldBossGetMyTicketInfo);
+			game.Register((short)EGlobal_PacketID.EVENT_GETATTENDANCEINFO, EventGetAttendanceInfo);
 		}
 
 		// ---- common request heads ----
@@ -313,7 +317,7 @@ namespace GameServer
 		/// <summary>
 		/// The city summary. The stand-in account has no post box, search map, mines, chest boxes,
 		/// wandering shop, missions, events, world boss or shop offers, so their counts are zero and
-		/// their lists empty.
+		/// their lists empty; its monthly pass time is the account's (-1: it has none).
 		/// </summary>
 		void GetCityInfo(PacketRequest q, PacketStream w)
 		{
@@ -327,8 +331,8 @@ namespace GameServer
 			w.writeInt(0);    // search quests
 			w.writeByte(0);   // user in bar
 			w.writeByte(0);   // wander shop
-			w.writeInt(0);    // monthly remain time
-			w.writeInt(0);    // attendance remain time
+			w.writeInt(a.Data.MonthlyNextRecvTime); // monthly remain time
+			w.writeInt(a.Data.NextAttendTime); // attendance remain time
 			w.writeByte(0);   // opened chests complete
 			w.writeByte(0);   // mines
 			w.writeInt(0);    // search map complete
@@ -507,6 +511,55 @@ namespace GameServer
 			w.writeInt(c.Skills.Count);
 			foreach (int id in c.Skills)
 				w.writeInt(id);
+		}
+
+		// ---- shop, world boss ----
+
+		/// <summary>The account's monthly pass (a new account has none: next receive time -1, nothing to collect).</summary>
+		void ShopGetMonthlyItemInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			if (!Session(q, w, ERR_ID.ERR_SHOP_GET_MONTHLY_ITEM_INFO_NOT_EXIST_USER, out a))
+				return;
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.MonthlyNextRecvTime);
+			w.writeInt(a.Data.MonthlyAddRuby);
+			w.writeInt(a.Data.MonthlyNextBuyTime);
+		}
+
+		/// <summary>The gacha offers: the game data has no gacha shop rows, so the list is empty.</summary>
+		void ShopGetGachaItemInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_GET_GACHA_ITEM_INFO_NOT_EXIST_USER, ERR_ID.ERR_SHOP_GET_GACHA_ITEM_INFO_NOT_EXIST_CHAR, out a, out c))
+				return;
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(0);
+		}
+
+		/// <summary>The account's world boss tickets; the stand-in doesn't recharge them, so no recharge time runs.</summary>
+		void WorldBossGetMyTicketInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_WORLDBOSS_GET_MYTICKET_INFO_NOT_EXIST_USER, ERR_ID.ERR_WORLDBOSS_GET_MYTICKET_INFO_NOT_EXIST_CHAR, out a, out c))
+				return;
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.WorldBossTicket);
+			w.writeInt(0);
+		}
+
+		/// <summary>The account's attendance: the stand-in runs no attendance event, so a new account has none due.</summary>
+		void EventGetAttendanceInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			if (!Session(q, w, ERR_ID.ERR_EVENT_GET_ATTENDANCE_INFO_NOT_EXIST_USER, out a))
+				return;
+			q.Body.readInt(); // PC id: attendance belongs to the account
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.NextAttendanceId);
+			w.writeInt(a.Data.NextAttendTime);
 		}
 
 		// ---- chat ----

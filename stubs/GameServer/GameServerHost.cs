@@ -13,6 +13,8 @@ namespace GameServer
 	/// // PlayerPrefs GameServer_IP = "127.0.0.1", GameServer_Port = s.TcpPort, CDNServer_URL = s.CdnRoot
 	/// s.Stop();
 	/// </code>
+	/// With StateFile set (before Start) the accounts are read from that file at Start and written
+	/// back after each request that changed one, so a later run knows the same logins.
 	/// TcpPort is the "lobby" the client is configured with (NetModule.ServerPort); it answers the
 	/// version check with GamePort, where the game server answers everything else.
 	/// </summary>
@@ -32,6 +34,7 @@ namespace GameServer
 		readonly Dictionary<string, Account> _byLoginId = new Dictionary<string, Account>();
 		readonly Dictionary<long, Account> _byUserIdx = new Dictionary<long, Account>();
 		long _nextUserIdx = 1;
+		string _savedState;
 
 		/// <summary>Held while a request is answered; take it to look at accounts from a test.</summary>
 		public readonly object Sync = new object();
@@ -40,6 +43,13 @@ namespace GameServer
 		public readonly BranchFiles Branch;
 		/// <summary>Where log lines go (the console by default).</summary>
 		public Action<string> Logger = line => Console.WriteLine(line);
+
+		/// <summary>
+		/// Optional JSON file that keeps the accounts across runs (null: accounts live in memory only).
+		/// Read at Start (a missing file is an empty one), written after each request that changed an
+		/// account and at Stop. Set it before Start.
+		/// </summary>
+		public string StateFile { get; set; }
 
 		/// <summary>The folder GameData.bytes and StringData.bytes are served from.</summary>
 		public string DataDir { get; private set; }
@@ -56,8 +66,10 @@ namespace GameServer
 		/// <param name="gamePort">game server port, at most 32767 (0: a free one in 20000-32767).</param>
 		/// <param name="accountFile">the seed account (default: account.json beside the program).</param>
 		/// <param name="dataDir">the game data folder (default: the game's Resources/GameData).</param>
-		public GameServerHost(int httpPort = 0, int tcpPort = 0, int gamePort = 0, string accountFile = null, string dataDir = null)
+		/// <param name="stateFile">the accounts' state file (StateFile; default none).</param>
+		public GameServerHost(int httpPort = 0, int tcpPort = 0, int gamePort = 0, string accountFile = null, string dataDir = null, string stateFile = null)
 		{
+			StateFile = stateFile;
 			_httpPort = httpPort;
 			_tcpPort = tcpPort;
 			_gamePort = gamePort;
@@ -69,6 +81,7 @@ namespace GameServer
 		public void Start()
 		{
 			_seed = AccountSeed.Load(_accountFile);
+			LoadState();
 			var handlers = new GameHandlers(this);
 			_game = new PacketServer(this, "game");
 			handlers.RegisterGame(_game);
@@ -86,6 +99,8 @@ namespace GameServer
 			_http?.Stop();
 			_lobby?.Stop();
 			_game?.Stop();
+			lock (Sync)
+				SaveState();
 		}
 
 		public void Dispose()
@@ -138,6 +153,39 @@ namespace GameServer
 				if (a != except && a.Data.Name == name)
 					return true;
 			return false;
+		}
+
+		// ---- state file (callers hold Sync) ----
+
+		void LoadState()
+		{
+			if (string.IsNullOrEmpty(StateFile))
+				return;
+			AccountStateFile state = AccountStateFile.Load(StateFile);
+			foreach (AccountStateFile.Entry e in state.Accounts)
+			{
+				var a = new Account(e.LoginId, e.UserIdx, e.Data);
+				_byLoginId[a.LoginId] = a;
+				_byUserIdx[a.UserIdx] = a;
+				_nextUserIdx = Math.Max(_nextUserIdx, a.UserIdx + 1);
+			}
+			_savedState = state.ToJson();
+			Log("accounts: " + state.Accounts.Count + " read from " + StateFile);
+		}
+
+		/// <summary>Writes the accounts to StateFile when they differ from what was last written.</summary>
+		public void SaveState()
+		{
+			if (string.IsNullOrEmpty(StateFile) || _savedState == null) // not started: nothing read, nothing to write
+				return;
+			var state = new AccountStateFile();
+			foreach (Account a in _byUserIdx.Values)
+				state.Accounts.Add(new AccountStateFile.Entry { LoginId = a.LoginId, UserIdx = a.UserIdx, Data = a.Data });
+			string json = state.ToJson();
+			if (json == _savedState)
+				return;
+			AccountStateFile.Write(StateFile, json);
+			_savedState = json;
 		}
 
 		static string FindDataDir()

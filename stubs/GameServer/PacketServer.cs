@@ -242,6 +242,7 @@ namespace GameServer
 					_host.Log(_name + ": unhandled request id " + q.Id + ", answered with error " + GameHandlers.UnhandledRequest);
 					w.writeInt(GameHandlers.UnhandledRequest);
 				}
+				_host.SaveState();
 				int plainLength = w.getWriteLength();
 				w.ResetPos();
 				w.writeInt(plainLength);

@@ -13,6 +13,7 @@ namespace GameServer
 			"  --game-port N   TCP game server port <= 32767 (env GAMESERVER_GAME_PORT, default 0 = free port)\n" +
 			"  --account FILE  seed account              (env GAMESERVER_ACCOUNT, default account.json beside the program)\n" +
 			"  --data DIR      GameData.bytes/StringData.bytes folder (env GAMESERVER_DATA_DIR)\n" +
+			"  --state FILE    keep the accounts in this JSON file across runs (env GAMESERVER_STATE, default none)\n" +
 			"  --exit-on-stdin-close  also stop when standard input closes (for a parent process)\n" +
 			"Runs until Ctrl+C (or SIGTERM).";
 
@@ -23,6 +24,7 @@ namespace GameServer
 			int gamePort = EnvInt("GAMESERVER_GAME_PORT");
 			string account = Environment.GetEnvironmentVariable("GAMESERVER_ACCOUNT");
 			string data = Environment.GetEnvironmentVariable("GAMESERVER_DATA_DIR");
+			string state = Environment.GetEnvironmentVariable("GAMESERVER_STATE");
 			bool stdinWatch = false;
 			for (int i = 0; i < args.Length; i++)
 			{
@@ -34,6 +36,7 @@ namespace GameServer
 					case "--game-port": gamePort = int.Parse(value); i++; break;
 					case "--account": account = value; i++; break;
 					case "--data": data = value; i++; break;
+					case "--state": state = value; i++; break;
 					case "--exit-on-stdin-close": stdinWatch = true; break;
 					default:
 						Console.Error.WriteLine(Usage);
@@ -41,7 +44,7 @@ namespace GameServer
 				}
 			}
 
-			var host = new GameServerHost(httpPort, tcpPort, gamePort, string.IsNullOrEmpty(account) ? null : account, string.IsNullOrEmpty(data) ? null : data);
+			var host = new GameServerHost(httpPort, tcpPort, gamePort, string.IsNullOrEmpty(account) ? null : account, string.IsNullOrEmpty(data) ? null : data, string.IsNullOrEmpty(state) ? null : state);
 			host.Start();
 			// One line a parent process can read the ports from.
 			Console.WriteLine("READY http=" + host.HttpPort + " tcp=" + host.TcpPort + " game=" + host.GamePort);
