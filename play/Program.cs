@@ -34,6 +34,8 @@ namespace Play
 			return 0;
 		}
 
+		static bool _attached;
+
 		/// <summary>Writes the settings the game reads, hands the engine its scenes and loads the first one.</summary>
 		public static void Boot(GameServerHost server)
 		{
@@ -48,12 +50,17 @@ namespace Play
 			scenes["loading"] = Type.EmptyTypes;
 			foreach (string lobby in new[] { "Lobby_forest", "Lobby_stone", "Lobby_ruined", "Lobby_lava", "Lobby_desert" })
 				scenes[lobby] = new[] { typeof(LobbyMgr) };
-			ScreenLog.Attach();
-			EngineHost.SceneLoaded += name =>
+			ScreenLog.Shown.Clear();
+			if (!_attached)
 			{
-				Console.WriteLine("[Play] scene " + name);
-				AddStageScenes();
-			};
+				_attached = true;
+				ScreenLog.Attach();
+				EngineHost.SceneLoaded += name =>
+				{
+					Console.WriteLine("[Play] scene " + name);
+					AddStageScenes();
+				};
+			}
 			EngineHost.LoadScene("Start");
 		}
 

@@ -9,7 +9,7 @@ namespace GameServer
 	/// One method per request. Each reads the fields its NetSession fn_* writes and answers with the
 	/// result code and exactly the fields its Handle_* reads, in that order and width.
 	/// </summary>
-	public class GameHandlers
+	public partial class GameHandlers
 	{
 		/// <summary>Result for a request the stand-in has no answer for: no server serves it.</summary>
 		public const int UnhandledRequest = ERR_ID.ERR_GET_CONNECT_SERVER_INFO_NO_SERVER;
@@ -26,8 +26,24 @@ namespace GameServer
 			lobby.Register((short)Protocol.PACKET_GENERAL_VERSIONCHECK, VersionCheck, (short)Protocol.PACKET_GENERAL_VERSIONCHECK_RES);
 		}
 
+		// the jobs' requests, one file each: GameHandlers.<Area>.cs
+		partial void RegisterStage(PacketServer game);
+		partial void RegisterItems(PacketServer game);
+		partial void RegisterGrowth(PacketServer game);
+		partial void RegisterSocial(PacketServer game);
+		partial void RegisterBattle(PacketServer game);
+		partial void RegisterSearch(PacketServer game);
+		partial void RegisterShop(PacketServer game);
+
 		public void RegisterGame(PacketServer game)
 		{
+			RegisterStage(game);
+			RegisterItems(game);
+			RegisterGrowth(game);
+			RegisterSocial(game);
+			RegisterBattle(game);
+			RegisterSearch(game);
+			RegisterShop(game);
 			game.Register((short)Protocol.PACKET_SYSTEM_PING, Ping);
 			game.Register((short)Protocol.PACKET_SYSTEM_ECHO, Echo);
 			game.Register((short)Protocol.PACKET_GENERAL_ISVALIDSESSIONKEY, IsValidSessionKey);

@@ -13,6 +13,7 @@ public class StartTests
 	public static Driver Run(GameServerHost server, string persistent, Func<Driver, bool> done, int frames = 1500)
 	{
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
+		GameStatics.Reset();
 		EngineHost.Reset();
 		Play.Program.Boot(server);
 		var driver = new Driver();
@@ -25,7 +26,27 @@ public class StartTests
 		return driver;
 	}
 
-	static string NewFolder()
+	/// <summary>A server whose new accounts have played the tutorial, so the city stays open for a job's test.</summary>
+	public static GameServerHost CityServer()
+	{
+		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		string file = Path.Combine(NewFolder(), "account.json");
+		File.WriteAllText(file, seed.ToJson());
+		var server = new GameServerHost(accountFile: file) { Logger = null };
+		server.Start();
+		return server;
+	}
+
+	/// <summary>Starts the game against the server and plays a new player into the city.</summary>
+	public static Driver ToCity(GameServerHost server)
+	{
+		Driver driver = Run(server, NewFolder(), d => d.InCity);
+		Assert.True(driver.InCity);
+		return driver;
+	}
+
+	public static string NewFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
