@@ -7,7 +7,7 @@ using System.Text.Json;
 namespace GameServer
 {
 	/// <summary>The readable seed (account.json). Every new login gets a deep copy of it.</summary>
-	public class AccountSeed
+	public partial class AccountSeed
 	{
 		public string Name { get; set; } = string.Empty;
 		public int GameMoney { get; set; }
@@ -55,7 +55,7 @@ namespace GameServer
 	}
 
 	/// <summary>One character slot (a PC table row) with what the server keeps for it.</summary>
-	public class Character
+	public partial class Character
 	{
 		public int CharId { get; set; }
 		public int UseMaskId { get; set; }
@@ -125,7 +125,7 @@ namespace GameServer
 	}
 
 	/// <summary>A logged-in account: the seed's state plus the session and the two sequence counters.</summary>
-	public class Account
+	public partial class Account
 	{
 		public string LoginId;
 		public long UserIdx;
