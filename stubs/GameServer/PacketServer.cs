@@ -80,9 +80,11 @@ namespace GameServer
 			_name = name;
 		}
 
-		/// <summary>Adds a request handler; the reply id is the request id + 1 unless given.</summary>
+		/// <summary>Adds a request handler; the reply id is the request id + 1 unless given. One handler per id.</summary>
 		public void Register(short requestId, PacketHandler handler, short replyId = 0)
 		{
+			if (_handlers.ContainsKey(requestId))
+				throw new InvalidOperationException(_name + ": request id " + requestId + " has two handlers");
 			_handlers[requestId] = handler;
 			_replyIds[requestId] = replyId != 0 ? replyId : (short)(requestId + 1);
 		}
