@@ -11,6 +11,7 @@ namespace Play
 		public string Nickname = "Guest" + new System.Random().Next(1000, 9999);
 		public string ClassHandler = "OnClickLambast";
 		public bool InCity;
+		public readonly List<string> Taps = new List<string>();
 		readonly HashSet<object> _done = new HashSet<object>();
 		readonly HashSet<GameObject> _seenHidden = new HashSet<GameObject>();
 
@@ -89,6 +90,7 @@ namespace Play
 		{
 			if (!_done.Add((screen, handler)))
 				return false;
+			Taps.Add(screen.GetType().Name + "." + handler);
 			Console.WriteLine("[Play] tap " + screen.GetType().Name + "." + handler + (what != null ? " (" + what + ")" : ""));
 			screen.SendMessage(handler);
 			return true;

@@ -15,7 +15,9 @@ namespace Play
 				if (args[i] == "--frames")
 					frames = int.Parse(args[i + 1]);
 
-			using (var server = new GameServerHost())
+			// the server's accounts are kept beside the game's own files, so the next start finds the same account
+			string state = System.IO.Path.Combine(Application.persistentDataPath, "gameserver-accounts.json");
+			using (var server = new GameServerHost(stateFile: state))
 			{
 				server.Start();
 				Boot(server);

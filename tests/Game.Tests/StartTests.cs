@@ -53,6 +53,28 @@ public class StartTests
 		return dir;
 	}
 
+	[Fact]
+	public void SecondStart_SameAccountGoesToTheCityWithoutAskingForANickname()
+	{
+		string persistent = NewFolder();
+		string state = Path.Combine(persistent, "gameserver-accounts.json");
+		string name;
+		using (var first = new GameServerHost(stateFile: state) { Logger = null })
+		{
+			first.Start();
+			name = Run(first, persistent, d => d.InCity).Nickname;
+		}
+		using (var second = new GameServerHost(stateFile: state) { Logger = null })
+		{
+			second.Start();
+			Driver again = Run(second, persistent, d => d.InCity);
+			Assert.True(again.InCity);
+			Assert.DoesNotContain("UITitle.OnClick_OK_CreateNickName", again.Taps);
+			Assert.DoesNotContain("UITitle.OnClick_HiveGuestLogin", again.Taps);
+			Assert.Equal(name, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.BaseInfo.mName);
+		}
+	}
+
 	/// <summary>One new player's way from the first scene to the city, shared by the three jobs' tests.</summary>
 	public class NewPlayer : IDisposable
 	{
