@@ -8,12 +8,13 @@ using Xunit;
 [Collection("Game")]
 public class GameDataTests
 {
-	/// <summary>Resets the engine over a new empty persistent folder, so DataLoad finds no downloaded file there.</summary>
+	/// <summary>Resets the game's statics and the engine over a new empty persistent folder, so DataLoad finds no downloaded file there.</summary>
 	static string FreshPersistentFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
+		GameStatics.Reset();
 		EngineHost.Reset();
 		return dir;
 	}
@@ -54,7 +55,7 @@ public class GameDataTests
 		Directory.CreateDirectory(gameData);
 		File.WriteAllBytes(Path.Combine(gameData, "GameData.bytes"), shipped[..(stageAt + 20)]);
 
-		var data = new DataMgr();
+		DataMgr data = Singleton<DataMgr>.Inst;
 		data.DataLoad();
 
 		Assert.NotNull(data.GetSpotData(1301010000));
