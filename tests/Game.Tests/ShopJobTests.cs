@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 34-38: shop, cash packages, monthly pass, gacha and settings, reached from the city.</summary>
+[Collection("Game")]
+public class ShopJobTests
+{
+	static Account AccountOf(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	/// <summary>Runs frames (message boxes answered) until the popup is open.</summary>
+	static T OpenedPopup<T>(Driver d, int frames = 300) where T : BasePopup
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(typeof(T).Name);
+			if (popup != null && !popup.IsClosed && popup.gameObject.activeInHierarchy)
+				return (T)popup;
+			Frames(d, 1);
+		}
+		throw new Exception(typeof(T).Name + " did not open");
+	}
+
+	/// <summary>
+	/// The city's menu page. Its blank placeholder holds the free-gacha label as its own child, so the
+	/// page's "hide the label's parent" hides the whole page: it is reached through LobbyMgr, not
+	/// FindObjectOfType.
+	/// </summary>
+	static UICityMenu CityMenu()
+	{
+		return (UICityMenu)Driver.Field<BasePage>(MonoBehaviourSingleton<LobbyMgr>.Inst, "_uiPageCityMenu");
+	}
+
+	/// <summary>
+	/// The popup as the game will open it (UIWndMgr keeps one instance per class), given values its
+	/// prefab holds in the inspector, which this tree's blank placeholders don't have.
+	/// </summary>
+	static T PrefabValues<T>(Action<T> values) where T : BasePopup
+	{
+		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
+		values(popup);
+		return popup;
+	}
+
+	/// <summary>The player closes the offers the first city entry shows (each asks yes/no before closing).</summary>
+	static void CloseBanners(Driver d)
+	{
+		foreach (string name in new[] { "UIPopupShopMasker", "UIPopupShopBeginner", "UIPopupShopLimitedMonthly" })
+		{
+			BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(name);
+			if (popup != null && !popup.IsClosed)
+			{
+				popup.SendMessage("OnClick_Exit");
+				Frames(d, 3);
+			}
+		}
+	}
+
+	/// <summary>Runs frames; a message box is answered yes (or OK) each time it shows.</summary>
+	static void Frames(Driver d, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			EngineHost.Frame();
+			UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
+			if (box != null && box.gameObject.activeInHierarchy)
+			{
+				Messages.Add(Driver.Field<UILabel>(box, "_contents").text);
+				box.SendMessage(Driver.Field<GameObject>(box, "_button_TwoCount").activeSelf ? "OnButtonYes" : "OnButtonConfirm");
+			}
+			d.Update();
+		}
+	}
+
+	static readonly List<string> Messages = new List<string>();
+
+	[Fact]
+	public void ShopBrowse_TabsListTheRowsTheServerOffers()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CloseBanners(d);
+			// the shop prefab's six category tabs (hot event, equipment, ruby, gold, functional, topaz)
+			PrefabValues<UIPopupShop>(p =>
+			{
+				var tabs = new UIToggle[6];
+				for (int i = 0; i < tabs.Length; i++)
+				{
+					tabs[i] = new GameObject("tab" + i).AddComponent<UIToggle>();
+					tabs[i].transform.SetParent(p.transform, false);
+				}
+				typeof(UIPopupShop).GetField("_toggleButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(p, tabs);
+			});
+			CityMenu().OnClickShop();
+			UIPopupShop shop = OpenedPopup<UIPopupShop>(d);
+
+			shop.SendMessage("OnClick_Ruby");
+			shop.SendMessage("OnClick_Gold");
+			shop.SendMessage("OnClick_Equipment");
+			var tabs = Driver.Field<Dictionary<SHOPCATEGORY, List<ShopItem_Client>>>(shop, "_dicCommonShopItems");
+
+			ShopItem_Client ruby = Assert.Single(tabs[SHOPCATEGORY.RUBY]);
+			Assert.Equal(10000001, ruby.Data.Index);
+			ShopItem_Client gold = Assert.Single(tabs[SHOPCATEGORY.GOLD]);
+			Assert.Equal(20000001, gold.ItemID);
+			Assert.Equal((byte)CURRENCY.RUBY, gold.MoneyType);
+			Assert.Equal(10, gold.RealPrice);
+			// the equipment row is for the Lambast class the player chose
+			Assert.Equal(40000001, Assert.Single(tabs[SHOPCATEGORY.EQUIPMENT]).ItemID);
+			Assert.False(Driver.Field<UILabel>(shop, "_lblEmptyProductMsg").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Settings_FramePushAndSoundAreKept()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UnityEngine.Object.FindObjectOfType<UICity>().SendMessage("OnClick_OpenOption");
+			UIPopupSet set = OpenedPopup<UIPopupSet>(d);
+
+			set.SendMessage("selectFrameSimpleInfo", 2000);
+			set.SendMessage("OnToggle_PushAll_Off");
+			set.SendMessage("OnClick_BGMMinus");
+			Frames(d, 5);
+
+			Account a = AccountOf(server);
+			Assert.Equal(2000, a.FindCharacter(101).BadgeId);
+			Assert.Equal(2000, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.Info.mBadgeID);
+			Assert.Equal(0, a.Data.Push.PushAll);
+			Assert.Equal(0, a.Data.Push.Notice);
+			Assert.Equal(0.9f, PlayerPrefs.GetFloat("BGMVolume", 1f), 3);
+		}
+	}
+}
