@@ -141,4 +141,72 @@ public class ShopJobTests
 			Assert.Equal(0.9f, PlayerPrefs.GetFloat("BGMVolume", 1f), 3);
 		}
 	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	[Fact]
+	public void CashPackage_UnpaidGivesNothing_PaidReceiptIsGrantedByTheServer()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CloseBanners(d);
+			var serverLog = new List<string>();
+			server.Logger = line => { lock (serverLog) serverLog.Add(line); };
+			var gameLog = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
+			Application.logMessageReceived += onLog;
+			try
+			{
+				// the beginner popup's inspector shop id; the city info stand-in lists no popup shop ids yet
+				PrefabValues<UIPopupShopBeginner>(p => SetField(p, "_shopID", 60000001));
+				LobbyInfo.General_CityInfo.mListShopID.Add(60000001);
+				MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopBeginner");
+				UIPopupShopBeginner beginner = OpenedPopup<UIPopupShopBeginner>(d);
+				Account a = AccountOf(server);
+				int ruby = a.Data.Ruby;
+
+				// billing answers unpaid: the purchase never reaches the server and nothing is given
+				beginner.OnClick_BuyItem();
+				Frames(d, 5);
+				lock (server.Sync)
+				{
+					Assert.Equal(ruby, a.Data.Ruby);
+					Assert.Empty(a.Data.ShopBought);
+					Assert.Empty(a.Data.ShopReceipts);
+				}
+				lock (serverLog) Assert.DoesNotContain(serverLog, l => l.Contains("shop 60000001"));
+				Assert.Contains(gameLog, l => l.Contains("Failed to purchase shop item"));
+
+				gameLog.Clear();
+				try
+				{
+					C2SModule.Inapp.TestOnlyPaid = true;
+					beginner.OnClick_BuyItem();
+				}
+				finally
+				{
+					C2SModule.Inapp.TestOnlyPaid = false;
+				}
+				Frames(d, 5);
+				lock (server.Sync)
+				{
+					Assert.Equal(ruby + 100, a.Data.Ruby); // package 1: 100 ruby
+					Assert.Equal(1, a.ShopBoughtCount(60000001));
+					Assert.StartsWith("test-receipt:growth_pack", Assert.Single(a.Data.ShopReceipts));
+				}
+				// the store purchase is finished only after the server took the receipt
+				int bought = gameLog.FindIndex(l => l.Contains("ReceiptData"));
+				int finished = gameLog.FindIndex(l => l.Contains("hive - Inapp_Finish"));
+				Assert.True(bought >= 0 && finished > bought);
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+		}
+	}
 }
