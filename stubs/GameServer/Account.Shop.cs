@@ -10,6 +10,8 @@ namespace GameServer
 		public Dictionary<int, int> ShopBought { get; set; } = new Dictionary<int, int>();
 		/// <summary>The store receipts already taken: a receipt buys once.</summary>
 		public List<string> ShopReceipts { get; set; } = new List<string>();
+		/// <summary>Monthly pass: the daily rubies still to be taken (0 while the account has no pass).</summary>
+		public int MonthlyDaysLeft { get; set; }
 	}
 
 	public partial class Account

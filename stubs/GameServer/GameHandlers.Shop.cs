@@ -14,6 +14,8 @@ namespace GameServer
 			game.Register((short)PacketID.NtoS_Shop_GetPackageItemInfo_Money, ShopGetPackageItemInfoMoney);
 			game.Register((short)PacketID.NtoS_Shop_BuyPackageItem_Money, ShopBuyPackageItemMoney);
 			game.Register((short)PacketID.NtoS_Shop_GetPackageItemInfo, ShopGetPackageItemInfo);
+			game.Register((short)PacketID.NtoS_Shop_BuyMonthlyItem, ShopBuyMonthlyItem);
+			game.Register((short)PacketID.NtoS_Shop_RecvMonthlyItem, ShopRecvMonthlyItem);
 			game.Register((short)PACKET.REQ_GENERAL_SET_BADGEID, GeneralSetBadgeID);
 			game.Register((short)PACKET.REQ_GENERAL_SETPUSHSETTING, GeneralSetPushSetting);
 		}
@@ -185,6 +187,100 @@ namespace GameServer
 				c.ItemVersion++;
 				break;
 			}
+		}
+
+		// ---- monthly pass ----
+
+		/// <summary>Days of daily ruby a monthly pass holds.</summary>
+		public const int MonthlyPassDays = 30;
+		/// <summary>Seconds from one daily ruby to the next (the stand-in runs no clock: the wait stays as set).</summary>
+		public const int SecondsPerDay = 24 * 60 * 60;
+
+		/// <summary>
+		/// A monthly pass bought through the store (checked as a cash package is). The pass gives its
+		/// package's ruby once a day for MonthlyPassDays days, the first day's at once; it can't be
+		/// bought again while it runs.
+		/// </summary>
+		void ShopBuyMonthlyItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			if (!Session(q, w, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_NOT_EXIST_USER, out a))
+				return;
+			int shopId = q.Body.readInt();
+			PerchaseInfo p = ReadPurchase(q.Body);
+
+			ShopData s = ShopTables.GetShopData(shopId);
+			int refused = CheckPurchase(a, s, p, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_INPUTDATA, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_NO_MACTH_PID,
+				ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_CHECK_RECEIPT, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_DB_DUAL_USE);
+			if (refused == ERR_ID.ERR_OK && s.SellingType != SELLINGTYPE.DAILYRUBY)
+				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_INPUTDATA;
+			if (refused == ERR_ID.ERR_OK && a.Data.MonthlyDaysLeft > 0)
+				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_ALREADY_BUY;
+			ShopPackageData package = refused == ERR_ID.ERR_OK ? ShopTables.GetShopPackageData(s.Index_Min) : null;
+			if (refused == ERR_ID.ERR_OK && package == null)
+				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_PAY_INFO_WRONG;
+			if (refused != ERR_ID.ERR_OK)
+			{
+				_host.Log("game: user idx " + a.UserIdx + " monthly pass " + shopId + " (" + p.mPID + ") refused: " + refused);
+				w.writeInt(refused);
+				return;
+			}
+
+			byte first = TakePurchase(a, s, p);
+			int daily = 0;
+			foreach (ShopPackageData.PRODUCTGROUP g in package.StructPRODUCTGROUP)
+				if (g.ProductType == PRODUCTTYPE.RUBY)
+					daily += g.Amount;
+			a.Data.MonthlyDaysLeft = MonthlyPassDays;
+			a.Data.MonthlyAddRuby = daily;
+			a.Data.MonthlyNextRecvTime = 0;
+			a.Data.MonthlyNextBuyTime = MonthlyPassDays * SecondsPerDay;
+			_host.Log("game: user idx " + a.UserIdx + " bought monthly pass " + shopId + " (" + p.mPID + ")");
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.MonthlyNextRecvTime);
+			w.writeInt(a.Data.MonthlyAddRuby);
+			w.writeInt(0); // the rubies are taken in the city, none by post
+			w.writeInt(a.Data.MonthlyNextBuyTime);
+			w.writeByte(first);
+		}
+
+		/// <summary>The day's ruby of the monthly pass; the next one waits a day, the last one ends the pass.</summary>
+		void ShopRecvMonthlyItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			if (!Session(q, w, ERR_ID.ERR_SHOP_RECV_MONTHLY_ITEM_NOT_EXIST_USER, out a))
+				return;
+			if (a.Data.MonthlyDaysLeft <= 0)
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_RECV_MONTHLY_ITEM_NO_BUY_ITEM);
+				return;
+			}
+			if (a.Data.MonthlyNextRecvTime != 0)
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_RECV_MONTHLY_ITEM_NOT_COMPLETE_COUNTDOWN);
+				return;
+			}
+			int taken = a.Data.MonthlyAddRuby;
+			a.Data.Ruby += taken;
+			a.Data.MonthlyDaysLeft--;
+			if (a.Data.MonthlyDaysLeft > 0)
+			{
+				a.Data.MonthlyNextRecvTime = SecondsPerDay;
+				a.Data.MonthlyNextBuyTime = a.Data.MonthlyDaysLeft * SecondsPerDay;
+			}
+			else
+			{
+				a.Data.MonthlyNextRecvTime = -1;
+				a.Data.MonthlyAddRuby = 0;
+				a.Data.MonthlyNextBuyTime = 0;
+			}
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.MonthlyNextRecvTime);
+			w.writeInt(taken);
+			w.writeInt(0); // given straight to the account, none by post
 		}
 
 		// ---- packages for game money ----

@@ -209,4 +209,56 @@ public class ShopJobTests
 			}
 		}
 	}
+
+	[Fact]
+	public void MonthlyPass_BoughtFromTheCityOffer_DailyRubyTakenOnTheNextStart()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			string folder = StartTests.NewFolder();
+			Driver d = StartTests.Run(server, folder, x => x.InCity);
+			Assert.True(d.InCity);
+			// the first city entry offers the pass
+			UIPopupShopMasker masker = OpenedPopup<UIPopupShopMasker>(d);
+			Account a = AccountOf(server);
+			int ruby = a.Data.Ruby;
+			try
+			{
+				C2SModule.Inapp.TestOnlyPaid = true;
+				masker.OnClick_BuyItem();
+			}
+			finally
+			{
+				C2SModule.Inapp.TestOnlyPaid = false;
+			}
+			Frames(d, 5);
+			lock (server.Sync)
+			{
+				Assert.Equal(30, a.Data.MonthlyDaysLeft);
+				Assert.Equal(0, a.Data.MonthlyNextRecvTime);
+				Assert.Equal(100, a.Data.MonthlyAddRuby);
+				Assert.Equal(ruby, a.Data.Ruby);
+			}
+			Assert.NotEqual(0, LobbyInfo.MonthlyRemainNextBuyTime);
+
+			// the player starts the game again: the city offers the day's ruby, taken when the popup closes
+			d = StartTests.Run(server, folder, x => x.InCity);
+			Assert.True(d.InCity);
+			UIPopupShopMonthlyPackage daily = OpenedPopup<UIPopupShopMonthlyPackage>(d);
+			Assert.Equal("x100", Driver.Field<UILabel>(daily, "_lblReceiveRuby").text);
+			daily.OnClick_Exit();
+			Frames(d, 3);
+			lock (server.Sync)
+			{
+				Assert.Equal(ruby + 100, a.Data.Ruby);
+				Assert.Equal(29, a.Data.MonthlyDaysLeft);
+				Assert.Equal(GameHandlers.SecondsPerDay, a.Data.MonthlyNextRecvTime);
+			}
+			Assert.Equal(ruby + 100, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+			Assert.True(daily.IsClosed);
+			// the pass runs: the city doesn't offer it again
+			Assert.True(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIPopupShopMasker") == null
+				|| MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIPopupShopMasker").IsClosed);
+		}
+	}
 }
