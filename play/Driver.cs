@@ -65,8 +65,8 @@ namespace Play
 			{
 				Console.WriteLine("[Play] message box: " + Field<UILabel>(msgBox, "_contents").text);
 				Tap(msgBox, Field<GameObject>(msgBox, "_button_TwoCount").activeSelf ? "OnButtonYes" : "OnButtonConfirm");
-				_done.Remove((msgBox, "OnButtonYes"));
-				_done.Remove((msgBox, "OnButtonConfirm"));
+				_done.Remove(((MonoBehaviour)msgBox, "OnButtonYes"));
+				_done.Remove(((MonoBehaviour)msgBox, "OnButtonConfirm"));
 			}
 
 			GameObject box = Field<GameObject>(Singleton<UISimpleMsgBox>.Inst, "_msgbox");

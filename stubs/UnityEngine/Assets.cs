@@ -148,8 +148,11 @@ namespace UnityEngine
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
 								if (owner == null || IsSingleton(ft)) continue;
+						// each part sits in a blank group of its own, so hiding a part's parent hides no more than that part
+						var group = new GameObject(f.Name, owner.m_asset) { m_blank = true };
+						group.transform.SetParent(owner.transform, false);
 						var child = new GameObject(f.Name, owner.m_asset) { m_blank = true };
-						child.transform.SetParent(owner.transform, false);
+						child.transform.SetParent(group.transform, false);
 						Component c = null;
 						if (ft != typeof(GameObject) && ft != typeof(Transform))
 						{
