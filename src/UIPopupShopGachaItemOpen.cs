@@ -192,6 +192,25 @@ public class UIPopupShopGachaItemOpen : BasePopup
 				_goMessage.SetActive(false);
 				_isOnClick_OpenAll = false;
 			}
+			else
+			{
+				// An event draw: [3] the event gacha, [4] its buy result, [5] ticket flag, [6] the
+				// count paid for, which with the draw's price makes the repeat cost.
+				_eventGachaItemInfo = (EventGachaItemInfo)paramList[3];
+				_res_Shop_BuyEventGachaItem = (Res_Shop_BuyEventGachaItem)paramList[4];
+				_useGachaTicket = (bool)paramList[5];
+				_buyCount = (short)_res_Shop_BuyEventGachaItem.mListGacha_Result.Count;
+				_buyRepeatDCRate = _eventGachaItemInfo.mRealPrice * (short)paramList[6];
+				_lblCostBuyRepeat.text = Text.Str("x", _buyRepeatDCRate.ToString("#,0"));
+				refreshUI(_buyCount);
+				for (int j = 0; j < _boxCount; j++)
+				{
+					_listGachaItems[_res_Shop_BuyEventGachaItem.mListGacha_Result[j].mItemSlot].Init(base.gameObject, _res_Shop_BuyEventGachaItem.mListGacha_Result[j].mItemSlot, _res_Shop_BuyEventGachaItem.mListGacha_Result[j].mItemType, _res_Shop_BuyEventGachaItem.mListGacha_Result[j].mItemID, _res_Shop_BuyEventGachaItem.mListGacha_Result[j].mItemCount, _shopData.Currency, isEventGacha: true);
+				}
+				_grpTicket.SetActive(true);
+				refreshTickScrapCount();
+				_isOnClick_OpenAll = false;
+			}
 			refreshRemainCost();
 			// _isOnClick_Buy stays true until the reveal animation's callback clears it, which
 			// blocks a repeat purchase while the animation plays.

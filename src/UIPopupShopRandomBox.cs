@@ -298,7 +298,7 @@ public class UIPopupShopRandomBox : BasePopup
 
 		// The result popup receives the count actually paid for, so a multi-buy of 11 passes 10
 		// and a single buy passes 1.
-		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBoxOpen", false, _eventGachaItemInfo, _shopData, res, mMoneyType == (byte)(MONEY_EXCHANGE.SCRAPOFTICKET), (short)((mBuyCount) > _buyOne ? (mBuyCount  - 1) : (mBuyCount)));
+		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopGachaItemOpen", gameObject, false, _shopData, _eventGachaItemInfo, res, mMoneyType == (byte)(MONEY_EXCHANGE.SCRAPOFTICKET), (short)((mBuyCount) > _buyOne ? (mBuyCount  - 1) : (mBuyCount)));
 
 		_isBuyingProcess = false;
 	}

@@ -18,6 +18,12 @@ namespace GameServer
 			game.Register((short)PacketID.NtoS_Shop_RecvMonthlyItem, ShopRecvMonthlyItem);
 			game.Register((short)PACKET.REQ_GENERAL_SET_BADGEID, GeneralSetBadgeID);
 			game.Register((short)PACKET.REQ_GENERAL_SETPUSHSETTING, GeneralSetPushSetting);
+			game.Register((short)PacketID.NtoS_Shop_GetEventGachaItemInfo, ShopGetEventGachaItemInfo);
+			game.Register((short)PacketID.NtoS_Shop_BuyEventGachaItem, ShopBuyEventGachaItem);
+			game.Register((short)EGlobal_PacketID.SHOP_RECEIVEEVENTGACHAITEM, ShopReceiveEventGachaItem);
+			game.Register((short)PacketID.NtoS_Shop_GetPersonGachaInfo, ShopGetPersonGachaInfo);
+			game.Register((short)PacketID.NtoS_Shop_RefreshPersonGacha, ShopRefreshPersonGacha);
+			game.Register((short)PacketID.NtoS_Shop_BuyPersonGachaItem, ShopBuyPersonGachaItem);
 		}
 
 		DataMgr _shopTables;
@@ -346,6 +352,449 @@ namespace GameServer
 			p.CorpsBattle = q.Body.readByte();
 			p.NightPush = q.Body.readByte();
 			w.writeInt(ERR_ID.ERR_OK);
+		}
+
+		// ---- city offers and the shop's gacha tab ----
+
+		/// <summary>The city's shop id list: the cash packages on sale (growth and action packs) the account may still buy.</summary>
+		void WriteCityShopIds(Account a, Character c, PacketStream w)
+		{
+			List<ShopData> rows = ShopRows(c, s => s.Currency == CURRENCY.CASH
+				&& (s.SellingType == SELLINGTYPE.GROWTHPACK || s.SellingType == SELLINGTYPE.ACTIONPACK)
+				&& (s.MaxStock <= 0 || CanBuyCount(a, s) > 0));
+			w.writeInt(rows.Count);
+			foreach (ShopData s in rows)
+				w.writeInt(s.Index);
+		}
+
+		/// <summary>The gacha rows of the shop's tabs (not the event box): price and, for the free draw, the time to the next one.</summary>
+		void WriteGachaList(Account a, Character c, PacketStream w)
+		{
+			List<ShopData> rows = ShopRows(c, s => IsGacha(s) && !IsEventGacha(s));
+			w.writeInt(rows.Count);
+			foreach (ShopData s in rows)
+			{
+				w.writeInt(s.Index);
+				w.writeByte((byte)s.Currency);
+				w.writeInt(s.PriceValue);
+				w.writeInt(RealPrice(s));
+				w.writeInt(s.SellingType == SELLINGTYPE.FREERANDOMBOX ? a.BoardOf(s.Index).FreeTicketTime : 0);
+			}
+		}
+
+		static bool IsEventGacha(ShopData s)
+		{
+			return s.SellingType == SELLINGTYPE.RANDOMBOX && s.EnableEventGachaTicket;
+		}
+
+		List<ShopData> EventGachaRows(Character c)
+		{
+			return ShopRows(c, IsEventGacha);
+		}
+
+		/// <summary>Draws of the stand-in: seeded, so a run repeats; picks are weighted by the rows' Probability.</summary>
+		readonly Random _gachaRandom = new Random(37);
+
+		T PickWeighted<T>(List<T> rows, Func<T, int> weight)
+		{
+			int total = 0;
+			foreach (T r in rows)
+				total += Math.Max(0, weight(r));
+			int roll = _gachaRandom.Next(Math.Max(1, total));
+			foreach (T r in rows)
+			{
+				roll -= Math.Max(0, weight(r));
+				if (roll < 0)
+					return r;
+			}
+			return rows[rows.Count - 1];
+		}
+
+		bool ClassMayHave(Character c, CHARACTERCLASS rowClass)
+		{
+			PCData pc = ShopTables.GetPCData(c.CharId);
+			return rowClass == CHARACTERCLASS.COMMON || pc == null || rowClass == pc.CharacterClass;
+		}
+
+		/// <summary>The account's balance in a shop currency; null for a currency the account doesn't keep.</summary>
+		static int? Balance(Account a, CURRENCY currency)
+		{
+			switch (currency)
+			{
+			case CURRENCY.GOLD: return a.Data.GameMoney;
+			case CURRENCY.RUBY: return a.Data.Ruby;
+			case CURRENCY.TOPAZ: return a.Data.Topaz;
+			case CURRENCY.FRIENDSHIPPOINT: return a.Data.FriendPoint;
+			}
+			return null;
+		}
+
+		static void Pay(Account a, CURRENCY currency, int amount)
+		{
+			switch (currency)
+			{
+			case CURRENCY.GOLD: a.Data.GameMoney -= amount; break;
+			case CURRENCY.RUBY: a.Data.Ruby -= amount; break;
+			case CURRENCY.TOPAZ: a.Data.Topaz -= amount; break;
+			case CURRENCY.FRIENDSHIPPOINT: a.Data.FriendPoint -= amount; break;
+			}
+		}
+
+		/// <summary>Gives a drawn product; an item given is added to <paramref name="added"/> as the account now holds it.</summary>
+		void GiveDrawn(Account a, Character c, PRODUCTTYPE type, int index, int amount, List<Item> added)
+		{
+			GiveProduct(a, c, type, index, amount);
+			Item held = (type == PRODUCTTYPE.ITEM || type == PRODUCTTYPE.GACHA) ? c.Items.Find(i => i.Id == index) : null;
+			if (held != null && !added.Contains(held))
+				added.Add(held);
+		}
+
+		/// <summary>Takes back a drawn product (an event box turned into ticket scraps); the item's count left is returned, -1 for no item.</summary>
+		int TakeDrawn(Account a, Character c, PRODUCTTYPE type, int index, int amount)
+		{
+			switch (type)
+			{
+			case PRODUCTTYPE.RUBY: a.Data.Ruby -= amount; return -1;
+			case PRODUCTTYPE.GOLD: a.Data.GameMoney -= amount; return -1;
+			case PRODUCTTYPE.ACTIONPOINT: a.Data.Stamina = (short)(a.Data.Stamina - amount); return -1;
+			}
+			Item held = c.Items.Find(i => i.Id == index);
+			if (held == null)
+				return -1;
+			held.Count = (short)Math.Max(0, held.Count - amount);
+			if (held.Count == 0)
+				c.Items.Remove(held);
+			c.ItemVersion++;
+			return held.Count;
+		}
+
+		/// <summary>The three added-item lists of a gacha reply: items; no jewels or equipment are drawn by the stand-in's tables.</summary>
+		static void WriteAddedItems(PacketStream w, List<Item> added)
+		{
+			w.writeInt(added.Count);
+			foreach (Item i in added)
+			{
+				w.writeLong(i.Idx);
+				w.writeInt(i.Id);
+				w.writeShort(i.Count);
+			}
+			w.writeInt(0); // jewels
+			w.writeInt(0); // equipment
+		}
+
+		// ---- event random box ----
+
+		/// <summary>The event random boxes on sale and the account's ticket scraps; no other player wins here, so no winner list.</summary>
+		void ShopGetEventGachaItemInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_GET_EVENT_GACHA_ITEM_INFO_NOT_EXIST_USER, ERR_ID.ERR_SHOP_GET_EVENT_GACHA_ITEM_INFO_NOT_EXIST_CHAR, out a, out c))
+				return;
+			List<ShopData> rows = EventGachaRows(c);
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.GachaTicket);
+			w.writeInt(rows.Count);
+			foreach (ShopData s in rows)
+			{
+				w.writeInt(s.Index);
+				w.writeByte((byte)s.Currency);
+				w.writeInt(s.PriceValue);
+				w.writeInt(RealPrice(s));
+				w.writeInt(0);
+				w.writeInt(0); // winners
+			}
+		}
+
+		/// <summary>
+		/// Buys event boxes: paid in the row's currency (a count above one pays one box less) or with
+		/// one ticket's worth of scraps. The drawn products go to the account at once and wait, slot
+		/// by slot, for the player to keep them or turn them into ticket scraps.
+		/// </summary>
+		void ShopBuyEventGachaItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_EXIST_USER, ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			short count = q.Body.readShort();
+			byte moneyType = q.Body.readByte();
+			int price = q.Body.readInt();
+
+			ShopData s = ShopTables.GetShopData(shopId);
+			bool byTicket = moneyType == (byte)MONEY_EXCHANGE.SCRAPOFTICKET;
+			int ticketPrice = (int)ShopTables.GetFormulaValue(FORMULA.SCRAPOFTICKET_MAX);
+			List<ShopRandomBoxData> table = s == null ? null : ShopTables.GetRandomBoxDataBy(s.Index_Min, s.Index_Max).FindAll(r => ClassMayHave(c, r.CharacterClass));
+			int refused = ERR_ID.ERR_OK;
+			if (s == null)
+				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_EXIST_SHOP_ITEM;
+			else if (!IsEventGacha(s))
+				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_RANDOM_BOX_ITEM;
+			else if (count <= 0 || (byTicket ? count != 1 || price != ticketPrice : moneyType != (byte)s.Currency || price != RealPrice(s) * (count > 1 ? count - 1 : count)))
+				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_INPUTDATA;
+			else if (byTicket ? a.Data.GachaTicket < price : (Balance(a, s.Currency) ?? -1) < price)
+				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_ENOUGH_MONEY;
+			else if (table.Count == 0)
+				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_EXIST_RANDOM_INFO;
+			if (refused != ERR_ID.ERR_OK)
+			{
+				w.writeInt(refused);
+				return;
+			}
+
+			if (byTicket)
+				a.Data.GachaTicket -= price;
+			else
+				Pay(a, s.Currency, price);
+			var added = new List<Item>();
+			a.Data.EventGachaDrawn = new List<GachaDraw>();
+			for (int slot = 0; slot < count; slot++)
+			{
+				ShopRandomBoxData r = PickWeighted(table, x => x.Probability);
+				GiveDrawn(a, c, r.ProductType, r.ProductIndex, r.Amount, added);
+				a.Data.EventGachaDrawn.Add(new GachaDraw { ShopId = s.Index, Slot = (short)slot, Type = r.ProductType, Id = r.ProductIndex, Count = r.Amount });
+			}
+			_host.Log("game: user idx " + a.UserIdx + " drew " + count + " of event box " + shopId);
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.GameMoney);
+			w.writeInt(a.Data.FriendPoint);
+			w.writeInt(a.Data.Topaz);
+			w.writeInt(a.Data.GachaTicket);
+			w.writeInt(a.Data.Stamina);
+			w.writeLong(c.ItemVersion);
+			WriteAddedItems(w, added);
+			w.writeInt(a.Data.EventGachaDrawn.Count);
+			foreach (GachaDraw d in a.Data.EventGachaDrawn)
+			{
+				w.writeByte((byte)d.Slot);
+				w.writeByte((byte)d.Type);
+				w.writeInt(d.Id);
+				w.writeInt(d.Count);
+			}
+			w.writeInt(0); // masks
+		}
+
+		/// <summary>The player keeps the listed slots of the last draw; every other slot is taken back for the row's ticket scraps.</summary>
+		void ShopReceiveEventGachaItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_RECEIVE_EVENT_GACHA_ITEM_NOT_EXIST_USER, ERR_ID.ERR_SHOP_RECEIVE_EVENT_GACHA_ITEM_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			var kept = new List<byte>();
+			int n = q.Body.readInt();
+			for (int i = 0; i < n; i++)
+				kept.Add(q.Body.readByte());
+
+			List<GachaDraw> drawn = a.Data.EventGachaDrawn;
+			if (drawn.Count == 0 || drawn[0].ShopId != shopId)
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_RECEIVE_EVENT_GACHA_NO_BUY_GACHA);
+				return;
+			}
+			if (kept.Exists(slot => !drawn.Exists(d => d.Slot == slot)))
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_RECEIVE_EVENT_GACHA_ITEM_NOT_EXIST_SLOT);
+				return;
+			}
+			ShopData s = ShopTables.GetShopData(shopId);
+			var modified = new Dictionary<long, short>();
+			foreach (GachaDraw d in drawn)
+			{
+				if (kept.Contains((byte)d.Slot))
+					continue;
+				Item held = c.Items.Find(i => i.Id == d.Id);
+				int left = TakeDrawn(a, c, d.Type, d.Id, d.Count);
+				if (held != null && left >= 0)
+					modified[held.Idx] = (short)left;
+				a.Data.GachaTicket += s.EventGachaTicket;
+			}
+			a.Data.EventGachaDrawn = new List<GachaDraw>();
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.GachaTicket);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.GameMoney);
+			w.writeInt(a.Data.FriendPoint);
+			w.writeInt(a.Data.Topaz);
+			w.writeInt(a.Data.Stamina);
+			w.writeLong(c.ItemVersion);
+			w.writeInt(modified.Count);
+			foreach (KeyValuePair<long, short> m in modified)
+			{
+				w.writeLong(m.Key);
+				w.writeShort(m.Value);
+			}
+		}
+
+		// ---- personal random board ----
+
+		/// <summary>Boxes on a board (the client's board holds this many).</summary>
+		public const int BoardBoxes = 100;
+
+		/// <summary>The board's best product: its row of importance 1 (the data keeps the others apart: GetRandomBoardOtherData).</summary>
+		ShopRandomBoardData BoardFirstProduct(Character c)
+		{
+			var all = (List<ShopRandomBoardData>)typeof(DataMgr).GetField("_shopRandomBoardDataTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ShopTables);
+			return all.Find(r => r.Importance == 1 && ClassMayHave(c, r.CharacterClass));
+		}
+
+		/// <summary>The board's row: a free-draw gacha row of the shop.</summary>
+		ShopData BoardRow(int shopId)
+		{
+			ShopData s = ShopTables.GetShopData(shopId);
+			return s != null && s.SellingType == SELLINGTYPE.FREERANDOMBOX ? s : null;
+		}
+
+		int BoardPrice()
+		{
+			return (int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_PURCHASE);
+		}
+
+		/// <summary>The account's board: its best product, price, free draw time and the boxes opened so far.</summary>
+		void ShopGetPersonGachaInfo(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_GET_PERSON_GACHA_ITEM_INFO_NOT_EXIST_USER, ERR_ID.ERR_SHOP_GET_PERSON_GACHA_ITEM_INFO_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			ShopRandomBoardData first = BoardFirstProduct(c);
+			if (BoardRow(shopId) == null || first == null)
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_GET_PERSON_GACHA_ITEM_INFO_NOT_EXIST_SHOP);
+				return;
+			}
+			RandomBoard board = a.BoardOf(shopId);
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeByte((byte)first.ProductType);
+			w.writeInt(first.ProductIndex);
+			w.writeInt(first.Amount);
+			w.writeInt(BoardPrice());
+			w.writeInt(BoardPrice());
+			w.writeInt(board.FreeTicketTime);
+			w.writeInt((int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY));
+			w.writeInt(BoardBoxes - board.Opened.Count);
+			WriteBoardBoxes(w, board.Opened);
+		}
+
+		static void WriteBoardBoxes(PacketStream w, List<GachaDraw> boxes)
+		{
+			w.writeInt(boxes.Count);
+			foreach (GachaDraw d in boxes)
+			{
+				w.writeShort(d.Slot);
+				w.writeInt(d.Id);
+				w.writeInt(d.Count);
+				w.writeByte((byte)d.Type);
+			}
+		}
+
+		/// <summary>A new board for the refresh price in ruby: every box closed again.</summary>
+		void ShopRefreshPersonGacha(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_USER, ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			int cost = (int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY);
+			if (BoardRow(shopId) == null)
+			{
+				w.writeInt(ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_SHOP);
+				return;
+			}
+			RandomBoard board = a.BoardOf(shopId);
+			// an emptied board is renewed free (the client asks for it without a price)
+			if (board.Opened.Count < BoardBoxes)
+			{
+				if (a.Data.Ruby < cost)
+				{
+					w.writeInt(ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_ENOUGH_MONEY);
+					return;
+				}
+				a.Data.Ruby -= cost;
+			}
+			board.Opened.Clear();
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+		}
+
+		/// <summary>
+		/// Opens the chosen boxes: the first is free while the free draw is ready, the others cost the
+		/// board price in ruby. A box holds the best product with the odds of one in the boxes still
+		/// closed until it is found, else a product of the other rows by their Probability.
+		/// </summary>
+		void ShopBuyPersonGachaItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_NOT_EXIST_USER, ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			var slots = new List<short>();
+			int n = q.Body.readInt();
+			for (int i = 0; i < n; i++)
+				slots.Add(q.Body.readShort());
+
+			ShopData s = BoardRow(shopId);
+			ShopRandomBoardData first = BoardFirstProduct(c);
+			List<ShopRandomBoardData> others = ShopTables.GetRandomBoardOtherData(ShopTables.GetPCData(c.CharId) != null ? ShopTables.GetPCData(c.CharId).CharacterClass : CHARACTERCLASS.COMMON);
+			RandomBoard board = s == null ? null : a.BoardOf(shopId);
+			bool free = board != null && board.FreeTicketTime == 0;
+			int cost = BoardPrice() * (free ? slots.Count - 1 : slots.Count);
+			int refused = ERR_ID.ERR_OK;
+			if (s == null || first == null || others.Count == 0)
+				refused = ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_NO_SHOP_INFO;
+			else if (slots.Count == 0 || slots.Exists(x => x < 0 || x >= BoardBoxes) || new HashSet<short>(slots).Count != slots.Count)
+				refused = ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_INPUTDATA;
+			else if (slots.Exists(x => board.Opened.Exists(d => d.Slot == x)))
+				refused = ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_ALREADY_OPEN;
+			else if (a.Data.Ruby < cost)
+				refused = ERR_ID.ERR_SHOP_BUY_PERSON_GACHA_ITEM_NOT_ENOUGH_MONEY;
+			if (refused != ERR_ID.ERR_OK)
+			{
+				w.writeInt(refused);
+				return;
+			}
+
+			a.Data.Ruby -= cost;
+			if (free)
+				board.FreeTicketTime = s.PurchaseFree_ResetCycle * 60 * 60;
+			var added = new List<Item>();
+			var opened = new List<GachaDraw>();
+			foreach (short slot in slots)
+			{
+				bool firstFound = board.Opened.Exists(d => d.Type == first.ProductType && d.Id == first.ProductIndex && d.Count == first.Amount);
+				int closed = BoardBoxes - board.Opened.Count;
+				GachaDraw d;
+				if (!firstFound && _gachaRandom.Next(closed) == 0)
+					d = new GachaDraw { ShopId = shopId, Slot = slot, Type = first.ProductType, Id = first.ProductIndex, Count = first.Amount };
+				else
+				{
+					ShopRandomBoardData r = PickWeighted(others, x => x.Probability);
+					d = new GachaDraw { ShopId = shopId, Slot = slot, Type = r.ProductType, Id = r.ProductIndex, Count = r.Amount };
+				}
+				GiveDrawn(a, c, d.Type, d.Id, d.Count, added);
+				board.Opened.Add(d);
+				opened.Add(d);
+			}
+			_host.Log("game: user idx " + a.UserIdx + " opened " + slots.Count + " box(es) of board " + shopId);
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(board.FreeTicketTime);
+			WriteBoardBoxes(w, opened);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.GameMoney);
+			w.writeInt(a.Data.FriendPoint);
+			w.writeInt(a.Data.Stamina);
+			w.writeLong(c.ItemVersion);
+			WriteAddedItems(w, added);
+			w.writeInt(0); // masks
 		}
 	}
 }

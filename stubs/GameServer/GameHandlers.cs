@@ -332,8 +332,9 @@ namespace GameServer
 
 		/// <summary>
 		/// The city summary. The stand-in account has no post box, search map, mines, chest boxes,
-		/// wandering shop, missions, events, world boss or shop offers, so their counts are zero and
-		/// their lists empty; its monthly pass time is the account's (-1: it has none).
+		/// wandering shop, missions, events or world boss, so their counts are zero and their lists
+		/// empty; its shop offers come from the shop tables and its monthly pass time is the
+		/// account's (-1: it has none).
 		/// </summary>
 		void GetCityInfo(PacketRequest q, PacketStream w)
 		{
@@ -355,7 +356,7 @@ namespace GameServer
 			w.writeLong(0);   // friend version
 			w.writeInt(0);    // mission rewards
 			w.writeInt(0);    // achievement rewards
-			w.writeByte(0);   // event gacha
+			w.writeByte((byte)(EventGachaRows(c).Count > 0 ? 1 : 0)); // event gacha
 			w.writeInt(0);    // special popup shop id
 			w.writeByte(0);   // growth pack
 			w.writeByte(0);   // monthly special pack
@@ -363,7 +364,7 @@ namespace GameServer
 			w.writeByte(0);   // iOS star watch
 			w.writeInt(0);    // reward clear star
 			w.writeInt(0);    // total clear star point
-			w.writeInt(0);    // shop id list
+			WriteCityShopIds(a, c, w); // shop id list: the cash packages on sale
 			w.writeInt(0);    // search map status
 			w.writeByte(0);   // world boss status
 			w.writeInt(0);    // world boss remain time
@@ -543,7 +544,7 @@ namespace GameServer
 			w.writeInt(a.Data.MonthlyNextBuyTime);
 		}
 
-		/// <summary>The gacha offers: the game data has no gacha shop rows, so the list is empty.</summary>
+		/// <summary>The gacha offers: the shop's gacha rows for the character's class.</summary>
 		void ShopGetGachaItemInfo(PacketRequest q, PacketStream w)
 		{
 			Account a;
@@ -551,7 +552,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_GET_GACHA_ITEM_INFO_NOT_EXIST_USER, ERR_ID.ERR_SHOP_GET_GACHA_ITEM_INFO_NOT_EXIST_CHAR, out a, out c))
 				return;
 			w.writeInt(ERR_ID.ERR_OK);
-			w.writeInt(0);
+			WriteGachaList(a, c, w);
 		}
 
 		/// <summary>The account's world boss tickets; the stand-in doesn't recharge them, so no recharge time runs.</summary>

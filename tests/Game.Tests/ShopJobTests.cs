@@ -161,9 +161,9 @@ public class ShopJobTests
 			Application.logMessageReceived += onLog;
 			try
 			{
-				// the beginner popup's inspector shop id; the city info stand-in lists no popup shop ids yet
+				// the beginner popup's inspector shop id; the city info lists the growth pack on sale
 				PrefabValues<UIPopupShopBeginner>(p => SetField(p, "_shopID", 60000001));
-				LobbyInfo.General_CityInfo.mListShopID.Add(60000001);
+				Assert.Contains(60000001, LobbyInfo.General_CityInfo.mListShopID);
 				MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopBeginner");
 				UIPopupShopBeginner beginner = OpenedPopup<UIPopupShopBeginner>(d);
 				Account a = AccountOf(server);
@@ -259,6 +259,157 @@ public class ShopJobTests
 			// the pass runs: the city doesn't offer it again
 			Assert.True(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIPopupShopMasker") == null
 				|| MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIPopupShopMasker").IsClosed);
+		}
+	}
+
+	/// <summary>The player answers yes to the box the game shows (it is found active in the scene).</summary>
+	static void AnswerYes<T>(Driver d, string handler) where T : MonoBehaviour
+	{
+		T box = UnityEngine.Object.FindObjectOfType<T>();
+		Assert.True(box != null && box.gameObject.activeInHierarchy, typeof(T).Name + " not shown");
+		box.SendMessage(handler);
+		Frames(d, 3);
+	}
+
+	[Fact]
+	public void EventRandomBox_BoughtWithRuby_TheDrawnProductIsKept()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CloseBanners(d);
+			// the city menu's random box button shows while the city info reports an event box
+			Assert.Equal(1, LobbyInfo.General_CityInfo.mExistEventGacha);
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBox");
+			UIPopupShopRandomBox box = OpenedPopup<UIPopupShopRandomBox>(d);
+			Account a = AccountOf(server);
+			int ruby = a.Data.Ruby;
+
+			// the buy box prefab's message
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
+			SetField(typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null), "_defaultMsgID", 102405);
+
+			box.OnClick_OpenOneBox();
+			AnswerYes<UIMsgBoxBuyItem>(d, "OnClick_Yes");
+			UIPopupShopGachaItemOpen open = OpenedPopup<UIPopupShopGachaItemOpen>(d);
+			GachaDraw drawn;
+			lock (server.Sync)
+				drawn = Assert.Single(a.Data.EventGachaDrawn);
+			// the price was taken (a drawn ruby product is the account's at once)
+			int paid = ruby - 30 + (drawn.Type == PRODUCTTYPE.RUBY ? drawn.Count : 0);
+			lock (server.Sync)
+				Assert.Equal(paid, a.Data.Ruby);
+			Assert.Equal(paid, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+
+			// the player keeps the box's product and closes the draw
+			open.OnClick_Confirm();
+			Frames(d, 3);
+			lock (server.Sync)
+			{
+				Assert.Empty(a.Data.EventGachaDrawn);
+				Assert.Equal(0, a.Data.GachaTicket);
+				if (drawn.Type == PRODUCTTYPE.RUBY)
+					Assert.Equal(ruby - 30 + drawn.Count, a.Data.Ruby);
+				else
+				{
+					Assert.Equal(ruby - 30, a.Data.Ruby);
+					Assert.Contains(a.FindCharacter(101).Items, i => i.Id == drawn.Id && i.Count >= drawn.Count);
+				}
+			}
+			Assert.True(open.IsClosed);
+		}
+	}
+
+	[Fact]
+	public void RandomBoard_FreeBoxOpened_BoardKeptAndRenewedForRuby()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CloseBanners(d);
+			// the board prefab's shop row (the free draw of the shop's gacha list) and its boxes
+			PrefabValues<UIShopRandomBoard>(p =>
+			{
+				SetField(p, "_randomBoardItemID", 30000099);
+				GameObject boxes = Driver.Field<GameObject>(p, "_goRBItems");
+				var box = Resources.Load<UIShopRandomBoardItemClick>("UI/shop/UIShopRandomBoardItemClick");
+				for (int i = 0; i < GameHandlers.BoardBoxes; i++)
+					UnityEngine.Object.Instantiate(box).transform.SetParent(boxes.transform, false);
+			});
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIShopRandomBoard");
+			UIShopRandomBoard board = OpenedPopup<UIShopRandomBoard>(d);
+			Account a = AccountOf(server);
+			int ruby = a.Data.Ruby;
+
+			// the free draw: pick box 5 and confirm
+			board.OnClick_Buy_One_Free();
+			board.OnClick_SelectItem(5);
+			board.OnClick_Buy_Real();
+			Frames(d, 3);
+			lock (server.Sync)
+			{
+				RandomBoard kept = a.BoardOf(30000099);
+				GachaDraw box = Assert.Single(kept.Opened);
+				Assert.Equal(5, box.Slot);
+				Assert.Equal(ruby, a.Data.Ruby);
+				Assert.Equal(24 * 60 * 60, kept.FreeTicketTime);
+				if (box.Type == PRODUCTTYPE.GOLD)
+					Assert.Equal(1000 + box.Count, a.Data.GameMoney);
+				else
+					Assert.Contains(a.FindCharacter(101).Items, i => i.Id == box.Id && i.Count >= box.Count);
+			}
+			Assert.Equal("99/100", Driver.Field<UILabel>(board, "_lblRemainBoxCount").text);
+
+			// a new board for the refresh price: every box closed again
+			board.OnClick_Buy_Reset();
+			AnswerYes<UIMsgBoxRandomBoard>(d, "OnButtonYes");
+			lock (server.Sync)
+			{
+				Assert.Empty(a.BoardOf(30000099).Opened);
+				Assert.Equal(ruby - 50, a.Data.Ruby);
+			}
+			Assert.Equal("100/100", Driver.Field<UILabel>(board, "_lblRemainBoxCount").text);
+		}
+	}
+
+	[Fact]
+	public void Language_ChosenInSettings_KeptAndTheLobbyReloaded()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CloseBanners(d);
+			UnityEngine.Object.FindObjectOfType<UICity>().SendMessage("OnClick_OpenOption");
+			UIPopupSet set = OpenedPopup<UIPopupSet>(d);
+			SystemLanguage before = Singleton<LocalizeMgr>.Inst.LocalizeLanguage;
+			SystemLanguage chosen = before == SystemLanguage.Korean ? SystemLanguage.English : SystemLanguage.Korean;
+			// the language prefab's buttons
+			PrefabValues<UIPopupSelectLanguage>(p =>
+			{
+				var buttons = new List<UIPopupSelectLanguage.SelectLanguageData>();
+				foreach (SystemLanguage language in new[] { SystemLanguage.Korean, SystemLanguage.English })
+				{
+					var button = new GameObject("btn_" + language).AddComponent<UIButton>();
+					button.transform.SetParent(p.transform, false);
+					buttons.Add(new UIPopupSelectLanguage.SelectLanguageData { Language = language, BtnLanguage = button });
+				}
+				SetField(p, "_selectLanguageDataList", buttons);
+			});
+			set.OnClick_ShowLanguagePanel();
+			UIPopupSelectLanguage languages = OpenedPopup<UIPopupSelectLanguage>(d);
+
+			languages.SendMessage(chosen == SystemLanguage.Korean ? "OnClick_LanguageKR" : "OnClick_LanguageUS", Vector3.zero);
+			LobbyMgr lobby = MonoBehaviourSingleton<LobbyMgr>.Inst;
+			languages.OnClick_LanguageOK();
+			Frames(d, 1); // the restart question is answered yes
+			Assert.Equal(chosen.ToString(), PlayerPrefs.GetString("Set_Language"));
+			Assert.Equal(chosen, Singleton<LocalizeMgr>.Inst.LocalizeLanguage);
+			// the lobby loads again, into the city
+			for (int i = 0; i < 600 && (MonoBehaviourSingleton<LobbyMgr>.Inst == lobby || MonoBehaviourSingleton<LobbyMgr>.Inst == null); i++)
+				Frames(d, 1);
+			Assert.NotSame(lobby, MonoBehaviourSingleton<LobbyMgr>.Inst);
+			Assert.True(set.IsClosed);
 		}
 	}
 }
