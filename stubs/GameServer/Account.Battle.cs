@@ -1,0 +1,122 @@
+// Game server stand-in: what the battle jobs keep per account (arena, world boss, corps battle, daily dungeon, infinite tower).
+using System;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		/// <summary>Made at the account's first battle request; null until then.</summary>
+		public BattleRecord Battle;
+	}
+
+	/// <summary>A ticket count that refills one ticket per period up to its maximum (wall clock).</summary>
+	public class TicketBox
+	{
+		public readonly int Max;
+		public readonly int PeriodSeconds;
+		public int Count;
+		/// <summary>When the refill of the next ticket began.</summary>
+		public DateTime Since;
+
+		public TicketBox(int max, int periodSeconds)
+		{
+			Max = max;
+			PeriodSeconds = periodSeconds;
+			Count = max;
+			Since = DateTime.UtcNow;
+		}
+
+		public int Current
+		{
+			get { Refill(); return Count; }
+		}
+
+		/// <summary>Seconds until the next ticket; 0 when full.</summary>
+		public int RemainSeconds
+		{
+			get
+			{
+				Refill();
+				if (Count >= Max)
+					return 0;
+				return Math.Max(1, (int)Math.Ceiling((Since.AddSeconds(PeriodSeconds) - DateTime.UtcNow).TotalSeconds));
+			}
+		}
+
+		public bool Take(int n)
+		{
+			Refill();
+			if (Count < n)
+				return false;
+			if (Count >= Max)
+				Since = DateTime.UtcNow;
+			Count -= n;
+			return true;
+		}
+
+		public void Add(int n)
+		{
+			Refill();
+			Count += n;
+		}
+
+		void Refill()
+		{
+			DateTime now = DateTime.UtcNow;
+			if (Count >= Max)
+			{
+				Since = now;
+				return;
+			}
+			while (Count < Max && now - Since >= TimeSpan.FromSeconds(PeriodSeconds))
+			{
+				Count++;
+				Since = Since.AddSeconds(PeriodSeconds);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The account's battle state. Ticket maxima and periods are the Formula rows the client shows
+	/// them with (ARENATICKET_MAX, WB_TICKET_MAX, CORPSBATTLETICKET_AUTORECOVERY_MAX,
+	/// INFINITE_TICKET_LIMIT / INFINITE_TICKET_RECOVERY_PERIOD).
+	/// </summary>
+	public class BattleRecord
+	{
+		// arena
+		public TicketBox ArenaTickets = new TicketBox(5, 3600);
+		public int PvpPoint;
+		public int JoinCount;
+		public bool JoinRewardTaken;
+		/// <summary>True until the account has looked at the arena once this season.</summary>
+		public bool FirstPlay = true;
+		public bool SeasonRewardWaiting;
+		/// <summary>The opponent found by the last browse: a user idx, 0 for a bot, -1 for none.</summary>
+		public long BrowsedUserIdx = -1;
+		public string PvpSession;
+
+		// world boss
+		public TicketBox BossTickets = new TicketBox(3, 3600);
+		public long BossDamage;
+		public int BossPlays;
+		public string BossSession;
+
+		// corps battle
+		public TicketBox CorpsTickets = new TicketBox(5, 3600);
+		public string CorpsSession;
+		public long CorpsSessionIdx;
+
+		// daily dungeon
+		public TicketBox DungeonTickets = new TicketBox(3, 86400);
+		public int PlayedDungeonId;
+		public string DungeonSession;
+		public int DungeonId;
+		public byte DungeonContinues = 3;
+
+		// infinite tower
+		public TicketBox TowerTickets = new TicketBox(3, 3600);
+		/// <summary>The InfiniteTower row (floor) the account stands on.</summary>
+		public int TowerStageId = 1;
+		public string TowerSession;
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 25-29: arena, world boss, corps battle, daily dungeon, infinite tower, from the city.</summary>
+[Collection("Game")]
+public class BattleJobTests
+{
+	/// <summary>Runs frames (answering message boxes) until the popup is shown.</summary>
+	static T Shown<T>(Driver d, int frames = 300) where T : MonoBehaviour
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			T popup = UnityEngine.Object.FindObjectOfType<T>();
+			if (popup != null && popup.gameObject.activeInHierarchy)
+				return popup;
+			EngineHost.Frame();
+			d.Update();
+		}
+		throw new Exception(typeof(T).Name + " was not shown");
+	}
+
+	static void Frames(Driver d, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+		}
+	}
+
+	static Account ServerAccount(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	static UIPopupChallenge Challenge(Driver d)
+	{
+		UnityEngine.Object.FindObjectOfType<UICityMenu>().SendMessage("OnClickChallenge");
+		return Shown<UIPopupChallenge>(d);
+	}
+
+	[Fact]
+	public void Arena_ShowsSeasonAndSearchesAnOpponent()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Challenge(d).SendMessage("OnClick_Arena");
+			UIArenaSingle arena = Shown<UIArenaSingle>(d);
+
+			Assert.Equal("5/5", Driver.Field<UILabel>(arena, "_lblSeasonInfoByTicket").text);
+			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.PVPUserInfo.mTicketCount > 0 ? 1 : 0);
+
+			arena.SendMessage("OnClick_Searching");
+			Shown<UIArenaSearching>(d);
+			Frames(d, 200);
+
+			Account a = ServerAccount(server);
+			Assert.Equal(0, a.Battle.BrowsedUserIdx); // alone on the server: a bot
+			Assert.Equal(5, a.Battle.ArenaTickets.Current); // browsing takes no ticket
+		}
+	}
+}
