@@ -1,4 +1,4 @@
-// Game server stand-in: what the battle jobs keep per account (arena, world boss, corps battle, daily dungeon, infinite tower).
+// Game server stand-in: what the battle jobs keep per account (arena, world boss, corps battle, daily dungeon, infinite tower); world boss tickets are the seed's WorldBossTicket.
 using System;
 
 namespace GameServer
@@ -78,7 +78,7 @@ namespace GameServer
 
 	/// <summary>
 	/// The account's battle state. Ticket maxima and periods are the Formula rows the client shows
-	/// them with (ARENATICKET_MAX, WB_TICKET_MAX, CORPSBATTLETICKET_AUTORECOVERY_MAX,
+	/// them with (ARENATICKET_MAX, CORPSBATTLETICKET_AUTORECOVERY_MAX,
 	/// INFINITE_TICKET_LIMIT / INFINITE_TICKET_RECOVERY_PERIOD).
 	/// </summary>
 	public class BattleRecord
@@ -96,7 +96,6 @@ namespace GameServer
 		public string PvpSession;
 
 		// world boss
-		public TicketBox BossTickets = new TicketBox(3, 3600);
 		public long BossDamage;
 		public int BossPlays;
 		public string BossSession;

@@ -44,7 +44,6 @@ namespace GameServer
 			game.Register((short)COMMAND.PVP_ConfirmReward, PvpConfirmReward);
 			game.Register((short)COMMAND.PVP_JoinReward, PvpJoinReward);
 
-			game.Register((short)EGlobal_PacketID.WORLDBOSS_GETMYTICKETINFO, WorldbossGetMyTicketInfo);
 			game.Register((short)EGlobal_PacketID.WORLDBOSS_GETINFO, WorldbossGetInfo);
 			game.Register((short)EGlobal_PacketID.WORLDBOSS_GETRANKING, WorldbossGetRanking);
 			game.Register((short)EGlobal_PacketID.WORLDBOSS_BUYTICKET, WorldbossBuyTicket);
@@ -408,18 +407,6 @@ namespace GameServer
 
 		// ---- world boss ----
 
-		void WorldbossGetMyTicketInfo(PacketRequest q, PacketStream w)
-		{
-			Account a;
-			Character c;
-			if (!SessionChar(q, w, ERR_ID.ERR_WORLDBOSS_GET_MYTICKET_INFO_NOT_EXIST_USER, ERR_ID.ERR_WORLDBOSS_GET_MYTICKET_INFO_NOT_EXIST_CHAR, out a, out c))
-				return;
-			BattleRecord b = Battle(a);
-			w.writeInt(ERR_ID.ERR_OK);
-			w.writeInt(b.BossTickets.Current);
-			w.writeInt(b.BossTickets.RemainSeconds);
-		}
-
 		/// <summary>The boss can be fought (status 1) while it lives; a beaten boss waits for the next day's reset.</summary>
 		void WorldbossGetInfo(PacketRequest q, PacketStream w)
 		{
@@ -503,12 +490,12 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_WORLDBOSS_BUY_TICKET_NOT_ENOUGH_RUBY);
 				return;
 			}
-			BattleRecord b = Battle(a);
+			Battle(a);
 			a.Data.Ruby -= useRuby;
-			b.BossTickets.Add(1);
+			a.Data.WorldBossTicket++;
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(a.Data.Ruby);
-			w.writeInt(b.BossTickets.Current);
+			w.writeInt(a.Data.WorldBossTicket);
 		}
 
 		void WorldbossStartGame(PacketRequest q, PacketStream w)
@@ -523,18 +510,19 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_WORLDBOSS_START_GAME_BOSS_DIE);
 				return;
 			}
-			if (!b.BossTickets.Take(1))
+			if (a.Data.WorldBossTicket <= 0)
 			{
 				w.writeInt(ERR_ID.ERR_WORLDBOSS_START_GAME_NO_TICKET);
 				return;
 			}
+			a.Data.WorldBossTicket--;
 			b.BossSession = NewPlaySession();
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(WorldBossId);
 			w.writeLong(WorldBossFullHP);
 			w.writeLong(_battle.BossHP);
-			w.writeInt(b.BossTickets.Current);
-			w.writeInt(b.BossTickets.RemainSeconds);
+			w.writeInt(a.Data.WorldBossTicket);
+			w.writeInt(0); // recharge time: the stand-in doesn't recharge world boss tickets
 			w.write(b.BossSession);
 		}
 

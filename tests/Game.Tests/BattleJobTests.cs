@@ -37,9 +37,18 @@ public class BattleJobTests
 			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
 	}
 
+	/// <summary>
+	/// The city's menu page, through LobbyMgr: its blank placeholder holds the free-gacha label as
+	/// its own child, so hiding that label's parent hides the page itself.
+	/// </summary>
+	static UICityMenu CityMenu()
+	{
+		return (UICityMenu)Driver.Field<BasePage>(MonoBehaviourSingleton<LobbyMgr>.Inst, "_uiPageCityMenu");
+	}
+
 	static UIPopupChallenge Challenge(Driver d)
 	{
-		UnityEngine.Object.FindObjectOfType<UICityMenu>().SendMessage("OnClickChallenge");
+		CityMenu().OnClickChallenge();
 		return Shown<UIPopupChallenge>(d);
 	}
 
@@ -53,12 +62,15 @@ public class BattleJobTests
 			UIArenaSingle arena = Shown<UIArenaSingle>(d);
 
 			Assert.Equal("5/5", Driver.Field<UILabel>(arena, "_lblSeasonInfoByTicket").text);
-			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.PVPUserInfo.mTicketCount > 0 ? 1 : 0);
+			Assert.Equal("Division 1", Driver.Field<UILabel>(arena, "_lblSeasonInfoByDivision").text);
+			Assert.Equal("Rank 1 ( top )", Driver.Field<UILabel>(arena, "_lblSeasonInfoByRank").text);
 
 			arena.SendMessage("OnClick_Searching");
 			Shown<UIArenaSearching>(d);
 			Frames(d, 200);
 
+			// the match goes on to the ready screen, a popup this tree doesn't have
+			Assert.NotNull(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIArenaSingleReady"));
 			Account a = ServerAccount(server);
 			Assert.Equal(0, a.Battle.BrowsedUserIdx); // alone on the server: a bot
 			Assert.Equal(5, a.Battle.ArenaTickets.Current); // browsing takes no ticket
