@@ -52,6 +52,50 @@ public class BattleJobTests
 		return Shown<UIPopupChallenge>(d);
 	}
 
+	/// <summary>
+	/// A stage scene the data names outside the Stage table (worldboss, Dungeon and InfiniteTower
+	/// rows) holds InGameMain as every stage scene does.
+	/// </summary>
+	static void StageScene(string name)
+	{
+		EngineHost.Scenes[name] = new[] { typeof(InGameMain) };
+	}
+
+	/// <summary>Runs frames until the scene is loaded.</summary>
+	static void Loaded(Driver d, string scene, int frames = 300)
+	{
+		for (int i = 0; i < frames && Application.loadedLevelName != scene; i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+		}
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WorldBoss_ShowsTheBossAndStartsAFightForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_WorldBoss");
+			Challenge(d).SendMessage("OnClick_WorldBoss");
+			UIPopupWorldBoss boss = Shown<UIPopupWorldBoss>(d);
+
+			Assert.Equal("Golem", Driver.Field<UILabel>(boss, "_lblBossName").text);
+			Assert.Equal("100.00%", Driver.Field<UILabel>(boss, "_lblBossHp").text);
+			Assert.Equal("-", Driver.Field<UILabel>(boss, "_lblMyCharRank").text); // no damage dealt yet
+
+			boss.SendMessage("OnClick_Start");
+			Loaded(d, "Stage_WorldBoss");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Data.WorldBossTicket);
+			Assert.Equal(a.Battle.BossSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.WorldBoss, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
 	[Fact]
 	public void Arena_ShowsSeasonAndSearchesAnOpponent()
 	{
