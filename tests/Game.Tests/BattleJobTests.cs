@@ -16,8 +16,7 @@ public class BattleJobTests
 			T popup = UnityEngine.Object.FindObjectOfType<T>();
 			if (popup != null && popup.gameObject.activeInHierarchy)
 				return popup;
-			EngineHost.Frame();
-			d.Update();
+			Frame(d);
 		}
 		throw new Exception(typeof(T).Name + " was not shown");
 	}
@@ -25,10 +24,23 @@ public class BattleJobTests
 	static void Frames(Driver d, int frames)
 	{
 		for (int i = 0; i < frames; i++)
+			Frame(d);
+	}
+
+	/// <summary>
+	/// One frame; a message box is answered yes (or OK) each time it shows. The start's driver
+	/// answers the box only once per object (it forgets its taps under another tuple type).
+	/// </summary>
+	static void Frame(Driver d)
+	{
+		EngineHost.Frame();
+		UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
+		if (box != null && box.gameObject.activeInHierarchy)
 		{
-			EngineHost.Frame();
-			d.Update();
+			Console.WriteLine("[Test] message box: " + Driver.Field<UILabel>(box, "_contents").text);
+			box.SendMessage(Driver.Field<GameObject>(box, "_button_TwoCount").activeSelf ? "OnButtonYes" : "OnButtonConfirm");
 		}
+		d.Update();
 	}
 
 	static Account ServerAccount(GameServerHost server)
@@ -53,6 +65,23 @@ public class BattleJobTests
 	}
 
 	/// <summary>
+	/// What the popup's prefab gives its scroll lists in the inspector and this tree's blank
+	/// placeholder doesn't: the row template (a prefab of the row's class) and a cell size.
+	/// UIWndMgr keeps the one instance the game will open.
+	/// </summary>
+	static T WithRows<T>(params (string panel, string row)[] lists) where T : BasePopup
+	{
+		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
+		foreach (var (panel, row) in lists)
+		{
+			UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
+			list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
+			list.CellWidth = list.CellHeight = 100;
+		}
+		return popup;
+	}
+
+	/// <summary>
 	/// A stage scene the data names outside the Stage table (worldboss, Dungeon and InfiniteTower
 	/// rows) holds InGameMain as every stage scene does.
 	/// </summary>
@@ -65,10 +94,7 @@ public class BattleJobTests
 	static void Loaded(Driver d, string scene, int frames = 300)
 	{
 		for (int i = 0; i < frames && Application.loadedLevelName != scene; i++)
-		{
-			EngineHost.Frame();
-			d.Update();
-		}
+			Frame(d);
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
@@ -93,6 +119,39 @@ public class BattleJobTests
 			Assert.Equal(2, a.Data.WorldBossTicket);
 			Assert.Equal(a.Battle.BossSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.WorldBoss, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void CorpsBattle_SummonsACorpsAndStartsItsFight()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			WithRows<UICorpsBattle>(("_dragPanel_CorpsBattleSummon", "UIScrollCorpsBattleSummon"), ("_dragPanel_CorpsBattlePlaying", "UIScrollCorpsBattlePlaying"));
+			Challenge(d).SendMessage("OnClick_CropsBattle");
+			UICorpsBattle corps = Shown<UICorpsBattle>(d);
+			Assert.Equal(5, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
+
+			// the first rank's row of the summon tab, confirmed yes
+			UIScrollCorpsBattleSummon row = UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattleSummon>();
+			row.OnClick_Summon();
+			Frames(d, 5);
+
+			Account a = ServerAccount(server);
+			Assert.Equal(4, a.Battle.CorpsTickets.Current);
+			Assert.Equal(4, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
+			masquerade_netmodule.CorpBattleInfo mine = Assert.Single(LobbyInfo.ListCorpsBattle);
+			Assert.Equal(a.UserIdx, mine.mOwnerUserIdx);
+			Assert.Equal(10, mine.mRemainNPCCnt);
+
+			// the playing tab's row opens the start screen; its start enters the corps stage
+			UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattlePlaying>().OnClick_Confirm();
+			Shown<UICorpsBattleStart>(d).OnClick_GameStart();
+			Loaded(d, "Stage_Corps");
+
+			Assert.Equal(a.Battle.CorpsSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.CorpsBattle, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
 		}
 	}
 
