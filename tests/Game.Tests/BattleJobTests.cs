@@ -81,6 +81,11 @@ public class BattleJobTests
 		return popup;
 	}
 
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	/// <summary>
 	/// A stage scene the data names outside the Stage table (worldboss, Dungeon and InfiniteTower
 	/// rows) holds InGameMain as every stage scene does.
@@ -152,6 +157,65 @@ public class BattleJobTests
 
 			Assert.Equal(a.Battle.CorpsSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.CorpsBattle, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void DailyDungeon_StartsTodaysDungeonForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_Dungeon");
+			// the prefab's weekday tabs (indexed by DAYTYPE, Sunday = 1) and its level row
+			UIPopupDailyDungeon prefab = (UIPopupDailyDungeon)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupDailyDungeon");
+			var tabs = new UIToggle[(int)DAYTYPE.Max];
+			for (int i = 0; i < tabs.Length; i++)
+				tabs[i] = Resources.Load<UIToggle>("UI/Lobby/Popup/DailyDungeonTab" + i);
+			SetField(prefab, "_weekToggles", tabs);
+			SetField(prefab, "_dailyDungeons", new[] { Resources.Load<UIDailyDungeonSimpleInfo>("UI/Lobby/Scroll/UIDailyDungeonSimpleInfo") });
+
+			CityMenu().OnClickAdventure();
+			Shown<UIPopupAdventure>(d).SendMessage("OnClick_DailyDungeon");
+			UIPopupDailyDungeon dungeon = Shown<UIPopupDailyDungeon>(d);
+			Assert.Equal(3, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.DailyDungeonTicketCount);
+			string today = ((DAYTYPE)((int)DateTime.UtcNow.DayOfWeek + 1)).ToString();
+			Assert.Equal("dungeon_" + today.ToLowerInvariant(), Driver.Field<UISprite>(dungeon, "_sprStageImage").spriteName);
+
+			dungeon.OnClick_Start();
+			Loaded(d, "Stage_Dungeon");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Battle.DungeonTickets.Current);
+			Assert.Equal(a.Battle.DungeonSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.DailyDungeon, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void InfiniteTower_ReopenedAfterAStageStartsTheCurrentFloorForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_Tower");
+			WithRows<UIPopupInfiniteTower>(("_dragPanelFloorList", "UIScrollInfiniteTowerFloor"), ("_dragPanelFriendList", "UIScrollInfiniteTowerFriend"));
+			// no lobby button opens the tower: a tower result's restart names it for the lobby,
+			// and the lobby's next popup opening puts it up first
+			LobbyInfo.NextLobbyPopup = "UIPopupInfiniteTower";
+			CityMenu().OnClickChallenge();
+			UIPopupInfiniteTower tower = Shown<UIPopupInfiniteTower>(d);
+			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerCurFloor);
+			Assert.Equal("Tickets 3/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
+
+			tower.OnClick_Start();
+			Loaded(d, "Stage_Tower");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Battle.TowerTickets.Current);
+			Assert.Equal(2, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerTicketCount);
+			Assert.Equal(a.Battle.TowerSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.InfiniteTower, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
 		}
 	}
 
