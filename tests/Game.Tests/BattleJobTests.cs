@@ -128,6 +128,29 @@ public class BattleJobTests
 	}
 
 	[Fact]
+	public void WorldBoss_StartWithoutATicketLeftOnTheServerIsRefusedAndNoFightLoads()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_WorldBoss");
+			Account a = ServerAccount(server);
+			lock (server.Sync)
+				a.Data.WorldBossTicket = 0; // used up elsewhere since the city showed 3
+			Challenge(d).SendMessage("OnClick_WorldBoss");
+			UIPopupWorldBoss boss = Shown<UIPopupWorldBoss>(d);
+
+			boss.SendMessage("OnClick_Start");
+			Frames(d, 60);
+
+			Assert.Equal("Lobby_forest", Application.loadedLevelName);
+			Assert.Null(a.Battle.BossSession);
+			Assert.Equal(0, a.Data.WorldBossTicket);
+			Assert.Equal(3, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.WorldBossTicket);
+		}
+	}
+
+	[Fact]
 	public void CorpsBattle_SummonsACorpsAndStartsItsFight()
 	{
 		using (var server = StartTests.CityServer())
