@@ -298,7 +298,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_EQUIP_REINFORCE_NOT_EXIST_EQUIP_DATA);
 				return;
 			}
-			int maxExp = ExpPerLevel(data.StarGrade) * (data.EnhanceLV_Max - 1);
+			int maxExp = ExpPerLevel(data.StarLevel) * (data.EnhanceLV_Max - 1);
 			if (target.Exp >= maxExp)
 			{
 				w.writeInt(ERR_ID.ERR_EQUIP_REINFORCE_ALREADY_MAX_LEVEL);
@@ -371,7 +371,7 @@ namespace GameServer
 					w.writeInt(ERR_ID.ERR_EQUIP_REINFORCE_NOT_ENOUGH_MATERIAL);
 					return;
 				}
-				exp += StoneExp(sd.StarGrade);
+				exp += StoneExp(sd.StarLevel);
 			}
 
 			a.Data.GameMoney -= money;
@@ -807,8 +807,8 @@ namespace GameServer
 
 		int EquipMaterialExp(EquipItemData material, int materialExp)
 		{
-			float exp = (float)Tables.GetFormulaValue(StarFormula("EQUIPMENTEXP_", material.StarGrade, 1));
-			int level = Math.Min(Math.Max(materialExp, 0) / ExpPerLevel(material.StarGrade) + 1, material.EnhanceLV_Max);
+			float exp = (float)Tables.GetFormulaValue(StarFormula("EQUIPMENTEXP_", material.StarLevel, 1));
+			int level = Math.Min(Math.Max(materialExp, 0) / ExpPerLevel(material.StarLevel) + 1, material.EnhanceLV_Max);
 			exp *= 1f + (float)Tables.GetFormulaValue(FORMULA.EXPRATEPERENHANCELV) * (level - 1f);
 			return (int)exp;
 		}

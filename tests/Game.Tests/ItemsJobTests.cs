@@ -12,8 +12,9 @@ using Xunit;
 public class ItemsJobTests
 {
 	const int Sword1 = 110011000, Sword2 = 110012000, Chest1 = 110211000;
+	const int Greatsword2 = 110022000, Greatsword3 = 110023000, Greatsword4 = 110024000, Greatsword6 = 110026000;
 	const int MeteorPowder = 1800000001, EnhanceStone = 1700000001, MaskShard = 600000001;
-	const int PlainMask = 201001000;
+	const int PlainMask = 201001000, PlainMask1 = 201001001;
 
 	/// <summary>
 	/// The city server's seed (StartTests.CityServer) with items for the Lambast the tests play:
@@ -24,10 +25,13 @@ public class ItemsJobTests
 		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
 		seed.Tutorials.Add(1001001);
 		Character c = seed.Characters.Find(x => x.CharId == 101);
-		c.Equips.Add(new Equip { Id = Sword1, MainAbility = 12, SubAbility = new float[] { 0.015f, 0, 0 } });
-		c.Equips.Add(new Equip { Id = Sword1, MainAbility = 11, SubAbility = new float[] { 0.012f, 0, 0 } });
-		c.Equips.Add(new Equip { Id = Sword2, MainAbility = 25, SubAbility = new float[] { 0.03f, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Sword1, MainAbility = 12, SubAbility = new float[] { 0.015f, 0, 0 }, RandomAbilityId = new[] { 1, 0, 0 }, RandomAbilityValue = new[] { 2f, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Sword2, MainAbility = 25, SubAbility = new float[] { 0.03f, 0, 0 }, RandomAbilityId = new[] { 1, 0, 0 }, RandomAbilityValue = new[] { 2f, 0, 0 } });
 		c.Equips.Add(new Equip { Id = Chest1, MainAbility = 6, SubAbility = new float[] { 15, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Greatsword2, MainAbility = 22, SubAbility = new float[] { 0.03f, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Greatsword2, MainAbility = 24, SubAbility = new float[] { 0.03f, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Greatsword4, MainAbility = 50, SubAbility = new float[] { 0.05f, 0, 0 } });
+		c.Equips.Add(new Equip { Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 }, ReforgeId = 1 });
 		c.Items.Add(new Item { Id = MeteorPowder, Count = 10 });
 		c.Items.Add(new Item { Id = EnhanceStone, Count = 5 });
 		c.Items.Add(new Item { Id = MaskShard, Count = 5 });
@@ -45,7 +49,53 @@ public class ItemsJobTests
 			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
 	}
 
-	/// <summary>Runs frames (answering message boxes) until the screen is shown and active.</summary>
+	static Character Lambast(GameServerHost server) => AccountOf(server).FindCharacter(101);
+
+	/// <summary>A copy of the account's first equip of the row (null when it owns none), read under the server's lock.</summary>
+	static Equip EquipOf(GameServerHost server, int id)
+	{
+		lock (server.Sync)
+			return Copy(Lambast(server).Equips.Find(x => x.Id == id));
+	}
+
+	static Equip EquipAt(GameServerHost server, long idx)
+	{
+		lock (server.Sync)
+			return Copy(Lambast(server).FindEquip(idx));
+	}
+
+	static Equip Copy(Equip e)
+	{
+		return e == null ? null : new Equip { Idx = e.Idx, Id = e.Id, Exp = e.Exp, Lock = e.Lock, ReforgeId = e.ReforgeId,
+			RandomAbilityId = (int[])e.RandomAbilityId.Clone(), RandomAbilityValue = (float[])e.RandomAbilityValue.Clone() };
+	}
+
+	static short CountOf(GameServerHost server, int id)
+	{
+		lock (server.Sync)
+		{
+			Item i = Lambast(server).Items.Find(x => x.Id == id);
+			return i == null ? (short)0 : i.Count;
+		}
+	}
+
+	static long IdxOf(GameServerHost server, int id)
+	{
+		lock (server.Sync)
+			return Lambast(server).Items.Find(x => x.Id == id).Idx;
+	}
+
+	static int Gold(GameServerHost server)
+	{
+		lock (server.Sync)
+			return AccountOf(server).Data.GameMoney;
+	}
+
+	static UserInfo Me => ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo;
+
+	static ItemMgr Items => Me.GetItemMgr();
+
+	/// <summary>Runs frames (the driver answering what it answers) until the screen is shown and active.</summary>
 	static T Frames<T>(Driver d, int frames = 60) where T : MonoBehaviour
 	{
 		for (int i = 0; i < frames; i++)
@@ -57,6 +107,26 @@ public class ItemsJobTests
 				return found;
 		}
 		return null;
+	}
+
+	static void Run(Driver d, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+		}
+	}
+
+	/// <summary>
+	/// Runs frames until the game asks yes/no and taps yes. (The driver answers a box's button only
+	/// once a run: it adds the tap as (MonoBehaviour, string) and removes it as (UIMsgBox, string).)
+	/// </summary>
+	static void AnswerYes(Driver d)
+	{
+		UIMsgBox box = Frames<UIMsgBox>(d);
+		Assert.NotNull(box);
+		box.OnButtonYes();
 	}
 
 	static UICityMenu CityMenu()
@@ -74,37 +144,259 @@ public class ItemsJobTests
 		return inv;
 	}
 
-	/// <summary>Taps an item's icon in the inventory (the icon's OnClickItemIcon is the inventory's onClick_ItemIcon).</summary>
-	static void TapIcon(UIPopupInventory inv, long idx, int id)
+	/// <summary>Taps an equip's icon in the inventory (its OnClickItemIcon is the inventory's onClick_ItemIcon) and waits for the detail popup.</summary>
+	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e)
 	{
-		typeof(UIPopupInventory).GetMethod("onClick_ItemIcon", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(inv, new object[] { idx, id });
+		Invoke(inv, "onClick_ItemIcon", e.Idx, e.Id);
+		UIPopupEquipItemDetailInfo info = Frames<UIPopupEquipItemDetailInfo>(d);
+		Assert.NotNull(info);
+		return info;
 	}
 
-	static ItemMgr Items => ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr();
+	/// <summary>Calls a screen's non-public handler with arguments (an icon's click delegate).</summary>
+	static void Invoke(object target, string method, params object[] args)
+	{
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+	}
 
 	[Fact]
-	public void Explore()
+	public void Equip_TheTappedWeaponIsWornInTheUsingPresetAndTakenOffAgain()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-				if (m is BasePage || m is BasePopup) Console.WriteLine("[T] active " + m.GetType().Name + " " + m.gameObject.name);
-			var all = typeof(UnityEngine.Object).Assembly.GetType("UnityEngine.Engine");
-			BasePage mp = Play.Driver.Field<BasePage>(MonoBehaviourSingleton<LobbyMgr>.Inst, "_uiPageCityMenu");
-			Console.WriteLine("[T] menu page: " + mp + " self " + mp.gameObject.activeSelf + " hier " + mp.gameObject.activeInHierarchy + " enabled " + mp.enabled + " parent " + mp.transform.parent);
 			UIPopupInventory inv = OpenInventory(d);
-			Account a = AccountOf(server);
-			Equip sword;
+			Equip sword = EquipOf(server, Sword1);
+
+			OpenDetail(d, inv, sword).SendMessage("OnClick_EquipItem");
+			Run(d, 5);
 			lock (server.Sync)
-				sword = a.FindCharacter(101).Equips[0];
-			TapIcon(inv, sword.Idx, sword.Id);
-			UIPopupEquipItemDetailInfo info = Frames<UIPopupEquipItemDetailInfo>(d);
+				Assert.Equal(sword.Idx, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
+			Assert.True(Items.GetEquipItemByItemIdx(sword.Idx).IsEquipped);
+
+			OpenDetail(d, inv, sword).SendMessage("OnClick_UnequipItem");
+			Run(d, 5);
+			lock (server.Sync)
+				Assert.Equal(0, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
+			Assert.False(Items.GetEquipItemByItemIdx(sword.Idx).IsEquipped);
+		}
+	}
+
+	[Fact]
+	public void Sell_ALockedItemStaysAndOnceUnlockedSellsForItsPrice()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip chest = EquipOf(server, Chest1);
+			int gold = Gold(server);
+
+			UIPopupEquipItemDetailInfo info = OpenDetail(d, inv, chest);
+			info.SendMessage("OnClick_Lock");
+			Assert.Equal(1, EquipOf(server, Chest1).Lock);
+			info.SendMessage("OnClick_Sell");
+			Run(d, 5);
+			Assert.NotNull(EquipOf(server, Chest1));
+
+			info.SendMessage("OnClick_Unlock");
+			Assert.Equal(0, EquipOf(server, Chest1).Lock);
+			info.SendMessage("OnClick_Sell");
+			UIMsgBoxGoods confirm = Frames<UIMsgBoxGoods>(d);
+			Assert.NotNull(confirm);
+			confirm.SendMessage("OnClick_Yes");
+			Run(d, 5);
+
+			// the armor row sells for 10 gold
+			Assert.Null(EquipOf(server, Chest1));
+			Assert.Equal(gold + 10, Gold(server));
+			Assert.Equal(gold + 10, Me.Gold);
+			Assert.Null(Items.GetEquipItemByItemIdx(chest.Idx));
+		}
+	}
+
+	[Fact]
+	public void Enhance_TwoStonesGiveTheSwordALevelForTheirCost()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip sword = EquipOf(server, Sword1);
+			long stones = IdxOf(server, EnhanceStone);
+
+			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
+			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
+			Assert.NotNull(enhance);
+			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
+			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
+			enhance.SendMessage("OnClick_Enhance");
+			Run(d, 120);
+
+			// a stone's star level is its id's (0): ENHANCESTONEEXP_2 (50) exp and ENHANCECOST_1 (10) gold each
+			Assert.Equal(100, EquipOf(server, Sword1).Exp);
+			Assert.Equal(3, CountOf(server, EnhanceStone));
+			Assert.Equal(1000 - 20, Gold(server));
+			Assert.Equal(2, Items.GetEquipItemByItemIdx(sword.Idx).EnhanceLevel);
+			Assert.Equal(3, Items.GetItemCount(ITEMTYPE.ENHANCESTONE, EnhanceStone));
+		}
+	}
+
+	[Fact]
+	public void Upgrade_TheSwordBecomesItsNextStarRowForMeteorPowder()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip sword = EquipOf(server, Sword1);
+
+			OpenDetail(d, inv, sword).SendMessage("OnClick_Upgrade");
+			UIPopupEquipItemUpgrade upgrade = Frames<UIPopupEquipItemUpgrade>(d);
+			Assert.NotNull(upgrade);
+			upgrade.SendMessage("OnClick_Upgrade");
+			AnswerYes(d);
+			Run(d, 120);
+
+			// the 1-star sword's NeedMeteorPowder (1) and STARUP_COST_FOREQUIP_2 (100)
+			Assert.Null(EquipOf(server, Sword1));
+			Assert.Equal(Sword2, EquipAt(server, sword.Idx).Id);
+			Assert.Equal(9, CountOf(server, MeteorPowder));
+			Assert.Equal(1000 - 100, Gold(server));
+			Assert.Equal(Sword2, Items.GetEquipItemByItemIdx(sword.Idx).ItemID);
+		}
+	}
+
+	[Fact]
+	public void Reforge_TheSixStarGreatswordTakesTheNextReforgeRow()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip greatsword = EquipOf(server, Greatsword6);
+
+			OpenDetail(d, inv, greatsword).SendMessage("OnClick_Reforge");
+			UIPopupEquipItemReforge reforge = Frames<UIPopupEquipItemReforge>(d);
+			Assert.NotNull(reforge);
+			reforge.SendMessage("OnClick_Reforge");
+			Run(d, 120);
+
+			// Reforge row 2: 200 gold and 2 meteor powder. (The popup swaps in the reforged item 1 s
+			// into the effect; a blank effect ends at once, before that, so only the gold shows here.)
+			Assert.Equal(2, EquipOf(server, Greatsword6).ReforgeId);
+			Assert.Equal(8, CountOf(server, MeteorPowder));
+			Assert.Equal(1000 - 200, Gold(server));
+			Assert.Equal(1000 - 200, Me.Gold);
+		}
+	}
+
+	[Fact]
+	public void Compose_TwoTwoStarGreatswordsBecomeOneThreeStar()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip first, second;
+			lock (server.Sync)
+			{
+				first = Copy(Lambast(server).Equips.Find(e => e.Id == Greatsword2));
+				second = Copy(Lambast(server).Equips.FindLast(e => e.Id == Greatsword2));
+			}
+
+			OpenDetail(d, inv, first).SendMessage("OnClick_Compose");
+			UIPopupEquipItemCompose compose = Frames<UIPopupEquipItemCompose>(d);
+			Assert.NotNull(compose);
+			Invoke(compose, "onDelegateMaterialItemClick", second.Idx, second.Id);
+			compose.SendMessage("OnClick_Compose");
+			AnswerYes(d);
+			Run(d, 120);
+
+			// the only 3-star Lambast weapon row; COMPOSECOST_2 (200)
+			Equip made = EquipOf(server, Greatsword3);
+			Assert.NotNull(made);
+			Assert.Null(EquipOf(server, Greatsword2));
+			Assert.Equal(1000 - 200, Gold(server));
+			Assert.Null(Items.GetEquipItemByItemIdx(first.Idx));
+			Assert.Null(Items.GetEquipItemByItemIdx(second.Idx));
+			Assert.Equal(Greatsword3, Items.GetEquipItemByItemIdx(made.Idx).ItemID);
+		}
+	}
+
+	[Fact]
+	public void ChangeAbility_TheSwordsRandomOptionIsRerolledForAGreatswordAndRuby()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip sword = EquipOf(server, Sword2);
+			Equip material = EquipOf(server, Greatsword4);
+
+			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
+			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
+			Assert.NotNull(change);
+			Invoke(change, "onDelegateMaterialItemClick", material.Idx, material.Id);
+			change.SendMessage("OnClick_Reset");
+			Run(d, 120);
+
+			// CHANGEABILITY_BASECOST (100) ruby; the sword's one option slot drawn from the RandomOption rows
+			Assert.Null(EquipOf(server, Greatsword4));
+			lock (server.Sync)
+				Assert.Equal(0, AccountOf(server).Data.Ruby);
+			Equip rerolled = EquipOf(server, Sword2);
+			RandomOptionData option = Singleton<DataMgr>.Inst.GetRandomOptionData(rerolled.RandomAbilityId[0]);
+			Assert.NotNull(option);
+			Assert.InRange(rerolled.RandomAbilityValue[0], option.Ability_MinValue, option.Ability_MaxValue);
+			Assert.Equal(0, Me.Ruby);
+			Assert.Equal(rerolled.RandomAbilityId[0], Items.GetEquipItemByItemIdx(sword.Idx).ItemInfo.mRandomAbilityID[0]);
+			Assert.Null(Items.GetEquipItemByItemIdx(material.Idx));
+		}
+	}
+
+	[Fact]
+	public void Mask_ThePlainMaskIsWornThenEnhancedForShards()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CityMenu().SendMessage("OnClick_Sub_Mask");
+			UIPopupMask masks = Frames<UIPopupMask>(d);
+			Assert.NotNull(masks);
+			MaskItem_Client plain = Items.GetMaskItemList().Find(m => m.ItemID == PlainMask);
+
+			// what the mask's icon (UIGameMaskItemIconInfo.OnClick_Select) opens for an owned mask not worn
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, true);
+			UIPopupMaskItemInfo info = Frames<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
-			info.SendMessage("OnClick_EquipItem");
-			for (int i = 0; i < 10; i++) { EngineHost.Frame(); d.Update(); }
+			info.SendMessage("OnClick_Equip");
+			Run(d, 5);
 			lock (server.Sync)
-				Assert.Equal(sword.Idx, a.FindCharacter(101).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
+			{
+				Assert.Equal(PlainMask, Lambast(server).Presets[0].MaskId);
+				Assert.Equal(PlainMask, Lambast(server).UseMaskId);
+			}
+			Assert.Equal(PlainMask, Me.UsingPresetInfo.mMaskID);
+
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, false);
+			info = Frames<UIPopupMaskItemInfo>(d);
+			Assert.NotNull(info);
+			info.SendMessage("OnClick_Enhance");
+			UIPopupMaskItemEnhance enhance = Frames<UIPopupMaskItemEnhance>(d);
+			Assert.NotNull(enhance);
+			enhance.SendMessage("OnClick_Enhance");
+			Run(d, 120);
+
+			// the plain mask's row: 1 shard and 100 gold; the worn mask follows to its next level
+			lock (server.Sync)
+			{
+				Assert.Equal(new[] { PlainMask1 }, Lambast(server).Masks);
+				Assert.Equal(PlainMask1, Lambast(server).Presets[0].MaskId);
+			}
+			Assert.Equal(1000 - 100, Gold(server));
+			Assert.Equal(4, CountOf(server, MaskShard));
+			Assert.Equal(PlainMask1, Me.UsingPresetInfo.mMaskID);
 		}
 	}
 }
