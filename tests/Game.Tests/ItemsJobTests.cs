@@ -399,4 +399,40 @@ public class ItemsJobTests
 			Assert.Equal(PlainMask1, Me.UsingPresetInfo.mMaskID);
 		}
 	}
+
+	[Fact]
+	public void Sell_ALockedShardOfferedFromTheMaskScreenIsRefusedAndKept()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			long shards = IdxOf(server, MaskShard);
+			int gold = Gold(server);
+			Invoke(inv, "onClick_ItemIcon", shards, MaskShard);
+			UIPopupItemDetailInfo info = Frames<UIPopupItemDetailInfo>(d);
+			Assert.NotNull(info);
+			info.SendMessage("OnClick_Lock");
+			inv.SendMessage("OnClick_Exit");
+			Run(d, 5);
+
+			// the mask screen's piece list sells without looking at the lock: the server refuses
+			CityMenu().SendMessage("OnClick_Sub_Mask");
+			UIPopupMask masks = Frames<UIPopupMask>(d);
+			Assert.NotNull(masks);
+			masks.SendMessage("OnClick_Tab_MaskPiece");
+			Invoke(masks, "selectedMaskPieceItem", 0);
+			masks.SendMessage("OnClick_Sell_MaskPiece");
+			UIPopupItemSell sell = Frames<UIPopupItemSell>(d);
+			Assert.NotNull(sell);
+			sell.SendMessage("OnClick_Sell");
+			UIMsgBox box = Frames<UIMsgBox>(d);
+			Assert.NotNull(box);
+
+			Assert.Contains("[" + masquerade_netmodule.ERR_ID.ERR_ITEM_SELL_LOCK + "]", Play.Driver.Field<UILabel>(box, "_contents").text);
+			Assert.Equal(5, CountOf(server, MaskShard));
+			Assert.Equal(gold, Gold(server));
+			Assert.Equal(5, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
+		}
+	}
 }
