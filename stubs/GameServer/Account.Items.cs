@@ -1,17 +1,8 @@
-// Game server stand-in: what the item jobs keep on an account (locks of stacked items, new item indices, look-ups).
+// Game server stand-in: what the item jobs keep on an account (locks of stacked items, look-ups).
 using System.Collections.Generic;
 
 namespace GameServer
 {
-	public partial class Account
-	{
-		/// <summary>A new item index, unique in the account (a composed item gets one).</summary>
-		public long NewItemIdx()
-		{
-			return _nextItemIdx++;
-		}
-	}
-
 	public partial class Character
 	{
 		/// <summary>Stacked items the player locked (an equip keeps its own Lock byte; the item list has none).</summary>

@@ -118,15 +118,18 @@ public class ItemsJobTests
 		}
 	}
 
-	/// <summary>
-	/// Runs frames until the game asks yes/no and taps yes. (The driver answers a box's button only
-	/// once a run: it adds the tap as (MonoBehaviour, string) and removes it as (UIMsgBox, string).)
-	/// </summary>
-	static void AnswerYes(Driver d)
+	/// <summary>The message box the handler just showed (before a frame lets the driver answer it).</summary>
+	static UIMsgBox ShownBox()
 	{
-		UIMsgBox box = Frames<UIMsgBox>(d);
+		UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
 		Assert.NotNull(box);
-		box.OnButtonYes();
+		return box;
+	}
+
+	/// <summary>The player answers yes to the question the handler just asked.</summary>
+	static void AnswerYes()
+	{
+		ShownBox().OnButtonYes();
 	}
 
 	static UICityMenu CityMenu()
@@ -255,7 +258,7 @@ public class ItemsJobTests
 			UIPopupEquipItemUpgrade upgrade = Frames<UIPopupEquipItemUpgrade>(d);
 			Assert.NotNull(upgrade);
 			upgrade.SendMessage("OnClick_Upgrade");
-			AnswerYes(d);
+			AnswerYes();
 			Run(d, 120);
 
 			// the 1-star sword's NeedMeteorPowder (1) and STARUP_COST_FOREQUIP_2 (100)
@@ -310,7 +313,7 @@ public class ItemsJobTests
 			Assert.NotNull(compose);
 			Invoke(compose, "onDelegateMaterialItemClick", second.Idx, second.Id);
 			compose.SendMessage("OnClick_Compose");
-			AnswerYes(d);
+			AnswerYes();
 			Run(d, 120);
 
 			// the only 3-star Lambast weapon row; COMPOSECOST_2 (200)
@@ -426,10 +429,8 @@ public class ItemsJobTests
 			UIPopupItemSell sell = Frames<UIPopupItemSell>(d);
 			Assert.NotNull(sell);
 			sell.SendMessage("OnClick_Sell");
-			UIMsgBox box = Frames<UIMsgBox>(d);
-			Assert.NotNull(box);
 
-			Assert.Contains("[" + masquerade_netmodule.ERR_ID.ERR_ITEM_SELL_LOCK + "]", Play.Driver.Field<UILabel>(box, "_contents").text);
+			Assert.Contains("[" + masquerade_netmodule.ERR_ID.ERR_ITEM_SELL_LOCK + "]", Play.Driver.Field<UILabel>(ShownBox(), "_contents").text);
 			Assert.Equal(5, CountOf(server, MaskShard));
 			Assert.Equal(gold, Gold(server));
 			Assert.Equal(5, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
