@@ -149,7 +149,10 @@ namespace UnityEngine
 					{
 								if (owner == null || IsSingleton(ft)) continue;
 						var child = new GameObject(f.Name, owner.m_asset) { m_blank = true };
-						child.transform.SetParent(owner.transform, false);
+						// each part sits in a holder of its own, as a prefab's parts sit in their groups: hiding a part's parent leaves the owner shown
+						var holder = new GameObject(f.Name + "Group", owner.m_asset) { m_blank = true };
+						holder.transform.SetParent(owner.transform, false);
+						child.transform.SetParent(holder.transform, false);
 						Component c = null;
 						if (ft != typeof(GameObject) && ft != typeof(Transform))
 						{

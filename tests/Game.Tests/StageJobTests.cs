@@ -1,0 +1,273 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 4, 5, 6 (stage play and its rewards, field map). The field map's spot buttons, the star
+/// slots of the start and result screens and a stage's rooms are art this tree doesn't have: the
+/// tests place the spot buttons and star slots in the blank prefabs as the prefabs would hold them.
+/// A stage's rooms can't be placed, so no fight runs: the stage is left where the game ends it,
+/// at the result screen InGameUIHandler makes when a stage is cleared.
+/// </summary>
+[Collection("Game")]
+public class StageJobTests
+{
+	const int Spot1_1 = 1301010000, Spot1_2 = 1301020000, Stage1_1 = 10101;
+
+	static void Frames(Driver d, int n, Func<bool> until, bool answer = true)
+	{
+		for (int i = 0; i < n && !until(); i++)
+		{
+			EngineHost.Frame();
+			if (answer)
+				d.Update();
+		}
+	}
+
+	static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	static int s_part;
+
+	/// <summary>Gives an array field of a prefab's component n slots, each part a blank placeholder of its type.</summary>
+	static void Slots(object target, string field, int n)
+	{
+		FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		Type et = f.FieldType.GetElementType();
+		Array a = Array.CreateInstance(et, n);
+		for (int i = 0; i < n; i++)
+			a.SetValue(Part(et, field), i);
+		f.SetValue(target, a);
+	}
+
+	static object Part(Type t, string name)
+	{
+		if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+			return Resources.Load("art/" + name + "_" + (s_part++), t);
+		object v = Activator.CreateInstance(t);
+		foreach (FieldInfo pf in t.GetFields())
+			if (typeof(UnityEngine.Object).IsAssignableFrom(pf.FieldType))
+				pf.SetValue(v, Part(pf.FieldType, name + pf.Name));
+		return v;
+	}
+
+	/// <summary>The art the jobs' screens index into: spot buttons 1-1 and 1-2 on the first map, three star slots on the start and result screens.</summary>
+	static void PlaceArt()
+	{
+		UISpotMgr spotMgr = Driver.Field<UISpotMgr>(Resources.Load<GameObject>("UI/Lobby/Popup/UImapEASTERNLERAD").GetComponent<UIMap>(), "_spotMgr");
+		foreach (int id in new[] { Spot1_1, Spot1_2 })
+		{
+			UISpot spot = Resources.Load<UISpot>("art/UISpot_" + id);
+			spot.transform.SetParent(spotMgr.transform, false);
+			spot.SpotID = id;
+			spotMgr.SpotList.Add(spot);
+		}
+		Slots(Driver.Field<UIStarGroup>(Resources.Load<GameObject>("UI/Lobby/Popup/UIPopupStartStage").GetComponent<UIPopupStartStage>(), "_clearLevel"), "_Stars", 3);
+		Slots(Driver.Field<UIStarGroup>(Resources.Load<UIResultNormalStage>("UI/Ingame/Result/UIResultNormalStage"), "_starGroup"), "_Stars", 3);
+	}
+
+	/// <summary>City → adventure → field map, as the player taps it.</summary>
+	static UIFieldMapMenu ToFieldMap(Driver d)
+	{
+		Frames(d, 300, () => Find<UICityMenu>() != null);
+		Find<UICityMenu>().SendMessage("OnClickAdventure");
+		Frames(d, 60, () => Find<UIPopupAdventure>() != null, false);
+		Find<UIPopupAdventure>().SendMessage("OnClick_Adventre");
+		Frames(d, 120, () => Find<UIFieldMapMenu>() != null && Find<UISpot>() != null);
+		return Find<UIFieldMapMenu>();
+	}
+
+	static UISpot SpotButton(int id)
+	{
+		return UnityEngine.Object.FindObjectsOfType<UISpot>().First(s => s.SpotID == id);
+	}
+
+	/// <summary>Field map → spot 1-1 → start popup → start: the stage scene is loaded.</summary>
+	static InGameUIHandler StartStage1_1(Driver d)
+	{
+		ToFieldMap(d);
+		SpotButton(Spot1_1).SendMessage("OnClick");
+		Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+		Find<UIPopupStartStage>().SendMessage("OnGameStart");
+		Frames(d, 300, () => Find<InGameUIHandler>() != null && Time.timeSinceLevelLoad > 1f);
+		return Find<InGameUIHandler>();
+	}
+
+	/// <summary>The stage is cleared: the handler makes its result screen, which ends the stage on the server.</summary>
+	static UIResultNormalStage ClearStage(Driver d, InGameUIHandler stage)
+	{
+		stage.SendMessage("showResultSuccess");
+		Frames(d, 300, () => Find<UIResultNormalStage>() != null && Driver.Field<bool>(Find<UIResultNormalStage>(), "_isLevelUp") == false
+			&& Find<UIResultNormalStage>().ListAddItem != null);
+		return Find<UIResultNormalStage>();
+	}
+
+	static Account AccountOf(GameServerHost server)
+	{
+		return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	[Fact]
+	public void StagePlay_StartTakesStaminaAndTheClearPaysTheStagesRewardsAndOpensTheNextSpot()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			InGameUIHandler stage = StartStage1_1(d);
+			Assert.NotNull(stage);
+			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Assert.Equal(30 - data.TryAP, a.Data.Stamina);
+				Assert.Equal(Stage1_1, a.StagePlaying.StageId);
+				gold = a.Data.GameMoney;
+				ruby = a.Data.Ruby;
+			}
+			Assert.Equal(30 - data.TryAP, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Stamina);
+
+			UIResultNormalStage result = ClearStage(d, stage);
+			Assert.NotNull(result);
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Character c = a.FindCharacter(a.ActivePCID);
+				Assert.Null(a.StagePlaying);
+				// no fight ran, so the clear time is 0: inside both star times, a first 3-star clear
+				Assert.Equal(3, c.Spots.Find(s => s.SpotId == Spot1_1).ClearLevel);
+				Assert.Contains(c.Spots, s => s.SpotId == Spot1_2);
+				Assert.Equal(gold + data.AlwaysClearReward_Gold + data.FirstClearReward_2Star_Gold, a.Data.GameMoney);
+				Assert.Equal(ruby + data.FirstClearReward_3Star_Ruby, a.Data.Ruby);
+				Assert.Equal(data.AlwaysClearReward_EXP, c.Exp);
+				Assert.Equal(2, c.Items.Find(i => i.Id == 600000001).Count);
+				Assert.Equal(a.Data.GameMoney, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+			}
+			UserInfo user = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo;
+			Assert.Equal(3, user.FindSpot(Spot1_1).Info.mClearLevel);
+			Assert.NotNull(user.FindSpot(Spot1_2).Info);
+
+			// retry from the result screen starts the stage again on the server
+			result.SendMessage("OnClick_RetryGame");
+			Frames(d, 10, () => false);
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Assert.Equal(Stage1_1, a.StagePlaying.StageId);
+				Assert.Equal(30 - 2 * data.TryAP, a.Data.Stamina);
+			}
+		}
+	}
+
+	[Fact]
+	public void StagePlay_AnEndWithDropsTheStartDidNotHandOutIsRefused()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			InGameUIHandler stage = StartStage1_1(d);
+			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ListDropItemInfo[0].mDropItemCount = 99;
+			stage.SendMessage("showResultSuccess");
+			Frames(d, 60, () => false);
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Character c = a.FindCharacter(a.ActivePCID);
+				Assert.NotNull(a.StagePlaying);
+				Assert.Equal(0, c.Spots.Find(s => s.SpotId == Spot1_1).ClearLevel);
+				Assert.DoesNotContain(c.Items, i => i.Id == 600000001);
+			}
+		}
+	}
+
+	[Fact]
+	public void GambleHammer_TradesTheClearsItemsForADrawAndUsesAFreeHammer()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
+			int free = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.RemainGambleCount;
+			Assert.Equal((int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.GAMBLEHAMMER_DAILYLIMIT), free);
+
+			result.SendMessage("OnClick_GambleHammer");
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Character c = a.FindCharacter(a.ActivePCID);
+				Assert.Equal(1, a.Data.GambleHammerUsed);
+				Assert.True(a.StageLastClear.Gambled);
+				// the two enhance stones of the clear went as material
+				Assert.DoesNotContain(c.Items, i => i.Id == 600000001);
+			}
+			Assert.Equal(free - 1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.RemainGambleCount);
+
+		}
+	}
+
+	[Fact]
+	public void StarPointChest_ThreeStarsOfClearsPayTheFirstChestOnce()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
+			result.SendMessage("OnClick_ToFieldmap");
+			UIFieldMapMenu map = null;
+			Frames(d, 300, () => (map = Find<UIFieldMapMenu>()) != null && Find<UISpot>() != null);
+			UIStarPointReward chest = Driver.Field<UIStarPointReward>(map, "_uiStarPointReward");
+
+			chest.SendMessage("OnClickGetReward");
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Character c = a.FindCharacter(a.ActivePCID);
+				Assert.Equal(3, c.RewardClearStar);
+				Assert.Contains(c.Items, i => i.Id == 700000001 && i.Count == 1);
+			}
+			// the next chest wants 6 stars: refused, nothing more given
+			chest.SendMessage("OnClickGetReward");
+			lock (server.Sync)
+			{
+				Character c = AccountOf(server).FindCharacter(AccountOf(server).ActivePCID);
+				Assert.Equal(3, c.RewardClearStar);
+				Assert.DoesNotContain(c.Items, i => i.Id == 700000002);
+			}
+		}
+	}
+
+	[Fact]
+	public void FieldMap_ShowsTheOpenSpotsAndAReviewPromptSetsTheStarWatch()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			// the review prompt the result screen asks for after clearing spot 1-10
+			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp = true;
+			UIFieldMapMenu map = ToFieldMap(d);
+			Assert.NotNull(map);
+			Frames(d, 60, () => ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp == false);
+
+			Assert.False(SpotButton(Spot1_1).IsLock);
+			Assert.True(SpotButton(Spot1_2).IsLock);
+			lock (server.Sync)
+				Assert.Equal(1, AccountOf(server).Data.AndroidStarWatch);
+
+			// a locked spot opens no start popup
+			SpotButton(Spot1_2).SendMessage("OnClick");
+			Frames(d, 30, () => false);
+			Assert.Null(Find<UIPopupStartStage>());
+		}
+	}
+}
