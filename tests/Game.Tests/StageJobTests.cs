@@ -270,4 +270,30 @@ public class StageJobTests
 			Assert.Null(Find<UIPopupStartStage>());
 		}
 	}
+
+	/// <summary>
+	/// Job 39: the tutorials the server lists as cleared (Tutorial_GetCompleteList on the city's
+	/// entry) keep the player in the city; a new account, whose battle tutorial can't be cleared
+	/// here (its step is saved when the battle starts, and a stage's rooms are art this tree
+	/// doesn't have), is sent back to the tutorial stage.
+	/// </summary>
+	[Fact]
+	public void Tutorial_ACityEntryWithTheBattleTutorialClearedStaysButANewAccountIsSentBack()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Frames(d, 200, () => false);
+			Assert.Contains(1001001, ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ListTutorialClear);
+			Assert.StartsWith("Lobby_", Application.loadedLevelName);
+		}
+		using (var server = new GameServerHost { Logger = null })
+		{
+			server.Start();
+			Driver d = StartTests.ToCity(server);
+			Frames(d, 300, () => Application.loadedLevelName == "Stage_Tutorial");
+			Assert.Empty(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ListTutorialClear);
+			Assert.Equal("Stage_Tutorial", Application.loadedLevelName);
+		}
+	}
 }
