@@ -1334,11 +1334,12 @@ public delegate void OnRequestUI();
 	};
 
 	/// <summary>
-	/// The quest status byte from the server. AWARDED (QUEST_STATUS_SERVER) follows COMPLETE.
+	/// The quest status byte from the server: 1 accepted (UIPopupQuestAccept), 2 cleared (a stage
+	/// clear sets QUEST_STATUS_SERVER.AWARDED), 3 rewarded (UIPopupQuestClear).
 	/// </summary>
 	public enum QUESTSTATUS
 	{
-		ING,
+		ING = 1,
 		COMPLETE,
 	};
 

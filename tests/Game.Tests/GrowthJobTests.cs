@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 15-19: skills, quests, missions, achievements and attendance, reached from the city.</summary>
+[Collection("Game")]
+public class GrowthJobTests
+{
+	const int Spirit = 400000001;
+	const int Special1 = 1010001, Special1Lv2 = 1010002;
+	const int FirstQuest = 1001, EnhanceStone = 1700000001;
+
+	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
+	static GameServerHost GrowthServer(Action<AccountSeed, Character> setup)
+	{
+		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		setup(seed, seed.Characters.Find(x => x.CharId == 101));
+		string file = Path.Combine(StartTests.NewFolder(), "account.json");
+		File.WriteAllText(file, seed.ToJson());
+		var server = new GameServerHost(accountFile: file) { Logger = null };
+		server.Start();
+		return server;
+	}
+
+	static Account AccountOf(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	static UserInfo User { get { return ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo; } }
+
+	static void Frames(Driver d, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+		}
+	}
+
+	/// <summary>Runs frames (answering message boxes) until the screen is shown and active.</summary>
+	static T Shown<T>(Driver d, int frames = 60) where T : MonoBehaviour
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+			T found = UnityEngine.Object.FindObjectOfType<T>();
+			if (found != null && found.gameObject.activeInHierarchy)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>The city's menu, once the player has closed what the first entry opens over it.</summary>
+	static UICityMenu CityMenu(Driver d)
+	{
+		for (int i = 0; i < 100; i++)
+		{
+			UICityMenu menu = UnityEngine.Object.FindObjectOfType<UICityMenu>();
+			if (menu != null)
+				return menu;
+			foreach (BasePopup popup in UnityEngine.Object.FindObjectsOfType<BasePopup>())
+				popup.SendMessage("OnClick_Exit");
+			EngineHost.Frame();
+			d.Update();
+		}
+		throw new InvalidOperationException("the city's menu is not shown");
+	}
+
+	static T Open<T>(Driver d, string menuHandler) where T : MonoBehaviour
+	{
+		CityMenu(d).SendMessage(menuHandler);
+		T screen = Shown<T>(d);
+		Assert.NotNull(screen);
+		return screen;
+	}
+
+	[Fact]
+	public void Skill_UpgradePaysSpiritAndGoldForTheNextLevel()
+	{
+		using (var server = GrowthServer((s, c) => c.Items.Add(new Item { Id = Spirit, Count = 3 })))
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
+			popup.RefreshSkillList(Special1, true);   // the list entry's tap
+			popup.Onclick_SkillEnhance();
+
+			Account a = AccountOf(server);
+			Character c = a.FindCharacter(101);
+			Assert.Contains(Special1Lv2, c.Skills);
+			Assert.DoesNotContain(Special1, c.Skills);
+			Assert.Equal(Special1Lv2, c.Presets[0].ActiveSkills[0]);
+			Assert.Equal(900, a.Data.GameMoney);
+			Assert.Equal(2, c.Items.Find(i => i.Id == Spirit).Count);
+			Assert.Equal(900, User.Gold);
+			Assert.True(User.IsObtainActiveSkill(Special1Lv2));
+			Assert.Equal(2, User.GetItemMgr().GetItemCount(ITEMTYPE.SPIRIT, Spirit));
+		}
+	}
+
+	[Fact]
+	public void Skill_LiftedFromItsSlotAndSlottedAgain()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
+			popup.RefreshSkillList(Special1, true);
+			popup.OnClickLift(SKILLTYPE.SPECIAL);
+			Preset preset = AccountOf(server).FindCharacter(101).Presets[0];
+			Assert.Equal(new[] { 0, 1020001 }, preset.ActiveSkills);
+
+			// the equip panel's two active slots, as its prefab holds them
+			UIEquipSkill panel = Driver.Field<UIEquipSkill>(popup, "_skillEquipPopup");
+			var slots = new UISkillSlot[2];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				slots[i] = new GameObject("slot" + i).AddComponent<UISkillSlot>();
+				SetField(slots[i], "_skillType", SKILLTYPE.SPECIAL);
+				SetField(slots[i], "_slotNum", i);
+				SetField(slots[i], "_arrow", new GameObject("arrow"));
+				SetField(slots[i], "_sprLock", new GameObject("lock"));
+				SetField(slots[i], "_skillIcon", new GameObject("icon").AddComponent<UISprite>());
+			}
+			SetField(panel, "_activeSkillSlot", slots);
+
+			popup.OnClickEquip();
+			slots[0].OnClickSlot(Special1);
+			panel.OnClick_Ok();
+
+			Assert.Equal(new[] { Special1, 1020001 }, preset.ActiveSkills);
+			Assert.Equal(new[] { Special1, 1020001 }, User.UsingPresetInfo.mActiveSkillID);
+		}
+	}
+
+	[Fact]
+	public void Quest_AcceptedFromItsMarkerIsListedInProgress()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			CityMenu(d);
+			QuestInfo_Client quest = User.GetQuestListAcceptWithIng().Find(q => q.Info == null && q.Data.Index == FirstQuest);
+			Assert.NotNull(quest);
+			// the city's marker for the quest, as UICity makes it
+			UIQuestIndicator marker = ResourceMgr.Inst.LoadQuestIndicator(UnityEngine.Object.FindObjectOfType<UICity>().transform);
+			marker.InitInCity(User.GetCurrSpot(), quest);
+			marker.OnClick();
+			UIPopupQuestAccept accept = Shown<UIPopupQuestAccept>(d);
+			Assert.NotNull(accept);
+			accept.OnClickAccept();
+
+			Quest q1 = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == FirstQuest);
+			Assert.Equal((byte)QUESTSTATUS.ING, q1.Status);
+			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == FirstQuest);
+		}
+	}
+
+	[Fact]
+	public void Quest_ClearedQuestRewardIsClaimedOnce()
+	{
+		using (var server = GrowthServer((s, c) => c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE })))
+		{
+			Driver d = StartTests.ToCity(server);
+			CityMenu(d);
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupQuestClear", FirstQuest);   // as the field map does for a cleared quest
+			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d);
+			Assert.NotNull(clear);
+			clear.OnClick_Comfirm();
+
+			Account a = AccountOf(server);
+			Character c = a.FindCharacter(101);
+			Assert.Equal(1500, a.Data.GameMoney);
+			Assert.Equal(110, a.Data.Ruby);
+			Assert.Equal(100, c.Exp);
+			Assert.Equal(2, c.Level);
+			Assert.Equal(2, c.Items.Find(i => i.Id == EnhanceStone).Count);
+			Assert.Equal(1500, User.Gold);
+			Assert.Equal(2, User.GetLevel());
+
+			// a second claim is refused and gives nothing
+			clear.OnClick_Comfirm();
+			Assert.Equal(1500, a.Data.GameMoney);
+		}
+	}
+
+	[Fact]
+	public void Mission_DailyGoalRewardIsTaken()
+	{
+		using (var server = GrowthServer((s, c) => c.Missions.Add(new MissionProgress { MissionId = 2001, Point = 3 })))
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupMission popup = Open<UIPopupMission>(d, "OnClick_Menu_Mission");
+			popup.OnClick_TabDaily();
+			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY)[0];
+			Assert.Equal(1, daily.Info.mReward);
+			popup.OnClick_TakeReward();
+
+			Account a = AccountOf(server);
+			Assert.Equal(1300, a.Data.GameMoney);
+			Assert.True(a.FindCharacter(101).FindMission(2001).Rewarded);
+			Assert.Equal(1300, User.Gold);
+			Assert.Equal(2, daily.Info.mReward);
+		}
+	}
+
+	[Fact]
+	public void Achievement_ReachedGoalRewardIsTaken()
+	{
+		using (var server = GrowthServer((s, c) => c.Missions.Add(new MissionProgress { MissionId = 3001, Point = 5 })))
+		{
+			Driver d = StartTests.ToCity(server);
+			CityMenu(d);
+			// the finish-type list's entries, as the popup's prefab holds them
+			BasePopup prefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupAchievement");
+			SetField(prefab, "_stringID_FinishType", new[] { 102178, 102178, 102178 });
+			UIPopupAchievement popup = Open<UIPopupAchievement>(d, "OnClick_Menu_Achievement");
+			var shown = Driver.Field<List<AchievementInfo_Client>>(popup, "_showAchievementList");
+			int index = shown.FindIndex(x => x.Data.Index == 3001);
+			Assert.Equal(1, shown[index].Info.mReward);
+			popup.OnClickAchievementContent(index, null);
+
+			Account a = AccountOf(server);
+			Assert.Equal(150, a.Data.Ruby);
+			Assert.True(a.FindCharacter(101).FindMission(3001).Rewarded);
+			Assert.Equal(150, User.Ruby);
+			Assert.Equal(2, shown[index].Info.mReward);
+		}
+	}
+
+	[Theory]
+	[InlineData(4001, typeof(UIPopupEventAttend), REWARDTYPE.GOLD, 1000)]
+	[InlineData(4101, typeof(UIPopupEventAttendReturn), REWARDTYPE.RUBY, 50)]
+	[InlineData(4301, typeof(UIPopupEventAttendWeekly), REWARDTYPE.GOLD, 500)]
+	public void Attendance_TodaysRewardIsPostedOncePerDay(int firstDay, Type popupType, REWARDTYPE rewardType, int amount)
+	{
+		using (var server = GrowthServer((s, c) => s.AttendanceStartId = firstDay))
+		{
+			Driver d = StartTests.ToCity(server);
+			CityMenu(d).SendMessage("OnClick_Sub_Attendance");
+			BasePopup popup = null;
+			for (int i = 0; i < 200 && popup == null; i++)
+			{
+				Frames(d, 1);
+				popup = (BasePopup)UnityEngine.Object.FindObjectOfType(popupType);
+			}
+			Assert.NotNull(popup);
+			Frames(d, 100);   // the popup claims the day by itself after a moment
+
+			Account a = AccountOf(server);
+			AttendanceGift gift = Assert.Single(a.AttendanceGifts);
+			Assert.Equal(firstDay, gift.EventId);
+			Assert.Equal(rewardType, gift.RewardType);
+			Assert.Equal(amount, gift.Amount);
+
+			// the same day again: the next day waits for tomorrow and nothing more is sent
+			popup.SendMessage("OnClick_Exit");
+			CityMenu(d).SendMessage("OnClick_Sub_Attendance");
+			Frames(d, 100);
+			Assert.Single(a.AttendanceGifts);
+			Assert.True(a.NextAttendAt > DateTime.UtcNow);
+		}
+	}
+}
