@@ -17,17 +17,17 @@ namespace GameServer
 	/// <summary>An attendance reward sent to the post box (one Event table reward group).</summary>
 	public class AttendanceGift
 	{
-		public int EventId;
-		public REWARDTYPE RewardType;
-		public int ItemIndex;
-		public int Amount;
-		public DateTime SentAt;
+		public int EventId { get; set; }
+		public REWARDTYPE RewardType { get; set; }
+		public int ItemIndex { get; set; }
+		public int Amount { get; set; }
+		public DateTime SentAt { get; set; }
 	}
 
 	public partial class AccountSeed
 	{
-		/// <summary>The Event row the account's attendance starts at; 0: the first normal check-in day.</summary>
-		public int AttendanceStartId { get; set; }
+		/// <summary>Attendance rewards sent as posts, oldest first.</summary>
+		public List<AttendanceGift> AttendanceGifts { get; set; } = new List<AttendanceGift>();
 	}
 
 	public partial class Character
@@ -45,26 +45,11 @@ namespace GameServer
 			Item item = Items.Find(i => i.Id == itemId);
 			if (item == null)
 			{
-				item = new Item { Idx = a.NextGrowthItemIdx(), Id = itemId, Count = 0 };
+				item = new Item { Idx = a.NewItemIdx(), Id = itemId, Count = 0 };
 				Items.Add(item);
 			}
 			item.Count = (short)(item.Count + count);
 			return item;
-		}
-	}
-
-	public partial class Account
-	{
-		/// <summary>The Event row the next attendance claims (0: none left); set on first ask.</summary>
-		public int NextAttendanceId = -1;
-		/// <summary>When the next attendance may be claimed.</summary>
-		public DateTime NextAttendAt = DateTime.MinValue;
-		/// <summary>Attendance rewards sent as posts, oldest first.</summary>
-		public readonly List<AttendanceGift> AttendanceGifts = new List<AttendanceGift>();
-
-		public long NextGrowthItemIdx()
-		{
-			return _nextItemIdx++;
 		}
 	}
 }

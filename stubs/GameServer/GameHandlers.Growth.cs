@@ -33,7 +33,6 @@ namespace GameServer
 			game.Register(MSG_ID.CS_MISSION_GET_LIST, MissionGetList);
 			game.Register(MSG_ID.CS_MISSION_CHECK_COMPLETE, MissionCheckComplete);
 			game.Register(MSG_ID.CS_MISSION_REWARD, MissionReward);
-			game.Register((short)EGlobal_PacketID.EVENT_GETATTENDANCEINFO, EventGetAttendanceInfo);
 			game.Register((short)EGlobal_PacketID.EVENT_ATTENDGAME, EventAttendGame);
 		}
 
@@ -570,23 +569,7 @@ namespace GameServer
 
 		// ---- attendance ----
 
-		/// <summary>
-		/// The account's attendance: the Event row of the day it claims next and when. Days follow each
-		/// row's NextIndex, else the next row of the same event (pattern and user type); one day a calendar day.
-		/// </summary>
-		void StartAttendance(Account a)
-		{
-			if (a.NextAttendanceId >= 0)
-				return;
-			int start = a.Data.AttendanceStartId;
-			if (start == 0)
-			{
-				List<EventData> normal = Growth.GetEventDataListBy(EVENTPATTERN.CHECKIN, USERTYPE.NORMAL);
-				start = normal.Count > 0 ? normal[0].Index : 0;
-			}
-			a.NextAttendanceId = start;
-		}
-
+		/// <summary>The attendance day after this one: its NextIndex, else the next row of the same event (pattern and user type); 0 when none.</summary>
 		int NextAttendanceDay(EventData day)
 		{
 			if (day.NextIndex != 0)
@@ -596,38 +579,23 @@ namespace GameServer
 			return i >= 0 && i + 1 < days.Count ? days[i + 1].Index : 0;
 		}
 
-		static int SecondsUntil(DateTime at)
-		{
-			double s = (at - DateTime.UtcNow).TotalSeconds;
-			return s > 0 ? (int)Math.Ceiling(s) : 0;
-		}
-
-		void EventGetAttendanceInfo(PacketRequest q, PacketStream w)
-		{
-			Account a;
-			Character c;
-			if (!SessionChar(q, w, ERR_ID.ERR_EVENT_GET_ATTENDANCE_INFO_NOT_EXIST_USER, ERR_ID.ERR_EVENT_GET_ATTENDANCE_INFO_INPUTDATA, out a, out c))
-				return;
-			StartAttendance(a);
-			w.writeInt(ERR_ID.ERR_OK);
-			w.writeInt(a.NextAttendanceId);
-			w.writeInt(SecondsUntil(a.NextAttendAt));
-		}
-
-		/// <summary>Claims today's attendance: its rewards go to the post box, the next day opens tomorrow.</summary>
+		/// <summary>
+		/// Claims the account's due attendance day (AccountSeed.NextAttendanceId, answered by Event_GetAttendanceInfo):
+		/// its rewards go to the post box, the next day is due after the next midnight (UTC). The stand-in keeps
+		/// no clock: the time told stays until the next claim.
+		/// </summary>
 		void EventAttendGame(PacketRequest q, PacketStream w)
 		{
 			Account a;
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_EVENT_ATTEND_GAME_NOT_EXIST_USER, ERR_ID.ERR_EVENT_ATTEND_GAME_NOT_EXIST_CHAR, out a, out c))
 				return;
-			StartAttendance(a);
-			if (SecondsUntil(a.NextAttendAt) > 0)
+			if (a.Data.NextAttendTime > 0)
 			{
 				w.writeInt(ERR_ID.ERR_EVENT_ATTEND_GAME_ALREADY_ATTEND);
 				return;
 			}
-			EventData day = Growth.GetEventData(a.NextAttendanceId);
+			EventData day = Growth.GetEventData(a.Data.NextAttendanceId);
 			if (day == null)
 			{
 				w.writeInt(ERR_ID.ERR_EVENT_ATTEND_GAME_NO_DATA);
@@ -639,10 +607,10 @@ namespace GameServer
 				if (r.RewardType == REWARDTYPE.NONE)
 					continue;
 				int item = r.RewardIndex != null && r.RewardIndex.Length > 0 ? r.RewardIndex[0] : 0;
-				a.AttendanceGifts.Add(new AttendanceGift { EventId = day.Index, RewardType = r.RewardType, ItemIndex = item, Amount = r.Amount, SentAt = now });
+				a.Data.AttendanceGifts.Add(new AttendanceGift { EventId = day.Index, RewardType = r.RewardType, ItemIndex = item, Amount = r.Amount, SentAt = now });
 			}
-			a.NextAttendanceId = NextAttendanceDay(day);
-			a.NextAttendAt = now.Date.AddDays(1);
+			a.Data.NextAttendanceId = NextAttendanceDay(day);
+			a.Data.NextAttendTime = (int)Math.Ceiling((now.Date.AddDays(1) - now).TotalSeconds);
 			_host.Log("game: user idx " + a.UserIdx + " attended day " + day.Index);
 
 			w.writeInt(ERR_ID.ERR_OK);

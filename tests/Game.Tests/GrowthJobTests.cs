@@ -246,7 +246,7 @@ public class GrowthJobTests
 	[InlineData(4301, typeof(UIPopupEventAttendWeekly), REWARDTYPE.GOLD, 500)]
 	public void Attendance_TodaysRewardIsPostedOncePerDay(int firstDay, Type popupType, REWARDTYPE rewardType, int amount)
 	{
-		using (var server = GrowthServer((s, c) => s.AttendanceStartId = firstDay))
+		using (var server = GrowthServer((s, c) => s.NextAttendanceId = firstDay))
 		{
 			Driver d = StartTests.ToCity(server);
 			CityMenu(d).SendMessage("OnClick_Sub_Attendance");
@@ -260,7 +260,7 @@ public class GrowthJobTests
 			Frames(d, 100);   // the popup claims the day by itself after a moment
 
 			Account a = AccountOf(server);
-			AttendanceGift gift = Assert.Single(a.AttendanceGifts);
+			AttendanceGift gift = Assert.Single(a.Data.AttendanceGifts);
 			Assert.Equal(firstDay, gift.EventId);
 			Assert.Equal(rewardType, gift.RewardType);
 			Assert.Equal(amount, gift.Amount);
@@ -269,8 +269,8 @@ public class GrowthJobTests
 			popup.SendMessage("OnClick_Exit");
 			CityMenu(d).SendMessage("OnClick_Sub_Attendance");
 			Frames(d, 100);
-			Assert.Single(a.AttendanceGifts);
-			Assert.True(a.NextAttendAt > DateTime.UtcNow);
+			Assert.Single(a.Data.AttendanceGifts);
+			Assert.True(a.Data.NextAttendTime > 0);
 		}
 	}
 }
