@@ -290,27 +290,6 @@ namespace GameServer
 				w.writeInt(s);
 		}
 
-		static void WriteEquip(PacketStream w, Equip e)
-		{
-			w.writeLong(e.Idx);
-			w.writeInt(e.Id);
-			w.writeInt(e.Exp);
-			w.writeByte(e.Lock);
-			w.writeByte(e.InstallPresetId);
-			w.writeFloat(e.MainAbility);
-			for (int i = 0; i < 3; i++)
-				w.writeFloat(At(e.SubAbility, i));
-			for (int i = 0; i < 3; i++)
-			{
-				w.writeInt(At(e.RandomAbilityId, i));
-				w.writeFloat(At(e.RandomAbilityValue, i));
-			}
-			w.writeInt(e.ReforgeId);
-			w.writeByte(e.SocketCount);
-			for (int i = 0; i < 3; i++)
-				w.writeLong(At(e.Jewels, i));
-		}
-
 		void PvpStartBattle(PacketRequest q, PacketStream w)
 		{
 			Account a;
