@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using GameServer;
+using masquerade_netmodule;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 20-24: post box, friends, SNS invites, chat and another player's info, from the city.</summary>
+[Collection("Game")]
+public class SocialJobTests
+{
+	/// <summary>Runs frames (answering message boxes) until the condition holds or the limit.</summary>
+	static void RunUntil(Driver d, Func<bool> done, int frames = 300)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			EngineHost.Frame();
+			d.Update();
+		}
+		Assert.True(done());
+	}
+
+	/// <summary>Taps a button of the shown message box; returns its text.</summary>
+	static string AnswerMessageBox(string button)
+	{
+		UIMsgBox box = Popup<UIMsgBox>();
+		Assert.NotNull(box);
+		string text = Driver.Field<UILabel>(box, "_contents").text;
+		box.SendMessage(button);
+		return text;
+	}
+
+	static T Popup<T>() where T : MonoBehaviour
+	{
+		T popup = UnityEngine.Object.FindObjectOfType<T>();
+		return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
+	}
+
+	/// <summary>Sets a serialized field of a lobby popup's loaded instance, as its prefab would hold it.</summary>
+	static void Prefab<T>(string field, object value) where T : BasePopup
+	{
+		BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(typeof(T).Name);
+		typeof(T).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, value);
+	}
+
+	static Account Me(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	/// <summary>A second player on the server, named and playing a class, for the player to find.</summary>
+	static Account Other(GameServerHost server, string name, int pcid = 102)
+	{
+		lock (server.Sync)
+		{
+			bool isNew;
+			Account other = server.Login(name + "-id", out isNew);
+			other.Data.Name = name;
+			other.ActivePCID = pcid;
+			return other;
+		}
+	}
+
+	static void MakeFriends(GameServerHost server, Account a, Account b)
+	{
+		lock (server.Sync)
+		{
+			a.Friends.Add(b.UserIdx);
+			b.Friends.Add(a.UserIdx);
+		}
+	}
+
+	[Fact]
+	public void PostBox_TakesAGiftReadsDeletesAndSendsALetter()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account other = Other(server, "Postman");
+			MakeFriends(server, me, other);
+			int ruby;
+			lock (server.Sync)
+			{
+				ruby = me.Data.Ruby;
+				me.SendGift(null, Post.BoxGift, (byte)GIFT_TYPE.DIA, 50);
+				other.SendLetter(me, "Hello", "Welcome to town");
+			}
+
+			// what the popup's prefab holds (this tree has no prefabs): the friend kinds' string ids
+			Prefab<UIPopupPost>("_stringID_FriendType", new[] { 111218, 111219, 111220 });
+			UnityEngine.Object.FindObjectOfType<UICityTopMenu>().SendMessage("OnClickPost");
+			RunUntil(d, () => Popup<UIPopupPost>() != null);
+			UIPopupPost post = Popup<UIPopupPost>();
+
+			// receive: the gift tab opens first; its one post's reward button
+			post.SendMessage("onClickPostReward", 0);
+			lock (server.Sync)
+			{
+				Assert.Equal(ruby + 50, me.Data.Ruby);
+				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxGift);
+			}
+			Assert.Equal(ruby + 50, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+
+			// read: the received letters
+			post.SendMessage("OnClick_Message");
+			post.SendMessage("onClickPostRead", 0);
+			Assert.Equal("Welcome to town", Driver.Field<UILabel>(post, "_lblMessageBoxContent").text);
+			Assert.Equal("Postman", Driver.Field<UILabel>(post, "_lblMessageBoxSender").text);
+			lock (server.Sync)
+				Assert.Equal(1, me.Posts.Single(p => p.Box == Post.BoxReceived).Read);
+			post.SendMessage("OnClick_ExitMessageBox");
+
+			// delete: confirmed yes in the message box
+			post.SendMessage("onClickBtnDelete", 0);
+			Assert.Equal("Delete this letter?", AnswerMessageBox("OnButtonYes"));
+			lock (server.Sync)
+				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxReceived);
+
+			// send: a letter to the friend picked in the make-message list
+			post.SendMessage("OnClick_MakeMessage");
+			post.PopupListMakeMessageFriendType.value = "Game friends";
+			post.SendMessage("OnClick_SelectFriendType");
+			post.SendMessage("OnClick_AllSelect", true);
+			Assert.Equal("1 selected", Driver.Field<UILabel>(post, "_lblSelectTotalCount").text);
+			Driver.Field<UIInput>(post, "_inputMakeMessageTitle").value = "Thanks";
+			Driver.Field<UIInput>(post, "_inputMakeMessageContent").value = "See you at the gate";
+			post.SendMessage("OnClick_Submit");
+			lock (server.Sync)
+			{
+				Post letter = other.Posts.Single(p => p.Box == Post.BoxReceived);
+				Assert.Equal("Thanks", letter.Title);
+				Assert.Equal("See you at the gate", letter.Message);
+				Assert.Equal(me.UserIdx, letter.UserIdx);
+				Assert.Contains(me.Posts, p => p.Box == Post.BoxSent && p.UserIdx == other.UserIdx);
+			}
+		}
+	}
+}
