@@ -148,8 +148,11 @@ namespace UnityEngine
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
 								if (owner == null || IsSingleton(ft)) continue;
+						// a serialized part sits in a container of its own, so hiding its parent hides only it
+						var holder = new GameObject(f.Name + " (parent)", owner.m_asset) { m_blank = true };
+						holder.transform.SetParent(owner.transform, false);
 						var child = new GameObject(f.Name, owner.m_asset) { m_blank = true };
-						child.transform.SetParent(owner.transform, false);
+						child.transform.SetParent(holder.transform, false);
 						Component c = null;
 						if (ft != typeof(GameObject) && ft != typeof(Transform))
 						{

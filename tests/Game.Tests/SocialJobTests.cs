@@ -138,4 +138,78 @@ public class SocialJobTests
 			}
 		}
 	}
+
+	[Fact]
+	public void Friends_AcceptDenySearchRequestGiftAndDelete()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account asker = Other(server, "Asker");
+			Account pest = Other(server, "Pest", 103);
+			Account wanderer = Other(server, "Wanderer");
+			lock (server.Sync)
+			{
+				asker.RequestFriend(me);
+				pest.RequestFriend(me);
+			}
+
+			RunUntil(d, () => Popup<UICityMenu>() != null);
+			Popup<UICityMenu>().SendMessage("OnClick_Menu_Friend");
+			RunUntil(d, () => Popup<UIPopupFriends>() != null);
+			UIPopupFriends friends = Popup<UIPopupFriends>();
+
+			// the requests: accept the first asker, turn down the other
+			friends.SendMessage("OnClick_AddFriend");
+			var requests = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listReqFriends");
+			Assert.Equal(new[] { "Asker", "Pest" }, requests.Select(r => r.Info.mNickname).OrderBy(n => n));
+			friends.AcceptReqFriend(requests.FindIndex(r => r.Info.mNickname == "Asker"));
+			Assert.Equal("Accept Asker as a friend?", AnswerMessageBox("OnButtonYes"));
+			friends.DenyReqFriend(requests.FindIndex(r => r.Info.mNickname == "Pest"));
+			Assert.Equal("Turn down Pest?", AnswerMessageBox("OnButtonYes"));
+			lock (server.Sync)
+			{
+				Assert.Equal(new[] { asker.UserIdx }, me.Friends);
+				Assert.Equal(new[] { me.UserIdx }, asker.Friends);
+				Assert.Empty(me.FriendRequests);
+				Assert.Empty(pest.Friends);
+			}
+
+			// search by name and ask for friendship
+			Driver.Field<UIInput>(friends, "_inputSearch").value = "Wander";
+			friends.SendMessage("OnSubmitSearchKey");
+			var promote = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listPromoteFriends");
+			Assert.Equal("Wanderer", promote.Single().Info.mNickname);
+			friends.AddPromoteFriend(0);
+			Assert.Equal("Ask Wanderer to be friends?", AnswerMessageBox("OnButtonYes"));
+			lock (server.Sync)
+				Assert.Equal(new[] { me.UserIdx }, wanderer.FriendRequests);
+
+			// the friend list: give friendship points, then remove the friend
+			friends.SendMessage("OnClick_GameFriend");
+			var list = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listGameFriends");
+			Assert.Equal("Asker", list.Single().Info.mNickname);
+			int points = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint;
+			friends.SendGiftTo(0);
+			Assert.False(list[0].IsSendGift);
+			lock (server.Sync)
+			{
+				Assert.Equal(points + GameHandlers.FriendGiftSenderPoints, me.Data.FriendPoint);
+				Post gift = asker.Posts.Single();
+				Assert.Equal(Post.BoxFriendPoint, gift.Box);
+				Assert.Equal(GameHandlers.FriendGiftReceiverPoints, gift.Amount);
+			}
+			Assert.Equal(points + GameHandlers.FriendGiftSenderPoints, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint);
+
+			friends.SendMessage("onDeleteFriend", 0);
+			Assert.Equal("Remove Asker from your friends?", AnswerMessageBox("OnButtonYes"));
+			Assert.Empty(list);
+			lock (server.Sync)
+			{
+				Assert.Empty(me.Friends);
+				Assert.Empty(asker.Friends);
+			}
+		}
+	}
 }
