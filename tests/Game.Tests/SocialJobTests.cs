@@ -212,4 +212,54 @@ public class SocialJobTests
 			}
 		}
 	}
+
+	[Fact]
+	public void Chat_SendsALineEntersAChannelAndPollsOtherPlayersLines()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account other = Other(server, "Chatter");
+			string language = LocalizeMgr.Inst.LocalizeLanguage.ToString();
+			lock (server.Sync)
+				server.Chat.Add(new ChatMessage { Type = (short)eChatType.NOTICE, Seq = 1, UserName = "GM", Message = "Server opens at noon", Language = language });
+
+			UnityEngine.Object.FindObjectOfType<UICityTopMenu>().SendMessage("OnClickChatting");
+			UIChat chat = Popup<UIChat>();
+			Assert.NotNull(chat);
+			Assert.Equal("Channel 1", Driver.Field<UIInput>(chat, "_inputChannel").value);
+			var notices = Driver.Field<System.Collections.Generic.List<ChatDetailInfo>>(chat, "_listNoticeDetail");
+			Assert.Contains(notices, n => n.Content.EndsWith("[Notice] Server opens at noon"));
+
+			// send a line
+			Driver.Field<UIInput>(chat, "_inputChat").value = "Hello city";
+			chat.SendMessage("OnSubmit_SendMessage");
+			lock (server.Sync)
+			{
+				ChatMessage line = server.Chat.Last();
+				Assert.Equal("Hello city", line.Message);
+				Assert.Equal(me.UserIdx, line.UserIdx);
+				Assert.Equal((short)eChatType.NORMAL, line.Type);
+				Assert.Equal(language, line.Language);
+			}
+
+			// move to another channel
+			Driver.Field<UIInput>(chat, "_inputChannel").value = "7";
+			chat.SendMessage("OnSubmit_EnterChannel");
+			Assert.Equal("Channel 7", Driver.Field<UIInput>(chat, "_inputChannel").value);
+			lock (server.Sync)
+				Assert.Equal(7, me.ChatChannel);
+
+			// another player's line reaches the open chat through the polling
+			lock (server.Sync)
+				server.Chat.Add(new ChatMessage { Type = (short)eChatType.NORMAL, Seq = server.Chat.Last().Seq + 1, UserIdx = other.UserIdx, UserName = "Chatter", Message = "Hi there", Language = language });
+			var lines = Driver.Field<System.Collections.Generic.Dictionary<UIChat.TabType, System.Collections.Generic.List<ChatDetailInfo>>>(chat, "_listChatDetail")[UIChat.TabType.TAB_NORMAL];
+			// the chat keeps lines newest first, a long one wrapped over several
+			Func<string> text = () => string.Concat(lines.Select(l => l.Content).Reverse());
+			RunUntil(d, () => text().Contains("Hi there"), 2000);
+			Assert.Contains("[u]Chatter[/u]: Hi there", text());
+			Assert.Contains(lines, l => l.UserName == "Chatter" && l.UserIdx == other.UserIdx);
+		}
+	}
 }
