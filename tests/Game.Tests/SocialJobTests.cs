@@ -262,4 +262,39 @@ public class SocialJobTests
 			Assert.Contains(lines, l => l.UserName == "Chatter" && l.UserIdx == other.UserIdx);
 		}
 	}
+
+	[Fact]
+	public void Inspect_AFriendsAvatarShowsTheirCharacterAsItPlays()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account other = Other(server, "Sorceress");
+			MakeFriends(server, me, other);
+			lock (server.Sync)
+			{
+				Character c = other.ActiveCharacter;
+				c.Level = 12;
+				c.Equips.Add(new Equip { Idx = 900, Id = 120011000, InstallPresetId = 0 });
+				other.ActivePreset.Equip[0] = 900;
+			}
+
+			RunUntil(d, () => Popup<UICityMenu>() != null);
+			Popup<UICityMenu>().SendMessage("OnClick_Menu_Friend");
+			RunUntil(d, () => Popup<UIPopupFriends>() != null);
+			// the avatar of the friend's row
+			Popup<UIPopupFriends>().ShowDetailInfo(0);
+			RunUntil(d, () => Popup<UIPopupUserDetailInfo>() != null);
+
+			UIPopupUserDetailInfo info = Popup<UIPopupUserDetailInfo>();
+			OtherUserPresetInfo shown = Driver.Field<OtherUserPresetInfo>(info, "_otherUserPresetInfo");
+			Assert.Equal(other.UserIdx, shown.mUserIdx);
+			Assert.Equal(102, shown.mCharID);
+			Assert.Contains("Sorceress", Driver.Field<UILabel>(info, "_labelNameAndLevel").text);
+			Assert.Contains("12", Driver.Field<UILabel>(info, "_labelNameAndLevel").text);
+			Assert.Equal(120011000, Driver.Field<System.Collections.Generic.List<EquipItem_Client>>(info, "_otherUserEquipItemClientList").Single().ItemData.Index);
+			Assert.Equal(new[] { 2010001, 2020001, 1510001 }, shown.mListSkill);
+		}
+	}
 }
