@@ -297,4 +297,40 @@ public class SocialJobTests
 			Assert.Equal(new[] { 2010001, 2020001, 1510001 }, shown.mListSkill);
 		}
 	}
+
+	/// <summary>
+	/// A guest is offered the Hive sign-in instead of invites; the Facebook sign-in is refused by
+	/// the Hive stand-in (no Facebook here), so nothing is linked and the sign-in stays offered.
+	/// </summary>
+	[Fact]
+	public void Sns_GuestIsOfferedHiveSignInAndARefusedFacebookSignInLinksNothing()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			RunUntil(d, () => Popup<UICityMenu>() != null);
+			Popup<UICityMenu>().SendMessage("OnClick_Menu_Friend");
+			RunUntil(d, () => Popup<UIPopupFriends>() != null);
+			UIPopupFriends friends = Popup<UIPopupFriends>();
+
+			friends.SendMessage("OnClick_SNSFriend");
+			Assert.True(HiveMgr.IsGuest);
+			Assert.True(Driver.Field<GameObject>(friends, "_goHiveLogin").activeSelf);
+			// no invited-user list is asked for a guest
+			Assert.Null(Driver.Field<Res_SNS_Hive_GetInvitedUserList>(friends, "_hiveInvitedUserList"));
+
+			Assert.True(Driver.Field<GameObject>(friends, "_goTabFaceBook").activeSelf);
+			friends.SendMessage("OnClick_SNS_FaceBookTab");
+			Assert.True(Driver.Field<GameObject>(friends, "_goFaceBookLogin").activeSelf);
+			friends.SendMessage("OnClick_SNS_FaceBookLogin");
+			Assert.True(Driver.Field<GameObject>(friends, "_goFaceBookLogin").activeSelf);
+			Assert.False(Driver.Field<GameObject>(friends, "_goFaceBookFriendInvite").activeSelf);
+			lock (server.Sync)
+			{
+				Assert.Null(me.FacebookId);
+				Assert.Null(me.InviterFacebookId);
+			}
+		}
+	}
 }
