@@ -1,0 +1,55 @@
+// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress, attendance).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	/// <summary>Progress of one mission or achievement (a Mission or Achievement table row) of a character.</summary>
+	public class MissionProgress
+	{
+		public int MissionId { get; set; }
+		public int Point { get; set; }
+		public bool Rewarded { get; set; }
+		/// <summary>Mission_CheckComplete has reported the mission done.</summary>
+		public bool Notified { get; set; }
+	}
+
+	/// <summary>An attendance reward sent to the post box (one Event table reward group).</summary>
+	public class AttendanceGift
+	{
+		public int EventId { get; set; }
+		public REWARDTYPE RewardType { get; set; }
+		public int ItemIndex { get; set; }
+		public int Amount { get; set; }
+		public DateTime SentAt { get; set; }
+	}
+
+	public partial class AccountSeed
+	{
+		/// <summary>Attendance rewards sent as posts, oldest first.</summary>
+		public List<AttendanceGift> AttendanceGifts { get; set; } = new List<AttendanceGift>();
+	}
+
+	public partial class Character
+	{
+		public List<MissionProgress> Missions { get; set; } = new List<MissionProgress>();
+
+		public MissionProgress FindMission(int missionId)
+		{
+			return Missions.Find(m => m.MissionId == missionId);
+		}
+
+		/// <summary>Adds count of a stacked item (material, spirit, goods) to its stack, or makes a new stack.</summary>
+		public Item AddStackItem(Account a, int itemId, int count)
+		{
+			Item item = Items.Find(i => i.Id == itemId);
+			if (item == null)
+			{
+				item = new Item { Idx = a.NewItemIdx(), Id = itemId, Count = 0 };
+				Items.Add(item);
+			}
+			item.Count = (short)(item.Count + count);
+			return item;
+		}
+	}
+}
