@@ -1,6 +1,7 @@
 // The start: does the engine's part (first scene, frames) with the server stand-ins on 127.0.0.1.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using GameServer;
 
@@ -66,12 +67,15 @@ namespace Play
 			EngineHost.LoadScene("Start");
 		}
 
-		/// <summary>Stage scenes are named by the data (StageData.BackGroundScene_Name): each holds InGameMain.</summary>
+		/// <summary>Stage scenes are named by the data (BackGroundScene_Name of the stage, dungeon, tower and world boss rows): each holds InGameMain.</summary>
 		static void AddStageScenes()
 		{
-			foreach (STAGETYPE type in Enum.GetValues(typeof(STAGETYPE)))
-				foreach (StageData stage in Singleton<DataMgr>.Inst.GetStageDataByStageType(type))
-					EngineHost.Scenes[stage.BackGroundScene_Name] = new[] { typeof(InGameMain) };
+			foreach (string table in new[] { "_stageDataTable", "_dungeonDataTable", "_infiniteTowerDataTable", "_worldBossDataTable" })
+			{
+				var rows = (System.Collections.IEnumerable)typeof(DataMgr).GetField(table, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<DataMgr>.Inst);
+				foreach (object row in rows)
+					EngineHost.Scenes[(string)row.GetType().GetField("BackGroundScene_Name").GetValue(row)] = new[] { typeof(InGameMain) };
+			}
 		}
 	}
 

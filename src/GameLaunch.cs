@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Link between the logo screen and the launcher in the first scene. The logo hands over its
 /// server-info label through Ready once its splash is done; the launcher shows the server info
-/// through ShowServerInfo. Ready starts a launcher when the scene has none yet.
+/// through ShowServerInfo.
 /// </summary>
 public class GameLaunch
 {
@@ -14,20 +14,16 @@ public class GameLaunch
 	public void Ready(DelegateShowServerInfo showServerInfo)
 	{
 		_showServerInfo = showServerInfo;
-
-		if (Object.FindObjectOfType<GameLaunchTool>() == null)
-		{
-			new GameObject("GameLaunchTool").AddComponent<GameLaunchTool>();
-		}
 	}
 
 	/// <summary>
-	/// Nothing is shown before the logo has called Ready.
+	/// Nothing is shown before the logo has called Ready, nor once that logo is gone (the first
+	/// scene loaded again by a restart, before its new logo is ready).
 	/// </summary>
 	public static void ShowServerInfo(bool show, string info)
 	{
 		DelegateShowServerInfo showServerInfo = Singleton<GameLaunch>.Inst._showServerInfo;
-		if (showServerInfo != null)
+		if (showServerInfo != null && (showServerInfo.Target as Object) != null)
 		{
 			showServerInfo(show, info);
 		}
