@@ -1,0 +1,269 @@
+using System;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 25-29: arena, world boss, corps battle, daily dungeon, infinite tower, from the city.</summary>
+[Collection("Game")]
+public class BattleJobTests
+{
+	/// <summary>Runs frames (answering message boxes) until the popup is shown.</summary>
+	static T Shown<T>(Driver d, int frames = 300) where T : MonoBehaviour
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			T popup = UnityEngine.Object.FindObjectOfType<T>();
+			if (popup != null && popup.gameObject.activeInHierarchy)
+				return popup;
+			Frame(d);
+		}
+		throw new Exception(typeof(T).Name + " was not shown");
+	}
+
+	static void Frames(Driver d, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+			Frame(d);
+	}
+
+	/// <summary>
+	/// One frame; a message box is answered yes (or OK) each time it shows. The start's driver
+	/// answers the box only once per object (it forgets its taps under another tuple type).
+	/// </summary>
+	static void Frame(Driver d)
+	{
+		EngineHost.Frame();
+		UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
+		if (box != null && box.gameObject.activeInHierarchy)
+		{
+			Console.WriteLine("[Test] message box: " + Driver.Field<UILabel>(box, "_contents").text);
+			box.SendMessage(Driver.Field<GameObject>(box, "_button_TwoCount").activeSelf ? "OnButtonYes" : "OnButtonConfirm");
+		}
+		d.Update();
+	}
+
+	static Account ServerAccount(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	/// <summary>
+	/// The city's menu page, through LobbyMgr: its blank placeholder holds the free-gacha label as
+	/// its own child, so hiding that label's parent hides the page itself.
+	/// </summary>
+	static UICityMenu CityMenu()
+	{
+		return (UICityMenu)Driver.Field<BasePage>(MonoBehaviourSingleton<LobbyMgr>.Inst, "_uiPageCityMenu");
+	}
+
+	static UIPopupChallenge Challenge(Driver d)
+	{
+		CityMenu().OnClickChallenge();
+		return Shown<UIPopupChallenge>(d);
+	}
+
+	/// <summary>
+	/// What the popup's prefab gives its scroll lists in the inspector and this tree's blank
+	/// placeholder doesn't: the row template (a prefab of the row's class) and a cell size.
+	/// UIWndMgr keeps the one instance the game will open.
+	/// </summary>
+	static T WithRows<T>(params (string panel, string row)[] lists) where T : BasePopup
+	{
+		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
+		foreach (var (panel, row) in lists)
+		{
+			UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
+			list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
+			list.CellWidth = list.CellHeight = 100;
+		}
+		return popup;
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	/// <summary>
+	/// A stage scene the data names outside the Stage table (worldboss, Dungeon and InfiniteTower
+	/// rows) holds InGameMain as every stage scene does.
+	/// </summary>
+	static void StageScene(string name)
+	{
+		EngineHost.Scenes[name] = new[] { typeof(InGameMain) };
+	}
+
+	/// <summary>Runs frames until the scene is loaded.</summary>
+	static void Loaded(Driver d, string scene, int frames = 300)
+	{
+		for (int i = 0; i < frames && Application.loadedLevelName != scene; i++)
+			Frame(d);
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WorldBoss_ShowsTheBossAndStartsAFightForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_WorldBoss");
+			Challenge(d).SendMessage("OnClick_WorldBoss");
+			UIPopupWorldBoss boss = Shown<UIPopupWorldBoss>(d);
+
+			Assert.Equal("Golem", Driver.Field<UILabel>(boss, "_lblBossName").text);
+			Assert.Equal("100.00%", Driver.Field<UILabel>(boss, "_lblBossHp").text);
+			Assert.Equal("-", Driver.Field<UILabel>(boss, "_lblMyCharRank").text); // no damage dealt yet
+
+			boss.SendMessage("OnClick_Start");
+			Loaded(d, "Stage_WorldBoss");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Data.WorldBossTicket);
+			Assert.Equal(a.Battle.BossSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.WorldBoss, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void WorldBoss_StartWithoutATicketLeftOnTheServerIsRefusedAndNoFightLoads()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_WorldBoss");
+			Account a = ServerAccount(server);
+			lock (server.Sync)
+				a.Data.WorldBossTicket = 0; // used up elsewhere since the city showed 3
+			Challenge(d).SendMessage("OnClick_WorldBoss");
+			UIPopupWorldBoss boss = Shown<UIPopupWorldBoss>(d);
+
+			boss.SendMessage("OnClick_Start");
+			Frames(d, 60);
+
+			Assert.Equal("Lobby_forest", Application.loadedLevelName);
+			Assert.Null(a.Battle.BossSession);
+			Assert.Equal(0, a.Data.WorldBossTicket);
+			Assert.Equal(3, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.WorldBossTicket);
+		}
+	}
+
+	[Fact]
+	public void CorpsBattle_SummonsACorpsAndStartsItsFight()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			WithRows<UICorpsBattle>(("_dragPanel_CorpsBattleSummon", "UIScrollCorpsBattleSummon"), ("_dragPanel_CorpsBattlePlaying", "UIScrollCorpsBattlePlaying"));
+			Challenge(d).SendMessage("OnClick_CropsBattle");
+			UICorpsBattle corps = Shown<UICorpsBattle>(d);
+			Assert.Equal(5, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
+
+			// the first rank's row of the summon tab, confirmed yes
+			UIScrollCorpsBattleSummon row = UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattleSummon>();
+			row.OnClick_Summon();
+			Frames(d, 5);
+
+			Account a = ServerAccount(server);
+			Assert.Equal(4, a.Battle.CorpsTickets.Current);
+			Assert.Equal(4, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
+			masquerade_netmodule.CorpBattleInfo mine = Assert.Single(LobbyInfo.ListCorpsBattle);
+			Assert.Equal(a.UserIdx, mine.mOwnerUserIdx);
+			Assert.Equal(10, mine.mRemainNPCCnt);
+
+			// the playing tab's row opens the start screen; its start enters the corps stage
+			UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattlePlaying>().OnClick_Confirm();
+			Shown<UICorpsBattleStart>(d).OnClick_GameStart();
+			Loaded(d, "Stage_Corps");
+
+			Assert.Equal(a.Battle.CorpsSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.CorpsBattle, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void DailyDungeon_StartsTodaysDungeonForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_Dungeon");
+			// the prefab's weekday tabs (indexed by DAYTYPE, Sunday = 1) and its level row
+			UIPopupDailyDungeon prefab = (UIPopupDailyDungeon)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupDailyDungeon");
+			var tabs = new UIToggle[(int)DAYTYPE.Max];
+			for (int i = 0; i < tabs.Length; i++)
+				tabs[i] = Resources.Load<UIToggle>("UI/Lobby/Popup/DailyDungeonTab" + i);
+			SetField(prefab, "_weekToggles", tabs);
+			SetField(prefab, "_dailyDungeons", new[] { Resources.Load<UIDailyDungeonSimpleInfo>("UI/Lobby/Scroll/UIDailyDungeonSimpleInfo") });
+
+			CityMenu().OnClickAdventure();
+			Shown<UIPopupAdventure>(d).SendMessage("OnClick_DailyDungeon");
+			UIPopupDailyDungeon dungeon = Shown<UIPopupDailyDungeon>(d);
+			Assert.Equal(3, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.DailyDungeonTicketCount);
+			string today = ((DAYTYPE)((int)DateTime.UtcNow.DayOfWeek + 1)).ToString();
+			Assert.Equal("dungeon_" + today.ToLowerInvariant(), Driver.Field<UISprite>(dungeon, "_sprStageImage").spriteName);
+
+			dungeon.OnClick_Start();
+			Loaded(d, "Stage_Dungeon");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Battle.DungeonTickets.Current);
+			Assert.Equal(a.Battle.DungeonSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.DailyDungeon, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void InfiniteTower_ReopenedAfterAStageStartsTheCurrentFloorForATicket()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			StageScene("Stage_Tower");
+			WithRows<UIPopupInfiniteTower>(("_dragPanelFloorList", "UIScrollInfiniteTowerFloor"), ("_dragPanelFriendList", "UIScrollInfiniteTowerFriend"));
+			// no lobby button opens the tower: a tower result's restart names it for the lobby,
+			// and the lobby's next popup opening puts it up first
+			LobbyInfo.NextLobbyPopup = "UIPopupInfiniteTower";
+			CityMenu().OnClickChallenge();
+			UIPopupInfiniteTower tower = Shown<UIPopupInfiniteTower>(d);
+			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerCurFloor);
+			Assert.Equal("Tickets 3/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
+
+			tower.OnClick_Start();
+			Loaded(d, "Stage_Tower");
+
+			Account a = ServerAccount(server);
+			Assert.Equal(2, a.Battle.TowerTickets.Current);
+			Assert.Equal(2, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerTicketCount);
+			Assert.Equal(a.Battle.TowerSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.InfiniteTower, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+
+	[Fact]
+	public void Arena_ShowsSeasonAndSearchesAnOpponent()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Challenge(d).SendMessage("OnClick_Arena");
+			UIArenaSingle arena = Shown<UIArenaSingle>(d);
+
+			Assert.Equal("5/5", Driver.Field<UILabel>(arena, "_lblSeasonInfoByTicket").text);
+			Assert.Equal("Division 1", Driver.Field<UILabel>(arena, "_lblSeasonInfoByDivision").text);
+			Assert.Equal("Rank 1 ( top )", Driver.Field<UILabel>(arena, "_lblSeasonInfoByRank").text);
+
+			arena.SendMessage("OnClick_Searching");
+			Shown<UIArenaSearching>(d);
+			Frames(d, 200);
+
+			// the match goes on to the ready screen, a popup this tree doesn't have
+			Assert.NotNull(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIArenaSingleReady"));
+			Account a = ServerAccount(server);
+			Assert.Equal(0, a.Battle.BrowsedUserIdx); // alone on the server: a bot
+			Assert.Equal(5, a.Battle.ArenaTickets.Current); // browsing takes no ticket
+		}
+	}
+}
