@@ -148,8 +148,12 @@ namespace UnityEngine
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
 								if (owner == null || IsSingleton(ft)) continue;
+						// each part sits under a blank holder of its own, so a screen that hides "its parent"
+						// (a label's frame, a button's group) hides only that and not the whole screen
+						var holder = new GameObject("(" + f.Name + ")", owner.m_asset) { m_blank = true };
+						holder.transform.SetParent(owner.transform, false);
 						var child = new GameObject(f.Name, owner.m_asset) { m_blank = true };
-						child.transform.SetParent(owner.transform, false);
+						child.transform.SetParent(holder.transform, false);
 						Component c = null;
 						if (ft != typeof(GameObject) && ft != typeof(Transform))
 						{
