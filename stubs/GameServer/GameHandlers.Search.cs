@@ -35,7 +35,7 @@ namespace GameServer
 		const int PlunderShare = 5;
 
 		/// <summary>Merchant row 1 (Merchant.json): its one product; the merchant stays this long; Formula MERCHANT_REFRESHRUBY_1ST.</summary>
-		const int WanderItemId = 1700000001, WanderItemCount = 5, WanderPrice = 500, WanderRefreshRuby = 10, WanderRefreshMax = 1;
+		const int WanderItemId = 600000001, WanderItemCount = 5, WanderPrice = 500, WanderRefreshRuby = 10, WanderRefreshMax = 1;
 		static readonly TimeSpan WanderStay = TimeSpan.FromHours(2);
 
 		long _nextSearchIdx = 1;

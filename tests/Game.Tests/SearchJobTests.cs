@@ -26,6 +26,27 @@ public class SearchJobTests
 		UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
 		if (box != null)
 			box.SendMessage("OnButtonYes");
+		UIMsgBoxBuyItem buy = UnityEngine.Object.FindObjectOfType<UIMsgBoxBuyItem>();
+		if (buy != null)
+			buy.SendMessage("OnClick_Yes");
+	}
+
+	/// <summary>
+	/// What a popup's prefab gives its scroll list and the blank placeholder doesn't: the row template
+	/// (a prefab of the row's class) and a cell size. UIWndMgr keeps the one instance the game opens.
+	/// </summary>
+	static void WithRows(string popupClass, string panel, string row)
+	{
+		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
+		UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
+		list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
+		list.CellWidth = list.CellHeight = 100;
+	}
+
+	/// <summary>The shown rows of a popup's recycle list.</summary>
+	static T[] Rows<T>(MonoBehaviour popup, string panel) where T : MonoBehaviour
+	{
+		return Driver.Field<UIDraggableRecyclePanel>(popup, panel).GetComponentsInChildren<T>(true).Where(r => r.gameObject.activeSelf).ToArray();
 	}
 
 	static T Popup<T>() where T : MonoBehaviour
@@ -109,6 +130,58 @@ public class SearchJobTests
 			}
 			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
 			Assert.Equal(gold + 100, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+		}
+	}
+
+	[Fact]
+	public void WanderingMerchant_BuysAStackForGoldAndRefreshesTheOffersForRuby()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				GameHandlers.OpenWanderShop(me);
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
+
+			WithRows("UIPopupWanderMerchant", "_dragPanelItems", "UIScrollWanderMerchantItem");
+			RunUntil(d, () => Popup<UICityTopMenu>() != null);
+			Popup<UICityTopMenu>().SendMessage("OnClick_OpenWanderShop");
+			RunUntil(d, () => Popup<UIPopupWanderMerchant>() != null);
+			UIPopupWanderMerchant merchant = Popup<UIPopupWanderMerchant>();
+
+			// the buy box prefab's message (the same row the shop's buy box shows)
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
+			object buyBox = typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null);
+			buyBox.GetType().GetField("_defaultMsgID", flags).SetValue(buyBox, 102405);
+
+			// buy: the one offer (five of Merchant row 1's item for 500 gold), confirmed in the buy box
+			UIScrollWanderMerchantItem row = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems").Single();
+			row.SendMessage("OnClick_Item");
+			RunUntil(d, () => Driver.Field<ShopItem>(row, "_shopItem").mItemCount == 0);
+			lock (server.Sync)
+			{
+				Assert.Equal(gold - 500, me.Data.GameMoney);
+				Assert.Equal(5, me.FindCharacter(me.ActivePCID).Items.Single(i => i.Id == 600000001).Count);
+				Assert.Equal(0, me.Search.WanderItems[0].Count);
+			}
+			Assert.Equal(gold - 500, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+
+			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the sold slot is stocked again
+			merchant.SendMessage("OnClick_Refresh");
+			RunUntil(d, () => Driver.Field<byte>(merchant, "_refreshCount") == 1);
+			lock (server.Sync)
+			{
+				Assert.Equal(ruby - 10, me.Data.Ruby);
+				Assert.Equal(5, me.Search.WanderItems[0].Count);
+			}
+			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+			Assert.Equal(5, Driver.Field<System.Collections.Generic.List<ShopItem>>(merchant, "_listShopItem")[0].mItemCount);
 		}
 	}
 }
