@@ -110,7 +110,7 @@ namespace GameServer
 
 		bool IsSearchFriend(Account a, long idx)
 		{
-			return false;
+			return a.Friends.Contains(idx);
 		}
 
 		/// <summary>What a helper is doing for the account: 0 free, else a SEARCH_USERSTATUS_DETAIL, with the rest time left.</summary>

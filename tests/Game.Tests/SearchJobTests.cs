@@ -83,7 +83,7 @@ public class SearchJobTests
 			go.transform.SetParent(popup.transform, false);
 			return go.GetComponent<T>();
 		}).ToArray();
-		popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(popup, rows);
+		popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, rows);
 		return rows;
 	}
 
@@ -182,6 +182,149 @@ public class SearchJobTests
 			}
 			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
 			Assert.Equal(5, Driver.Field<System.Collections.Generic.List<ShopItem>>(merchant, "_listShopItem")[0].mItemCount);
+		}
+	}
+
+	[Fact]
+	public void SearchMap_SendsAnOwnCharacterSpeedsTheSearchUpAndTakesTheFoundChest()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			int ruby;
+			lock (server.Sync)
+				ruby = me.Data.Ruby;
+
+			// the search map prefab's area board for the LERAD region (Search row 308001) and its hunter list
+			BasePopup mapPrefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UISearchMap");
+			GameObject boardObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UISearchMapAreaBoard"));
+			boardObject.transform.SetParent(mapPrefab.transform, false);
+			UISearchMapAreaBoard board = boardObject.GetComponent<UISearchMapAreaBoard>();
+			typeof(UISearchMapAreaBoard).GetField("_themeSearchArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(board, THEME.LERAD);
+			Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(mapPrefab, "_areaBoards").Add(board);
+			WithRows("UISearchMap", "_dragPanelFriends", "UIScrollSearchMapUserInfo");
+
+			OpenSearch(d).SendMessage("OnClick_Search");
+			RunUntil(d, () => Popup<UISearchMap>() != null);
+			UISearchMap map = Popup<UISearchMap>();
+			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.WAIT, board.GetSearchStatus());
+
+			// dispatch: the area, then the player's PHAEDRA (the own characters that aren't playing are the hunters), then send
+			board.SendMessage("OnClick_AreaInBoard");
+			UIScrollSearchMapUserInfo phaedra = Rows<UIScrollSearchMapUserInfo>(map, "_dragPanelFriends")
+				.Single(r => Driver.Field<HunterDetailInfo>(r, "_hunterDetailInfo").Info.mUsingCharacterID == 102);
+			phaedra.SendMessage("OnClick_Select");
+			map.SendMessage("OnClick_SendSearch");
+			lock (server.Sync)
+				Assert.Equal(102, me.Search.Dispatches.Single(x => x.MapId == 308001).CharId);
+			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.SEARCHING, board.GetSearchStatus());
+
+			// speed up: the whole search left costs the row's Ruby_QuickSearch (asked, answered yes)
+			board.SendMessage("OnClick_AreaInBoard");
+			RunUntil(d, () => board.GetSearchStatus() == UISearchMapAreaBoard.STATUS_TYPE.COMPLETE);
+			lock (server.Sync)
+				Assert.Equal(ruby - 10, me.Data.Ruby);
+			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+
+			// confirm: the search found a chest box; the hunter rests
+			board.SendMessage("OnClick_AreaInBoard");
+			Assert.True(Driver.Field<GameObject>(map, "_goRewardPanel").activeSelf);
+			Assert.Equal("UIChestbox", Driver.Field<string>(map, "_popupClassName"));
+			lock (server.Sync)
+			{
+				Assert.Empty(me.Search.Dispatches);
+				Assert.Equal(1, me.Search.Chests[GameHandlers.NormalChestId]);
+				Assert.True(me.Search.Resting.ContainsKey(102));
+			}
+		}
+	}
+
+	[Fact]
+	public void Mine_FriendDigsAnEmptyMineTheDugOutMineIsCollectedAndAPlunderStarts()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account friend, rival;
+			Mine mine, rivalMine;
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				bool isNew;
+				friend = server.Login("digger-id", out isNew);
+				friend.Data.Name = "Digger";
+				friend.ActivePCID = 102;
+				me.Friends.Add(friend.UserIdx);
+				friend.Friends.Add(me.UserIdx);
+				rival = server.Login("rival-id", out isNew);
+				rival.Data.Name = "Rival";
+				rival.ActivePCID = 103;
+				rivalMine = rival.SearchAddMine((byte)MINE_TYPE.DIG, 1, 308001);
+				rivalMine.DefenderIdx = 102;
+				rivalMine.DefenderCharId = 102;
+				rivalMine.DefenderName = "Rival";
+				rivalMine.Gold = 1200;
+				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
+				mine = me.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
+			WithRows("UIPopupMine", "_dragPanelMineList", "UIScrollMineInfo");
+			WithRows("UIPopupMineDefense", "_dragPanelFriendList", "UIScrollMineUserInfo");
+			WithRows("UIPopupMineProgress", "_dragPanelFriendList", "UIScrollMineUserInfo");
+
+			OpenSearch(d).SendMessage("OnClick_Mine");
+			RunUntil(d, () => Popup<UIPopupMine>() != null);
+			UIPopupMine mines = Popup<UIPopupMine>();
+
+			// dig: the empty mine, the friend as its defender, OK
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMineDefense>() != null);
+			UIPopupMineDefense defense = Popup<UIPopupMineDefense>();
+			Rows<UIScrollMineUserInfo>(defense, "_dragPanelFriendList").Single().SendMessage("OnClick_Select");
+			defense.SendMessage("OnClick_OK");
+			lock (server.Sync)
+			{
+				Assert.Equal((byte)MINE_TYPE.DIG, mine.Type);
+				Assert.Equal(friend.UserIdx, mine.DefenderIdx);
+				mine.EndsAt = DateTime.UtcNow; // the dig's hours go by
+			}
+
+			// collect: the dug-out mine's progress popup, OK: its gold, ruby and material come in
+			RunUntil(d, () => Popup<UIPopupMineDefense>() == null);
+			mines.SendMessage("refreshMineList");
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMineProgress>() != null);
+			Popup<UIPopupMineProgress>().SendMessage("OnClick_OK");
+			lock (server.Sync)
+			{
+				Assert.DoesNotContain(mine, me.Search.Mines);
+				Assert.Equal(gold + 1200, me.Data.GameMoney);
+				Assert.Equal(ruby + 1, me.Data.Ruby);
+				Assert.Equal(1, me.FindCharacter(me.ActivePCID).Items.Single(i => i.Id == 1800000001).Count);
+			}
+			Assert.Equal(gold + 1200, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+
+			// plunder: a plunder site lists the rival's mine being dug; choosing it starts the plunder battle
+			Mine site;
+			lock (server.Sync)
+				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
+			UIMinePlunderTargetInfo[] targets = PrefabRows<UIMinePlunderTargetInfo>("UIPopupMinePlunderTarget", "PlunderTargetInfos", 3);
+			mines.SendMessage("refreshMineList");
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMinePlunderTarget>() != null);
+			Assert.Single(targets, t => t.gameObject.activeSelf);
+			targets[0].SendMessage("OnClick_Plunder");
+			RunUntil(d, () => Popup<UIPopupMinePlunderStart>() != null);
+			lock (server.Sync)
+			{
+				Assert.Equal(rivalMine.Idx, me.Search.Plunder.TargetMineIdx);
+				Assert.Equal(site.Idx, me.Search.Plunder.SiteMineIdx);
+			}
+			Assert.Equal(me.Search.Plunder.Idx, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.PlunderIdx);
+			Assert.Equal(STAGE_TYPE.PVP_PLUNDER, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
 		}
 	}
 }
