@@ -1,5 +1,4 @@
-// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress, attendance).
-using System;
+// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -12,22 +11,6 @@ namespace GameServer
 		public bool Rewarded { get; set; }
 		/// <summary>Mission_CheckComplete has reported the mission done.</summary>
 		public bool Notified { get; set; }
-	}
-
-	/// <summary>An attendance reward sent to the post box (one Event table reward group).</summary>
-	public class AttendanceGift
-	{
-		public int EventId { get; set; }
-		public REWARDTYPE RewardType { get; set; }
-		public int ItemIndex { get; set; }
-		public int Amount { get; set; }
-		public DateTime SentAt { get; set; }
-	}
-
-	public partial class AccountSeed
-	{
-		/// <summary>Attendance rewards sent as posts, oldest first.</summary>
-		public List<AttendanceGift> AttendanceGifts { get; set; } = new List<AttendanceGift>();
 	}
 
 	public partial class Character

@@ -579,6 +579,9 @@ namespace GameServer
 			return i >= 0 && i + 1 < days.Count ? days[i + 1].Index : 0;
 		}
 
+		/// <summary>The post gift type (as UIScrollPostContent shows it; 11: an item) of each REWARDTYPE up to GACHA; 0: none.</summary>
+		static readonly byte[] AttendanceGiftTypes = { 0, 11, (byte)GIFT_TYPE.GOLD, (byte)GIFT_TYPE.DIA, (byte)GIFT_TYPE.TOPAZ, (byte)GIFT_TYPE.STAMINA, (byte)GIFT_TYPE.FRIENDPOINT, 0, 0, 0, (byte)GIFT_TYPE.GACHA };
+
 		/// <summary>
 		/// Claims the account's due attendance day (AccountSeed.NextAttendanceId, answered by Event_GetAttendanceInfo):
 		/// its rewards go to the post box, the next day is due after the next midnight (UTC). The stand-in keeps
@@ -606,8 +609,9 @@ namespace GameServer
 			{
 				if (r.RewardType == REWARDTYPE.NONE)
 					continue;
-				int item = r.RewardIndex != null && r.RewardIndex.Length > 0 ? r.RewardIndex[0] : 0;
-				a.Data.AttendanceGifts.Add(new AttendanceGift { EventId = day.Index, RewardType = r.RewardType, ItemIndex = item, Amount = r.Amount, SentAt = now });
+				Post p = a.SendGift(null, Post.BoxGift, AttendanceGiftTypes[(int)r.RewardType], r.Amount);
+				p.ItemIndex = r.RewardIndex != null && r.RewardIndex.Length > 0 ? r.RewardIndex[0] : 0;
+				p.TitleStringId = day.StringIndex;
 			}
 			a.Data.NextAttendanceId = NextAttendanceDay(day);
 			a.Data.NextAttendTime = (int)Math.Ceiling((now.Date.AddDays(1) - now).TotalSeconds);

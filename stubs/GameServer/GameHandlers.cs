@@ -331,10 +331,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The city summary. The stand-in account has no post box, search map, mines, chest boxes,
-		/// wandering shop, missions, events or world boss, so their counts are zero and their lists
-		/// empty; its shop offers come from the shop tables and its monthly pass time is the
-		/// account's (-1: it has none).
+		/// The city summary, from the account: its post box, searches, chest slots, mines, wandering
+		/// shop, star-point chest and review step. The stand-in has no corps battle, bar, search
+		/// quests, events or world boss, so those are zero and their lists empty; missions and
+		/// achievements the client counts itself; its shop offers come from the shop tables and its
+		/// monthly pass time is the account's (-1: it has none).
 		/// </summary>
 		void GetCityInfo(PacketRequest q, PacketStream w)
 		{
@@ -342,17 +343,18 @@ namespace GameServer
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_GENERAL_GET_CITY_INFO_NOT_EXIST_USER, ERR_ID.ERR_GENERAL_GET_CITY_INFO_NOT_EXIST_CHAR, out a, out c))
 				return;
+			int searchesDone = a.Search.Dispatches.FindAll(d => SecondsLeft(d.EndsAt) <= 0).Count;
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeByte(0);   // corps battle exists
-			w.writeInt(0);    // unread posts
+			w.writeInt(a.Posts.FindAll(p => p.ExpireAt > DateTime.UtcNow && (p.Box == Post.BoxReceived ? p.Read == 0 : p.Box != Post.BoxSent && (p.TakeItem == 0 || p.Read == 0))).Count); // unread posts, as UIPopupPost.getCountBadge counts them
 			w.writeInt(0);    // search quests
 			w.writeByte(0);   // user in bar
-			w.writeByte(0);   // wander shop
+			w.writeByte((byte)(WanderHere(a) ? 1 : 0)); // wander shop
 			w.writeInt(a.Data.MonthlyNextRecvTime); // monthly remain time
 			w.writeInt(a.Data.NextAttendTime); // attendance remain time
-			w.writeByte(0);   // opened chests complete
-			w.writeByte(0);   // mines
-			w.writeInt(0);    // search map complete
+			w.writeByte((byte)a.Search.ChestSlots.FindAll(s => SecondsLeft(s.OpensAt) <= 0).Count); // opened chests complete
+			w.writeByte((byte)a.Search.Mines.Count); // mines
+			w.writeInt(searchesDone); // search map complete
 			w.writeLong(0);   // friend version
 			w.writeInt(0);    // mission rewards
 			w.writeInt(0);    // achievement rewards
@@ -360,12 +362,12 @@ namespace GameServer
 			w.writeInt(0);    // special popup shop id
 			w.writeByte(0);   // growth pack
 			w.writeByte(0);   // monthly special pack
-			w.writeByte(0);   // android star watch
-			w.writeByte(0);   // iOS star watch
-			w.writeInt(0);    // reward clear star
-			w.writeInt(0);    // total clear star point
+			w.writeByte(a.Data.AndroidStarWatch);
+			w.writeByte(a.Data.IOSStarWatch);
+			w.writeInt(c.RewardClearStar);
+			w.writeInt(c.TotalClearStar());
 			WriteCityShopIds(a, c, w); // shop id list: the cash packages on sale
-			w.writeInt(0);    // search map status
+			w.writeInt(searchesDone > 0 ? 2 : a.Search.Dispatches.Count > 0 ? 1 : 0); // search map status: 1 searching, 2 a search is done
 			w.writeByte(0);   // world boss status
 			w.writeInt(0);    // world boss remain time
 			w.writeInt(0);    // world boss id

@@ -260,16 +260,16 @@ public class GrowthJobTests
 			Frames(d, 100);   // the popup claims the day by itself after a moment
 
 			Account a = AccountOf(server);
-			AttendanceGift gift = Assert.Single(a.Data.AttendanceGifts);
-			Assert.Equal(firstDay, gift.EventId);
-			Assert.Equal(rewardType, gift.RewardType);
+			Post gift = Assert.Single(a.Posts);   // the day's reward waits in the post box
+			Assert.Equal(Singleton<DataMgr>.Inst.GetEventData(firstDay).StringIndex, gift.TitleStringId);
+			Assert.Equal(rewardType == REWARDTYPE.RUBY ? (byte)GIFT_TYPE.DIA : (byte)GIFT_TYPE.GOLD, gift.GiftType);
 			Assert.Equal(amount, gift.Amount);
 
 			// the same day again: the next day waits for tomorrow and nothing more is sent
 			popup.SendMessage("OnClick_Exit");
 			CityMenu(d).SendMessage("OnClick_Sub_Attendance");
 			Frames(d, 100);
-			Assert.Single(a.Data.AttendanceGifts);
+			Assert.Single(a.Posts);
 			Assert.True(a.Data.NextAttendTime > 0);
 		}
 	}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using GameServer;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The city summary (General_GetCityInfo) shows what the account holds.</summary>
+[Collection("Game")]
+public class CityInfoTests
+{
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+			EngineHost.Frame();
+	}
+
+	/// <summary>What a badge button's prefab gives it and the blank placeholder doesn't: its badge and label.</summary>
+	static NSUIBadgeButton WithBadge(MonoBehaviour page, string field)
+	{
+		NSUIBadgeButton button = Driver.Field<NSUIBadgeButton>(page, field);
+		button.GrpBadge = new GameObject("GrpBadge");
+		button.LabelNew = new GameObject("LabelNew").AddComponent<UILabel>();
+		button.ButtonText = new GameObject("ButtonText").AddComponent<UILabel>();
+		return button;
+	}
+
+	[Fact]
+	public void City_ShowsThePostWanderShopSearchChestAndMineTheAccountHolds()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			BasePage top = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePage("UICityTopMenu");
+			NSUIBadgeButton post = WithBadge(top, "_btnPost");
+			lock (server.Sync)
+			{
+				Account a = server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+				a.SendGift(null, Post.BoxGift, (byte)GIFT_TYPE.GOLD, 100);
+				a.SearchOpenWanderShop(new List<WanderItem> { new WanderItem { SlotId = 0, ItemId = 600000001, Count = 1, MoneyType = 1, Price = 500 } }, TimeSpan.FromHours(1));
+				a.Search.Dispatches.Add(new SearchDispatch { Idx = 1, MapId = 308001, SearcherIdx = 101, EndsAt = DateTime.UtcNow });
+				a.Search.ChestSlots.Add(new ChestSlot { SlotNo = 0, ChestId = GameHandlers.NormalChestId, OpensAt = DateTime.UtcNow });
+				a.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
+			}
+
+			// the player closes the offer shown on entry, leaves the app and comes back: the city asks for its summary again
+			MonoBehaviourSingleton<LobbyMgr>.Inst.CloseAllPopup();
+			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.SendMessage("OnApplicationPause", false);
+			Frames(5);
+			Assert.True(post.IsShowBadge());
+			Assert.True(Driver.Field<UIButton>(top, "_btnWanderShop").gameObject.activeSelf);
+
+			// city menu -> adventure -> search: the finished search, the opened chest and the found mine
+			UnityEngine.Object.FindObjectOfType<UICityMenu>().SendMessage("OnClickAdventure");
+			Frames(30);
+			UnityEngine.Object.FindObjectOfType<UIPopupAdventure>().SendMessage("OnClick_Search");
+			Frames(30);
+			UIPopupSearch search = UnityEngine.Object.FindObjectOfType<UIPopupSearch>();
+			NSUIBadgeButton searchButton = WithBadge(search, "_btnSearch"), chest = WithBadge(search, "_btnChestbox"), mine = WithBadge(search, "_btnMine");
+			search.SendMessage("onRefreshUI");
+			Assert.Equal(Singleton<DataMgr>.Inst.GetStringNameData(111004), searchButton.Str);   // "Search complete"
+			Assert.True(searchButton.IsShowBadge() && chest.IsShowBadge() && mine.IsShowBadge());
+		}
+	}
+}
