@@ -86,15 +86,6 @@ public class BattleJobTests
 		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
-	/// <summary>
-	/// A stage scene the data names outside the Stage table (worldboss, Dungeon and InfiniteTower
-	/// rows) holds InGameMain as every stage scene does.
-	/// </summary>
-	static void StageScene(string name)
-	{
-		EngineHost.Scenes[name] = new[] { typeof(InGameMain) };
-	}
-
 	/// <summary>Runs frames until the scene is loaded.</summary>
 	static void Loaded(Driver d, string scene, int frames = 300)
 	{
@@ -109,7 +100,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			StageScene("Stage_WorldBoss");
 			Challenge(d).SendMessage("OnClick_WorldBoss");
 			UIPopupWorldBoss boss = Shown<UIPopupWorldBoss>(d);
 
@@ -133,7 +123,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			StageScene("Stage_WorldBoss");
 			Account a = ServerAccount(server);
 			lock (server.Sync)
 				a.Data.WorldBossTicket = 0; // used up elsewhere since the city showed 3
@@ -189,7 +178,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			StageScene("Stage_Dungeon");
 			// the prefab's weekday tabs (indexed by DAYTYPE, Sunday = 1) and its level row
 			UIPopupDailyDungeon prefab = (UIPopupDailyDungeon)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupDailyDungeon");
 			var tabs = new UIToggle[(int)DAYTYPE.Max];
@@ -221,7 +209,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			StageScene("Stage_Tower");
 			WithRows<UIPopupInfiniteTower>(("_dragPanelFloorList", "UIScrollInfiniteTowerFloor"), ("_dragPanelFriendList", "UIScrollInfiniteTowerFriend"));
 			// no lobby button opens the tower: a tower result's restart names it for the lobby,
 			// and the lobby's next popup opening puts it up first
