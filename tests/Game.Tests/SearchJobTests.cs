@@ -1,0 +1,330 @@
+using System;
+using System.Linq;
+using GameServer;
+using masquerade_netmodule;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 30-33: search-map dispatch, mines, chest boxes and the wandering merchant, from the city.</summary>
+[Collection("Game")]
+public class SearchJobTests
+{
+	/// <summary>Runs frames, answering message boxes yes (Driver.Update answers each box object once only), until the condition holds.</summary>
+	static void RunUntil(Driver d, Func<bool> done, int frames = 300)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			EngineHost.Frame();
+			AnswerYes();
+		}
+		Assert.True(done());
+	}
+
+	static void AnswerYes()
+	{
+		UIMsgBox box = UnityEngine.Object.FindObjectOfType<UIMsgBox>();
+		if (box != null)
+			box.SendMessage("OnButtonYes");
+		UIMsgBoxBuyItem buy = UnityEngine.Object.FindObjectOfType<UIMsgBoxBuyItem>();
+		if (buy != null)
+			buy.SendMessage("OnClick_Yes");
+	}
+
+	/// <summary>
+	/// What a popup's prefab gives its scroll list and the blank placeholder doesn't: the row template
+	/// (a prefab of the row's class) and a cell size. UIWndMgr keeps the one instance the game opens.
+	/// </summary>
+	static void WithRows(string popupClass, string panel, string row)
+	{
+		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
+		UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
+		list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
+		list.CellWidth = list.CellHeight = 100;
+	}
+
+	/// <summary>The shown rows of a popup's recycle list.</summary>
+	static T[] Rows<T>(MonoBehaviour popup, string panel) where T : MonoBehaviour
+	{
+		return Driver.Field<UIDraggableRecyclePanel>(popup, panel).GetComponentsInChildren<T>(true).Where(r => r.gameObject.activeSelf).ToArray();
+	}
+
+	static T Popup<T>() where T : MonoBehaviour
+	{
+		T popup = UnityEngine.Object.FindObjectOfType<T>();
+		return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
+	}
+
+	static Account Me(GameServerHost server)
+	{
+		lock (server.Sync)
+			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
+	}
+
+	/// <summary>City menu -> adventure -> search: the search popup, as the player opens it.</summary>
+	static UIPopupSearch OpenSearch(Driver d)
+	{
+		RunUntil(d, () => Popup<UICityMenu>() != null);
+		Popup<UICityMenu>().SendMessage("OnClickAdventure");
+		RunUntil(d, () => Popup<UIPopupAdventure>() != null);
+		Popup<UIPopupAdventure>().SendMessage("OnClick_Search");
+		RunUntil(d, () => Popup<UIPopupSearch>() != null);
+		return Popup<UIPopupSearch>();
+	}
+
+	/// <summary>The rows a popup's prefab holds in a serialized array (the blank prefab has none): blank copies of the row's prefab.</summary>
+	static T[] PrefabRows<T>(string popupClass, string field, int count) where T : MonoBehaviour
+	{
+		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
+		GameObject row = Resources.Load<GameObject>(typeof(T).Name);
+		T[] rows = Enumerable.Range(0, count).Select(i =>
+		{
+			GameObject go = UnityEngine.Object.Instantiate(row);
+			go.transform.SetParent(popup.transform, false);
+			return go.GetComponent<T>();
+		}).ToArray();
+		popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, rows);
+		return rows;
+	}
+
+	[Fact]
+	public void ChestBox_AssignedChestIsSpedUpWithRubyAndOpenedForItsGold()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				me.SearchAddChest(GameHandlers.NormalChestId, 1);
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
+
+			UIPopupSearch search = OpenSearch(d);
+			UIChestboxItem[] slots = PrefabRows<UIChestboxItem>("UIChestbox", "_chestBoxItems", 4);
+			search.SendMessage("OnClick_Chestbox");
+			RunUntil(d, () => Popup<UIChestbox>() != null);
+			UIChestbox chestbox = Popup<UIChestbox>();
+			Assert.Equal("x 1", Driver.Field<UILabel>(chestbox, "_lblNormalBoxCount").text);
+
+			// assign: the normal chest goes into the first free slot and starts opening
+			chestbox.SendMessage("OnClick_NormalBox");
+			lock (server.Sync)
+			{
+				Assert.Equal(0, me.Search.Chests[GameHandlers.NormalChestId]);
+				Assert.Equal(GameHandlers.NormalChestId, me.Search.ChestSlots.Single(s => s.SlotNo == 0).ChestId);
+			}
+			Assert.Equal("x 0", Driver.Field<UILabel>(chestbox, "_lblNormalBoxCount").text);
+			Assert.True(slots[0].IsRemainTime);
+
+			// speed up and open: the slot's ruby price is asked (answered yes), then the chest opens
+			slots[0].SendMessage("OnClick_Select");
+			RunUntil(d, () => slots[0].IsEmpty);
+			lock (server.Sync)
+			{
+				Assert.Empty(me.Search.ChestSlots);
+				Assert.Equal(ruby - 10, me.Data.Ruby);
+				Assert.Equal(gold + 100, me.Data.GameMoney);
+			}
+			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+			Assert.Equal(gold + 100, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+		}
+	}
+
+	[Fact]
+	public void WanderingMerchant_BuysAStackForGoldAndRefreshesTheOffersForRuby()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				GameHandlers.OpenWanderShop(me);
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
+
+			WithRows("UIPopupWanderMerchant", "_dragPanelItems", "UIScrollWanderMerchantItem");
+			RunUntil(d, () => Popup<UICityTopMenu>() != null);
+			Popup<UICityTopMenu>().SendMessage("OnClick_OpenWanderShop");
+			RunUntil(d, () => Popup<UIPopupWanderMerchant>() != null);
+			UIPopupWanderMerchant merchant = Popup<UIPopupWanderMerchant>();
+
+			// the buy box prefab's message (the same row the shop's buy box shows)
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
+			object buyBox = typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null);
+			buyBox.GetType().GetField("_defaultMsgID", flags).SetValue(buyBox, 102405);
+
+			// buy: the one offer (five of Merchant row 1's item for 500 gold), confirmed in the buy box
+			UIScrollWanderMerchantItem row = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems").Single();
+			row.SendMessage("OnClick_Item");
+			RunUntil(d, () => Driver.Field<ShopItem>(row, "_shopItem").mItemCount == 0);
+			lock (server.Sync)
+			{
+				Assert.Equal(gold - 500, me.Data.GameMoney);
+				Assert.Equal(5, me.FindCharacter(me.ActivePCID).Items.Single(i => i.Id == 600000001).Count);
+				Assert.Equal(0, me.Search.WanderItems[0].Count);
+			}
+			Assert.Equal(gold - 500, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+
+			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the sold slot is stocked again
+			merchant.SendMessage("OnClick_Refresh");
+			RunUntil(d, () => Driver.Field<byte>(merchant, "_refreshCount") == 1);
+			lock (server.Sync)
+			{
+				Assert.Equal(ruby - 10, me.Data.Ruby);
+				Assert.Equal(5, me.Search.WanderItems[0].Count);
+			}
+			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+			Assert.Equal(5, Driver.Field<System.Collections.Generic.List<ShopItem>>(merchant, "_listShopItem")[0].mItemCount);
+		}
+	}
+
+	[Fact]
+	public void SearchMap_SendsAnOwnCharacterSpeedsTheSearchUpAndTakesTheFoundChest()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			int ruby;
+			lock (server.Sync)
+				ruby = me.Data.Ruby;
+
+			// the search map prefab's area board for the LERAD region (Search row 308001) and its hunter list
+			BasePopup mapPrefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UISearchMap");
+			GameObject boardObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UISearchMapAreaBoard"));
+			boardObject.transform.SetParent(mapPrefab.transform, false);
+			UISearchMapAreaBoard board = boardObject.GetComponent<UISearchMapAreaBoard>();
+			typeof(UISearchMapAreaBoard).GetField("_themeSearchArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(board, THEME.LERAD);
+			Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(mapPrefab, "_areaBoards").Add(board);
+			WithRows("UISearchMap", "_dragPanelFriends", "UIScrollSearchMapUserInfo");
+
+			OpenSearch(d).SendMessage("OnClick_Search");
+			RunUntil(d, () => Popup<UISearchMap>() != null);
+			UISearchMap map = Popup<UISearchMap>();
+			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.WAIT, board.GetSearchStatus());
+
+			// dispatch: the area, then the player's PHAEDRA (the own characters that aren't playing are the hunters), then send
+			board.SendMessage("OnClick_AreaInBoard");
+			UIScrollSearchMapUserInfo phaedra = Rows<UIScrollSearchMapUserInfo>(map, "_dragPanelFriends")
+				.Single(r => Driver.Field<HunterDetailInfo>(r, "_hunterDetailInfo").Info.mUsingCharacterID == 102);
+			phaedra.SendMessage("OnClick_Select");
+			map.SendMessage("OnClick_SendSearch");
+			lock (server.Sync)
+				Assert.Equal(102, me.Search.Dispatches.Single(x => x.MapId == 308001).CharId);
+			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.SEARCHING, board.GetSearchStatus());
+
+			// speed up: the whole search left costs the row's Ruby_QuickSearch (asked, answered yes)
+			board.SendMessage("OnClick_AreaInBoard");
+			RunUntil(d, () => board.GetSearchStatus() == UISearchMapAreaBoard.STATUS_TYPE.COMPLETE);
+			lock (server.Sync)
+				Assert.Equal(ruby - 10, me.Data.Ruby);
+			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+
+			// confirm: the search found a chest box; the hunter rests
+			board.SendMessage("OnClick_AreaInBoard");
+			Assert.True(Driver.Field<GameObject>(map, "_goRewardPanel").activeSelf);
+			Assert.Equal("UIChestbox", Driver.Field<string>(map, "_popupClassName"));
+			lock (server.Sync)
+			{
+				Assert.Empty(me.Search.Dispatches);
+				Assert.Equal(1, me.Search.Chests[GameHandlers.NormalChestId]);
+				Assert.True(me.Search.Resting.ContainsKey(102));
+			}
+		}
+	}
+
+	[Fact]
+	public void Mine_FriendDigsAnEmptyMineTheDugOutMineIsCollectedAndAPlunderStarts()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account me = Me(server);
+			Account friend, rival;
+			Mine mine, rivalMine;
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				bool isNew;
+				friend = server.Login("digger-id", out isNew);
+				friend.Data.Name = "Digger";
+				friend.ActivePCID = 102;
+				me.Friends.Add(friend.UserIdx);
+				friend.Friends.Add(me.UserIdx);
+				rival = server.Login("rival-id", out isNew);
+				rival.Data.Name = "Rival";
+				rival.ActivePCID = 103;
+				rivalMine = rival.SearchAddMine((byte)MINE_TYPE.DIG, 1, 308001);
+				rivalMine.DefenderIdx = 102;
+				rivalMine.DefenderCharId = 102;
+				rivalMine.DefenderName = "Rival";
+				rivalMine.Gold = 1200;
+				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
+				mine = me.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
+			WithRows("UIPopupMine", "_dragPanelMineList", "UIScrollMineInfo");
+			WithRows("UIPopupMineDefense", "_dragPanelFriendList", "UIScrollMineUserInfo");
+			WithRows("UIPopupMineProgress", "_dragPanelFriendList", "UIScrollMineUserInfo");
+
+			OpenSearch(d).SendMessage("OnClick_Mine");
+			RunUntil(d, () => Popup<UIPopupMine>() != null);
+			UIPopupMine mines = Popup<UIPopupMine>();
+
+			// dig: the empty mine, the friend as its defender, OK
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMineDefense>() != null);
+			UIPopupMineDefense defense = Popup<UIPopupMineDefense>();
+			Rows<UIScrollMineUserInfo>(defense, "_dragPanelFriendList").Single().SendMessage("OnClick_Select");
+			defense.SendMessage("OnClick_OK");
+			lock (server.Sync)
+			{
+				Assert.Equal((byte)MINE_TYPE.DIG, mine.Type);
+				Assert.Equal(friend.UserIdx, mine.DefenderIdx);
+				mine.EndsAt = DateTime.UtcNow; // the dig's hours go by
+			}
+
+			// collect: the dug-out mine's progress popup, OK: its gold, ruby and material come in
+			RunUntil(d, () => Popup<UIPopupMineDefense>() == null);
+			mines.SendMessage("refreshMineList");
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMineProgress>() != null);
+			Popup<UIPopupMineProgress>().SendMessage("OnClick_OK");
+			lock (server.Sync)
+			{
+				Assert.DoesNotContain(mine, me.Search.Mines);
+				Assert.Equal(gold + 1200, me.Data.GameMoney);
+				Assert.Equal(ruby + 1, me.Data.Ruby);
+				Assert.Equal(1, me.FindCharacter(me.ActivePCID).Items.Single(i => i.Id == 1800000001).Count);
+			}
+			Assert.Equal(gold + 1200, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+
+			// plunder: a plunder site lists the rival's mine being dug; choosing it starts the plunder battle
+			Mine site;
+			lock (server.Sync)
+				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
+			UIMinePlunderTargetInfo[] targets = PrefabRows<UIMinePlunderTargetInfo>("UIPopupMinePlunderTarget", "PlunderTargetInfos", 3);
+			mines.SendMessage("refreshMineList");
+			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			RunUntil(d, () => Popup<UIPopupMinePlunderTarget>() != null);
+			Assert.Single(targets, t => t.gameObject.activeSelf);
+			targets[0].SendMessage("OnClick_Plunder");
+			RunUntil(d, () => Popup<UIPopupMinePlunderStart>() != null);
+			lock (server.Sync)
+			{
+				Assert.Equal(rivalMine.Idx, me.Search.Plunder.TargetMineIdx);
+				Assert.Equal(site.Idx, me.Search.Plunder.SiteMineIdx);
+			}
+			Assert.Equal(me.Search.Plunder.Idx, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.PlunderIdx);
+			Assert.Equal(STAGE_TYPE.PVP_PLUNDER, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+		}
+	}
+}
