@@ -13,17 +13,6 @@ namespace GameServer
 	/// </summary>
 	public partial class GameHandlers
 	{
-		/// <summary>The game's own table reader, with the whole growth tables at hand.</summary>
-		class GrowthTables : DataMgr
-		{
-			public List<ActiveSkillData> ActiveSkills { get { return _activeSkillDataTable; } }
-			public List<PassiveSkillData> PassiveSkills { get { return _passiveSkillDataTable; } }
-			public List<EXPData> Levels { get { return _expDataTable; } }
-			public List<EventData> Events { get { return _eventDataTable; } }
-		}
-
-		GrowthTables _growthTables;
-
 		partial void RegisterGrowth(PacketServer game)
 		{
 			game.Register(MSG_ID.CS_SKILL_UPGRADE, SkillUpgrade);
@@ -34,21 +23,6 @@ namespace GameServer
 			game.Register(MSG_ID.CS_MISSION_CHECK_COMPLETE, MissionCheckComplete);
 			game.Register(MSG_ID.CS_MISSION_REWARD, MissionReward);
 			game.Register((short)EGlobal_PacketID.EVENT_ATTENDGAME, EventAttendGame);
-		}
-
-		GrowthTables Growth
-		{
-			get
-			{
-				if (_growthTables == null)
-				{
-					var tables = new GrowthTables();
-					byte[] bytes = File.ReadAllBytes(Path.Combine(_host.DataDir, "GameData.bytes"));
-					typeof(DataMgr).GetMethod("readGameData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tables, new object[] { bytes, null });
-					_growthTables = tables;
-				}
-				return _growthTables;
-			}
 		}
 
 		// ---- skills ----
@@ -72,8 +46,8 @@ namespace GameServer
 			}
 
 			int spiritId, spiritCount, gold, level, maxLevel;
-			ActiveSkillData active = Growth.GetActiveSkillData(skillId);
-			PassiveSkillData passive = active == null ? Growth.GetPassiveSkillData(skillId) : null;
+			ActiveSkillData active = Tables.GetActiveSkillData(skillId);
+			PassiveSkillData passive = active == null ? Tables.GetPassiveSkillData(skillId) : null;
 			if (active != null)
 			{
 				spiritId = active.SpiritIndex; spiritCount = active.AmountSpiritForUpgrade; gold = active.GoldForUpgrade;
@@ -91,7 +65,7 @@ namespace GameServer
 			}
 
 			int nextId = skillId + 1;
-			bool nextExists = active != null ? Growth.GetActiveSkillData(nextId) != null : Growth.GetPassiveSkillData(nextId) != null;
+			bool nextExists = active != null ? Tables.GetActiveSkillData(nextId) != null : Tables.GetPassiveSkillData(nextId) != null;
 			if (level >= maxLevel || !nextExists)
 			{
 				w.writeInt(ERR_ID.ERR_SKILL_UPGRADE_MAXIMUM_LEVEL);
@@ -177,12 +151,12 @@ namespace GameServer
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_SKILL);
 					return;
 				}
-				if (skillType == 1 && Growth.GetActiveSkillData(skillId) == null)
+				if (skillType == 1 && Tables.GetActiveSkillData(skillId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_ACTIVE_EXCEL);
 					return;
 				}
-				if (skillType == 0 && Growth.GetPassiveSkillData(skillId) == null)
+				if (skillType == 0 && Tables.GetPassiveSkillData(skillId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_PASSIVE_EXCEL);
 					return;
@@ -211,7 +185,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_QUEST_ACCEPT_NOT_EXIST_USER, ERR_ID.ERR_QUEST_ACCEPT_NOT_EXIST_CHAR, out a, out c))
 				return;
 			int questId = q.Body.readInt();
-			QuestData data = Growth.GetQuestData(questId);
+			QuestData data = Tables.GetQuestData(questId);
 			if (data == null)
 			{
 				w.writeInt(ERR_ID.ERR_QUEST_ACCEPT_NOT_EXIST_QUEST);
@@ -265,7 +239,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_QUEST_REWARD_NOT_EXIST_USER, ERR_ID.ERR_QUEST_REWARD_NOT_EXIST_CHAR, out a, out c))
 				return;
 			int questId = q.Body.readInt();
-			QuestData data = Growth.GetQuestData(questId);
+			QuestData data = Tables.GetQuestData(questId);
 			Quest quest = c.Quests.Find(x => x.QuestId == questId);
 			if (data == null || quest == null)
 			{
@@ -282,7 +256,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_QUEST_REWARD_NO_CLEAR);
 				return;
 			}
-			QuestRewardData reward = Growth.GetQuestRewardData(data.QuestRewardIndex);
+			QuestRewardData reward = Tables.GetQuestRewardData(data.QuestRewardIndex);
 			if (reward == null)
 			{
 				w.writeInt(ERR_ID.ERR_QUEST_REWARD_NOT_EXIST_REWARDINFO);
@@ -356,7 +330,7 @@ namespace GameServer
 
 		CHARACTERCLASS ClassOf(Character c)
 		{
-			PCData pc = Growth.GetPCData(c.CharId);
+			PCData pc = Tables.GetPCData(c.CharId);
 			return pc != null ? pc.CharacterClass : CHARACTERCLASS.NONE;
 		}
 
@@ -365,7 +339,7 @@ namespace GameServer
 		{
 			c.Exp += exp;
 			CHARACTERCLASS charClass = ClassOf(c);
-			foreach (EXPData row in Growth.Levels)
+			foreach (EXPData row in Tables.Levels)
 			{
 				if (row.Index <= c.Level || row.Accumulate_EXP > c.Exp)
 					continue;
@@ -388,7 +362,7 @@ namespace GameServer
 		{
 			rewards = new List<KeyValuePair<REWARDTYPE, KeyValuePair<int, int>>>();
 			goal = 0;
-			MissionData mission = Growth.GetMissionData(missionId);
+			MissionData mission = Tables.GetMissionData(missionId);
 			if (mission != null)
 			{
 				goal = mission.GoalCount;
@@ -396,7 +370,7 @@ namespace GameServer
 					new KeyValuePair<int, int>(mission.StructREWARDGROUP.Reward_Index, mission.StructREWARDGROUP.Reward_Amount)));
 				return true;
 			}
-			AchievementData achievement = Growth.GetAchievementData(missionId);
+			AchievementData achievement = Tables.GetAchievementData(missionId);
 			if (achievement == null)
 				return false;
 			goal = achievement.GoalCount;
@@ -425,10 +399,10 @@ namespace GameServer
 			byte type = q.Body.readByte();
 			var rows = new List<KeyValuePair<int, int>>();
 			if (type == 0)
-				foreach (MissionData m in Growth.GetMissionDataList())
+				foreach (MissionData m in Tables.GetMissionDataList())
 					rows.Add(new KeyValuePair<int, int>(m.Index, m.GoalCount));
 			else if (type == 1)
-				foreach (AchievementData m in Growth.GetAchievementDataList())
+				foreach (AchievementData m in Tables.GetAchievementDataList())
 					rows.Add(new KeyValuePair<int, int>(m.Index, m.GoalCount));
 			else
 			{
@@ -574,7 +548,7 @@ namespace GameServer
 		{
 			if (day.NextIndex != 0)
 				return day.NextIndex;
-			List<EventData> days = Growth.GetEventDataListBy(day.EventPattern, day.UserType);
+			List<EventData> days = Tables.GetEventDataListBy(day.EventPattern, day.UserType);
 			int i = days.IndexOf(day);
 			return i >= 0 && i + 1 < days.Count ? days[i + 1].Index : 0;
 		}
@@ -598,7 +572,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_EVENT_ATTEND_GAME_ALREADY_ATTEND);
 				return;
 			}
-			EventData day = Growth.GetEventData(a.Data.NextAttendanceId);
+			EventData day = Tables.GetEventData(a.Data.NextAttendanceId);
 			if (day == null)
 			{
 				w.writeInt(ERR_ID.ERR_EVENT_ATTEND_GAME_NO_DATA);

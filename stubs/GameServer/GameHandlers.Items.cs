@@ -14,14 +14,6 @@ namespace GameServer
 	/// </summary>
 	public partial class GameHandlers
 	{
-		/// <summary>The game's own table reader, with the whole equip and random option lists at hand.</summary>
-		class ItemTables : DataMgr
-		{
-			public List<EquipItemData> Equips { get { return _equipItemDataTable; } }
-			public List<RandomOptionData> RandomOptions { get { return _randomOptionDataTable; } }
-		}
-
-		ItemTables _itemTables;
 		readonly Random _itemRandom = new Random();
 
 		partial void RegisterItems(PacketServer game)
@@ -36,22 +28,6 @@ namespace GameServer
 			game.Register((short)EGlobal_PacketID.EQUIP_COMPOSE, EquipCompose);
 			game.Register((short)EGlobal_PacketID.EQUIP_RESETSUBABILITY, EquipResetSubability);
 			game.Register(PACKET.REQ_MASK_UPGRADE, MaskUpgrade);
-		}
-
-		/// <summary>The game's tables, read once from the data folder the server hands out.</summary>
-		ItemTables Tables
-		{
-			get
-			{
-				if (_itemTables == null)
-				{
-					var tables = new ItemTables();
-					byte[] bytes = File.ReadAllBytes(Path.Combine(_host.DataDir, "GameData.bytes"));
-					typeof(DataMgr).GetMethod("readGameData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tables, new object[] { bytes, null });
-					_itemTables = tables;
-				}
-				return _itemTables;
-			}
 		}
 
 		// ---- presets ----

@@ -26,31 +26,13 @@ namespace GameServer
 			game.Register((short)PacketID.NtoS_Shop_BuyPersonGachaItem, ShopBuyPersonGachaItem);
 		}
 
-		DataMgr _shopTables;
-
-		/// <summary>The game's tables as the server reads them: its own copy of the data file the client is given.</summary>
-		DataMgr ShopTables
-		{
-			get
-			{
-				if (_shopTables == null)
-				{
-					var tables = new DataMgr();
-					byte[] bytes = File.ReadAllBytes(Path.Combine(_host.DataDir, "GameData.bytes"));
-					typeof(DataMgr).GetMethod("readGameData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tables, new object[] { bytes, null });
-					_shopTables = tables;
-				}
-				return _shopTables;
-			}
-		}
-
 		/// <summary>The shop rows of a category kind that the character's class may buy.</summary>
 		List<ShopData> ShopRows(Character c, Predicate<ShopData> kind)
 		{
 			var rows = new List<ShopData>();
-			PCData pc = ShopTables.GetPCData(c.CharId);
+			PCData pc = Tables.GetPCData(c.CharId);
 			foreach (SHOPCATEGORY category in Enum.GetValues(typeof(SHOPCATEGORY)))
-				foreach (ShopData s in ShopTables.GetShopDataBy(category))
+				foreach (ShopData s in Tables.GetShopDataBy(category))
 					if (kind(s) && !rows.Contains(s) && (s.CharacterClass == CHARACTERCLASS.COMMON || pc == null || s.CharacterClass == pc.CharacterClass))
 						rows.Add(s);
 			return rows;
@@ -100,14 +82,14 @@ namespace GameServer
 			int shopId = q.Body.readInt();
 			PerchaseInfo p = ReadPurchase(q.Body);
 
-			ShopData s = ShopTables.GetShopData(shopId);
+			ShopData s = Tables.GetShopData(shopId);
 			int refused = CheckPurchase(a, s, p, ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_INPUTDATA, ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_NO_MACTH_PID,
 				ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_CHECK_RECEIPT, ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_DB_DUAL_USE);
 			if (refused == ERR_ID.ERR_OK && (s.SellingType == SELLINGTYPE.DAILYRUBY || IsGacha(s)))
 				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_NOT_MATCH_CURRENCY_INFO;
 			if (refused == ERR_ID.ERR_OK && s.MaxStock > 0 && a.ShopBoughtCount(s.Index) >= s.MaxStock)
 				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_NOT_BUY_ITEM;
-			ShopPackageData package = refused == ERR_ID.ERR_OK ? ShopTables.GetShopPackageData(s.Index_Min) : null;
+			ShopPackageData package = refused == ERR_ID.ERR_OK ? Tables.GetShopPackageData(s.Index_Min) : null;
 			if (refused == ERR_ID.ERR_OK && package == null)
 				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_MONEY_NOT_EXIST_PACKAGE_INFO;
 			if (refused != ERR_ID.ERR_OK)
@@ -158,7 +140,7 @@ namespace GameServer
 		{
 			if (s == null || s.Currency != CURRENCY.CASH)
 				return badShop;
-			if (string.IsNullOrEmpty(p.mPID) || p.mPID != ShopTables.GetProductID(s.PriceValue))
+			if (string.IsNullOrEmpty(p.mPID) || p.mPID != Tables.GetProductID(s.PriceValue))
 				return badPid;
 			if (string.IsNullOrEmpty(p.mReceipt) || string.IsNullOrEmpty(p.mSignature))
 				return noReceipt;
@@ -215,14 +197,14 @@ namespace GameServer
 			int shopId = q.Body.readInt();
 			PerchaseInfo p = ReadPurchase(q.Body);
 
-			ShopData s = ShopTables.GetShopData(shopId);
+			ShopData s = Tables.GetShopData(shopId);
 			int refused = CheckPurchase(a, s, p, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_INPUTDATA, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_NO_MACTH_PID,
 				ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_CHECK_RECEIPT, ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_MONEY_DB_DUAL_USE);
 			if (refused == ERR_ID.ERR_OK && s.SellingType != SELLINGTYPE.DAILYRUBY)
 				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_INPUTDATA;
 			if (refused == ERR_ID.ERR_OK && a.Data.MonthlyDaysLeft > 0)
 				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_ALREADY_BUY;
-			ShopPackageData package = refused == ERR_ID.ERR_OK ? ShopTables.GetShopPackageData(s.Index_Min) : null;
+			ShopPackageData package = refused == ERR_ID.ERR_OK ? Tables.GetShopPackageData(s.Index_Min) : null;
 			if (refused == ERR_ID.ERR_OK && package == null)
 				refused = ERR_ID.ERR_SHOP_BUY_MONTHLY_ITEM_PAY_INFO_WRONG;
 			if (refused != ERR_ID.ERR_OK)
@@ -331,7 +313,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_GENERAL_SET_BADGE_ID_NOT_EXIST_USER, ERR_ID.ERR_GENERAL_SET_BADGE_ID_NOT_SET_CHAR, out a, out c))
 				return;
 			int badgeId = q.Body.readInt();
-			if (ShopTables.GetFaceData(badgeId / 1000 * 1000) == null)
+			if (Tables.GetFaceData(badgeId / 1000 * 1000) == null)
 			{
 				w.writeInt(ERR_ID.ERR_GENERAL_SET_BADGE_ID_NOT_EXIST_BADGE);
 				return;
@@ -412,7 +394,7 @@ namespace GameServer
 
 		bool ClassMayHave(Character c, CHARACTERCLASS rowClass)
 		{
-			PCData pc = ShopTables.GetPCData(c.CharId);
+			PCData pc = Tables.GetPCData(c.CharId);
 			return rowClass == CHARACTERCLASS.COMMON || pc == null || rowClass == pc.CharacterClass;
 		}
 
@@ -522,10 +504,10 @@ namespace GameServer
 			byte moneyType = q.Body.readByte();
 			int price = q.Body.readInt();
 
-			ShopData s = ShopTables.GetShopData(shopId);
+			ShopData s = Tables.GetShopData(shopId);
 			bool byTicket = moneyType == (byte)MONEY_EXCHANGE.SCRAPOFTICKET;
-			int ticketPrice = (int)ShopTables.GetFormulaValue(FORMULA.SCRAPOFTICKET_MAX);
-			List<ShopRandomBoxData> table = s == null ? null : ShopTables.GetRandomBoxDataBy(s.Index_Min, s.Index_Max).FindAll(r => ClassMayHave(c, r.CharacterClass));
+			int ticketPrice = (int)Tables.GetFormulaValue(FORMULA.SCRAPOFTICKET_MAX);
+			List<ShopRandomBoxData> table = s == null ? null : Tables.GetRandomBoxDataBy(s.Index_Min, s.Index_Max).FindAll(r => ClassMayHave(c, r.CharacterClass));
 			int refused = ERR_ID.ERR_OK;
 			if (s == null)
 				refused = ERR_ID.ERR_SHOP_BUY_EVENT_GACHA_ITEM_NOT_EXIST_SHOP_ITEM;
@@ -601,7 +583,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_SHOP_RECEIVE_EVENT_GACHA_ITEM_NOT_EXIST_SLOT);
 				return;
 			}
-			ShopData s = ShopTables.GetShopData(shopId);
+			ShopData s = Tables.GetShopData(shopId);
 			var modified = new Dictionary<long, short>();
 			foreach (GachaDraw d in drawn)
 			{
@@ -639,20 +621,20 @@ namespace GameServer
 		/// <summary>The board's best product: its row of importance 1 (the data keeps the others apart: GetRandomBoardOtherData).</summary>
 		ShopRandomBoardData BoardFirstProduct(Character c)
 		{
-			var all = (List<ShopRandomBoardData>)typeof(DataMgr).GetField("_shopRandomBoardDataTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ShopTables);
+			var all = (List<ShopRandomBoardData>)typeof(DataMgr).GetField("_shopRandomBoardDataTable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Tables);
 			return all.Find(r => r.Importance == 1 && ClassMayHave(c, r.CharacterClass));
 		}
 
 		/// <summary>The board's row: a free-draw gacha row of the shop.</summary>
 		ShopData BoardRow(int shopId)
 		{
-			ShopData s = ShopTables.GetShopData(shopId);
+			ShopData s = Tables.GetShopData(shopId);
 			return s != null && s.SellingType == SELLINGTYPE.FREERANDOMBOX ? s : null;
 		}
 
 		int BoardPrice()
 		{
-			return (int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_PURCHASE);
+			return (int)Tables.GetFormulaValue(FORMULA.RANDOMBOARD_PURCHASE);
 		}
 
 		/// <summary>The account's board: its best product, price, free draw time and the boxes opened so far.</summary>
@@ -677,7 +659,7 @@ namespace GameServer
 			w.writeInt(BoardPrice());
 			w.writeInt(BoardPrice());
 			w.writeInt(board.FreeTicketTime);
-			w.writeInt((int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY));
+			w.writeInt((int)Tables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY));
 			w.writeInt(BoardBoxes - board.Opened.Count);
 			WriteBoardBoxes(w, board.Opened);
 		}
@@ -702,7 +684,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_USER, ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_CHAR, out a, out c))
 				return;
 			int shopId = q.Body.readInt();
-			int cost = (int)ShopTables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY);
+			int cost = (int)Tables.GetFormulaValue(FORMULA.RANDOMBOARD_REFRESHRUBY);
 			if (BoardRow(shopId) == null)
 			{
 				w.writeInt(ERR_ID.ERR_SHOP_REFRESH_PERSON_GACHA_NOT_EXIST_SHOP);
@@ -743,7 +725,7 @@ namespace GameServer
 
 			ShopData s = BoardRow(shopId);
 			ShopRandomBoardData first = BoardFirstProduct(c);
-			List<ShopRandomBoardData> others = ShopTables.GetRandomBoardOtherData(ShopTables.GetPCData(c.CharId) != null ? ShopTables.GetPCData(c.CharId).CharacterClass : CHARACTERCLASS.COMMON);
+			List<ShopRandomBoardData> others = Tables.GetRandomBoardOtherData(Tables.GetPCData(c.CharId) != null ? Tables.GetPCData(c.CharId).CharacterClass : CHARACTERCLASS.COMMON);
 			RandomBoard board = s == null ? null : a.BoardOf(shopId);
 			bool free = board != null && board.FreeTicketTime == 0;
 			int cost = BoardPrice() * (free ? slots.Count - 1 : slots.Count);

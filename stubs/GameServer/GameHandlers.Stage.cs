@@ -14,7 +14,6 @@ namespace GameServer
 	/// </summary>
 	public partial class GameHandlers
 	{
-		DataMgr _stageTables;
 		readonly Random _stageRandom = new Random();
 
 		partial void RegisterStage(PacketServer game)
@@ -29,26 +28,10 @@ namespace GameServer
 			game.Register((short)EGlobal_PacketID.TUTORIAL_CLEARSTEP, TutorialClearStep);
 		}
 
-		/// <summary>The game's tables, read once from the data folder the server hands out.</summary>
-		DataMgr StageTables
-		{
-			get
-			{
-				if (_stageTables == null)
-				{
-					var tables = new DataMgr();
-					byte[] bytes = File.ReadAllBytes(Path.Combine(_host.DataDir, "GameData.bytes"));
-					typeof(DataMgr).GetMethod("readGameData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tables, new object[] { bytes, null });
-					_stageTables = tables;
-				}
-				return _stageTables;
-			}
-		}
-
 		/// <summary>The pocket slot of the character's class, as the start popup picks it: PHAEDRA 1, REAPER 2, others 0.</summary>
 		int StagePocketSlot(Character c)
 		{
-			PCData pc = StageTables.GetPCData(c.CharId);
+			PCData pc = Tables.GetPCData(c.CharId);
 			if (pc != null && pc.CharacterClass == CHARACTERCLASS.PHAEDRA)
 				return 1;
 			if (pc != null && pc.CharacterClass == CHARACTERCLASS.REAPER)
@@ -59,7 +42,7 @@ namespace GameServer
 		/// <summary>One weighted draw from an item pocket; null when the pocket has nothing to give.</summary>
 		StageDrop DrawFromPocket(int pocketIndex)
 		{
-			ItemPocketData pocket = StageTables.GetItemPocketData(pocketIndex);
+			ItemPocketData pocket = Tables.GetItemPocketData(pocketIndex);
 			if (pocket == null)
 				return null;
 			int total = 0;
@@ -94,7 +77,7 @@ namespace GameServer
 					a.Data.Stamina = (short)(a.Data.Stamina + count);
 					break;
 				case ITEMTYPE.EQUIPMENT:
-					EquipItemData data = StageTables.GetEquipItemData(itemId);
+					EquipItemData data = Tables.GetEquipItemData(itemId);
 					for (int n = 0; n < count; n++)
 						equips.Add(a.AddStageEquip(c, itemId, data != null ? data.MainAbility_Value_Min : 0f));
 					break;
@@ -118,13 +101,13 @@ namespace GameServer
 			int stageId = q.Body.readInt();
 			int questId = q.Body.readInt();
 
-			StageData stage = StageTables.GetStageData(stageId);
+			StageData stage = Tables.GetStageData(stageId);
 			if (stage == null)
 			{
 				w.writeInt(ERR_ID.ERR_STAGE_START_GAME_NOT_EXIST_STAGE);
 				return;
 			}
-			SpotData spotData = StageTables.GetSpotData(spotId);
+			SpotData spotData = Tables.GetSpotData(spotId);
 			if (spotData == null)
 			{
 				w.writeInt(ERR_ID.ERR_STAGE_START_GAME_NOT_EXIST_SPOT);
@@ -157,7 +140,7 @@ namespace GameServer
 				SpotId = spotId,
 				StageId = stageId,
 				QuestId = questId,
-				RemainContinue = (int)StageTables.GetFormulaValue(FORMULA.STAGE_REVIVAL_LIMIT),
+				RemainContinue = (int)Tables.GetFormulaValue(FORMULA.STAGE_REVIVAL_LIMIT),
 			};
 			int slot = StagePocketSlot(c);
 			if (stage.StructDROP != null && slot < stage.StructDROP.Length)
@@ -217,7 +200,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_STAGE_END_GAME_NOT_MATCH_STAGEID);
 				return;
 			}
-			StageData stage = StageTables.GetStageData(stageId);
+			StageData stage = Tables.GetStageData(stageId);
 			if (stage == null)
 			{
 				w.writeInt(ERR_ID.ERR_STAGE_END_GAME_NOT_EXIST_STAGE);
@@ -263,7 +246,7 @@ namespace GameServer
 			a.Data.Stamina = (short)Math.Max(0, a.Data.Stamina - stage.ClearAP);
 			a.Data.GameMoney += stage.AlwaysClearReward_Gold;
 			c.Exp += stage.AlwaysClearReward_EXP;
-			c.Level = (short)Math.Max((int)c.Level, StageTables.GetExpDataLevel(c.Exp));
+			c.Level = (short)Math.Max((int)c.Level, Tables.GetExpDataLevel(c.Exp));
 
 			var items = new List<Item>();
 			var equips = new List<Equip>();
@@ -281,7 +264,7 @@ namespace GameServer
 					a.Data.Ruby += stage.ComboReward_Amount;
 				else if (stage.RewardType == REWARDTYPE.ITEM)
 				{
-					ItemBaseData item = StageTables.GetItemData(stage.ComboReward_ItemIndex);
+					ItemBaseData item = Tables.GetItemData(stage.ComboReward_ItemIndex);
 					if (item != null)
 						GiveStageItem(a, c, (int)item.ItemType, item.Index, stage.ComboReward_Amount, extraItems, extraEquips);
 				}
@@ -345,7 +328,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_STAGE_CONTINUE_GAME_NOT_MATCH);
 				return;
 			}
-			StageData stage = StageTables.GetStageData(stageId);
+			StageData stage = Tables.GetStageData(stageId);
 			if (stage == null)
 			{
 				w.writeInt(ERR_ID.ERR_STAGE_CONTINUE_GAME_NOT_EXIST_STAGE);
@@ -372,7 +355,7 @@ namespace GameServer
 
 		int FreeGambleLeft(Account a)
 		{
-			return Math.Max(0, (int)StageTables.GetFormulaValue(FORMULA.GAMBLEHAMMER_DAILYLIMIT) - a.Data.GambleHammerUsed);
+			return Math.Max(0, (int)Tables.GetFormulaValue(FORMULA.GAMBLEHAMMER_DAILYLIMIT) - a.Data.GambleHammerUsed);
 		}
 
 		void GambleHammerGetInfo(PacketRequest q, PacketStream w)
@@ -402,7 +385,7 @@ namespace GameServer
 			for (int i = 0; i < count; i++)
 				materials.Add(new KeyValuePair<long, short>(q.Body.readLong(), q.Body.readShort()));
 
-			StageData stage = StageTables.GetStageData(stageId);
+			StageData stage = Tables.GetStageData(stageId);
 			if (stage == null)
 			{
 				w.writeInt(ERR_ID.ERR_GAMBLE_HAMMER_USE_NOT_EXIST_STAGE);
@@ -510,7 +493,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_STAGE_REWARD_TOTAL_CLEAR_STAR_NOT_EXIST_USER, ERR_ID.ERR_STAGE_REWARD_TOTAL_CLEAR_STAR_NOT_EXIST_CHAR, out a, out c))
 				return;
 			StageStarRewardData next = null;
-			foreach (StageStarRewardData row in StageTables.GetStageStarRewardDataList())
+			foreach (StageStarRewardData row in Tables.GetStageStarRewardDataList())
 				if (row.StageStarCount > c.RewardClearStar && (next == null || row.StageStarCount < next.StageStarCount))
 					next = row;
 			if (next == null)
@@ -525,7 +508,7 @@ namespace GameServer
 			}
 			// slot 0 is every class's reward, slots 1-3 LAMBAST, PHAEDRA, REAPER's, as the chest shows them
 			int itemId = next.RewardIndex[0] != 0 ? next.RewardIndex[0] : next.RewardIndex[StagePocketSlot(c) + 1];
-			ItemBaseData item = StageTables.GetItemData(itemId);
+			ItemBaseData item = Tables.GetItemData(itemId);
 			if (item == null)
 			{
 				w.writeInt(ERR_ID.ERR_STAGE_REWARD_TOTAL_CLEAR_STAR_NOT_EXIST_REWARD_INFO2);
@@ -582,7 +565,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_TUTORIAL_CLEAR_STEP_NOT_EXIST_USER, ERR_ID.ERR_TUTORIAL_CLEAR_STEP_NOT_EXIST_CHAR, out a, out c))
 				return;
 			int tutorialId = q.Body.readInt();
-			TutorialData tutorial = StageTables.GetTutorialData(tutorialId);
+			TutorialData tutorial = Tables.GetTutorialData(tutorialId);
 			if (tutorial == null)
 			{
 				w.writeInt(ERR_ID.ERR_TUTORIAL_CLEAR_STEP_NOT_EXIST_TUTORIAL_ID);
@@ -593,7 +576,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_TUTORIAL_CLEAR_STEP_ALREADY_CLEAR_TUTORIAL_ID);
 				return;
 			}
-			PCData pc = StageTables.GetPCData(c.CharId);
+			PCData pc = Tables.GetPCData(c.CharId);
 			if (tutorial.Class_Limit != CHARACTERCLASS.COMMON && (pc == null || pc.CharacterClass != tutorial.Class_Limit))
 			{
 				w.writeInt(ERR_ID.ERR_TUTORIAL_CLEAR_STEP_NO_MATCH_CHAR);
@@ -605,7 +588,7 @@ namespace GameServer
 			if (tutorial.Reward_Type == REWARDTYPE.ITEM && tutorial.Reward_Item_Index != null)
 				for (int i = 0; i < tutorial.Reward_Item_Index.Length; i++)
 				{
-					ItemBaseData item = StageTables.GetItemData(tutorial.Reward_Item_Index[i]);
+					ItemBaseData item = Tables.GetItemData(tutorial.Reward_Item_Index[i]);
 					if (item != null)
 						GiveStageItem(a, c, (int)item.ItemType, item.Index, At(tutorial.Reward_Item_Amount, i), items, equips);
 				}
