@@ -1013,25 +1013,7 @@ namespace GameServer
 				}
 			w.writeInt(equips.Count);
 			foreach (Equip e in equips)
-			{
-				w.writeLong(e.Idx);
-				w.writeInt(e.Id);
-				w.writeInt(e.Exp);
-				w.writeByte(e.Lock);
-				w.writeByte(e.InstallPresetId);
-				w.writeFloat(e.MainAbility);
-				for (int i = 0; i < 3; i++)
-					w.writeFloat(At(e.SubAbility, i));
-				for (int i = 0; i < 3; i++)
-				{
-					w.writeInt(At(e.RandomAbilityId, i));
-					w.writeFloat(At(e.RandomAbilityValue, i));
-				}
-				w.writeInt(e.ReforgeId);
-				w.writeByte(e.SocketCount);
-				for (int i = 0; i < 3; i++)
-					w.writeLong(At(e.Jewels, i));
-			}
+				WriteEquip(w, e);
 			var skills = new List<int>();
 			if (p != null)
 			{

@@ -458,25 +458,7 @@ namespace GameServer
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(c.Equips.Count);
 			foreach (Equip e in c.Equips)
-			{
-				w.writeLong(e.Idx);
-				w.writeInt(e.Id);
-				w.writeInt(e.Exp);
-				w.writeByte(e.Lock);
-				w.writeByte(e.InstallPresetId);
-				w.writeFloat(e.MainAbility);
-				for (int i = 0; i < 3; i++)
-					w.writeFloat(At(e.SubAbility, i));
-				for (int i = 0; i < 3; i++)
-				{
-					w.writeInt(At(e.RandomAbilityId, i));
-					w.writeFloat(At(e.RandomAbilityValue, i));
-				}
-				w.writeInt(e.ReforgeId);
-				w.writeByte(e.SocketCount);
-				for (int i = 0; i < 3; i++)
-					w.writeLong(At(e.Jewels, i));
-			}
+				WriteEquip(w, e);
 		}
 
 		void TutorialGetCompleteList(PacketRequest q, PacketStream w)
