@@ -87,9 +87,11 @@ public class UIShopGachaItem : MonoBehaviour
 		_ignoreInput = ignore;
 	}
 
-	// Sent by the popup when the single-draw animation ends.
+	// Sent by the popup when the single-draw animation ends; the popup unblocks input itself only
+	// for many boxes, so its one box takes taps from here on.
 	private void onResultOpen()
 	{
+		_ignoreInput = false;
 		Open(_currency);
 	}
 

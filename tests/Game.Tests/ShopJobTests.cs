@@ -271,28 +271,34 @@ public class ShopJobTests
 		Frames(d, 3);
 	}
 
+	/// <summary>The player buys one event random box for ruby from the city; the draw's popup opens.</summary>
+	static UIPopupShopGachaItemOpen BuyOneEventBox(Driver d)
+	{
+		CloseBanners(d);
+		// the city menu's random box button shows while the city info reports an event box
+		Assert.Equal(1, LobbyInfo.General_CityInfo.mExistEventGacha);
+		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBox");
+		UIPopupShopRandomBox box = OpenedPopup<UIPopupShopRandomBox>(d);
+
+		// the buy box prefab's message
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+		typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
+		SetField(typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null), "_defaultMsgID", 102405);
+
+		box.OnClick_OpenOneBox();
+		AnswerYes<UIMsgBoxBuyItem>(d, "OnClick_Yes");
+		return OpenedPopup<UIPopupShopGachaItemOpen>(d);
+	}
+
 	[Fact]
 	public void EventRandomBox_BoughtWithRuby_TheDrawnProductIsKept()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			CloseBanners(d);
-			// the city menu's random box button shows while the city info reports an event box
-			Assert.Equal(1, LobbyInfo.General_CityInfo.mExistEventGacha);
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBox");
-			UIPopupShopRandomBox box = OpenedPopup<UIPopupShopRandomBox>(d);
 			Account a = AccountOf(server);
 			int ruby = a.Data.Ruby;
-
-			// the buy box prefab's message
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
-			SetField(typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null), "_defaultMsgID", 102405);
-
-			box.OnClick_OpenOneBox();
-			AnswerYes<UIMsgBoxBuyItem>(d, "OnClick_Yes");
-			UIPopupShopGachaItemOpen open = OpenedPopup<UIPopupShopGachaItemOpen>(d);
+			UIPopupShopGachaItemOpen open = BuyOneEventBox(d);
 			GachaDraw drawn;
 			lock (server.Sync)
 				drawn = Assert.Single(a.Data.EventGachaDrawn);
@@ -317,6 +323,39 @@ public class ShopJobTests
 					Assert.Contains(a.FindCharacter(101).Items, i => i.Id == drawn.Id && i.Count >= drawn.Count);
 				}
 			}
+			Assert.True(open.IsClosed);
+		}
+	}
+
+	[Fact]
+	public void EventRandomBox_OneDrawnBoxTappedIntoScraps_TheProductIsTakenBack()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Account a = AccountOf(server);
+			int ruby = a.Data.Ruby;
+			UIPopupShopGachaItemOpen open = BuyOneEventBox(d);
+			GachaDraw drawn;
+			lock (server.Sync)
+				drawn = Assert.Single(a.Data.EventGachaDrawn);
+
+			// the reveal ends with the one box face up; the player taps it into scraps
+			UIShopGachaItem slot = Driver.Field<List<UIShopGachaItem>>(open, "_listGachaItems")[0];
+			for (int i = 0; i < 300 && !slot.IsOpen; i++)
+				Frames(d, 1);
+			slot.OnClick_Ticket();
+			Assert.True(slot.IsTicket);
+			open.OnClick_Confirm();
+			Frames(d, 3);
+			lock (server.Sync)
+			{
+				Assert.Empty(a.Data.EventGachaDrawn);
+				Assert.Equal(Singleton<DataMgr>.Inst.GetShopData(drawn.ShopId).EventGachaTicket, a.Data.GachaTicket);
+				Assert.Equal(ruby - 30, a.Data.Ruby);
+				Assert.DoesNotContain(a.FindCharacter(101).Items, i => i.Id == drawn.Id);
+			}
+			Assert.Equal(a.Data.GachaTicket, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GachaTicketScrapCount);
 			Assert.True(open.IsClosed);
 		}
 	}
