@@ -9,6 +9,8 @@ namespace GameServer
 	{
 		/// <summary>The post box kinds: the list type the client asks for (UIPopupPost.TabType).</summary>
 		public const byte BoxGift = 1, BoxFriendPoint = 2, BoxGacha = 3, BoxReceived = 4, BoxSent = 5;
+		/// <summary>The gift type of an item post (GIFT_TYPE names none; the post screen shows 11 as an item).</summary>
+		public const byte GiftItem = 11;
 
 		public long Idx;
 		public byte Box;

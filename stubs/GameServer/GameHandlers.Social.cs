@@ -155,8 +155,9 @@ namespace GameServer
 
 		/// <summary>
 		/// Takes the gifts of the listed posts into the account (all or none). A taken gift post
-		/// leaves the box; a letter stays, marked taken. Gacha gifts need random box data the
-		/// stand-in doesn't have.
+		/// leaves the box; a letter stays, marked taken. An item gift (Post.GiftItem) puts its item
+		/// in the active character's inventory: equipment as new pieces, anything else on its stack.
+		/// Gacha gifts need random box data the stand-in doesn't have.
 		/// </summary>
 		void PostReceiveGift(PacketRequest q, PacketStream w)
 		{
@@ -189,7 +190,7 @@ namespace GameServer
 					w.writeInt(ERR_ID.ERR_POST_RECEIVE_GIFT_NOT_EXIST_RANDOM_INFO);
 					return;
 				}
-				if (!Enum.IsDefined(typeof(GIFT_TYPE), (int)p.GiftType))
+				if (p.GiftType != Post.GiftItem && !Enum.IsDefined(typeof(GIFT_TYPE), (int)p.GiftType))
 				{
 					w.writeInt(ERR_ID.ERR_POST_RECEIVE_GIFT_UNKNOWN_TYPE);
 					return;
@@ -197,8 +198,27 @@ namespace GameServer
 				posts.Add(p);
 			}
 
+			var items = new List<Item>();
+			var equips = new List<Equip>();
 			foreach (Post p in posts)
 			{
+				if (p.GiftType == Post.GiftItem)
+				{
+					EquipItemData equip = Tables.GetEquipItemData(p.ItemIndex);
+					for (int i = 0; equip != null && i < p.Amount; i++)
+					{
+						Equip e = NewEquip(a, equip);
+						c.Equips.Add(e);
+						equips.Add(e);
+					}
+					if (equip == null)
+					{
+						Item item = c.AddStackItem(a, p.ItemIndex, p.Amount);
+						if (!items.Contains(item))
+							items.Add(item);
+					}
+					c.ItemVersion++;
+				}
 				switch ((GIFT_TYPE)p.GiftType)
 				{
 				case GIFT_TYPE.GOLD: a.Data.GameMoney += p.Amount; break;
@@ -222,9 +242,17 @@ namespace GameServer
 			w.writeInt(a.Data.Topaz);
 			w.writeShort(a.Data.Stamina);
 			w.writeLong(c.ItemVersion);
-			w.writeInt(0); // items
+			w.writeInt(items.Count);
+			foreach (Item item in items)
+			{
+				w.writeLong(item.Idx);
+				w.writeInt(item.Id);
+				w.writeShort(item.Count);
+			}
 			w.writeInt(0); // jewels
-			w.writeInt(0); // equipment
+			w.writeInt(equips.Count);
+			foreach (Equip e in equips)
+				WriteEquip(w, e);
 			w.writeInt(0); // gacha results
 			w.writeInt(0); // new masks
 		}

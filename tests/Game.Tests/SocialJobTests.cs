@@ -82,10 +82,14 @@ public class SocialJobTests
 			Account other = Other(server, "Postman");
 			MakeFriends(server, me, other);
 			int ruby;
+			// attendance day 4002's item, posted as the attendance claim posts it
+			EventData.REWARDGROUP day = Singleton<DataMgr>.Inst.GetEventData(4002).StructREWARDGROUP[0];
+			int itemId = day.RewardIndex[0];
 			lock (server.Sync)
 			{
 				ruby = me.Data.Ruby;
 				me.SendGift(null, Post.BoxGift, (byte)GIFT_TYPE.DIA, 50);
+				me.SendGift(null, Post.BoxGift, Post.GiftItem, day.Amount).ItemIndex = itemId;
 				other.SendLetter(me, "Hello", "Welcome to town");
 			}
 
@@ -95,14 +99,17 @@ public class SocialJobTests
 			RunUntil(d, () => Popup<UIPopupPost>() != null);
 			UIPopupPost post = Popup<UIPopupPost>();
 
-			// receive: the gift tab opens first; its one post's reward button
+			// receive: the gift tab opens first; its two posts' reward buttons
+			post.SendMessage("onClickPostReward", 0);
 			post.SendMessage("onClickPostReward", 0);
 			lock (server.Sync)
 			{
 				Assert.Equal(ruby + 50, me.Data.Ruby);
 				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxGift);
+				Assert.Equal(day.Amount, me.FindCharacter(me.ActivePCID).Items.Single(i => i.Id == itemId).Count);
 			}
 			Assert.Equal(ruby + 50, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+			Assert.Equal(day.Amount, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetItemCount(ITEMTYPE.GOODS, itemId));
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
