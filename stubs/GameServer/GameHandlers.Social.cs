@@ -205,13 +205,16 @@ namespace GameServer
 				if (p.GiftType == Post.GiftItem)
 				{
 					EquipItemData equip = Tables.GetEquipItemData(p.ItemIndex);
-					for (int i = 0; equip != null && i < p.Amount; i++)
+					if (equip != null)
 					{
-						Equip e = NewEquip(a, equip);
-						c.Equips.Add(e);
-						equips.Add(e);
+						for (int i = 0; i < p.Amount; i++)
+						{
+							Equip e = NewEquip(a, equip);
+							c.Equips.Add(e);
+							equips.Add(e);
+						}
 					}
-					if (equip == null)
+					else
 					{
 						Item item = c.AddStackItem(a, p.ItemIndex, p.Amount);
 						if (!items.Contains(item))
