@@ -554,7 +554,7 @@ namespace GameServer
 		}
 
 		/// <summary>The post gift type (as UIScrollPostContent shows it; 11: an item) of each REWARDTYPE up to GACHA; 0: none.</summary>
-		static readonly byte[] AttendanceGiftTypes = { 0, 11, (byte)GIFT_TYPE.GOLD, (byte)GIFT_TYPE.DIA, (byte)GIFT_TYPE.TOPAZ, (byte)GIFT_TYPE.STAMINA, (byte)GIFT_TYPE.FRIENDPOINT, 0, 0, 0, (byte)GIFT_TYPE.GACHA };
+		static readonly byte[] AttendanceGiftTypes = { 0, Post.GiftItem, (byte)GIFT_TYPE.GOLD, (byte)GIFT_TYPE.DIA, (byte)GIFT_TYPE.TOPAZ, (byte)GIFT_TYPE.STAMINA, (byte)GIFT_TYPE.FRIENDPOINT, 0, 0, 0, (byte)GIFT_TYPE.GACHA };
 
 		/// <summary>
 		/// Claims the account's due attendance day (AccountSeed.NextAttendanceId, answered by Event_GetAttendanceInfo):
