@@ -246,7 +246,13 @@ namespace GameServer
 			a.Data.Stamina = (short)Math.Max(0, a.Data.Stamina - stage.ClearAP);
 			a.Data.GameMoney += stage.AlwaysClearReward_Gold;
 			c.Exp += stage.AlwaysClearReward_EXP;
+			short levelBefore = c.Level;
 			c.Level = (short)Math.Max((int)c.Level, Tables.GetExpDataLevel(c.Exp));
+			// each level gained pays the level-up rewards; the client reads the ruby back and adds the
+			// stamina itself after the reply, so the reply's stamina is the one before that reward
+			int levelStamina = (c.Level - levelBefore) * (int)Tables.GetFormulaValue(FORMULA.LEVELUP_REWARD_ACTIONPOINT);
+			a.Data.Ruby += (c.Level - levelBefore) * (int)Tables.GetFormulaValue(FORMULA.LEVELUP_REWARD_RUBY);
+			a.Data.Stamina = (short)(a.Data.Stamina + levelStamina);
 
 			var items = new List<Item>();
 			var equips = new List<Equip>();
@@ -287,7 +293,7 @@ namespace GameServer
 			_host.Log("game: user idx " + a.UserIdx + " cleared stage " + stageId + " with " + stars + " stars (spot " + spot.SpotId + " level " + spot.ClearLevel + ")");
 
 			w.writeInt(ERR_ID.ERR_OK);
-			w.writeShort(a.Data.Stamina);
+			w.writeShort((short)(a.Data.Stamina - levelStamina));
 			w.writeByte(spot.ClearLevel);
 			w.writeInt(a.Data.Ruby);
 			w.writeInt(a.Data.GameMoney);

@@ -57,7 +57,7 @@ public class StageJobTests
 		return v;
 	}
 
-	/// <summary>The art the jobs' screens index into: spot buttons 1-1 and 1-2 on the first map, three star slots on the start and result screens.</summary>
+	/// <summary>The art the jobs' screens index into: spot buttons 1-1 and 1-2 on the first map, three star slots on the start and result screens, the level-up tooltip's three stat rows.</summary>
 	static void PlaceArt()
 	{
 		UISpotMgr spotMgr = Driver.Field<UISpotMgr>(Resources.Load<GameObject>("UI/Lobby/Popup/UImapEASTERNLERAD").GetComponent<UIMap>(), "_spotMgr");
@@ -70,6 +70,7 @@ public class StageJobTests
 		}
 		Slots(Driver.Field<UIStarGroup>(Resources.Load<GameObject>("UI/Lobby/Popup/UIPopupStartStage").GetComponent<UIPopupStartStage>(), "_clearLevel"), "_Stars", 3);
 		Slots(Driver.Field<UIStarGroup>(Resources.Load<UIResultNormalStage>("UI/Ingame/Result/UIResultNormalStage"), "_starGroup"), "_Stars", 3);
+		Slots(Resources.Load<GameObject>("UI/tooltip/UITooltipLevelUp").GetComponent<UITooltipLevelUp>(), "_levelUpStates", 3);
 	}
 
 	/// <summary>City → adventure → field map, as the player taps it.</summary>
@@ -163,6 +164,50 @@ public class StageJobTests
 				Assert.Equal(Stage1_1, a.StagePlaying.StageId);
 				Assert.Equal(30 - 2 * data.TryAP, a.Data.Stamina);
 			}
+		}
+	}
+
+	/// <summary>
+	/// Repeat battle, unlocked by a 3-star clear: the start popup's repeat button counts down and
+	/// starts the stage; the next clear's result counts down again and starts it from there.
+	/// </summary>
+	[Fact]
+	public void RepeatBattle_AfterAThreeStarClearRestartsTheStageFromTheStartPopupAndFromTheResult()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			PlaceArt();
+			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
+			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
+			ClearStage(d, StartStage1_1(d)).SendMessage("OnClick_ToFieldmap");
+			Frames(d, 300, () => Find<UIFieldMapMenu>() != null && Find<UISpot>() != null);
+			SpotButton(Spot1_1).SendMessage("OnClick");
+			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+
+			Find<UIPopupStartStage>().SendMessage("OnClick_RepeatBattle");
+			Assert.True(game.IsRepeatBattle);
+			Frames(d, 400, () => Find<InGameUIHandler>() != null && Time.timeSinceLevelLoad > 1f);
+			lock (server.Sync)
+			{
+				Assert.Equal(Stage1_1, AccountOf(server).StagePlaying.StageId);
+				Assert.Equal(30 - 2 * data.TryAP, AccountOf(server).Data.Stamina);
+			}
+
+			UIResultNormalStage result = ClearStage(d, Find<InGameUIHandler>());
+			Assert.NotNull(result);
+			Assert.True(game.IsRepeatBattle);
+			lock (server.Sync)
+				Assert.Null(AccountOf(server).StagePlaying);
+			// the countdown waits out the level-up the second clear's experience brings
+			Frames(d, 600, () => AccountOf(server).StagePlaying != null);
+			int stamina = 30 - 3 * data.TryAP + (int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.LEVELUP_REWARD_ACTIONPOINT);
+			lock (server.Sync)
+			{
+				Assert.Equal(Stage1_1, AccountOf(server).StagePlaying.StageId);
+				Assert.Equal(stamina, AccountOf(server).Data.Stamina);
+			}
+			Assert.Equal(stamina, game.UserInfo.Stamina);
 		}
 	}
 
