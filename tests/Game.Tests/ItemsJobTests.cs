@@ -162,6 +162,27 @@ public class ItemsJobTests
 		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
 	}
 
+	/// <summary>
+	/// Gives the popup as the game will open it (UIWndMgr keeps one instance per class) the parts its
+	/// prefab holds in a serialized array: blank copies of the part's prefab (the blank popup has none).
+	/// </summary>
+	static T[] PrefabParts<T>(string popupClass, string field, int count) where T : Component
+	{
+		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
+		GameObject part = Resources.Load<GameObject>(typeof(T).Name);
+		T[] parts = Enumerable.Range(0, count).Select(i =>
+		{
+			GameObject go = UnityEngine.Object.Instantiate(part);
+			go.transform.SetParent(popup.transform, false);
+			return go.GetComponent<T>();
+		}).ToArray();
+		Type type = popup.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+			type = type.BaseType;
+		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, parts);
+		return parts;
+	}
+
 	[Fact]
 	public void Equip_TheTappedWeaponIsWornInTheUsingPresetAndTakenOffAgain()
 	{
@@ -434,6 +455,77 @@ public class ItemsJobTests
 			Assert.Equal(5, CountOf(server, MaskShard));
 			Assert.Equal(gold, Gold(server));
 			Assert.Equal(5, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
+		}
+	}
+
+	[Fact]
+	public void AutoEquip_TheStrongestWeaponAndArmorAreWornOnBothSides()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			// the prefab's icon slots, indexed by MINORPARTS
+			UIGameItemSimpleIconInfo[] icons = PrefabParts<UIGameItemSimpleIconInfo>("UIPopupItemAutoChange", "_itemIcons", (int)MINORPARTS.Max);
+			Equip greatsword = EquipOf(server, Greatsword6), chest = EquipOf(server, Chest1);
+
+			inv.SendMessage("OnClick_AutoEquip");
+			UIPopupItemAutoChange change = Frames<UIPopupItemAutoChange>(d);
+			Assert.NotNull(change);
+
+			// the highest main ability of each part: the 6-star greatsword and the only armor
+			lock (server.Sync)
+			{
+				long[] worn = Lambast(server).Presets[0].Equip;
+				Assert.Equal(greatsword.Idx, worn[(int)MINORPARTS.WEAPON]);
+				Assert.Equal(chest.Idx, worn[(int)MINORPARTS.CHEST]);
+				Assert.Equal(2, worn.Count(x => x != 0));
+			}
+			Assert.Equal(greatsword.Idx, Items.GetEquippedItemClientBy(MINORPARTS.WEAPON).ItemIdx);
+			Assert.Equal(chest.Idx, Items.GetEquippedItemClientBy(MINORPARTS.CHEST).ItemIdx);
+			Assert.False(Driver.Field<bool>(icons[(int)MINORPARTS.WEAPON], "_empty"));
+			Assert.True(Driver.Field<bool>(icons[(int)MINORPARTS.HEAD], "_empty"));
+		}
+	}
+
+	[Fact]
+	public void AutoSell_TheTickedGradesUnlockedWeaponsAreSoldAndTheLockedOneKept()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupInventory inv = OpenInventory(d);
+			Equip locked, sword = EquipOf(server, Sword2), other;
+			lock (server.Sync)
+			{
+				locked = Copy(Lambast(server).Equips.Find(e => e.Id == Greatsword2));
+				other = Copy(Lambast(server).Equips.FindLast(e => e.Id == Greatsword2));
+			}
+			UIPopupEquipItemDetailInfo info = OpenDetail(d, inv, locked);
+			info.SendMessage("OnClick_Lock");
+			info.SendMessage("OnClick_Exit");
+			int gold = Gold(server);
+			// the prefab's star toggles, one a grade
+			UIToggle[] stars = PrefabParts<UIToggle>("UIPopupItemAutoSell", "_toggleStars", 7);
+
+			inv.SendMessage("OnClick_AutoSell");
+			UIPopupItemAutoSell sell = Frames<UIPopupItemAutoSell>(d);
+			Assert.NotNull(sell);
+			stars[1].value = true;
+			sell.SendMessage("OnClick_Star_2");
+			sell.SendMessage("OnClick_Sell");
+			Run(d, 5);
+
+			// the weapon tab's 2-star rows sell for 20 gold each; the locked greatsword stays
+			Assert.Null(EquipOf(server, Sword2));
+			Assert.Null(EquipAt(server, other.Idx));
+			Assert.NotNull(EquipAt(server, locked.Idx));
+			Assert.NotNull(EquipOf(server, Sword1));
+			Assert.Equal(gold + 40, Gold(server));
+			Assert.Equal(gold + 40, Me.Gold);
+			Assert.Null(Items.GetEquipItemByItemIdx(sword.Idx));
+			Assert.NotNull(Items.GetEquipItemByItemIdx(locked.Idx));
+			Assert.Equal("40", Driver.Field<UILabel>(Frames<UIPopupItemSellReward>(d), "_lblGold").text);
 		}
 	}
 }
