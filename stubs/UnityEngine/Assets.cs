@@ -36,7 +36,7 @@ namespace UnityEngine
 
 	internal static class Assets
 	{
-		static readonly string[] s_textExt = { ".bytes", ".txt", ".json", ".xml", ".csv" };
+		static readonly string[] s_textExt = { ".bytes", ".txt", ".json", ".xml", ".csv", ".prefab" };
 
 		// the file for an asset path, with or without its extension; names match regardless of case, as on the device
 		internal static string FindFile(string folder, string path)
@@ -62,6 +62,8 @@ namespace UnityEngine
 
 		internal static Object FromFile(string file, string path, Type type)
 		{
+			if (file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+				return type == typeof(TextAsset) ? null : Prefabs.Load(file, path, type);
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file), LastSegment(path));
 			return null;
 		}
@@ -181,7 +183,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<(string, Type), Object> s_cache = new Dictionary<(string, Type), Object>();
-		internal static void Forget() => s_cache.Clear();
+		internal static void Forget() { s_cache.Clear(); Prefabs.Forget(); }
 		public static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
