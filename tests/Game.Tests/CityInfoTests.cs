@@ -15,16 +15,6 @@ public class CityInfoTests
 			EngineHost.Frame();
 	}
 
-	/// <summary>What a badge button's prefab gives it and the blank placeholder doesn't: its badge and label.</summary>
-	static NSUIBadgeButton WithBadge(MonoBehaviour page, string field)
-	{
-		NSUIBadgeButton button = Driver.Field<NSUIBadgeButton>(page, field);
-		button.GrpBadge = new GameObject("GrpBadge");
-		button.LabelNew = new GameObject("LabelNew").AddComponent<UILabel>();
-		button.ButtonText = new GameObject("ButtonText").AddComponent<UILabel>();
-		return button;
-	}
-
 	[Fact]
 	public void City_ShowsThePostWanderShopSearchChestAndMineTheAccountHolds()
 	{
@@ -32,7 +22,7 @@ public class CityInfoTests
 		{
 			Driver d = StartTests.ToCity(server);
 			BasePage top = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePage("UICityTopMenu");
-			NSUIBadgeButton post = WithBadge(top, "_btnPost");
+			NSUIBadgeButton post = Driver.Field<NSUIBadgeButton>(top, "_btnPost");
 			lock (server.Sync)
 			{
 				Account a = server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
@@ -56,8 +46,7 @@ public class CityInfoTests
 			UnityEngine.Object.FindObjectOfType<UIPopupAdventure>().SendMessage("OnClick_Search");
 			Frames(30);
 			UIPopupSearch search = UnityEngine.Object.FindObjectOfType<UIPopupSearch>();
-			NSUIBadgeButton searchButton = WithBadge(search, "_btnSearch"), chest = WithBadge(search, "_btnChestbox"), mine = WithBadge(search, "_btnMine");
-			search.SendMessage("onRefreshUI");
+			NSUIBadgeButton searchButton = Driver.Field<NSUIBadgeButton>(search, "_btnSearch"), chest = Driver.Field<NSUIBadgeButton>(search, "_btnChestbox"), mine = Driver.Field<NSUIBadgeButton>(search, "_btnMine");
 			Assert.Equal(Singleton<DataMgr>.Inst.GetStringNameData(111004), searchButton.Str);   // "Search complete"
 			Assert.True(searchButton.IsShowBadge() && chest.IsShowBadge() && mine.IsShowBadge());
 		}
