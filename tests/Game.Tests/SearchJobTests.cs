@@ -103,10 +103,10 @@ public class SearchJobTests
 			}
 
 			UIPopupSearch search = OpenSearch(d);
-			UIChestboxItem[] slots = PrefabRows<UIChestboxItem>("UIChestbox", "_chestBoxItems", 4);
 			search.SendMessage("OnClick_Chestbox");
 			RunUntil(d, () => Popup<UIChestbox>() != null);
 			UIChestbox chestbox = Popup<UIChestbox>();
+			UIChestboxItem[] slots = Driver.Field<UIChestboxItem[]>(chestbox, "_chestBoxItems");
 			Assert.Equal("x 1", Driver.Field<UILabel>(chestbox, "_lblNormalBoxCount").text);
 
 			// assign: the normal chest goes into the first free slot and starts opening
