@@ -196,18 +196,12 @@ public class SearchJobTests
 			lock (server.Sync)
 				ruby = me.Data.Ruby;
 
-			// the search map prefab's area board for the LERAD region (Search row 308001) and its hunter list
-			BasePopup mapPrefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UISearchMap");
-			GameObject boardObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UISearchMapAreaBoard"));
-			boardObject.transform.SetParent(mapPrefab.transform, false);
-			UISearchMapAreaBoard board = boardObject.GetComponent<UISearchMapAreaBoard>();
-			typeof(UISearchMapAreaBoard).GetField("_themeSearchArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(board, THEME.LERAD);
-			Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(mapPrefab, "_areaBoards").Add(board);
-			WithRows("UISearchMap", "_dragPanelFriends", "UIScrollSearchMapUserInfo");
-
 			OpenSearch(d).SendMessage("OnClick_Search");
 			RunUntil(d, () => Popup<UISearchMap>() != null);
 			UISearchMap map = Popup<UISearchMap>();
+			// the map's one area board: the LERAD region (Search row 308001)
+			UISearchMapAreaBoard board = Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(map, "_areaBoards").Single();
+			Assert.Equal(308001, board.GetSearchData().Index);
 			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.WAIT, board.GetSearchStatus());
 
 			// dispatch: the area, then the player's PHAEDRA (the own characters that aren't playing are the hunters), then send
