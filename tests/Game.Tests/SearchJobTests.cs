@@ -242,7 +242,7 @@ public class SearchJobTests
 			Driver d = StartTests.ToCity(server);
 			Account me = Me(server);
 			Account friend, rival;
-			Mine mine, rivalMine;
+			Mine mine, site, rivalMine;
 			int gold, ruby;
 			lock (server.Sync)
 			{
@@ -262,19 +262,18 @@ public class SearchJobTests
 				rivalMine.Gold = 1200;
 				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
 				mine = me.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
+				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
 				gold = me.Data.GameMoney;
 				ruby = me.Data.Ruby;
 			}
-			WithRows("UIPopupMine", "_dragPanelMineList", "UIScrollMineInfo");
-			WithRows("UIPopupMineDefense", "_dragPanelFriendList", "UIScrollMineUserInfo");
-			WithRows("UIPopupMineProgress", "_dragPanelFriendList", "UIScrollMineUserInfo");
 
 			OpenSearch(d).SendMessage("OnClick_Mine");
 			RunUntil(d, () => Popup<UIPopupMine>() != null);
 			UIPopupMine mines = Popup<UIPopupMine>();
+			Func<Mine, UIScrollMineInfo> row = m => Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single(r => Driver.Field<MineInfo>(r, "_mineInfo").mMineIdx == m.Idx);
 
 			// dig: the empty mine, the friend as its defender, OK
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			row(mine).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMineDefense>() != null);
 			UIPopupMineDefense defense = Popup<UIPopupMineDefense>();
 			Rows<UIScrollMineUserInfo>(defense, "_dragPanelFriendList").Single().SendMessage("OnClick_Select");
@@ -288,8 +287,7 @@ public class SearchJobTests
 
 			// collect: the dug-out mine's progress popup, OK: its gold, ruby and material come in
 			RunUntil(d, () => Popup<UIPopupMineDefense>() == null);
-			mines.SendMessage("refreshMineList");
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			row(mine).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMineProgress>() != null);
 			Popup<UIPopupMineProgress>().SendMessage("OnClick_OK");
 			lock (server.Sync)
@@ -301,14 +299,11 @@ public class SearchJobTests
 			}
 			Assert.Equal(gold + 1200, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
 
-			// plunder: a plunder site lists the rival's mine being dug; choosing it starts the plunder battle
-			Mine site;
-			lock (server.Sync)
-				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
-			UIMinePlunderTargetInfo[] targets = PrefabRows<UIMinePlunderTargetInfo>("UIPopupMinePlunderTarget", "PlunderTargetInfos", 3);
-			mines.SendMessage("refreshMineList");
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			// plunder: the plunder site lists the rival's mine being dug; choosing it starts the plunder battle
+			RunUntil(d, () => Popup<UIPopupMineProgress>() == null);
+			row(site).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMinePlunderTarget>() != null);
+			UIMinePlunderTargetInfo[] targets = Popup<UIPopupMinePlunderTarget>().PlunderTargetInfos;
 			Assert.Single(targets, t => t.gameObject.activeSelf);
 			targets[0].SendMessage("OnClick_Plunder");
 			RunUntil(d, () => Popup<UIPopupMinePlunderStart>() != null);
