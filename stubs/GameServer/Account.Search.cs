@@ -84,7 +84,7 @@ namespace GameServer
 		public readonly Dictionary<int, int> Chests = new Dictionary<int, int>();
 		public readonly List<ChestSlot> ChestSlots = new List<ChestSlot>();
 		public readonly List<Mine> Mines = new List<Mine>();
-		/// <summary>The wandering merchant while it stays (null when none came).</summary>
+		/// <summary>The wandering merchant's offers while it stays (null until the server stocks them).</summary>
 		public List<WanderItem> WanderItems;
 		public DateTime WanderLeavesAt;
 		public byte WanderRefreshCount;
@@ -126,10 +126,10 @@ namespace GameServer
 			return m;
 		}
 
-		/// <summary>The wandering merchant comes with its offers and stays for the time given.</summary>
-		public void SearchOpenWanderShop(List<WanderItem> items, TimeSpan stay)
+		/// <summary>The wandering merchant comes and stays for the time given; its offers are stocked when first looked at.</summary>
+		public void SearchOpenWanderShop(TimeSpan stay)
 		{
-			Search.WanderItems = items;
+			Search.WanderItems = null;
 			Search.WanderLeavesAt = DateTime.UtcNow + stay;
 			Search.WanderRefreshCount = 0;
 		}

@@ -34,9 +34,8 @@ namespace GameServer
 		/// <summary>A won plunder takes this share (1/n) of the plundered mine's gold and ruby.</summary>
 		const int PlunderShare = 5;
 
-		/// <summary>Merchant row 1 (Merchant.json): its one product; the merchant stays this long; Formula MERCHANT_REFRESHRUBY_1ST.</summary>
-		const int WanderItemId = 600000001, WanderItemCount = 5, WanderPrice = 500, WanderRefreshRuby = 10, WanderRefreshMax = 1;
-		static readonly TimeSpan WanderStay = TimeSpan.FromHours(2);
+		/// <summary>The merchant's refreshes a visit: one, at MERCHANT_REFRESHRUBY_1ST (the client shows one price).</summary>
+		const int WanderRefreshMax = 1;
 
 		long _nextSearchIdx = 1;
 
@@ -555,24 +554,75 @@ namespace GameServer
 
 		// ---- wandering merchant ----
 
-		/// <summary>The merchant's offers: Merchant row 1's one product in each of its slots (one slot).</summary>
-		static List<WanderItem> WanderOffers()
+		/// <summary>
+		/// The merchant's offers: the Merchant rows for the character's level and class (or COMMON), each
+		/// row's fixed products and one of its other products by Rate, drawn from the account and its refresh count.
+		/// </summary>
+		List<WanderItem> WanderOffers(Account a, Character c)
 		{
-			return new List<WanderItem>
+			var rng = new Random((int)a.UserIdx * 31 + a.Search.WanderRefreshCount);
+			CHARACTERCLASS cls = ClassOf(c);
+			var offers = new List<WanderItem>();
+			foreach (MerchantData row in Tables.Merchants)
 			{
-				new WanderItem { SlotId = 0, ItemId = WanderItemId, Count = WanderItemCount, MoneyType = (byte)Shop.SHOP_MONEY.GOLD, Price = WanderPrice },
-			};
+				if (c.Level < row.Level_Min || c.Level > row.Level_Max || row.Class != CHARACTERCLASS.COMMON && row.Class != cls)
+					continue;
+				var drawn = new List<MerchantData.PRODUCTGROUP>();
+				int total = 0;
+				foreach (MerchantData.PRODUCTGROUP g in row.StructPRODUCTGROUP)
+				{
+					if (g.ItemIndex == 0 || WanderMoney(g.Currency) < 0)
+						continue;
+					if (g.beFixed)
+						offers.Add(WanderOffer(offers.Count, g));
+					else if (g.Rate > 0)
+					{
+						drawn.Add(g);
+						total += g.Rate;
+					}
+				}
+				int roll = total > 0 ? rng.Next(total) : 0;
+				foreach (MerchantData.PRODUCTGROUP g in drawn)
+				{
+					if ((roll -= g.Rate) >= 0)
+						continue;
+					offers.Add(WanderOffer(offers.Count, g));
+					break;
+				}
+			}
+			return offers;
 		}
 
-		/// <summary>Opens the merchant for the account (a search may find it), as the stand-in's Merchant row offers it.</summary>
-		public static void OpenWanderShop(Account a)
+		static WanderItem WanderOffer(int slot, MerchantData.PRODUCTGROUP g)
 		{
-			a.SearchOpenWanderShop(WanderOffers(), WanderStay);
+			return new WanderItem { SlotId = (byte)slot, ItemId = g.ItemIndex, Count = (short)g.Amount, MoneyType = (byte)WanderMoney(g.Currency), Price = g.Price };
+		}
+
+		/// <summary>The shop money a product's currency is paid in (-1: none the merchant takes).</summary>
+		static int WanderMoney(CURRENCY currency)
+		{
+			switch (currency)
+			{
+			case CURRENCY.GOLD: return (int)Shop.SHOP_MONEY.GOLD;
+			case CURRENCY.RUBY: return (int)Shop.SHOP_MONEY.RUBY;
+			case CURRENCY.FRIENDSHIPPOINT: return (int)Shop.SHOP_MONEY.FRIENDSHIPPOINT;
+			default: return -1;
+			}
 		}
 
 		bool WanderHere(Account a)
 		{
-			return a.Search.WanderItems != null && SecondsLeft(a.Search.WanderLeavesAt) > 0;
+			return SecondsLeft(a.Search.WanderLeavesAt) > 0;
+		}
+
+		/// <summary>Whether the merchant is here; on the first look after it came, its offers are stocked.</summary>
+		bool WanderHere(Account a, Character c)
+		{
+			if (!WanderHere(a))
+				return false;
+			if (a.Search.WanderItems == null)
+				a.Search.WanderItems = WanderOffers(a, c);
+			return true;
 		}
 
 		static void WriteWanderItems(PacketStream w, List<WanderItem> items)
@@ -594,7 +644,7 @@ namespace GameServer
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_CHAR, out a, out c))
 				return;
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_SHOP);
 				return;
@@ -612,7 +662,7 @@ namespace GameServer
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_CHAR, out a, out c))
 				return;
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_SHOP);
 				return;
@@ -622,14 +672,15 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_MANY_REFRESH);
 				return;
 			}
-			if (a.Data.Ruby < WanderRefreshRuby)
+			int refreshRuby = (int)Tables.GetFormulaValue(FORMULA.MERCHANT_REFRESHRUBY_1ST);
+			if (a.Data.Ruby < refreshRuby)
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_ENOUGH_RUBY);
 				return;
 			}
-			a.Data.Ruby -= WanderRefreshRuby;
+			a.Data.Ruby -= refreshRuby;
 			a.Search.WanderRefreshCount++;
-			a.Search.WanderItems = WanderOffers();
+			a.Search.WanderItems = WanderOffers(a, c);
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(a.Data.Ruby);
 			w.writeInt(SecondsLeft(a.Search.WanderLeavesAt));
@@ -644,7 +695,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_CHAR, out a, out c))
 				return;
 			byte slot = q.Body.readByte();
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_SHOP);
 				return;

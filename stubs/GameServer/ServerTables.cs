@@ -14,6 +14,7 @@ namespace GameServer
 		public List<EventData> Events { get { return _eventDataTable; } }
 		public List<EquipItemData> Equips { get { return _equipItemDataTable; } }
 		public List<RandomOptionData> RandomOptions { get { return _randomOptionDataTable; } }
+		public List<MerchantData> Merchants { get { return _merchantDataTable; } }
 
 		public static ServerTables Read(string dataDir)
 		{

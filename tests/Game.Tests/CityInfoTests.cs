@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using GameServer;
 using Play;
 using UnityEngine;
@@ -27,7 +26,7 @@ public class CityInfoTests
 			{
 				Account a = server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
 				a.SendGift(null, Post.BoxGift, (byte)GIFT_TYPE.GOLD, 100);
-				a.SearchOpenWanderShop(new List<WanderItem> { new WanderItem { SlotId = 0, ItemId = 600000001, Count = 1, MoneyType = 1, Price = 500 } }, TimeSpan.FromHours(1));
+				a.SearchOpenWanderShop(TimeSpan.FromHours(1));
 				a.Search.Dispatches.Add(new SearchDispatch { Idx = 1, MapId = 308001, SearcherIdx = 101, EndsAt = DateTime.UtcNow });
 				a.Search.ChestSlots.Add(new ChestSlot { SlotNo = 0, ChestId = GameHandlers.NormalChestId, OpensAt = DateTime.UtcNow });
 				a.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);

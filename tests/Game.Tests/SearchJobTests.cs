@@ -31,18 +31,6 @@ public class SearchJobTests
 			buy.SendMessage("OnClick_Yes");
 	}
 
-	/// <summary>
-	/// What a popup's prefab gives its scroll list and the blank placeholder doesn't: the row template
-	/// (a prefab of the row's class) and a cell size. UIWndMgr keeps the one instance the game opens.
-	/// </summary>
-	static void WithRows(string popupClass, string panel, string row)
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
-		list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
-		list.CellWidth = list.CellHeight = 100;
-	}
-
 	/// <summary>The shown rows of a popup's recycle list.</summary>
 	static T[] Rows<T>(MonoBehaviour popup, string panel) where T : MonoBehaviour
 	{
@@ -70,21 +58,6 @@ public class SearchJobTests
 		Popup<UIPopupAdventure>().SendMessage("OnClick_Search");
 		RunUntil(d, () => Popup<UIPopupSearch>() != null);
 		return Popup<UIPopupSearch>();
-	}
-
-	/// <summary>The rows a popup's prefab holds in a serialized array (the blank prefab has none): blank copies of the row's prefab.</summary>
-	static T[] PrefabRows<T>(string popupClass, string field, int count) where T : MonoBehaviour
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		GameObject row = Resources.Load<GameObject>(typeof(T).Name);
-		T[] rows = Enumerable.Range(0, count).Select(i =>
-		{
-			GameObject go = UnityEngine.Object.Instantiate(row);
-			go.transform.SetParent(popup.transform, false);
-			return go.GetComponent<T>();
-		}).ToArray();
-		popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, rows);
-		return rows;
 	}
 
 	[Fact]
@@ -134,7 +107,7 @@ public class SearchJobTests
 	}
 
 	[Fact]
-	public void WanderingMerchant_BuysAStackForGoldAndRefreshesTheOffersForRuby()
+	public void WanderingMerchant_OffersTheTablesProductsRefusesTooLittleGoldAndSellsAStack()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -143,27 +116,40 @@ public class SearchJobTests
 			int gold, ruby;
 			lock (server.Sync)
 			{
-				GameHandlers.OpenWanderShop(me);
+				me.SearchOpenWanderShop(TimeSpan.FromHours(2));
 				gold = me.Data.GameMoney;
 				ruby = me.Data.Ruby;
 			}
 
-			WithRows("UIPopupWanderMerchant", "_dragPanelItems", "UIScrollWanderMerchantItem");
 			RunUntil(d, () => Popup<UICityTopMenu>() != null);
 			Popup<UICityTopMenu>().SendMessage("OnClick_OpenWanderShop");
 			RunUntil(d, () => Popup<UIPopupWanderMerchant>() != null);
 			UIPopupWanderMerchant merchant = Popup<UIPopupWanderMerchant>();
 
-			// the buy box prefab's message (the same row the shop's buy box shows)
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
-			object buyBox = typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null);
-			buyBox.GetType().GetField("_defaultMsgID", flags).SetValue(buyBox, 102405);
+			// the offers: Merchant row 1's fixed product, then one of its other products
+			MerchantData.PRODUCTGROUP[] products = Singleton<DataMgr>.Inst.GetMerchantData(1).StructPRODUCTGROUP;
+			UIScrollWanderMerchantItem[] rows = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems");
+			ShopItem[] offers = rows.Select(r => Driver.Field<ShopItem>(r, "_shopItem")).ToArray();
+			Assert.Equal(2, offers.Length);
+			Assert.Equal(new[] { 600000001, 5, 500 }, new[] { offers[0].mItemID, offers[0].mItemCount, offers[0].mPrice });
+			Assert.Contains(products, p => !p.beFixed && p.ItemIndex == offers[1].mItemID && p.Amount == offers[1].mItemCount && p.Price == offers[1].mPrice);
+			Assert.True(offers[1].mPrice > gold);
 
-			// buy: the one offer (five of Merchant row 1's item for 500 gold), confirmed in the buy box
-			UIScrollWanderMerchantItem row = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems").Single();
-			row.SendMessage("OnClick_Item");
-			RunUntil(d, () => Driver.Field<ShopItem>(row, "_shopItem").mItemCount == 0);
+			// too little gold: the buy box's yes shows the game's not-enough-gold message, nothing is bought
+			rows[1].SendMessage("OnClick_Item");
+			UIMsgBoxBuyItem buyBox = Popup<UIMsgBoxBuyItem>();
+			buyBox.SendMessage("OnClick_Yes");
+			UIMsgBox notEnough = Popup<UIMsgBox>();
+			Assert.Equal(Singleton<DataMgr>.Inst.GetStringNameData(112013), Driver.Field<UILabel>(notEnough, "_contents").text);
+			lock (server.Sync)
+				Assert.Equal(gold, me.Data.GameMoney);
+			Assert.NotEqual(0, offers[1].mItemCount);
+			notEnough.SendMessage("OnButtonConfirm");
+
+			// buy: the fixed offer, confirmed in the buy box
+			rows[0].SendMessage("OnClick_Item");
+			Popup<UIMsgBoxBuyItem>().SendMessage("OnClick_Yes");
+			Assert.Equal(0, offers[0].mItemCount);
 			lock (server.Sync)
 			{
 				Assert.Equal(gold - 500, me.Data.GameMoney);
@@ -172,7 +158,7 @@ public class SearchJobTests
 			}
 			Assert.Equal(gold - 500, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
 
-			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the sold slot is stocked again
+			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the table's offers are stocked again
 			merchant.SendMessage("OnClick_Refresh");
 			RunUntil(d, () => Driver.Field<byte>(merchant, "_refreshCount") == 1);
 			lock (server.Sync)
