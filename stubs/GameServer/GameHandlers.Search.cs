@@ -9,13 +9,8 @@ namespace GameServer
 	{
 		// ---- numbers the stand-in uses (from the game data's rows where the data has them) ----
 
-		/// <summary>Search rows: map id -> (search seconds, ruby for a quick search at full time) (Search.json Time, Ruby_QuickSearch).</summary>
-		static readonly Dictionary<int, int[]> SearchMaps = new Dictionary<int, int[]>
-		{
-			{ 308001, new[] { 3600, 10 } },
-		};
-		/// <summary>Formula SEARCH_BREAKTIME (minutes a searcher rests) and SEARCH_COMEBACK_RUBY (ruby to wake one at full rest).</summary>
-		const int SearchBreakMinutes = 600, SearchComebackRuby = 10;
+		/// <summary>Formula SEARCH_BREAKTIME: the minutes a searcher rests.</summary>
+		int SearchBreakMinutes { get { return (int)Tables.GetFormulaValue(FORMULA.SEARCH_BREAKTIME); } }
 		/// <summary>The client's own characters as searchers: their fixed ids (UISearchMap.createUserInfo) are the PC ids 101-103.</summary>
 		const long OwnSearcherMin = 101, OwnSearcherMax = 103;
 
@@ -29,8 +24,8 @@ namespace GameServer
 			{ RareChestId, new[] { 8 * 3600, 30, 300, 5 } },
 		};
 
-		/// <summary>Mine row 1 (Mine.json): a dig gives Gold x 12 (as UIPopupMineDefense shows it), Ruby and one Material_Index.</summary>
-		const int MineId = 1, MineGold = 100 * 12, MineRuby = 1, MineMaterialId = 1800000001, MineDigSeconds = 4 * 3600;
+		/// <summary>A dig's hours; it gives its Mine row's Gold x 12 (as UIPopupMineDefense shows it), Ruby and Amount_Min of Material_Index.</summary>
+		const int MineDigSeconds = 4 * 3600;
 		/// <summary>A won plunder takes this share (1/n) of the plundered mine's gold and ruby.</summary>
 		const int PlunderShare = 5;
 
@@ -141,9 +136,10 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_SEARCH_MAP_GET_LIST_ENABLE_MAP_NOT_EXIST_USER, ERR_ID.ERR_SEARCH_MAP_GET_LIST_ENABLE_MAP_NOT_EXIST_CHAR, out a, out c))
 				return;
 			w.writeInt(ERR_ID.ERR_OK);
-			w.writeInt(SearchMaps.Count);
-			foreach (int id in SearchMaps.Keys)
-				w.writeInt(id);
+			List<SearchData> maps = Tables.GetListSearchData();
+			w.writeInt(maps.Count);
+			foreach (SearchData map in maps)
+				w.writeInt(map.Index);
 		}
 
 		static void WriteDispatch(PacketStream w, SearchDispatch d)
@@ -184,7 +180,7 @@ namespace GameServer
 			{
 				int mapId = q.Body.readInt();
 				long idx = q.Body.readLong();
-				if (!SearchMaps.ContainsKey(mapId))
+				if (Tables.GetSearchData(mapId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_SEARCH_MAP_DISPATCH_NO_OPEN_MAP);
 					return;
@@ -233,7 +229,7 @@ namespace GameServer
 				var d = new SearchDispatch
 				{
 					Idx = _nextSearchIdx++, MapId = maps[i], SearcherIdx = h.Idx, CharId = h.CharId, BadgeId = h.BadgeId,
-					Level = h.Level, Name = h.Name, EndsAt = DateTime.UtcNow.AddSeconds(SearchMaps[maps[i]][0]),
+					Level = h.Level, Name = h.Name, EndsAt = DateTime.UtcNow.AddSeconds(Tables.GetSearchData(maps[i]).Time),
 				};
 				a.Search.Dispatches.Add(d);
 				sent.Add(d);
@@ -263,8 +259,8 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_SEARCH_MAP_COMPLETE_DISPATCH_IMMEDIATELY_ALREADY_COMPLETE);
 				return;
 			}
-			int[] map = SearchMaps[d.MapId];
-			int ruby = RubyForTimeLeft(map[1], left, map[0]);
+			SearchData map = Tables.GetSearchData(d.MapId);
+			int ruby = RubyForTimeLeft(map.Ruby_QuickSearch, left, (int)map.Time);
 			if (a.Data.Ruby < ruby)
 			{
 				w.writeInt(ERR_ID.ERR_SEARCH_MAP_COMPLETE_DISPATCH_IMMEDIATELY_NOT_ENOUGH_RUBY);
@@ -396,7 +392,7 @@ namespace GameServer
 					return;
 				}
 				woken.Add(idx);
-				ruby += RubyForTimeLeft(SearchComebackRuby, restLeft, SearchBreakMinutes * 60);
+				ruby += RubyForTimeLeft((int)Tables.GetFormulaValue(FORMULA.SEARCH_COMEBACK_RUBY), restLeft, SearchBreakMinutes * 60);
 			}
 			if (a.Data.Ruby < ruby)
 			{
@@ -790,7 +786,8 @@ namespace GameServer
 			long mineIdx = q.Body.readLong();
 			long helperIdx = q.Body.readLong();
 			Mine m = a.Search.Mines.Find(x => x.Idx == mineIdx);
-			if (m == null)
+			MineData row = m != null ? Tables.GetMineData(m.MineId) : null;
+			if (row == null)
 			{
 				w.writeInt(ERR_ID.ERR_MINE_DIG_START_NOT_EXIST_MINE);
 				return;
@@ -825,10 +822,10 @@ namespace GameServer
 			m.DefenderBadgeId = h.BadgeId;
 			m.DefenderLevel = h.Level;
 			m.DefenderName = h.Name;
-			m.Gold = MineGold;
-			m.Ruby = MineRuby;
-			m.ItemId = MineMaterialId;
-			m.ItemCount = 1;
+			m.Gold = row.Gold * 12;
+			m.Ruby = row.Ruby;
+			m.ItemId = row.Material_Index;
+			m.ItemCount = (short)row.Amount_Min;
 			m.Plunders.Clear();
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(m.Idx);
