@@ -9,13 +9,8 @@ namespace GameServer
 	{
 		// ---- numbers the stand-in uses (from the game data's rows where the data has them) ----
 
-		/// <summary>Search rows: map id -> (search seconds, ruby for a quick search at full time) (Search.json Time, Ruby_QuickSearch).</summary>
-		static readonly Dictionary<int, int[]> SearchMaps = new Dictionary<int, int[]>
-		{
-			{ 308001, new[] { 3600, 10 } },
-		};
-		/// <summary>Formula SEARCH_BREAKTIME (minutes a searcher rests) and SEARCH_COMEBACK_RUBY (ruby to wake one at full rest).</summary>
-		const int SearchBreakMinutes = 600, SearchComebackRuby = 10;
+		/// <summary>Formula SEARCH_BREAKTIME: the minutes a searcher rests.</summary>
+		int SearchBreakMinutes { get { return (int)Tables.GetFormulaValue(FORMULA.SEARCH_BREAKTIME); } }
 		/// <summary>The client's own characters as searchers: their fixed ids (UISearchMap.createUserInfo) are the PC ids 101-103.</summary>
 		const long OwnSearcherMin = 101, OwnSearcherMax = 103;
 
@@ -29,14 +24,13 @@ namespace GameServer
 			{ RareChestId, new[] { 8 * 3600, 30, 300, 5 } },
 		};
 
-		/// <summary>Mine row 1 (Mine.json): a dig gives Gold x 12 (as UIPopupMineDefense shows it), Ruby and one Material_Index.</summary>
-		const int MineId = 1, MineGold = 100 * 12, MineRuby = 1, MineMaterialId = 1800000001, MineDigSeconds = 4 * 3600;
+		/// <summary>A dig's hours; it gives its Mine row's Gold x 12 (as UIPopupMineDefense shows it), Ruby and Amount_Min of Material_Index.</summary>
+		const int MineDigSeconds = 4 * 3600;
 		/// <summary>A won plunder takes this share (1/n) of the plundered mine's gold and ruby.</summary>
 		const int PlunderShare = 5;
 
-		/// <summary>Merchant row 1 (Merchant.json): its one product; the merchant stays this long; Formula MERCHANT_REFRESHRUBY_1ST.</summary>
-		const int WanderItemId = 600000001, WanderItemCount = 5, WanderPrice = 500, WanderRefreshRuby = 10, WanderRefreshMax = 1;
-		static readonly TimeSpan WanderStay = TimeSpan.FromHours(2);
+		/// <summary>The merchant's refreshes a visit: one, at MERCHANT_REFRESHRUBY_1ST (the client shows one price).</summary>
+		const int WanderRefreshMax = 1;
 
 		long _nextSearchIdx = 1;
 
@@ -142,9 +136,10 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_SEARCH_MAP_GET_LIST_ENABLE_MAP_NOT_EXIST_USER, ERR_ID.ERR_SEARCH_MAP_GET_LIST_ENABLE_MAP_NOT_EXIST_CHAR, out a, out c))
 				return;
 			w.writeInt(ERR_ID.ERR_OK);
-			w.writeInt(SearchMaps.Count);
-			foreach (int id in SearchMaps.Keys)
-				w.writeInt(id);
+			List<SearchData> maps = Tables.GetListSearchData();
+			w.writeInt(maps.Count);
+			foreach (SearchData map in maps)
+				w.writeInt(map.Index);
 		}
 
 		static void WriteDispatch(PacketStream w, SearchDispatch d)
@@ -185,7 +180,7 @@ namespace GameServer
 			{
 				int mapId = q.Body.readInt();
 				long idx = q.Body.readLong();
-				if (!SearchMaps.ContainsKey(mapId))
+				if (Tables.GetSearchData(mapId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_SEARCH_MAP_DISPATCH_NO_OPEN_MAP);
 					return;
@@ -234,7 +229,7 @@ namespace GameServer
 				var d = new SearchDispatch
 				{
 					Idx = _nextSearchIdx++, MapId = maps[i], SearcherIdx = h.Idx, CharId = h.CharId, BadgeId = h.BadgeId,
-					Level = h.Level, Name = h.Name, EndsAt = DateTime.UtcNow.AddSeconds(SearchMaps[maps[i]][0]),
+					Level = h.Level, Name = h.Name, EndsAt = DateTime.UtcNow.AddSeconds(Tables.GetSearchData(maps[i]).Time),
 				};
 				a.Search.Dispatches.Add(d);
 				sent.Add(d);
@@ -264,8 +259,8 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_SEARCH_MAP_COMPLETE_DISPATCH_IMMEDIATELY_ALREADY_COMPLETE);
 				return;
 			}
-			int[] map = SearchMaps[d.MapId];
-			int ruby = RubyForTimeLeft(map[1], left, map[0]);
+			SearchData map = Tables.GetSearchData(d.MapId);
+			int ruby = RubyForTimeLeft(map.Ruby_QuickSearch, left, (int)map.Time);
 			if (a.Data.Ruby < ruby)
 			{
 				w.writeInt(ERR_ID.ERR_SEARCH_MAP_COMPLETE_DISPATCH_IMMEDIATELY_NOT_ENOUGH_RUBY);
@@ -397,7 +392,7 @@ namespace GameServer
 					return;
 				}
 				woken.Add(idx);
-				ruby += RubyForTimeLeft(SearchComebackRuby, restLeft, SearchBreakMinutes * 60);
+				ruby += RubyForTimeLeft((int)Tables.GetFormulaValue(FORMULA.SEARCH_COMEBACK_RUBY), restLeft, SearchBreakMinutes * 60);
 			}
 			if (a.Data.Ruby < ruby)
 			{
@@ -555,24 +550,75 @@ namespace GameServer
 
 		// ---- wandering merchant ----
 
-		/// <summary>The merchant's offers: Merchant row 1's one product in each of its slots (one slot).</summary>
-		static List<WanderItem> WanderOffers()
+		/// <summary>
+		/// The merchant's offers: the Merchant rows for the character's level and class (or COMMON), each
+		/// row's fixed products and one of its other products by Rate, drawn from the account and its refresh count.
+		/// </summary>
+		List<WanderItem> WanderOffers(Account a, Character c)
 		{
-			return new List<WanderItem>
+			var rng = new Random((int)a.UserIdx * 31 + a.Search.WanderRefreshCount);
+			CHARACTERCLASS cls = ClassOf(c);
+			var offers = new List<WanderItem>();
+			foreach (MerchantData row in Tables.Merchants)
 			{
-				new WanderItem { SlotId = 0, ItemId = WanderItemId, Count = WanderItemCount, MoneyType = (byte)Shop.SHOP_MONEY.GOLD, Price = WanderPrice },
-			};
+				if (c.Level < row.Level_Min || c.Level > row.Level_Max || row.Class != CHARACTERCLASS.COMMON && row.Class != cls)
+					continue;
+				var drawn = new List<MerchantData.PRODUCTGROUP>();
+				int total = 0;
+				foreach (MerchantData.PRODUCTGROUP g in row.StructPRODUCTGROUP)
+				{
+					if (g.ItemIndex == 0 || WanderMoney(g.Currency) < 0)
+						continue;
+					if (g.beFixed)
+						offers.Add(WanderOffer(offers.Count, g));
+					else if (g.Rate > 0)
+					{
+						drawn.Add(g);
+						total += g.Rate;
+					}
+				}
+				int roll = total > 0 ? rng.Next(total) : 0;
+				foreach (MerchantData.PRODUCTGROUP g in drawn)
+				{
+					if ((roll -= g.Rate) >= 0)
+						continue;
+					offers.Add(WanderOffer(offers.Count, g));
+					break;
+				}
+			}
+			return offers;
 		}
 
-		/// <summary>Opens the merchant for the account (a search may find it), as the stand-in's Merchant row offers it.</summary>
-		public static void OpenWanderShop(Account a)
+		static WanderItem WanderOffer(int slot, MerchantData.PRODUCTGROUP g)
 		{
-			a.SearchOpenWanderShop(WanderOffers(), WanderStay);
+			return new WanderItem { SlotId = (byte)slot, ItemId = g.ItemIndex, Count = (short)g.Amount, MoneyType = (byte)WanderMoney(g.Currency), Price = g.Price };
+		}
+
+		/// <summary>The shop money a product's currency is paid in (-1: none the merchant takes).</summary>
+		static int WanderMoney(CURRENCY currency)
+		{
+			switch (currency)
+			{
+			case CURRENCY.GOLD: return (int)Shop.SHOP_MONEY.GOLD;
+			case CURRENCY.RUBY: return (int)Shop.SHOP_MONEY.RUBY;
+			case CURRENCY.FRIENDSHIPPOINT: return (int)Shop.SHOP_MONEY.FRIENDSHIPPOINT;
+			default: return -1;
+			}
 		}
 
 		bool WanderHere(Account a)
 		{
-			return a.Search.WanderItems != null && SecondsLeft(a.Search.WanderLeavesAt) > 0;
+			return SecondsLeft(a.Search.WanderLeavesAt) > 0;
+		}
+
+		/// <summary>Whether the merchant is here; on the first look after it came, its offers are stocked.</summary>
+		bool WanderHere(Account a, Character c)
+		{
+			if (!WanderHere(a))
+				return false;
+			if (a.Search.WanderItems == null)
+				a.Search.WanderItems = WanderOffers(a, c);
+			return true;
 		}
 
 		static void WriteWanderItems(PacketStream w, List<WanderItem> items)
@@ -594,7 +640,7 @@ namespace GameServer
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_CHAR, out a, out c))
 				return;
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_VIEW_STATUS_INFO_NOT_EXIST_SHOP);
 				return;
@@ -612,7 +658,7 @@ namespace GameServer
 			Character c;
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_CHAR, out a, out c))
 				return;
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_EXIST_SHOP);
 				return;
@@ -622,14 +668,15 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_MANY_REFRESH);
 				return;
 			}
-			if (a.Data.Ruby < WanderRefreshRuby)
+			int refreshRuby = (int)Tables.GetFormulaValue(FORMULA.MERCHANT_REFRESHRUBY_1ST);
+			if (a.Data.Ruby < refreshRuby)
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_REFRESH_ITEM_LIST_NOT_ENOUGH_RUBY);
 				return;
 			}
-			a.Data.Ruby -= WanderRefreshRuby;
+			a.Data.Ruby -= refreshRuby;
 			a.Search.WanderRefreshCount++;
-			a.Search.WanderItems = WanderOffers();
+			a.Search.WanderItems = WanderOffers(a, c);
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(a.Data.Ruby);
 			w.writeInt(SecondsLeft(a.Search.WanderLeavesAt));
@@ -644,7 +691,7 @@ namespace GameServer
 			if (!SessionChar(q, w, ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_USER, ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_CHAR, out a, out c))
 				return;
 			byte slot = q.Body.readByte();
-			if (!WanderHere(a))
+			if (!WanderHere(a, c))
 			{
 				w.writeInt(ERR_ID.ERR_WANDER_SHOP_BUY_ITEM_NOT_EXIST_SHOP);
 				return;
@@ -739,7 +786,8 @@ namespace GameServer
 			long mineIdx = q.Body.readLong();
 			long helperIdx = q.Body.readLong();
 			Mine m = a.Search.Mines.Find(x => x.Idx == mineIdx);
-			if (m == null)
+			MineData row = m != null ? Tables.GetMineData(m.MineId) : null;
+			if (row == null)
 			{
 				w.writeInt(ERR_ID.ERR_MINE_DIG_START_NOT_EXIST_MINE);
 				return;
@@ -774,10 +822,10 @@ namespace GameServer
 			m.DefenderBadgeId = h.BadgeId;
 			m.DefenderLevel = h.Level;
 			m.DefenderName = h.Name;
-			m.Gold = MineGold;
-			m.Ruby = MineRuby;
-			m.ItemId = MineMaterialId;
-			m.ItemCount = 1;
+			m.Gold = row.Gold * 12;
+			m.Ruby = row.Ruby;
+			m.ItemId = row.Material_Index;
+			m.ItemCount = (short)row.Amount_Min;
 			m.Plunders.Clear();
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(m.Idx);

@@ -31,18 +31,6 @@ public class SearchJobTests
 			buy.SendMessage("OnClick_Yes");
 	}
 
-	/// <summary>
-	/// What a popup's prefab gives its scroll list and the blank placeholder doesn't: the row template
-	/// (a prefab of the row's class) and a cell size. UIWndMgr keeps the one instance the game opens.
-	/// </summary>
-	static void WithRows(string popupClass, string panel, string row)
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
-		list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
-		list.CellWidth = list.CellHeight = 100;
-	}
-
 	/// <summary>The shown rows of a popup's recycle list.</summary>
 	static T[] Rows<T>(MonoBehaviour popup, string panel) where T : MonoBehaviour
 	{
@@ -72,21 +60,6 @@ public class SearchJobTests
 		return Popup<UIPopupSearch>();
 	}
 
-	/// <summary>The rows a popup's prefab holds in a serialized array (the blank prefab has none): blank copies of the row's prefab.</summary>
-	static T[] PrefabRows<T>(string popupClass, string field, int count) where T : MonoBehaviour
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		GameObject row = Resources.Load<GameObject>(typeof(T).Name);
-		T[] rows = Enumerable.Range(0, count).Select(i =>
-		{
-			GameObject go = UnityEngine.Object.Instantiate(row);
-			go.transform.SetParent(popup.transform, false);
-			return go.GetComponent<T>();
-		}).ToArray();
-		popup.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, rows);
-		return rows;
-	}
-
 	[Fact]
 	public void ChestBox_AssignedChestIsSpedUpWithRubyAndOpenedForItsGold()
 	{
@@ -103,10 +76,10 @@ public class SearchJobTests
 			}
 
 			UIPopupSearch search = OpenSearch(d);
-			UIChestboxItem[] slots = PrefabRows<UIChestboxItem>("UIChestbox", "_chestBoxItems", 4);
 			search.SendMessage("OnClick_Chestbox");
 			RunUntil(d, () => Popup<UIChestbox>() != null);
 			UIChestbox chestbox = Popup<UIChestbox>();
+			UIChestboxItem[] slots = Driver.Field<UIChestboxItem[]>(chestbox, "_chestBoxItems");
 			Assert.Equal("x 1", Driver.Field<UILabel>(chestbox, "_lblNormalBoxCount").text);
 
 			// assign: the normal chest goes into the first free slot and starts opening
@@ -134,7 +107,7 @@ public class SearchJobTests
 	}
 
 	[Fact]
-	public void WanderingMerchant_BuysAStackForGoldAndRefreshesTheOffersForRuby()
+	public void WanderingMerchant_OffersTheTablesProductsRefusesTooLittleGoldAndSellsAStack()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -143,27 +116,40 @@ public class SearchJobTests
 			int gold, ruby;
 			lock (server.Sync)
 			{
-				GameHandlers.OpenWanderShop(me);
+				me.SearchOpenWanderShop(TimeSpan.FromHours(2));
 				gold = me.Data.GameMoney;
 				ruby = me.Data.Ruby;
 			}
 
-			WithRows("UIPopupWanderMerchant", "_dragPanelItems", "UIScrollWanderMerchantItem");
 			RunUntil(d, () => Popup<UICityTopMenu>() != null);
 			Popup<UICityTopMenu>().SendMessage("OnClick_OpenWanderShop");
 			RunUntil(d, () => Popup<UIPopupWanderMerchant>() != null);
 			UIPopupWanderMerchant merchant = Popup<UIPopupWanderMerchant>();
 
-			// the buy box prefab's message (the same row the shop's buy box shows)
-			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-			typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
-			object buyBox = typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null);
-			buyBox.GetType().GetField("_defaultMsgID", flags).SetValue(buyBox, 102405);
+			// the offers: Merchant row 1's fixed product, then one of its other products
+			MerchantData.PRODUCTGROUP[] products = Singleton<DataMgr>.Inst.GetMerchantData(1).StructPRODUCTGROUP;
+			UIScrollWanderMerchantItem[] rows = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems");
+			ShopItem[] offers = rows.Select(r => Driver.Field<ShopItem>(r, "_shopItem")).ToArray();
+			Assert.Equal(2, offers.Length);
+			Assert.Equal(new[] { 600000001, 5, 500 }, new[] { offers[0].mItemID, offers[0].mItemCount, offers[0].mPrice });
+			Assert.Contains(products, p => !p.beFixed && p.ItemIndex == offers[1].mItemID && p.Amount == offers[1].mItemCount && p.Price == offers[1].mPrice);
+			Assert.True(offers[1].mPrice > gold);
 
-			// buy: the one offer (five of Merchant row 1's item for 500 gold), confirmed in the buy box
-			UIScrollWanderMerchantItem row = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems").Single();
-			row.SendMessage("OnClick_Item");
-			RunUntil(d, () => Driver.Field<ShopItem>(row, "_shopItem").mItemCount == 0);
+			// too little gold: the buy box's yes shows the game's not-enough-gold message, nothing is bought
+			rows[1].SendMessage("OnClick_Item");
+			UIMsgBoxBuyItem buyBox = Popup<UIMsgBoxBuyItem>();
+			buyBox.SendMessage("OnClick_Yes");
+			UIMsgBox notEnough = Popup<UIMsgBox>();
+			Assert.Equal(Singleton<DataMgr>.Inst.GetStringNameData(112013), Driver.Field<UILabel>(notEnough, "_contents").text);
+			lock (server.Sync)
+				Assert.Equal(gold, me.Data.GameMoney);
+			Assert.NotEqual(0, offers[1].mItemCount);
+			notEnough.SendMessage("OnButtonConfirm");
+
+			// buy: the fixed offer, confirmed in the buy box
+			rows[0].SendMessage("OnClick_Item");
+			Popup<UIMsgBoxBuyItem>().SendMessage("OnClick_Yes");
+			Assert.Equal(0, offers[0].mItemCount);
 			lock (server.Sync)
 			{
 				Assert.Equal(gold - 500, me.Data.GameMoney);
@@ -172,7 +158,7 @@ public class SearchJobTests
 			}
 			Assert.Equal(gold - 500, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
 
-			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the sold slot is stocked again
+			// refresh: once a visit, for MERCHANT_REFRESHRUBY_1ST ruby; the table's offers are stocked again
 			merchant.SendMessage("OnClick_Refresh");
 			RunUntil(d, () => Driver.Field<byte>(merchant, "_refreshCount") == 1);
 			lock (server.Sync)
@@ -196,18 +182,12 @@ public class SearchJobTests
 			lock (server.Sync)
 				ruby = me.Data.Ruby;
 
-			// the search map prefab's area board for the LERAD region (Search row 308001) and its hunter list
-			BasePopup mapPrefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UISearchMap");
-			GameObject boardObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UISearchMapAreaBoard"));
-			boardObject.transform.SetParent(mapPrefab.transform, false);
-			UISearchMapAreaBoard board = boardObject.GetComponent<UISearchMapAreaBoard>();
-			typeof(UISearchMapAreaBoard).GetField("_themeSearchArea", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(board, THEME.LERAD);
-			Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(mapPrefab, "_areaBoards").Add(board);
-			WithRows("UISearchMap", "_dragPanelFriends", "UIScrollSearchMapUserInfo");
-
 			OpenSearch(d).SendMessage("OnClick_Search");
 			RunUntil(d, () => Popup<UISearchMap>() != null);
 			UISearchMap map = Popup<UISearchMap>();
+			// the map's one area board: the LERAD region (Search row 308001)
+			UISearchMapAreaBoard board = Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(map, "_areaBoards").Single();
+			Assert.Equal(308001, board.GetSearchData().Index);
 			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.WAIT, board.GetSearchStatus());
 
 			// dispatch: the area, then the player's PHAEDRA (the own characters that aren't playing are the hunters), then send
@@ -248,7 +228,7 @@ public class SearchJobTests
 			Driver d = StartTests.ToCity(server);
 			Account me = Me(server);
 			Account friend, rival;
-			Mine mine, rivalMine;
+			Mine mine, site, rivalMine;
 			int gold, ruby;
 			lock (server.Sync)
 			{
@@ -268,19 +248,18 @@ public class SearchJobTests
 				rivalMine.Gold = 1200;
 				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
 				mine = me.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
+				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
 				gold = me.Data.GameMoney;
 				ruby = me.Data.Ruby;
 			}
-			WithRows("UIPopupMine", "_dragPanelMineList", "UIScrollMineInfo");
-			WithRows("UIPopupMineDefense", "_dragPanelFriendList", "UIScrollMineUserInfo");
-			WithRows("UIPopupMineProgress", "_dragPanelFriendList", "UIScrollMineUserInfo");
 
 			OpenSearch(d).SendMessage("OnClick_Mine");
 			RunUntil(d, () => Popup<UIPopupMine>() != null);
 			UIPopupMine mines = Popup<UIPopupMine>();
+			Func<Mine, UIScrollMineInfo> row = m => Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single(r => Driver.Field<MineInfo>(r, "_mineInfo").mMineIdx == m.Idx);
 
 			// dig: the empty mine, the friend as its defender, OK
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			row(mine).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMineDefense>() != null);
 			UIPopupMineDefense defense = Popup<UIPopupMineDefense>();
 			Rows<UIScrollMineUserInfo>(defense, "_dragPanelFriendList").Single().SendMessage("OnClick_Select");
@@ -294,8 +273,7 @@ public class SearchJobTests
 
 			// collect: the dug-out mine's progress popup, OK: its gold, ruby and material come in
 			RunUntil(d, () => Popup<UIPopupMineDefense>() == null);
-			mines.SendMessage("refreshMineList");
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			row(mine).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMineProgress>() != null);
 			Popup<UIPopupMineProgress>().SendMessage("OnClick_OK");
 			lock (server.Sync)
@@ -307,14 +285,11 @@ public class SearchJobTests
 			}
 			Assert.Equal(gold + 1200, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
 
-			// plunder: a plunder site lists the rival's mine being dug; choosing it starts the plunder battle
-			Mine site;
-			lock (server.Sync)
-				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
-			UIMinePlunderTargetInfo[] targets = PrefabRows<UIMinePlunderTargetInfo>("UIPopupMinePlunderTarget", "PlunderTargetInfos", 3);
-			mines.SendMessage("refreshMineList");
-			Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single().SendMessage("OnClick_MineInfo");
+			// plunder: the plunder site lists the rival's mine being dug; choosing it starts the plunder battle
+			RunUntil(d, () => Popup<UIPopupMineProgress>() == null);
+			row(site).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMinePlunderTarget>() != null);
+			UIMinePlunderTargetInfo[] targets = Popup<UIPopupMinePlunderTarget>().PlunderTargetInfos;
 			Assert.Single(targets, t => t.gameObject.activeSelf);
 			targets[0].SendMessage("OnClick_Plunder");
 			RunUntil(d, () => Popup<UIPopupMinePlunderStart>() != null);
