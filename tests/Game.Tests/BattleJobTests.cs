@@ -230,7 +230,7 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void Arena_ShowsSeasonAndSearchesAnOpponent()
+	public void Arena_SearchReadyFightResultAndJoinRewardToThePostBox()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -241,16 +241,30 @@ public class BattleJobTests
 			Assert.Equal("5/5", Driver.Field<UILabel>(arena, "_lblSeasonInfoByTicket").text);
 			Assert.Equal("Division 1", Driver.Field<UILabel>(arena, "_lblSeasonInfoByDivision").text);
 			Assert.Equal("Rank 1 ( top )", Driver.Field<UILabel>(arena, "_lblSeasonInfoByRank").text);
+			UIScrollArenaRanker ranker = Shown<UIScrollArenaRanker>(d); // the season ranking's one row: me
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(ranker, "_sprRank").spriteName);
 
+			// search -> the ready screen shows both fighters and, after its countdown, starts the fight
 			arena.SendMessage("OnClick_Searching");
-			Shown<UIArenaSearching>(d);
-			Frames(d, 200);
+			UIArenaSingleReady ready = Shown<UIArenaSingleReady>(d, 400);
+			Assert.Equal(ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.BaseInfo.mName, Driver.Field<UILabel>(ready, "_lblMyName").text);
+			Assert.Equal("Bot", Driver.Field<UILabel>(ready, "_lblTargetName").text); // alone on the server: a bot
+			Loaded(d, "Stage_Arena");
 
-			// the match goes on to the ready screen, a popup this tree doesn't have
-			Assert.NotNull(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIArenaSingleReady"));
 			Account a = ServerAccount(server);
-			Assert.Equal(0, a.Battle.BrowsedUserIdx); // alone on the server: a bot
-			Assert.Equal(5, a.Battle.ArenaTickets.Current); // browsing takes no ticket
+			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
+			Assert.Equal(4, a.Battle.ArenaTickets.Current);
+			Assert.Equal(a.Battle.PvpSession, game.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.PVP_PERSONAL, game.StageType);
+			Assert.True(game.IsPVPEnemyBOT);
+
+			// the game's step after a won stage: the arena result ends the fight on the server
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			UIResultArena result = Shown<UIResultArena>(d);
+			Assert.Null(a.Battle.PvpSession);
+			Assert.Equal(1, a.Battle.JoinCount);
+			Assert.Equal("10", Driver.Field<UILabel>(result, "_lblArenaPoint").text);
 		}
 	}
 }
