@@ -8,7 +8,9 @@ namespace GameServer
 	/// <summary>
 	/// Battles can't be fought here (stage rooms are level art), so the stand-in keeps what the
 	/// screens and start/end calls need: tickets, points, damage, floors and play sessions. It gives
-	/// no drop rewards: the reward lists it answers are empty and the balances unchanged.
+	/// no drop rewards: the reward lists it answers are empty and the balances unchanged. The rewards the
+	/// client tells were sent to the post box (arena join and season rewards, world boss first join and
+	/// victory) are posted as gifts.
 	/// </summary>
 	public partial class GameHandlers
 	{
@@ -140,6 +142,16 @@ namespace GameServer
 			int count = q.Body.readInt();
 			for (int i = 0; i < count * 6; i++)
 				q.Body.readInt();
+		}
+
+		/// <summary>A reward the client tells is sent to the post box: a gift post, as attendance posts its rewards.</summary>
+		static void PostReward(Account a, REWARDTYPE type, int itemIndex, int amount, int titleStringId)
+		{
+			if (type <= REWARDTYPE.NONE || (int)type >= AttendanceGiftTypes.Length || AttendanceGiftTypes[(int)type] == 0)
+				return;
+			Post p = a.SendGift(null, Post.BoxGift, AttendanceGiftTypes[(int)type], amount);
+			p.ItemIndex = itemIndex;
+			p.TitleStringId = titleStringId;
 		}
 
 		/// <summary>Empty reward lists (items, jewels, equips, new masks) of the end/reward replies.</summary>
@@ -358,10 +370,15 @@ namespace GameServer
 				return;
 			}
 			b.SeasonRewardWaiting = false;
+			int rank = ArenaRanking().IndexOf(a) + 1;
+			ArenaData arena = Tables.GetArenaData(PVPTYPE.PERSONAL);
+			foreach (ArenaData.REWARDGROUP r in arena.StructREWARDGROUP)
+				if (r.Reward_PointType == POINTTYPE.TOPAZ && rank >= r.Reward_Ranking_Min && rank <= r.Reward_Ranking_Max)
+					PostReward(a, REWARDTYPE.TOPAZ, 0, r.Reward_Point, arena.StringIndex);
 			w.writeByte(1);
 			w.writeInt(ArenaGroupId);
 			w.writeInt(b.PvpPoint);
-			w.writeInt(ArenaRanking().IndexOf(a) + 1);
+			w.writeInt(rank);
 		}
 
 		void PvpJoinReward(PacketRequest q, PacketStream w)
@@ -381,6 +398,8 @@ namespace GameServer
 				return;
 			}
 			b.JoinRewardTaken = true;
+			ArenaData arena = Tables.GetArenaData(PVPTYPE.PERSONAL);
+			PostReward(a, arena.RewardType, arena.RewardIndex, arena.RewardAmount, arena.StringIndex);
 			w.writeInt(ERR_ID.ERR_OK);
 		}
 
@@ -536,6 +555,12 @@ namespace GameServer
 			_battle.BossHP -= damage;
 			b.BossDamage += damage;
 			b.BossPlays++;
+			WorldBossRewardData reward = firstJoin ? Tables.GetWorldBossRewardDataByJoinReward() : null;
+			if (reward != null)
+				PostReward(a, reward.StructREWARDGROUP.reward_type, reward.StructREWARDGROUP.reward_index, reward.StructREWARDGROUP.Reward_amount, reward.StringIndex);
+			reward = beaten ? Tables.GetWorldBossRewardDataByVictoryReward() : null;
+			if (reward != null)
+				PostReward(a, reward.StructREWARDGROUP.reward_type, reward.StructREWARDGROUP.reward_index, reward.StructREWARDGROUP.Reward_amount, reward.StringIndex);
 			List<Account> ranking = BossRanking();
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeByte((byte)(beaten ? 1 : 0));

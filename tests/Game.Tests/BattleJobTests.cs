@@ -265,6 +265,18 @@ public class BattleJobTests
 			Assert.Null(a.Battle.PvpSession);
 			Assert.Equal(1, a.Battle.JoinCount);
 			Assert.Equal("10", Driver.Field<UILabel>(result, "_lblArenaPoint").text);
+
+			// back in the city the arena opens again; one fight joined earns the join reward, posted
+			result.OnButtonToOutgame();
+			Loaded(d, "Lobby_forest");
+			arena = Shown<UIArenaSingle>(d);
+			Assert.Equal("1/1", Driver.Field<UILabel>(arena, "_lblJoinRewardInfo").text);
+			Driver.Field<UIButton>(arena, "_btnJoinReward").SendMessage("OnClick");
+			Frames(d, 5);
+			Post post = Assert.Single(a.Posts, p => p.Box == Post.BoxGift);
+			Assert.Equal((byte)GIFT_TYPE.GOLD, post.GiftType);
+			Assert.Equal(100, post.Amount); // the Arena row's RewardAmount, as the arena shows it
+			Assert.True(a.Battle.JoinRewardTaken);
 		}
 	}
 }
