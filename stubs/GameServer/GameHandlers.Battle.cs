@@ -426,9 +426,10 @@ namespace GameServer
 			w.writeByte((byte)(_battle.BossHP > 0 ? 1 : 0));
 		}
 
+		/// <summary>The players who have fought the boss, by damage dealt.</summary>
 		List<Account> BossRanking()
 		{
-			var list = _battle.Players.FindAll(p => p.Battle.BossDamage > 0 && ActiveCharacter(p) != null);
+			var list = _battle.Players.FindAll(p => p.Battle.BossPlays > 0 && ActiveCharacter(p) != null);
 			list.Sort((x, y) => y.Battle.BossDamage.CompareTo(x.Battle.BossDamage));
 			return list;
 		}

@@ -95,7 +95,7 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void WorldBoss_ShowsTheBossAndStartsAFightForATicket()
+	public void WorldBoss_AFightForATicketPostsTheJoinRewardAndRanksThePlayer()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -114,6 +114,19 @@ public class BattleJobTests
 			Assert.Equal(2, a.Data.WorldBossTicket);
 			Assert.Equal(a.Battle.BossSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.WorldBoss, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+
+			// the game's step after a won stage ends the fight; the first join's reward is posted
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			Shown<UIResultWorldBoss>(d).OnClick_End();
+			Loaded(d, "Lobby_forest");
+			boss = Shown<UIPopupWorldBoss>(d);
+			Frames(d, 5);
+			Assert.Equal(1, a.Battle.BossPlays);
+			Assert.Equal(100, Assert.Single(a.Posts, p => p.Box == Post.BoxGift).Amount); // worldbossreward's join reward
+			// the ranking lists the one player who fought
+			UIScrollWorldBossRanker ranker = Shown<UIScrollWorldBossRanker>(d);
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(ranker, "_sprRank").spriteName);
 		}
 	}
 
