@@ -1,5 +1,7 @@
 // Game server stand-in: what the battle jobs keep per account (arena, world boss, corps battle, daily dungeon, infinite tower); world boss tickets are the seed's WorldBossTicket.
 using System;
+using System.Collections.Generic;
+using masquerade_netmodule;
 
 namespace GameServer
 {
@@ -102,6 +104,8 @@ namespace GameServer
 
 		// corps battle
 		public TicketBox CorpsTickets = new TicketBox(5, 3600);
+		/// <summary>The corps battle the account summoned last (null: none); one is open at a time.</summary>
+		public CorpsBattle SummonedCorps;
 		public string CorpsSession;
 		public long CorpsSessionIdx;
 
@@ -117,5 +121,51 @@ namespace GameServer
 		/// <summary>The InfiniteTower row (floor) the account stands on.</summary>
 		public int TowerStageId = 1;
 		public string TowerSession;
+	}
+
+	/// <summary>A summoned corps battle, shared by the accounts that join it.</summary>
+	public class CorpsBattle
+	{
+		/// <summary>After a battle is over, its attendees can claim the reward this long.</summary>
+		public const int RewardSeconds = 24 * 3600;
+
+		public long Idx;
+		public int Id;
+		public Account Owner;
+		public int OwnerCharId;
+		public int RemainNpc;
+		public DateTime End;
+		public byte Status = (byte)CorpBattleInfo.ECorpBattleStage.Progress;
+		/// <summary>Attending user idx → (character, kills), in order of joining.</summary>
+		public readonly Dictionary<long, (int CharId, int Kills)> Attendees = new Dictionary<long, (int, int)>();
+		public readonly HashSet<long> Rewarded = new HashSet<long>();
+		public readonly HashSet<long> FirstSeen = new HashSet<long>();
+
+		public int RemainSeconds { get { return Math.Max(0, (int)(End - DateTime.UtcNow).TotalSeconds); } }
+
+		public bool IsOver
+		{
+			get { return Status == (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver || Status == (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver; }
+		}
+
+		/// <summary>
+		/// The time the battle list tells: the fight's while it runs, the reward claim's once it is
+		/// over (the list drops a row whose time has run out).
+		/// </summary>
+		public int ListedSeconds
+		{
+			get { return IsOver ? Math.Max(0, (int)(End.AddSeconds(RewardSeconds) - DateTime.UtcNow).TotalSeconds) : RemainSeconds; }
+		}
+
+		/// <summary>Time running out ends the phase that is being fought.</summary>
+		public void UpdateStatus()
+		{
+			if (RemainSeconds > 0)
+				return;
+			if (Status == (byte)CorpBattleInfo.ECorpBattleStage.Progress)
+				Status = (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver;
+			else if (Status == (byte)CorpBattleInfo.ECorpBattleStage.AppearBossMsg)
+				Status = (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver;
+		}
 	}
 }

@@ -83,34 +83,6 @@ namespace GameServer
 			public long NextCorpsIdx = 1;
 		}
 
-		class CorpsBattle
-		{
-			public long Idx;
-			public int Id;
-			public Account Owner;
-			public int OwnerCharId;
-			public int RemainNpc;
-			public DateTime End;
-			public byte Status = (byte)CorpBattleInfo.ECorpBattleStage.Progress;
-			/// <summary>Attending user idx → (character, kills), in order of joining.</summary>
-			public readonly Dictionary<long, (int CharId, int Kills)> Attendees = new Dictionary<long, (int, int)>();
-			public readonly HashSet<long> Rewarded = new HashSet<long>();
-			public readonly HashSet<long> FirstSeen = new HashSet<long>();
-
-			public int RemainSeconds { get { return Math.Max(0, (int)(End - DateTime.UtcNow).TotalSeconds); } }
-
-			/// <summary>Time running out ends the phase that is being fought.</summary>
-			public void UpdateStatus()
-			{
-				if (RemainSeconds > 0)
-					return;
-				if (Status == (byte)CorpBattleInfo.ECorpBattleStage.Progress)
-					Status = (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver;
-				else if (Status == (byte)CorpBattleInfo.ECorpBattleStage.AppearBossMsg)
-					Status = (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver;
-			}
-		}
-
 		BattleRecord Battle(Account a)
 		{
 			if (a.Battle == null)
@@ -586,7 +558,7 @@ namespace GameServer
 				cb.UpdateStatus();
 				bool mine = cb.Owner == a || cb.Attendees.ContainsKey(a.UserIdx);
 				bool rewardLeft = mine && !cb.Rewarded.Contains(a.UserIdx);
-				return cb.RemainSeconds > 0 || rewardLeft;
+				return cb.RemainSeconds > 0 || (rewardLeft && cb.ListedSeconds > 0);
 			});
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(list.Count);
@@ -599,7 +571,7 @@ namespace GameServer
 				w.writeLong(cb.Idx);
 				w.writeInt(cb.Id);
 				w.writeInt(cb.RemainNpc);
-				w.writeInt(cb.RemainSeconds);
+				w.writeInt(cb.ListedSeconds);
 				w.writeInt(cb.Attendees.Count);
 				w.writeByte(cb.Status);
 				w.writeByte((byte)(cb.FirstSeen.Add(a.UserIdx) ? 1 : 0));
@@ -622,7 +594,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_OPEN_NO_FIND_RANK);
 				return;
 			}
-			if (_battle.Corps.Exists(cb => cb.Owner == a && cb.RemainSeconds > 0))
+			if (b.SummonedCorps != null && b.SummonedCorps.RemainSeconds > 0)
 			{
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_OPEN_ALREADY_OPEN);
 				return;
@@ -642,6 +614,7 @@ namespace GameServer
 				End = DateTime.UtcNow.AddSeconds(CorpsBattleSeconds),
 			};
 			_battle.Corps.Add(battle);
+			b.SummonedCorps = battle;
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(battle.Idx);
 			w.writeInt(battle.Id);
@@ -877,7 +850,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_REWARD_GAME_NOT_JOIN_CORP_BATTLE);
 				return;
 			}
-			if (cb.Status != (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver && cb.Status != (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver)
+			if (!cb.IsOver)
 			{
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_REWARD_GAME_NO_BOSS_BATTLE);
 				return;

@@ -153,19 +153,17 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void CorpsBattle_SummonsACorpsAndStartsItsFight()
+	public void CorpsBattle_SummonedStartedAndItsRewardTakenOnceOver()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			WithRows<UICorpsBattle>(("_dragPanel_CorpsBattleSummon", "UIScrollCorpsBattleSummon"), ("_dragPanel_CorpsBattlePlaying", "UIScrollCorpsBattlePlaying"));
 			Challenge(d).SendMessage("OnClick_CropsBattle");
-			UICorpsBattle corps = Shown<UICorpsBattle>(d);
+			Shown<UICorpsBattle>(d);
 			Assert.Equal(5, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
 
 			// the first rank's row of the summon tab, confirmed yes
-			UIScrollCorpsBattleSummon row = UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattleSummon>();
-			row.OnClick_Summon();
+			Shown<UIScrollCorpsBattleSummon>(d).OnClick_Summon();
 			Frames(d, 5);
 
 			Account a = ServerAccount(server);
@@ -176,12 +174,27 @@ public class BattleJobTests
 			Assert.Equal(10, mine.mRemainNPCCnt);
 
 			// the playing tab's row opens the start screen; its start enters the corps stage
-			UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattlePlaying>().OnClick_Confirm();
+			Shown<UIScrollCorpsBattlePlaying>(d).OnClick_Confirm();
 			Shown<UICorpsBattleStart>(d).OnClick_GameStart();
 			Loaded(d, "Stage_Corps");
-
 			Assert.Equal(a.Battle.CorpsSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.CorpsBattle, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+
+			// the stage's rooms are level art: the corps result needs the stage's info panel that
+			// only a started room makes, so the player leaves through the pause menu, and the
+			// battle's time runs out meanwhile
+			lock (server.Sync)
+				a.Battle.SummonedCorps.End = DateTime.UtcNow;
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("OnButtonStagePause");
+			Shown<UIStagePause>(d).SendMessage("OnButtonGameExit");
+			Loaded(d, "Lobby_forest");
+
+			// back on the playing tab, the battle that is over offers its reward
+			Shown<UICorpsBattle>(d);
+			Shown<UIScrollCorpsBattlePlaying>(d).OnClick_Confirm();
+			Shown<UICorpsBattleReward>(d);
+			Assert.Contains(a.UserIdx, a.Battle.SummonedCorps.Rewarded);
 		}
 	}
 
