@@ -204,14 +204,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			// the prefab's weekday tabs (indexed by DAYTYPE, Sunday = 1) and its level row
-			UIPopupDailyDungeon prefab = (UIPopupDailyDungeon)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupDailyDungeon");
-			var tabs = new UIToggle[(int)DAYTYPE.Max];
-			for (int i = 0; i < tabs.Length; i++)
-				tabs[i] = Resources.Load<UIToggle>("UI/Lobby/Popup/DailyDungeonTab" + i);
-			SetField(prefab, "_weekToggles", tabs);
-			SetField(prefab, "_dailyDungeons", new[] { Resources.Load<UIDailyDungeonSimpleInfo>("UI/Lobby/Scroll/UIDailyDungeonSimpleInfo") });
-
 			CityMenu().OnClickAdventure();
 			Shown<UIPopupAdventure>(d).SendMessage("OnClick_DailyDungeon");
 			UIPopupDailyDungeon dungeon = Shown<UIPopupDailyDungeon>(d);
@@ -219,7 +211,7 @@ public class BattleJobTests
 			string today = ((DAYTYPE)((int)DateTime.UtcNow.DayOfWeek + 1)).ToString();
 			Assert.Equal("dungeon_" + today.ToLowerInvariant(), Driver.Field<UISprite>(dungeon, "_sprStageImage").spriteName);
 
-			dungeon.OnClick_Start();
+			Driver.Field<UIButton>(dungeon, "_btnStart").SendMessage("OnClick");
 			Loaded(d, "Stage_Dungeon");
 
 			Account a = ServerAccount(server);
