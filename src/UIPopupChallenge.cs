@@ -4,7 +4,7 @@ using masquerade.ingame;
 using masquerade_netmodule;
 
 /// <summary>
-/// Challenge menu with corps battle, world boss and arena entries. The arena is gated by its
+/// Challenge menu with corps battle, world boss, infinite tower and arena entries. The arena is gated by its
 /// content-open state.
 /// </summary>
 public class UIPopupChallenge : BasePopup 
@@ -102,6 +102,11 @@ public class UIPopupChallenge : BasePopup
     {     
         _btnWorldBoss.ShowBadegeNew(false);
         MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupWorldBoss");
+    }
+
+    public void OnClick_InfiniteTower()
+    {
+        MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupInfiniteTower");
     }
 
 	public void OnClick_CropsBattle()

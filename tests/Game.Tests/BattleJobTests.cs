@@ -64,28 +64,6 @@ public class BattleJobTests
 		return Shown<UIPopupChallenge>(d);
 	}
 
-	/// <summary>
-	/// What the popup's prefab gives its scroll lists in the inspector and this tree's blank
-	/// placeholder doesn't: the row template (a prefab of the row's class) and a cell size.
-	/// UIWndMgr keeps the one instance the game will open.
-	/// </summary>
-	static T WithRows<T>(params (string panel, string row)[] lists) where T : BasePopup
-	{
-		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
-		foreach (var (panel, row) in lists)
-		{
-			UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
-			list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
-			list.CellWidth = list.CellHeight = 100;
-		}
-		return popup;
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	/// <summary>Runs frames until the scene is loaded.</summary>
 	static void Loaded(Driver d, string scene, int frames = 300)
 	{
@@ -222,28 +200,36 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void InfiniteTower_ReopenedAfterAStageStartsTheCurrentFloorForATicket()
+	public void InfiniteTower_OpenedFromTheChallengesAGoldBoxThenTheCurrentFloorForTickets()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			WithRows<UIPopupInfiniteTower>(("_dragPanelFloorList", "UIScrollInfiniteTowerFloor"), ("_dragPanelFriendList", "UIScrollInfiniteTowerFriend"));
-			// no lobby button opens the tower: a tower result's restart names it for the lobby,
-			// and the lobby's next popup opening puts it up first
-			LobbyInfo.NextLobbyPopup = "UIPopupInfiniteTower";
-			CityMenu().OnClickChallenge();
+			Challenge(d).transform.Find("btnInfiniteTower").SendMessage("OnClick");
 			UIPopupInfiniteTower tower = Shown<UIPopupInfiniteTower>(d);
-			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerCurFloor);
+			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
+			Assert.Equal(1, game.UserInfo.InfiniteTowerCurFloor);
 			Assert.Equal("Tickets 3/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
+			UIScrollInfiniteTowerFloor top = Shown<UIScrollInfiniteTowerFloor>(d); // the floor list, top floor first
+			Assert.Equal(2, Driver.Field<int>(top, "_floor"));
+			Assert.True(top.Lock.activeSelf);
+
+			// a ticket for the gold box (confirmed yes): Formula INFINITE_GOLD_BOX_REWARD
+			Account a = ServerAccount(server);
+			int gold = a.Data.GameMoney;
+			tower.OnClick_GoldChest();
+			Assert.Equal("100", Driver.Field<UILabel>(Shown<UIPopupInfiniteTowerGoldBox>(d), "_goldLabel").text);
+			Assert.Equal(gold + 100, a.Data.GameMoney);
+			Assert.Equal(gold + 100, game.UserInfo.Gold);
+			Assert.Equal("Tickets 2/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
 
 			tower.OnClick_Start();
 			Loaded(d, "Stage_Tower");
 
-			Account a = ServerAccount(server);
-			Assert.Equal(2, a.Battle.TowerTickets.Current);
-			Assert.Equal(2, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerTicketCount);
-			Assert.Equal(a.Battle.TowerSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
-			Assert.Equal(STAGE_TYPE.InfiniteTower, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+			Assert.Equal(1, a.Battle.TowerTickets.Current);
+			Assert.Equal(1, game.UserInfo.InfiniteTowerTicketCount);
+			Assert.Equal(a.Battle.TowerSession, game.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.InfiniteTower, game.StageType);
 		}
 	}
 
