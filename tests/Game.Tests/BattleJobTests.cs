@@ -234,7 +234,7 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void Arena_SearchReadyFightResultAndJoinRewardToThePostBox()
+	public void Arena_SearchReadyFightResultThenJoinAndSeasonRewardsPosted()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -271,16 +271,25 @@ public class BattleJobTests
 			Assert.Equal("10", Driver.Field<UILabel>(result, "_lblArenaPoint").text);
 
 			// back in the city the arena opens again; one fight joined earns the join reward, posted
+			lock (server.Sync)
+				a.Battle.SeasonRewardWaiting = true; // the season ended meanwhile
 			result.OnButtonToOutgame();
 			Loaded(d, "Lobby_forest");
 			arena = Shown<UIArenaSingle>(d);
 			Assert.Equal("1/1", Driver.Field<UILabel>(arena, "_lblJoinRewardInfo").text);
 			Driver.Field<UIButton>(arena, "_btnJoinReward").SendMessage("OnClick");
 			Frames(d, 5);
-			Post post = Assert.Single(a.Posts, p => p.Box == Post.BoxGift);
-			Assert.Equal((byte)GIFT_TYPE.GOLD, post.GiftType);
+			Post post = Assert.Single(a.Posts, p => p.Box == Post.BoxGift && p.GiftType == (byte)GIFT_TYPE.GOLD);
 			Assert.Equal(100, post.Amount); // the Arena row's RewardAmount, as the arena shows it
 			Assert.True(a.Battle.JoinRewardTaken);
+
+			// the season's rewards by rank are listed; rank 1's is posted when claimed
+			arena.OnClick_SeasonRewardList();
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(Shown<UIScrollArenaReward>(d), "_sprRank").spriteName);
+			arena.OnClick_SeasonRewardGet();
+			Post season = Assert.Single(a.Posts, p => p.Box == Post.BoxGift && p.GiftType == (byte)GIFT_TYPE.TOPAZ);
+			Assert.Equal(100, season.Amount);
+			Assert.False(a.Battle.SeasonRewardWaiting);
 		}
 	}
 }
