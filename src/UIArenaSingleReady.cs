@@ -5,12 +5,12 @@ using UnityEngine;
 // 아레나 : 개인전 대전 준비
 //-------------------------------------------------------------------------------
 
+/// <summary>
+/// Shows both fighters of an arena match found by the search, then starts the battle on the server
+/// and loads the arena stage when the countdown ends.
+/// </summary>
 public class UIArenaSingleReady : BasePopup
 {
-    /// <summary>
-    /// Shows both fighters of an arena match found by the search, then starts the battle on the
-    /// server and loads the arena stage when the countdown ends.
-    /// </summary>
     [SerializeField]
     private UILabel _lblMyClassName = null;
     [SerializeField]
