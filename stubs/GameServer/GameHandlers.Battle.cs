@@ -8,7 +8,9 @@ namespace GameServer
 	/// <summary>
 	/// Battles can't be fought here (stage rooms are level art), so the stand-in keeps what the
 	/// screens and start/end calls need: tickets, points, damage, floors and play sessions. It gives
-	/// no drop rewards: the reward lists it answers are empty and the balances unchanged.
+	/// no drop rewards: the reward lists it answers are empty and the balances unchanged. The rewards the
+	/// client tells were sent to the post box (arena join and season rewards, world boss first join and
+	/// victory) are posted as gifts.
 	/// </summary>
 	public partial class GameHandlers
 	{
@@ -81,34 +83,6 @@ namespace GameServer
 			public long NextCorpsIdx = 1;
 		}
 
-		class CorpsBattle
-		{
-			public long Idx;
-			public int Id;
-			public Account Owner;
-			public int OwnerCharId;
-			public int RemainNpc;
-			public DateTime End;
-			public byte Status = (byte)CorpBattleInfo.ECorpBattleStage.Progress;
-			/// <summary>Attending user idx → (character, kills), in order of joining.</summary>
-			public readonly Dictionary<long, (int CharId, int Kills)> Attendees = new Dictionary<long, (int, int)>();
-			public readonly HashSet<long> Rewarded = new HashSet<long>();
-			public readonly HashSet<long> FirstSeen = new HashSet<long>();
-
-			public int RemainSeconds { get { return Math.Max(0, (int)(End - DateTime.UtcNow).TotalSeconds); } }
-
-			/// <summary>Time running out ends the phase that is being fought.</summary>
-			public void UpdateStatus()
-			{
-				if (RemainSeconds > 0)
-					return;
-				if (Status == (byte)CorpBattleInfo.ECorpBattleStage.Progress)
-					Status = (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver;
-				else if (Status == (byte)CorpBattleInfo.ECorpBattleStage.AppearBossMsg)
-					Status = (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver;
-			}
-		}
-
 		BattleRecord Battle(Account a)
 		{
 			if (a.Battle == null)
@@ -140,6 +114,16 @@ namespace GameServer
 			int count = q.Body.readInt();
 			for (int i = 0; i < count * 6; i++)
 				q.Body.readInt();
+		}
+
+		/// <summary>A reward the client tells is sent to the post box: a gift post, as attendance posts its rewards.</summary>
+		static void PostReward(Account a, REWARDTYPE type, int itemIndex, int amount, int titleStringId)
+		{
+			if (type <= REWARDTYPE.NONE || (int)type >= AttendanceGiftTypes.Length || AttendanceGiftTypes[(int)type] == 0)
+				return;
+			Post p = a.SendGift(null, Post.BoxGift, AttendanceGiftTypes[(int)type], amount);
+			p.ItemIndex = itemIndex;
+			p.TitleStringId = titleStringId;
 		}
 
 		/// <summary>Empty reward lists (items, jewels, equips, new masks) of the end/reward replies.</summary>
@@ -358,10 +342,15 @@ namespace GameServer
 				return;
 			}
 			b.SeasonRewardWaiting = false;
+			int rank = ArenaRanking().IndexOf(a) + 1;
+			ArenaData arena = Tables.GetArenaData(PVPTYPE.PERSONAL);
+			foreach (ArenaData.REWARDGROUP r in arena.StructREWARDGROUP)
+				if (r.Reward_PointType == POINTTYPE.TOPAZ && rank >= r.Reward_Ranking_Min && rank <= r.Reward_Ranking_Max)
+					PostReward(a, REWARDTYPE.TOPAZ, 0, r.Reward_Point, arena.StringIndex);
 			w.writeByte(1);
 			w.writeInt(ArenaGroupId);
 			w.writeInt(b.PvpPoint);
-			w.writeInt(ArenaRanking().IndexOf(a) + 1);
+			w.writeInt(rank);
 		}
 
 		void PvpJoinReward(PacketRequest q, PacketStream w)
@@ -381,6 +370,8 @@ namespace GameServer
 				return;
 			}
 			b.JoinRewardTaken = true;
+			ArenaData arena = Tables.GetArenaData(PVPTYPE.PERSONAL);
+			PostReward(a, arena.RewardType, arena.RewardIndex, arena.RewardAmount, arena.StringIndex);
 			w.writeInt(ERR_ID.ERR_OK);
 		}
 
@@ -407,9 +398,10 @@ namespace GameServer
 			w.writeByte((byte)(_battle.BossHP > 0 ? 1 : 0));
 		}
 
+		/// <summary>The players who have fought the boss, by damage dealt.</summary>
 		List<Account> BossRanking()
 		{
-			var list = _battle.Players.FindAll(p => p.Battle.BossDamage > 0 && ActiveCharacter(p) != null);
+			var list = _battle.Players.FindAll(p => p.Battle.BossPlays > 0 && ActiveCharacter(p) != null);
 			list.Sort((x, y) => y.Battle.BossDamage.CompareTo(x.Battle.BossDamage));
 			return list;
 		}
@@ -536,6 +528,12 @@ namespace GameServer
 			_battle.BossHP -= damage;
 			b.BossDamage += damage;
 			b.BossPlays++;
+			WorldBossRewardData reward = firstJoin ? Tables.GetWorldBossRewardDataByJoinReward() : null;
+			if (reward != null)
+				PostReward(a, reward.StructREWARDGROUP.reward_type, reward.StructREWARDGROUP.reward_index, reward.StructREWARDGROUP.Reward_amount, reward.StringIndex);
+			reward = beaten ? Tables.GetWorldBossRewardDataByVictoryReward() : null;
+			if (reward != null)
+				PostReward(a, reward.StructREWARDGROUP.reward_type, reward.StructREWARDGROUP.reward_index, reward.StructREWARDGROUP.Reward_amount, reward.StringIndex);
 			List<Account> ranking = BossRanking();
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeByte((byte)(beaten ? 1 : 0));
@@ -560,7 +558,7 @@ namespace GameServer
 				cb.UpdateStatus();
 				bool mine = cb.Owner == a || cb.Attendees.ContainsKey(a.UserIdx);
 				bool rewardLeft = mine && !cb.Rewarded.Contains(a.UserIdx);
-				return cb.RemainSeconds > 0 || rewardLeft;
+				return cb.RemainSeconds > 0 || (rewardLeft && cb.ListedSeconds > 0);
 			});
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(list.Count);
@@ -573,7 +571,7 @@ namespace GameServer
 				w.writeLong(cb.Idx);
 				w.writeInt(cb.Id);
 				w.writeInt(cb.RemainNpc);
-				w.writeInt(cb.RemainSeconds);
+				w.writeInt(cb.ListedSeconds);
 				w.writeInt(cb.Attendees.Count);
 				w.writeByte(cb.Status);
 				w.writeByte((byte)(cb.FirstSeen.Add(a.UserIdx) ? 1 : 0));
@@ -596,7 +594,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_OPEN_NO_FIND_RANK);
 				return;
 			}
-			if (_battle.Corps.Exists(cb => cb.Owner == a && cb.RemainSeconds > 0))
+			if (b.SummonedCorps != null && b.SummonedCorps.RemainSeconds > 0)
 			{
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_OPEN_ALREADY_OPEN);
 				return;
@@ -616,6 +614,7 @@ namespace GameServer
 				End = DateTime.UtcNow.AddSeconds(CorpsBattleSeconds),
 			};
 			_battle.Corps.Add(battle);
+			b.SummonedCorps = battle;
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(battle.Idx);
 			w.writeInt(battle.Id);
@@ -851,7 +850,7 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_REWARD_GAME_NOT_JOIN_CORP_BATTLE);
 				return;
 			}
-			if (cb.Status != (byte)CorpBattleInfo.ECorpBattleStage.ProgressOver && cb.Status != (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver)
+			if (!cb.IsOver)
 			{
 				w.writeInt(ERR_ID.ERR_CORPS_BATTLE_REWARD_GAME_NO_BOSS_BATTLE);
 				return;

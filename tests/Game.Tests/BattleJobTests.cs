@@ -64,28 +64,6 @@ public class BattleJobTests
 		return Shown<UIPopupChallenge>(d);
 	}
 
-	/// <summary>
-	/// What the popup's prefab gives its scroll lists in the inspector and this tree's blank
-	/// placeholder doesn't: the row template (a prefab of the row's class) and a cell size.
-	/// UIWndMgr keeps the one instance the game will open.
-	/// </summary>
-	static T WithRows<T>(params (string panel, string row)[] lists) where T : BasePopup
-	{
-		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
-		foreach (var (panel, row) in lists)
-		{
-			UIDraggableRecyclePanel list = Driver.Field<UIDraggableRecyclePanel>(popup, panel);
-			list.TemplatePrefab = Resources.Load<GameObject>("UI/Lobby/Scroll/" + row);
-			list.CellWidth = list.CellHeight = 100;
-		}
-		return popup;
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	/// <summary>Runs frames until the scene is loaded.</summary>
 	static void Loaded(Driver d, string scene, int frames = 300)
 	{
@@ -95,7 +73,7 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void WorldBoss_ShowsTheBossAndStartsAFightForATicket()
+	public void WorldBoss_AFightForATicketPostsTheJoinRewardAndRanksThePlayer()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -114,6 +92,19 @@ public class BattleJobTests
 			Assert.Equal(2, a.Data.WorldBossTicket);
 			Assert.Equal(a.Battle.BossSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.WorldBoss, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+
+			// the game's step after a won stage ends the fight; the first join's reward is posted
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			Shown<UIResultWorldBoss>(d).OnClick_End();
+			Loaded(d, "Lobby_forest");
+			boss = Shown<UIPopupWorldBoss>(d);
+			Frames(d, 5);
+			Assert.Equal(1, a.Battle.BossPlays);
+			Assert.Equal(100, Assert.Single(a.Posts, p => p.Box == Post.BoxGift).Amount); // worldbossreward's join reward
+			// the ranking lists the one player who fought
+			UIScrollWorldBossRanker ranker = Shown<UIScrollWorldBossRanker>(d);
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(ranker, "_sprRank").spriteName);
 		}
 	}
 
@@ -140,19 +131,17 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void CorpsBattle_SummonsACorpsAndStartsItsFight()
+	public void CorpsBattle_SummonedStartedAndItsRewardTakenOnceOver()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			WithRows<UICorpsBattle>(("_dragPanel_CorpsBattleSummon", "UIScrollCorpsBattleSummon"), ("_dragPanel_CorpsBattlePlaying", "UIScrollCorpsBattlePlaying"));
 			Challenge(d).SendMessage("OnClick_CropsBattle");
-			UICorpsBattle corps = Shown<UICorpsBattle>(d);
+			Shown<UICorpsBattle>(d);
 			Assert.Equal(5, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.TicketCropsBattle);
 
 			// the first rank's row of the summon tab, confirmed yes
-			UIScrollCorpsBattleSummon row = UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattleSummon>();
-			row.OnClick_Summon();
+			Shown<UIScrollCorpsBattleSummon>(d).OnClick_Summon();
 			Frames(d, 5);
 
 			Account a = ServerAccount(server);
@@ -163,12 +152,27 @@ public class BattleJobTests
 			Assert.Equal(10, mine.mRemainNPCCnt);
 
 			// the playing tab's row opens the start screen; its start enters the corps stage
-			UnityEngine.Object.FindObjectOfType<UIScrollCorpsBattlePlaying>().OnClick_Confirm();
+			Shown<UIScrollCorpsBattlePlaying>(d).OnClick_Confirm();
 			Shown<UICorpsBattleStart>(d).OnClick_GameStart();
 			Loaded(d, "Stage_Corps");
-
 			Assert.Equal(a.Battle.CorpsSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.CorpsBattle, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+
+			// the stage's rooms are level art: the corps result needs the stage's info panel that
+			// only a started room makes, so the player leaves through the pause menu, and the
+			// battle's time runs out meanwhile
+			lock (server.Sync)
+				a.Battle.SummonedCorps.End = DateTime.UtcNow;
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("OnButtonStagePause");
+			Shown<UIStagePause>(d).SendMessage("OnButtonGameExit");
+			Loaded(d, "Lobby_forest");
+
+			// back on the playing tab, the battle that is over offers its reward
+			Shown<UICorpsBattle>(d);
+			Shown<UIScrollCorpsBattlePlaying>(d).OnClick_Confirm();
+			Shown<UICorpsBattleReward>(d);
+			Assert.Contains(a.UserIdx, a.Battle.SummonedCorps.Rewarded);
 		}
 	}
 
@@ -178,14 +182,6 @@ public class BattleJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			// the prefab's weekday tabs (indexed by DAYTYPE, Sunday = 1) and its level row
-			UIPopupDailyDungeon prefab = (UIPopupDailyDungeon)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupDailyDungeon");
-			var tabs = new UIToggle[(int)DAYTYPE.Max];
-			for (int i = 0; i < tabs.Length; i++)
-				tabs[i] = Resources.Load<UIToggle>("UI/Lobby/Popup/DailyDungeonTab" + i);
-			SetField(prefab, "_weekToggles", tabs);
-			SetField(prefab, "_dailyDungeons", new[] { Resources.Load<UIDailyDungeonSimpleInfo>("UI/Lobby/Scroll/UIDailyDungeonSimpleInfo") });
-
 			CityMenu().OnClickAdventure();
 			Shown<UIPopupAdventure>(d).SendMessage("OnClick_DailyDungeon");
 			UIPopupDailyDungeon dungeon = Shown<UIPopupDailyDungeon>(d);
@@ -193,7 +189,7 @@ public class BattleJobTests
 			string today = ((DAYTYPE)((int)DateTime.UtcNow.DayOfWeek + 1)).ToString();
 			Assert.Equal("dungeon_" + today.ToLowerInvariant(), Driver.Field<UISprite>(dungeon, "_sprStageImage").spriteName);
 
-			dungeon.OnClick_Start();
+			Driver.Field<UIButton>(dungeon, "_btnStart").SendMessage("OnClick");
 			Loaded(d, "Stage_Dungeon");
 
 			Account a = ServerAccount(server);
@@ -204,33 +200,41 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void InfiniteTower_ReopenedAfterAStageStartsTheCurrentFloorForATicket()
+	public void InfiniteTower_OpenedFromTheChallengesAGoldBoxThenTheCurrentFloorForTickets()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			WithRows<UIPopupInfiniteTower>(("_dragPanelFloorList", "UIScrollInfiniteTowerFloor"), ("_dragPanelFriendList", "UIScrollInfiniteTowerFriend"));
-			// no lobby button opens the tower: a tower result's restart names it for the lobby,
-			// and the lobby's next popup opening puts it up first
-			LobbyInfo.NextLobbyPopup = "UIPopupInfiniteTower";
-			CityMenu().OnClickChallenge();
+			Challenge(d).transform.Find("btnInfiniteTower").SendMessage("OnClick");
 			UIPopupInfiniteTower tower = Shown<UIPopupInfiniteTower>(d);
-			Assert.Equal(1, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerCurFloor);
+			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
+			Assert.Equal(1, game.UserInfo.InfiniteTowerCurFloor);
 			Assert.Equal("Tickets 3/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
+			UIScrollInfiniteTowerFloor top = Shown<UIScrollInfiniteTowerFloor>(d); // the floor list, top floor first
+			Assert.Equal(2, Driver.Field<int>(top, "_floor"));
+			Assert.True(top.Lock.activeSelf);
+
+			// a ticket for the gold box (confirmed yes): Formula INFINITE_GOLD_BOX_REWARD
+			Account a = ServerAccount(server);
+			int gold = a.Data.GameMoney;
+			tower.OnClick_GoldChest();
+			Assert.Equal("100", Driver.Field<UILabel>(Shown<UIPopupInfiniteTowerGoldBox>(d), "_goldLabel").text);
+			Assert.Equal(gold + 100, a.Data.GameMoney);
+			Assert.Equal(gold + 100, game.UserInfo.Gold);
+			Assert.Equal("Tickets 2/3", Driver.Field<UILabel>(tower, "_ticketCountLabel").text);
 
 			tower.OnClick_Start();
 			Loaded(d, "Stage_Tower");
 
-			Account a = ServerAccount(server);
-			Assert.Equal(2, a.Battle.TowerTickets.Current);
-			Assert.Equal(2, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.InfiniteTowerTicketCount);
-			Assert.Equal(a.Battle.TowerSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
-			Assert.Equal(STAGE_TYPE.InfiniteTower, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+			Assert.Equal(1, a.Battle.TowerTickets.Current);
+			Assert.Equal(1, game.UserInfo.InfiniteTowerTicketCount);
+			Assert.Equal(a.Battle.TowerSession, game.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.InfiniteTower, game.StageType);
 		}
 	}
 
 	[Fact]
-	public void Arena_ShowsSeasonAndSearchesAnOpponent()
+	public void Arena_SearchReadyFightResultThenJoinAndSeasonRewardsPosted()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -241,16 +245,51 @@ public class BattleJobTests
 			Assert.Equal("5/5", Driver.Field<UILabel>(arena, "_lblSeasonInfoByTicket").text);
 			Assert.Equal("Division 1", Driver.Field<UILabel>(arena, "_lblSeasonInfoByDivision").text);
 			Assert.Equal("Rank 1 ( top )", Driver.Field<UILabel>(arena, "_lblSeasonInfoByRank").text);
+			UIScrollArenaRanker ranker = Shown<UIScrollArenaRanker>(d); // the season ranking's one row: me
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(ranker, "_sprRank").spriteName);
 
+			// search -> the ready screen shows both fighters and, after its countdown, starts the fight
 			arena.SendMessage("OnClick_Searching");
-			Shown<UIArenaSearching>(d);
-			Frames(d, 200);
+			UIArenaSingleReady ready = Shown<UIArenaSingleReady>(d, 400);
+			Assert.Equal(ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.BaseInfo.mName, Driver.Field<UILabel>(ready, "_lblMyName").text);
+			Assert.Equal("Bot", Driver.Field<UILabel>(ready, "_lblTargetName").text); // alone on the server: a bot
+			Loaded(d, "Stage_Arena");
 
-			// the match goes on to the ready screen, a popup this tree doesn't have
-			Assert.NotNull(MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy("UIArenaSingleReady"));
 			Account a = ServerAccount(server);
-			Assert.Equal(0, a.Battle.BrowsedUserIdx); // alone on the server: a bot
-			Assert.Equal(5, a.Battle.ArenaTickets.Current); // browsing takes no ticket
+			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
+			Assert.Equal(4, a.Battle.ArenaTickets.Current);
+			Assert.Equal(a.Battle.PvpSession, game.BattleSesssionKey);
+			Assert.Equal(STAGE_TYPE.PVP_PERSONAL, game.StageType);
+			Assert.True(game.IsPVPEnemyBOT);
+
+			// the game's step after a won stage: the arena result ends the fight on the server
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			UIResultArena result = Shown<UIResultArena>(d);
+			Assert.Null(a.Battle.PvpSession);
+			Assert.Equal(1, a.Battle.JoinCount);
+			Assert.Equal("10", Driver.Field<UILabel>(result, "_lblArenaPoint").text);
+
+			// back in the city the arena opens again; one fight joined earns the join reward, posted
+			lock (server.Sync)
+				a.Battle.SeasonRewardWaiting = true; // the season ended meanwhile
+			result.OnButtonToOutgame();
+			Loaded(d, "Lobby_forest");
+			arena = Shown<UIArenaSingle>(d);
+			Assert.Equal("1/1", Driver.Field<UILabel>(arena, "_lblJoinRewardInfo").text);
+			Driver.Field<UIButton>(arena, "_btnJoinReward").SendMessage("OnClick");
+			Frames(d, 5);
+			Post post = Assert.Single(a.Posts, p => p.Box == Post.BoxGift && p.GiftType == (byte)GIFT_TYPE.GOLD);
+			Assert.Equal(100, post.Amount); // the Arena row's RewardAmount, as the arena shows it
+			Assert.True(a.Battle.JoinRewardTaken);
+
+			// the season's rewards by rank are listed; rank 1's is posted when claimed
+			arena.OnClick_SeasonRewardList();
+			Assert.Equal("icon_grade_1", Driver.Field<UISprite>(Shown<UIScrollArenaReward>(d), "_sprRank").spriteName);
+			arena.OnClick_SeasonRewardGet();
+			Post season = Assert.Single(a.Posts, p => p.Box == Post.BoxGift && p.GiftType == (byte)GIFT_TYPE.TOPAZ);
+			Assert.Equal(100, season.Amount);
+			Assert.False(a.Battle.SeasonRewardWaiting);
 		}
 	}
 }
