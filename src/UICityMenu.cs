@@ -428,6 +428,22 @@ public class UICityMenu : BasePage
 		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupMask", new object[]{});
 	}
 	
+	public void OnClick_Sub_RandomBox()
+	{
+		offSpreadTrigger();
+		showSideMenu(false);
+
+		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBox", new object[]{});
+	}
+
+	public void OnClick_Sub_RandomBoard()
+	{
+		offSpreadTrigger();
+		showSideMenu(false);
+
+		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIShopRandomBoard", new object[]{});
+	}
+	
 	public void OnClickShop()
 	{
 		offSpreadTrigger();

@@ -14,6 +14,8 @@ namespace GameServer
 			game.Register((short)PacketID.NtoS_Shop_GetPackageItemInfo_Money, ShopGetPackageItemInfoMoney);
 			game.Register((short)PacketID.NtoS_Shop_BuyPackageItem_Money, ShopBuyPackageItemMoney);
 			game.Register((short)PacketID.NtoS_Shop_GetPackageItemInfo, ShopGetPackageItemInfo);
+			game.Register((short)PacketID.NtoS_Shop_BuyPackageItem, ShopBuyPackageItem);
+			game.Register((short)PacketID.NtoS_Shop_BuyGachaItem, ShopBuyGachaItem);
 			game.Register((short)PacketID.NtoS_Shop_BuyMonthlyItem, ShopBuyMonthlyItem);
 			game.Register((short)PacketID.NtoS_Shop_RecvMonthlyItem, ShopRecvMonthlyItem);
 			game.Register((short)PACKET.REQ_GENERAL_SET_BADGEID, GeneralSetBadgeID);
@@ -295,6 +297,151 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// A row sold for game money: the request's money type and price must be the row's, the
+		/// account must hold the price and the row's limit must not be reached. The row's package
+		/// goes to the account.
+		/// </summary>
+		void ShopBuyPackageItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_EXIST_USER, ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			byte moneyType = q.Body.readByte();
+			int price = q.Body.readInt();
+
+			ShopData s = Tables.GetShopData(shopId);
+			ShopPackageData package = s == null ? null : Tables.GetShopPackageData(s.Index_Min);
+			int refused = ERR_ID.ERR_OK;
+			if (s == null || s.Currency == CURRENCY.CASH || IsGacha(s) || !ClassMayHave(c, s.CharacterClass))
+				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_INPUTDATA;
+			else if (moneyType != (byte)s.Currency)
+				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_MATCH_CURRENCY_INFO;
+			else if (price != RealPrice(s))
+				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_MATCH_PRICE_INFO;
+			else if ((Balance(a, s.Currency) ?? -1) < price || (s.MaxStock > 0 && CanBuyCount(a, s) <= 0))
+				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_BUY_ITEM;
+			else if (package == null)
+				refused = ERR_ID.ERR_SHOP_BUY_PACKAGE_ITEM_NOT_EXIST_PACKAGE_INFO;
+			if (refused != ERR_ID.ERR_OK)
+			{
+				w.writeInt(refused);
+				return;
+			}
+
+			Pay(a, s.Currency, price);
+			a.Data.ShopBought[s.Index] = a.ShopBoughtCount(s.Index) + 1;
+			var added = new List<Item>();
+			var equips = new List<Equip>();
+			foreach (ShopPackageData.PRODUCTGROUP g in package.StructPRODUCTGROUP)
+				GiveBought(a, c, g.ProductType, g.Index, g.Amount, added, equips);
+			_host.Log("game: user idx " + a.UserIdx + " bought shop " + shopId + " for " + price + " " + s.Currency);
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.GameMoney);
+			w.writeInt(a.Data.FriendPoint);
+			w.writeInt(a.Data.Topaz);
+			w.writeInt(a.Data.Stamina);
+			w.writeInt(0); // no VIP experience for game money
+			w.writeLong(c.ItemVersion);
+			WriteAddedItems(w, added, equips);
+		}
+
+		/// <summary>
+		/// Draws of a shop random box: one box for the row's price in its money, or free while the
+		/// row's free draw is ready. Each box is a row of the box's RandomBox rows, given at once.
+		/// </summary>
+		void ShopBuyGachaItem(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_EXIST_USER, ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_EXIST_CHAR, out a, out c))
+				return;
+			int shopId = q.Body.readInt();
+			short count = q.Body.readShort();
+			byte moneyType = q.Body.readByte();
+			int price = q.Body.readInt();
+
+			ShopData s = Tables.GetShopData(shopId);
+			List<ShopRandomBoxData> table = s == null ? null : Tables.GetRandomBoxDataBy(s.Index_Min, s.Index_Max).FindAll(r => ClassMayHave(c, r.CharacterClass));
+			bool free = s != null && s.SellingType == SELLINGTYPE.FREERANDOMBOX;
+			int refused = ERR_ID.ERR_OK;
+			if (s == null)
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_EXIST_SHOP_ITEM;
+			else if (!IsGacha(s))
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_RANDOM_BOX_ITEM;
+			else if (IsEventGacha(s))
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_NORMAL_RANDOM_BOX_ITEM;
+			else if (count <= 0 || moneyType != (byte)s.Currency || price != (free ? 0 : RealPrice(s) * count))
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_INPUTDATA;
+			else if (free && a.BoardOf(s.Index).FreeTicketTime > 0)
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_ENOUGH_FREETICKET;
+			else if (!free && (Balance(a, s.Currency) ?? -1) < price)
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_ENOUGH_MONEY;
+			else if (table.Count == 0)
+				refused = ERR_ID.ERR_SHOP_BUY_GACHA_ITEM_NOT_EXIST_RANDOM_INFO;
+			if (refused != ERR_ID.ERR_OK)
+			{
+				w.writeInt(refused);
+				return;
+			}
+
+			if (free)
+				a.BoardOf(s.Index).FreeTicketTime = s.PurchaseFree_ResetCycle * 60 * 60;
+			else
+				Pay(a, s.Currency, price);
+			var added = new List<Item>();
+			var equips = new List<Equip>();
+			var drawn = new List<ShopRandomBoxData>();
+			for (int i = 0; i < count; i++)
+			{
+				ShopRandomBoxData r = PickWeighted(table, x => x.Probability);
+				GiveBought(a, c, r.ProductType, r.ProductIndex, r.Amount, added, equips);
+				drawn.Add(r);
+			}
+			_host.Log("game: user idx " + a.UserIdx + " drew " + count + " of random box " + shopId);
+
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(a.Data.Ruby);
+			w.writeInt(a.Data.GameMoney);
+			w.writeInt(a.Data.FriendPoint);
+			w.writeInt(a.Data.Topaz);
+			w.writeInt(a.Data.Stamina);
+			w.writeLong(c.ItemVersion);
+			WriteAddedItems(w, added, equips);
+			w.writeInt(drawn.Count);
+			foreach (ShopRandomBoxData r in drawn)
+			{
+				w.writeByte((byte)r.ProductType);
+				w.writeInt(r.ProductIndex);
+				w.writeInt(r.Amount);
+				w.writeByte((byte)(r.FixProduct ? 1 : 0));
+			}
+			w.writeInt(0); // masks
+			w.writeInt(free ? a.BoardOf(s.Index).FreeTicketTime : 0);
+		}
+
+		/// <summary>Gives a bought product: an equipment row's item as new equips, the rest as GiveDrawn does.</summary>
+		void GiveBought(Account a, Character c, PRODUCTTYPE type, int index, int amount, List<Item> added, List<Equip> equips)
+		{
+			EquipItemData equip = type == PRODUCTTYPE.ITEM ? Tables.GetEquipItemData(index) : null;
+			if (equip == null)
+			{
+				GiveDrawn(a, c, type, index, amount, added);
+				return;
+			}
+			for (int i = 0; i < amount; i++)
+			{
+				Equip e = NewEquip(a, equip);
+				c.Equips.Add(e);
+				equips.Add(e);
+			}
+			c.ItemVersion++;
+		}
+
 		/// <summary>The price after the row's discount rate (a percentage).</summary>
 		static int RealPrice(ShopData s)
 		{
@@ -338,11 +485,11 @@ namespace GameServer
 
 		// ---- city offers and the shop's gacha tab ----
 
-		/// <summary>The city's shop id list: the cash packages on sale (growth and action packs) the account may still buy.</summary>
+		/// <summary>The city's shop id list: the cash packages on sale (growth, action and monthly limited packs) the account may still buy.</summary>
 		void WriteCityShopIds(Account a, Character c, PacketStream w)
 		{
 			List<ShopData> rows = ShopRows(c, s => s.Currency == CURRENCY.CASH
-				&& (s.SellingType == SELLINGTYPE.GROWTHPACK || s.SellingType == SELLINGTYPE.ACTIONPACK)
+				&& (s.SellingType == SELLINGTYPE.GROWTHPACK || s.SellingType == SELLINGTYPE.ACTIONPACK || s.SellingType == SELLINGTYPE.FIRSTPURCHASEMONTHLY)
 				&& (s.MaxStock <= 0 || CanBuyCount(a, s) > 0));
 			w.writeInt(rows.Count);
 			foreach (ShopData s in rows)
@@ -450,8 +597,8 @@ namespace GameServer
 			return held.Count;
 		}
 
-		/// <summary>The three added-item lists of a gacha reply: items; no jewels or equipment are drawn by the stand-in's tables.</summary>
-		static void WriteAddedItems(PacketStream w, List<Item> added)
+		/// <summary>The three added-item lists of a shop reply: items, jewels (none in the stand-in's tables) and equipment.</summary>
+		static void WriteAddedItems(PacketStream w, List<Item> added, List<Equip> equips = null)
 		{
 			w.writeInt(added.Count);
 			foreach (Item i in added)
@@ -461,7 +608,10 @@ namespace GameServer
 				w.writeShort(i.Count);
 			}
 			w.writeInt(0); // jewels
-			w.writeInt(0); // equipment
+			w.writeInt(equips == null ? 0 : equips.Count);
+			if (equips != null)
+				foreach (Equip e in equips)
+					WriteEquip(w, e);
 		}
 
 		// ---- event random box ----

@@ -16,16 +16,16 @@ public class ShopJobTests
 	}
 
 	/// <summary>Runs frames (message boxes answered) until the popup is open.</summary>
-	static T OpenedPopup<T>(Driver d, int frames = 300) where T : BasePopup
+	static T OpenedPopup<T>(Driver d, int frames = 300, string name = null) where T : BasePopup
 	{
 		for (int i = 0; i < frames; i++)
 		{
-			BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(typeof(T).Name);
+			BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(name ?? typeof(T).Name);
 			if (popup != null && !popup.IsClosed && popup.gameObject.activeInHierarchy)
 				return (T)popup;
 			Frames(d, 1);
 		}
-		throw new Exception(typeof(T).Name + " did not open");
+		throw new Exception((name ?? typeof(T).Name) + " did not open");
 	}
 
 	/// <summary>
@@ -36,17 +36,6 @@ public class ShopJobTests
 	static UICityMenu CityMenu()
 	{
 		return (UICityMenu)Driver.Field<BasePage>(MonoBehaviourSingleton<LobbyMgr>.Inst, "_uiPageCityMenu");
-	}
-
-	/// <summary>
-	/// The popup as the game will open it (UIWndMgr keeps one instance per class), given values its
-	/// prefab holds in the inspector, which this tree's blank placeholders don't have.
-	/// </summary>
-	static T PrefabValues<T>(Action<T> values) where T : BasePopup
-	{
-		T popup = (T)MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(typeof(T).Name);
-		values(popup);
-		return popup;
 	}
 
 	/// <summary>The player closes the offers the first city entry shows (each asks yes/no before closing).</summary>
@@ -81,46 +70,144 @@ public class ShopJobTests
 
 	static readonly List<string> Messages = new List<string>();
 
+	/// <summary>The shop's row of the given shop id, as the list shows it.</summary>
+	static UIShopAwesomeItemInfo Row(UIPopupShop shop, int shopId)
+	{
+		foreach (UIShopAwesomeItemInfo row in shop.GetComponentsInChildren<UIShopAwesomeItemInfo>())
+			if (Driver.Field<ShopItem_Client>(row, "_shopItem").Data.Index == shopId)
+				return row;
+		throw new Exception("no row " + shopId);
+	}
+
+	/// <summary>The player taps a row and answers yes to the buy box.</summary>
+	static void Buy(Driver d, UIShopAwesomeItemInfo row)
+	{
+		EventDelegate.Execute(row.GetComponent<UIButton>().onClick);
+		AnswerYes<UIMsgBoxBuyItem>(d, "OnClick_Yes");
+	}
+
 	[Fact]
-	public void ShopBrowse_TabsListTheRowsTheServerOffers()
+	public void Shop_EachTabOpened_GoldRubyAndRandomBoxRowsBought()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			CloseBanners(d);
-			// the shop prefab's six category tabs (hot event, equipment, ruby, gold, functional, topaz)
-			PrefabValues<UIPopupShop>(p =>
-			{
-				var tabs = new UIToggle[6];
-				for (int i = 0; i < tabs.Length; i++)
-				{
-					tabs[i] = new GameObject("tab" + i).AddComponent<UIToggle>();
-					tabs[i].transform.SetParent(p.transform, false);
-				}
-				typeof(UIPopupShop).GetField("_toggleButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(p, tabs);
-			});
 			CityMenu().OnClickShop();
 			UIPopupShop shop = OpenedPopup<UIPopupShop>(d);
-
-			shop.SendMessage("OnClick_Ruby");
-			shop.SendMessage("OnClick_Gold");
-			shop.SendMessage("OnClick_Equipment");
-			var tabs = Driver.Field<Dictionary<SHOPCATEGORY, List<ShopItem_Client>>>(shop, "_dicCommonShopItems");
-
-			ShopItem_Client ruby = Assert.Single(tabs[SHOPCATEGORY.RUBY]);
-			Assert.Equal(10000001, ruby.Data.Index);
-			ShopItem_Client gold = Assert.Single(tabs[SHOPCATEGORY.GOLD]);
-			Assert.Equal(20000001, gold.ItemID);
-			Assert.Equal((byte)CURRENCY.RUBY, gold.MoneyType);
-			Assert.Equal(10, gold.RealPrice);
+			UIToggle[] tabs = Driver.Field<UIToggle[]>(shop, "_toggleButtons");
+			Assert.True(tabs[0].value);
+			foreach (UIToggle tab in tabs)
+				EventDelegate.Execute(tab.GetComponent<UIButton>().onClick);
+			var lists = Driver.Field<Dictionary<SHOPCATEGORY, List<ShopItem_Client>>>(shop, "_dicCommonShopItems");
+			Assert.Equal(6, lists.Count);
+			Assert.Equal(50000001, Assert.Single(lists[SHOPCATEGORY.TOPAZSHOP]).ItemID);
 			// the equipment row is for the Lambast class the player chose
-			Assert.Equal(40000001, Assert.Single(tabs[SHOPCATEGORY.EQUIPMENT]).ItemID);
-			Assert.False(Driver.Field<UILabel>(shop, "_lblEmptyProductMsg").gameObject.activeSelf);
+			Assert.Equal(40000001, Assert.Single(lists[SHOPCATEGORY.EQUIPMENT]).ItemID);
+			Account a = AccountOf(server);
+
+			// a row sold for gold: the Lambast sword
+			EventDelegate.Execute(tabs[1].GetComponent<UIButton>().onClick);
+			Buy(d, Row(shop, 40000001));
+			lock (server.Sync)
+			{
+				Assert.Equal(500, a.Data.GameMoney);
+				Assert.Contains(a.FindCharacter(101).Equips, e => e.Id == 110011000);
+			}
+			Assert.Equal(500, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
+
+			// a row sold for ruby: 1000 gold
+			EventDelegate.Execute(tabs[3].GetComponent<UIButton>().onClick);
+			Buy(d, Row(shop, 20000001));
+			lock (server.Sync)
+			{
+				Assert.Equal(90, a.Data.Ruby);
+				Assert.Equal(1500, a.Data.GameMoney);
+			}
+			Assert.Equal(90, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
+
+			// a random box for ruby: the draw's popup opens and buys again through the row
+			EventDelegate.Execute(tabs[4].GetComponent<UIButton>().onClick);
+			Buy(d, Row(shop, 30000003));
+			UIPopupShopGachaItemOpen open = OpenedPopup<UIPopupShopGachaItemOpen>(d);
+			Assert.NotNull(open.CallbackRequestBuyItem);
+			Frames(d, 60);
+			open.OnClick_Buy_Repeat();
+			lock (server.Sync)
+			{
+				Character c = a.FindCharacter(101);
+				// two boxes of 20 ruby, each 100 ruby or 2 enhance stones
+				int rubyBoxes = (a.Data.Ruby - 50) / 100;
+				Item stones = c.Items.Find(i => i.Id == 1700000001);
+				Assert.Equal(50 + 100 * rubyBoxes, a.Data.Ruby);
+				Assert.Equal(2 * (2 - rubyBoxes), stones == null ? 0 : stones.Count);
+			}
+			open.OnClick_Confirm();
+			Frames(d, 3);
+			Assert.True(open.IsClosed);
+		}
+	}
+
+	/// <summary>The city server (StartTests.CityServer) with the seed account changed.</summary>
+	static GameServerHost SeededServer(Action<AccountSeed> setup)
+	{
+		AccountSeed seed = AccountSeed.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		setup(seed);
+		string file = System.IO.Path.Combine(StartTests.NewFolder(), "account.json");
+		System.IO.File.WriteAllText(file, seed.ToJson());
+		var server = new GameServerHost(accountFile: file) { Logger = null };
+		server.Start();
+		return server;
+	}
+
+	[Fact]
+	public void CashOffers_OpenedAndLeftUnpaid_NothingGiven()
+	{
+		using (var server = SeededServer(seed => seed.GameMoney = 0))
+		{
+			var gameLog = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
+			Application.logMessageReceived += onLog;
+			try
+			{
+				// the first city entry offers the limited monthly pack and the growth pack (and the pass)
+				Driver d = StartTests.ToCity(server);
+				Account a = AccountOf(server);
+				foreach (BasePopup offer in new BasePopup[] { OpenedPopup<UIPopupShopLimitedMonthly>(d), OpenedPopup<UIPopupShopBeginner>(d) })
+				{
+					offer.SendMessage("OnClick_BuyItem");
+					Frames(d, 3);
+				}
+				// the shop's gold row without gold: the gold pack is offered
+				CloseBanners(d);
+				CityMenu().OnClickShop();
+				UIPopupShop shop = OpenedPopup<UIPopupShop>(d);
+				EventDelegate.Execute(Driver.Field<UIToggle[]>(shop, "_toggleButtons")[1].GetComponent<UIButton>().onClick);
+				EventDelegate.Execute(Row(shop, 40000001).GetComponent<UIButton>().onClick);
+				UIPopupShopSpecialPackage special = OpenedPopup<UIPopupShopSpecialPackage>(d);
+				Assert.Equal(60000005, Driver.Field<ShopData>(special, "_shopData").Index);
+				special.OnClick_BuyItem();
+				Frames(d, 3);
+
+				Assert.Equal(3, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
+				lock (server.Sync)
+				{
+					Assert.Equal(100, a.Data.Ruby);
+					Assert.Equal(0, a.Data.GameMoney);
+					Assert.Empty(a.Data.ShopBought);
+					Assert.Empty(a.Data.ShopReceipts);
+				}
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
 		}
 	}
 
 	[Fact]
-	public void Settings_FramePushAndSoundAreKept()
+	public void Settings_PushAndSoundAreKept()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -128,60 +215,52 @@ public class ShopJobTests
 			UnityEngine.Object.FindObjectOfType<UICity>().SendMessage("OnClick_OpenOption");
 			UIPopupSet set = OpenedPopup<UIPopupSet>(d);
 
-			set.SendMessage("selectFrameSimpleInfo", 2000);
 			set.SendMessage("OnToggle_PushAll_Off");
 			set.SendMessage("OnClick_BGMMinus");
 			Frames(d, 5);
 
 			Account a = AccountOf(server);
-			Assert.Equal(2000, a.FindCharacter(101).BadgeId);
-			Assert.Equal(2000, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.Info.mBadgeID);
 			Assert.Equal(0, a.Data.Push.PushAll);
 			Assert.Equal(0, a.Data.Push.Notice);
 			Assert.Equal(0.9f, PlayerPrefs.GetFloat("BGMVolume", 1f), 3);
 		}
 	}
 
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	[Fact]
-	public void CashPackage_UnpaidGivesNothing_PaidReceiptIsGrantedByTheServer()
+	public void Frame_ChangedFromTheProfile()
 	{
-		using (var server = StartTests.CityServer())
+		// VIP 1 gives the VIP frame
+		using (var server = SeededServer(seed => { seed.VipLevel = 1; seed.VipExp = 100; }))
 		{
 			Driver d = StartTests.ToCity(server);
 			CloseBanners(d);
-			var serverLog = new List<string>();
-			server.Logger = line => { lock (serverLog) serverLog.Add(line); };
+			UnityEngine.Object.FindObjectOfType<UICity>().SendMessage("OnClick_ChangeFrame");
+			UIPopupSet frames = (UIPopupSet)OpenedPopup<BasePopup>(d, name: "UIPopupChangeFrame");
+			UIGameFrameSimpleInfo vipFrame = Array.Find(frames.GetComponentsInChildren<UIGameFrameSimpleInfo>(), f => Driver.Field<int>(f, "_index") == 2000);
+			EventDelegate.Execute(vipFrame.GetComponent<UIButton>().onClick);
+			Frames(d, 3);
+			lock (server.Sync)
+				Assert.Equal(2000, AccountOf(server).FindCharacter(101).BadgeId);
+			Assert.Equal(2000, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.Info.mBadgeID);
+		}
+	}
+
+	[Fact]
+	public void CashPackage_PaidReceiptIsGrantedByTheServer_TheFirstPurchaseGiftShown()
+	{
+		using (var server = StartTests.CityServer())
+		{
 			var gameLog = new List<string>();
 			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
 			Application.logMessageReceived += onLog;
 			try
 			{
-				// the beginner popup's inspector shop id; the city info lists the growth pack on sale
-				PrefabValues<UIPopupShopBeginner>(p => SetField(p, "_shopID", 60000001));
+				// the first city entry offers the growth pack the city info lists
+				Driver d = StartTests.ToCity(server);
 				Assert.Contains(60000001, LobbyInfo.General_CityInfo.mListShopID);
-				MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopBeginner");
 				UIPopupShopBeginner beginner = OpenedPopup<UIPopupShopBeginner>(d);
 				Account a = AccountOf(server);
 				int ruby = a.Data.Ruby;
-
-				// billing answers unpaid: the purchase never reaches the server and nothing is given
-				beginner.OnClick_BuyItem();
-				Frames(d, 5);
-				lock (server.Sync)
-				{
-					Assert.Equal(ruby, a.Data.Ruby);
-					Assert.Empty(a.Data.ShopBought);
-					Assert.Empty(a.Data.ShopReceipts);
-				}
-				lock (serverLog) Assert.DoesNotContain(serverLog, l => l.Contains("shop 60000001"));
-				Assert.Contains(gameLog, l => l.Contains("Failed to purchase shop item"));
-
-				gameLog.Clear();
 				try
 				{
 					C2SModule.Inapp.TestOnlyPaid = true;
@@ -202,6 +281,9 @@ public class ShopJobTests
 				int bought = gameLog.FindIndex(l => l.Contains("ReceiptData"));
 				int finished = gameLog.FindIndex(l => l.Contains("hive - Inapp_Finish"));
 				Assert.True(bought >= 0 && finished > bought);
+				// the account's first store purchase: the popup closes and the first purchase gift is shown
+				UIPopupShopFirst first = OpenedPopup<UIPopupShopFirst>(d, 120);
+				Assert.Equal("Ruby 50", Driver.Field<UILabel[]>(first, "_lblNames")[0].text);
 			}
 			finally
 			{
@@ -271,19 +353,25 @@ public class ShopJobTests
 		Frames(d, 3);
 	}
 
+	/// <summary>The player spreads the city menu's character button and taps one of its sub buttons.</summary>
+	static void TapCitySubButton(Driver d, string name)
+	{
+		UICityMenu menu = CityMenu();
+		menu.OnClick_Character();
+		Frames(d, 15);
+		GameObject button = Array.Find(Driver.Field<GameObject[]>(Driver.Field<NSUISpreadTrigger>(menu, "_triggerCharacter"), "_goSubObjects"), g => g.name == name);
+		Assert.True(button.activeSelf, name + " not spread");
+		EventDelegate.Execute(button.GetComponent<UIButton>().onClick);
+	}
+
 	/// <summary>The player buys one event random box for ruby from the city; the draw's popup opens.</summary>
 	static UIPopupShopGachaItemOpen BuyOneEventBox(Driver d)
 	{
 		CloseBanners(d);
 		// the city menu's random box button shows while the city info reports an event box
 		Assert.Equal(1, LobbyInfo.General_CityInfo.mExistEventGacha);
-		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShopRandomBox");
+		TapCitySubButton(d, "btn_sub_randombox");
 		UIPopupShopRandomBox box = OpenedPopup<UIPopupShopRandomBox>(d);
-
-		// the buy box prefab's message
-		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
-		typeof(GameUIMgr).GetMethod("initMsgBoxBuyItem", flags).Invoke(ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst, null);
-		SetField(typeof(GameUIMgr).GetField("_uiMsgBoxBuyItem", flags).GetValue(null), "_defaultMsgID", 102405);
 
 		box.OnClick_OpenOneBox();
 		AnswerYes<UIMsgBoxBuyItem>(d, "OnClick_Yes");
@@ -367,16 +455,7 @@ public class ShopJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			CloseBanners(d);
-			// the board prefab's shop row (the free draw of the shop's gacha list) and its boxes
-			PrefabValues<UIShopRandomBoard>(p =>
-			{
-				SetField(p, "_randomBoardItemID", 30000099);
-				GameObject boxes = Driver.Field<GameObject>(p, "_goRBItems");
-				var box = Resources.Load<UIShopRandomBoardItemClick>("UI/shop/UIShopRandomBoardItemClick");
-				for (int i = 0; i < GameHandlers.BoardBoxes; i++)
-					UnityEngine.Object.Instantiate(box).transform.SetParent(boxes.transform, false);
-			});
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIShopRandomBoard");
+			TapCitySubButton(d, "btn_sub_randomboard");
 			UIShopRandomBoard board = OpenedPopup<UIShopRandomBoard>(d);
 			Account a = AccountOf(server);
 			int ruby = a.Data.Ruby;
@@ -423,18 +502,6 @@ public class ShopJobTests
 			UIPopupSet set = OpenedPopup<UIPopupSet>(d);
 			SystemLanguage before = Singleton<LocalizeMgr>.Inst.LocalizeLanguage;
 			SystemLanguage chosen = before == SystemLanguage.Korean ? SystemLanguage.English : SystemLanguage.Korean;
-			// the language prefab's buttons
-			PrefabValues<UIPopupSelectLanguage>(p =>
-			{
-				var buttons = new List<UIPopupSelectLanguage.SelectLanguageData>();
-				foreach (SystemLanguage language in new[] { SystemLanguage.Korean, SystemLanguage.English })
-				{
-					var button = new GameObject("btn_" + language).AddComponent<UIButton>();
-					button.transform.SetParent(p.transform, false);
-					buttons.Add(new UIPopupSelectLanguage.SelectLanguageData { Language = language, BtnLanguage = button });
-				}
-				SetField(p, "_selectLanguageDataList", buttons);
-			});
 			set.OnClick_ShowLanguagePanel();
 			UIPopupSelectLanguage languages = OpenedPopup<UIPopupSelectLanguage>(d);
 
