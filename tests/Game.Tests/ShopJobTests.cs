@@ -93,7 +93,7 @@ public class ShopJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			CloseBanners(d);
-			CityMenu().OnClickShop();
+			TapCityButton("btn_shop");
 			UIPopupShop shop = OpenedPopup<UIPopupShop>(d);
 			UIToggle[] tabs = Driver.Field<UIToggle[]>(shop, "_toggleButtons");
 			Assert.True(tabs[0].value);
@@ -181,7 +181,7 @@ public class ShopJobTests
 				}
 				// the shop's gold row without gold: the gold pack is offered
 				CloseBanners(d);
-				CityMenu().OnClickShop();
+				TapCityButton("btn_shop");
 				UIPopupShop shop = OpenedPopup<UIPopupShop>(d);
 				EventDelegate.Execute(Driver.Field<UIToggle[]>(shop, "_toggleButtons")[1].GetComponent<UIButton>().onClick);
 				EventDelegate.Execute(Row(shop, 40000001).GetComponent<UIButton>().onClick);
@@ -353,11 +353,17 @@ public class ShopJobTests
 		Frames(d, 3);
 	}
 
+	/// <summary>The player taps a button of the city menu.</summary>
+	static void TapCityButton(string name)
+	{
+		EventDelegate.Execute(CityMenu().transform.Find(name).GetComponent<UIButton>().onClick);
+	}
+
 	/// <summary>The player spreads the city menu's character button and taps one of its sub buttons.</summary>
 	static void TapCitySubButton(Driver d, string name)
 	{
 		UICityMenu menu = CityMenu();
-		menu.OnClick_Character();
+		TapCityButton("btn_character");
 		Frames(d, 15);
 		GameObject button = Array.Find(Driver.Field<GameObject[]>(Driver.Field<NSUISpreadTrigger>(menu, "_triggerCharacter"), "_goSubObjects"), g => g.name == name);
 		Assert.True(button.activeSelf, name + " not spread");
