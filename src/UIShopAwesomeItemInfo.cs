@@ -67,7 +67,7 @@ public class UIShopAwesomeItemInfo : UIScrollListBase
 
 	public void OnClick_Item()
 	{
-		// Store (cash) rows are sold by their package popups, not by this tap.
+		// A cash row is bought through the store, which this tap doesn't start.
 		if (_shopItem == null || _isBuyingProcess || _shopItem.Data.Currency == CURRENCY.CASH)
 			return;
 
