@@ -222,15 +222,12 @@ public class GrowthJobTests
 		using (var server = GrowthServer((s, c) => c.Missions.Add(new MissionProgress { MissionId = 3001, Point = 5 })))
 		{
 			Driver d = StartTests.ToCity(server);
-			CityMenu(d);
-			// the finish-type list's entries, as the popup's prefab holds them
-			BasePopup prefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupAchievement");
-			SetField(prefab, "_stringID_FinishType", new[] { 102178, 102178, 102178 });
 			UIPopupAchievement popup = Open<UIPopupAchievement>(d, "OnClick_Menu_Achievement");
 			var shown = Driver.Field<List<AchievementInfo_Client>>(popup, "_showAchievementList");
 			int index = shown.FindIndex(x => x.Data.Index == 3001);
 			Assert.Equal(1, shown[index].Info.mReward);
-			popup.OnClickAchievementContent(index, null);
+			// the row's reward button
+			Array.Find(popup.GetComponentsInChildren<UIScrollAchievementContent>(), r => r.ListItem.Index == index).OnClick_RewardButton();
 
 			Account a = AccountOf(server);
 			Assert.Equal(150, a.Data.Ruby);
@@ -258,6 +255,10 @@ public class GrowthJobTests
 			}
 			Assert.NotNull(popup);
 			Frames(d, 100);   // the popup claims the day by itself after a moment
+			// the first day's cell is drawn and checked
+			var today = Driver.Field<UIEventAttendRewardIconInfo[]>(popup, "_rewardList")[0];
+			Assert.Equal("x" + amount.ToString("#,0"), Driver.Field<UILabel>(today, "_lblName").text);
+			Assert.True(Driver.Field<GameObject>(today, "_goCheck").activeSelf);
 
 			Account a = AccountOf(server);
 			Post gift = Assert.Single(a.Posts);   // the day's reward waits in the post box

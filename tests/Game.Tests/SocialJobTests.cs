@@ -37,11 +37,10 @@ public class SocialJobTests
 		return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
 	}
 
-	/// <summary>Sets a serialized field of a lobby popup's loaded instance, as its prefab would hold it.</summary>
-	static void Prefab<T>(string field, object value) where T : BasePopup
+	/// <summary>The post list's shown row for a list index.</summary>
+	static UIScrollPostContent PostRow(UIPopupPost post, int index)
 	{
-		BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(typeof(T).Name);
-		typeof(T).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, value);
+		return Driver.Field<UIDraggableRecyclePanel>(post, "_dragPostList").GetComponentsInChildren<UIScrollPostContent>().Single(r => r.ListItem.Index == index);
 	}
 
 	static Account Me(GameServerHost server)
@@ -93,15 +92,13 @@ public class SocialJobTests
 				other.SendLetter(me, "Hello", "Welcome to town");
 			}
 
-			// what the popup's prefab holds (this tree has no prefabs): the friend kinds' string ids
-			Prefab<UIPopupPost>("_stringID_FriendType", new[] { 111218, 111219, 111220 });
 			UnityEngine.Object.FindObjectOfType<UICityTopMenu>().SendMessage("OnClickPost");
 			RunUntil(d, () => Popup<UIPopupPost>() != null);
 			UIPopupPost post = Popup<UIPopupPost>();
 
 			// receive: the gift tab opens first; its two posts' reward buttons
-			post.SendMessage("onClickPostReward", 0);
-			post.SendMessage("onClickPostReward", 0);
+			PostRow(post, 0).OnClick_Reward();
+			PostRow(post, 0).OnClick_Reward();
 			lock (server.Sync)
 			{
 				Assert.Equal(ruby + 50, me.Data.Ruby);
@@ -113,7 +110,7 @@ public class SocialJobTests
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
-			post.SendMessage("onClickPostRead", 0);
+			PostRow(post, 0).OnClick_Read();
 			Assert.Equal("Welcome to town", Driver.Field<UILabel>(post, "_lblMessageBoxContent").text);
 			Assert.Equal("Postman", Driver.Field<UILabel>(post, "_lblMessageBoxSender").text);
 			lock (server.Sync)
@@ -121,7 +118,7 @@ public class SocialJobTests
 			post.SendMessage("OnClick_ExitMessageBox");
 
 			// delete: confirmed yes in the message box
-			post.SendMessage("onClickBtnDelete", 0);
+			PostRow(post, 0).OnClick_Delete();
 			Assert.Equal("Delete this letter?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxReceived);
