@@ -11,7 +11,7 @@ using Xunit;
 public class GrowthJobTests
 {
 	const int Spirit = 400000001;
-	const int Special1 = 1010001, Special1Lv2 = 1010002;
+	const int Special1 = 1010001, Special1Lv2 = 1010002, Special2 = 1020001;
 	const int FirstQuest = 1001, EnhanceStone = 1700000001;
 
 	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
@@ -31,11 +31,6 @@ public class GrowthJobTests
 	{
 		lock (server.Sync)
 			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	static UserInfo User { get { return ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo; } }
@@ -87,26 +82,38 @@ public class GrowthJobTests
 		return screen;
 	}
 
-	[Fact]
-	public void Skill_UpgradePaysSpiritAndGoldForTheNextLevel()
+	/// <summary>The skill list's row of a skill, as the popup's list draws it.</summary>
+	static UIGameSkillSimpleInfo SkillRow(UIPopupSkill popup, int skillId)
 	{
-		using (var server = GrowthServer((s, c) => c.Items.Add(new Item { Id = Spirit, Count = 3 })))
+		return Array.Find(popup.GetComponentsInChildren<UIGameSkillSimpleInfo>(), r => r._index == skillId);
+	}
+
+	[Fact]
+	public void Skill_UpgradedTwiceAndASecondSkillPaySpiritAndGoldForTheNextLevel()
+	{
+		using (var server = GrowthServer((s, c) => c.Items.Add(new Item { Id = Spirit, Count = 5 })))
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
-			popup.RefreshSkillList(Special1, true);   // the list entry's tap
-			popup.Onclick_SkillEnhance();
+			foreach (int skill in new[] { Special1, Special1Lv2, Special2 })
+			{
+				SkillRow(popup, skill).Onclick();
+				popup.Onclick_SkillEnhance();
+				Frames(d, 90);   // the upgrade's effect and banner end before the next
+			}
 
 			Account a = AccountOf(server);
 			Character c = a.FindCharacter(101);
-			Assert.Contains(Special1Lv2, c.Skills);
-			Assert.DoesNotContain(Special1, c.Skills);
-			Assert.Equal(Special1Lv2, c.Presets[0].ActiveSkills[0]);
-			Assert.Equal(900, a.Data.GameMoney);
-			Assert.Equal(2, c.Items.Find(i => i.Id == Spirit).Count);
-			Assert.Equal(900, User.Gold);
-			Assert.True(User.IsObtainActiveSkill(Special1Lv2));
-			Assert.Equal(2, User.GetItemMgr().GetItemCount(ITEMTYPE.SPIRIT, Spirit));
+			Assert.Contains(Special1 + 2, c.Skills);
+			Assert.Contains(Special2 + 1, c.Skills);
+			Assert.DoesNotContain(Special1Lv2, c.Skills);
+			Assert.Equal(new[] { Special1 + 2, Special2 + 1 }, c.Presets[0].ActiveSkills);
+			Assert.Equal(600, a.Data.GameMoney);   // 100 + 200 + 100
+			Assert.Equal(1, c.Items.Find(i => i.Id == Spirit).Count);   // 1 + 2 + 1
+			Assert.Equal(600, User.Gold);
+			Assert.True(User.IsObtainActiveSkill(Special1 + 2));
+			Assert.Equal(1, User.GetItemMgr().GetItemCount(ITEMTYPE.SPIRIT, Spirit));
+			Assert.NotNull(SkillRow(popup, Special2 + 1));
 		}
 	}
 
@@ -117,31 +124,21 @@ public class GrowthJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
-			popup.RefreshSkillList(Special1, true);
-			popup.OnClickLift(SKILLTYPE.SPECIAL);
+			SkillRow(popup, Special1).Onclick();
+			SkillRow(popup, Special1).OnClickLift();
 			Preset preset = AccountOf(server).FindCharacter(101).Presets[0];
-			Assert.Equal(new[] { 0, 1020001 }, preset.ActiveSkills);
+			Assert.Equal(new[] { 0, Special2 }, preset.ActiveSkills);
 
-			// the equip panel's two active slots, as its prefab holds them
+			// the equip panel's first active slot takes the selected skill
+			SkillRow(popup, Special1).OnClickEquip();
 			UIEquipSkill panel = Driver.Field<UIEquipSkill>(popup, "_skillEquipPopup");
-			var slots = new UISkillSlot[2];
-			for (int i = 0; i < slots.Length; i++)
-			{
-				slots[i] = new GameObject("slot" + i).AddComponent<UISkillSlot>();
-				SetField(slots[i], "_skillType", SKILLTYPE.SPECIAL);
-				SetField(slots[i], "_slotNum", i);
-				SetField(slots[i], "_arrow", new GameObject("arrow"));
-				SetField(slots[i], "_sprLock", new GameObject("lock"));
-				SetField(slots[i], "_skillIcon", new GameObject("icon").AddComponent<UISprite>());
-			}
-			SetField(panel, "_activeSkillSlot", slots);
-
-			popup.OnClickEquip();
-			slots[0].OnClickSlot(Special1);
+			Assert.True(panel.gameObject.activeSelf);
+			Driver.Field<UISkillSlot[]>(panel, "_activeSkillSlot")[0].OnClickSlot(popup._selectSkillIndex);
 			panel.OnClick_Ok();
 
-			Assert.Equal(new[] { Special1, 1020001 }, preset.ActiveSkills);
-			Assert.Equal(new[] { Special1, 1020001 }, User.UsingPresetInfo.mActiveSkillID);
+			Assert.False(panel.gameObject.activeSelf);
+			Assert.Equal(new[] { Special1, Special2 }, preset.ActiveSkills);
+			Assert.Equal(new[] { Special1, Special2 }, User.UsingPresetInfo.mActiveSkillID);
 		}
 	}
 
