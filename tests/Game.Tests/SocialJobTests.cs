@@ -264,6 +264,15 @@ public class SocialJobTests
 			RunUntil(d, () => text().Contains("Hi there"), 2000);
 			Assert.Contains("[u]Chatter[/u]: Hi there", text());
 			Assert.Contains(lines, l => l.UserName == "Chatter" && l.UserIdx == other.UserIdx);
+
+			// the line's sender card asks them to be friends
+			UIScrollChatLabel row = chat.GetComponentsInChildren<UIScrollChatLabel>().First(r => lines[r.ListItem.Index].UserIdx == other.UserIdx);
+			row.OnClick_Label();
+			Assert.True(Driver.Field<GameObject>(chat, "_goUserInfo").activeSelf);
+			chat.SendMessage("OnClick_RequestFriend");
+			Assert.Equal("Ask Chatter to be friends?", AnswerMessageBox("OnButtonYes"));
+			lock (server.Sync)
+				Assert.Equal(new[] { me.UserIdx }, other.FriendRequests);
 		}
 	}
 
