@@ -1,4 +1,5 @@
-// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress).
+// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress, search quests offered).
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -13,9 +14,17 @@ namespace GameServer
 		public bool Notified { get; set; }
 	}
 
+	/// <summary>A search quest (a SEARCH quest of the Quest table) offered to a character, to be taken before ClosesAt; offered once.</summary>
+	public class SearchQuestOffer
+	{
+		public int QuestId { get; set; }
+		public DateTime ClosesAt { get; set; }
+	}
+
 	public partial class Character
 	{
 		public List<MissionProgress> Missions { get; set; } = new List<MissionProgress>();
+		public List<SearchQuestOffer> SearchQuests { get; set; } = new List<SearchQuestOffer>();
 
 		public MissionProgress FindMission(int missionId)
 		{

@@ -19,6 +19,7 @@ namespace GameServer
 			game.Register(MSG_ID.CS_PRESET_INSTALL_SKILL, PresetInstallSkill);
 			game.Register(MSG_ID.CS_QUEST_ACCEPT, QuestAccept);
 			game.Register(MSG_ID.CS_QUEST_REWARD, QuestReward);
+			game.Register(MSG_ID.CS_QUEST_GET_LIST_SEARCH_MAP, QuestGetListSearchMap);
 			game.Register(MSG_ID.CS_MISSION_GET_LIST, MissionGetList);
 			game.Register(MSG_ID.CS_MISSION_CHECK_COMPLETE, MissionCheckComplete);
 			game.Register(MSG_ID.CS_MISSION_REWARD, MissionReward);
@@ -177,7 +178,51 @@ namespace GameServer
 		// quest status bytes (QUESTSTATUS): accepted, cleared, rewarded
 		const byte QuestIng = (byte)QUESTSTATUS.ING, QuestComplete = (byte)QUESTSTATUS.COMPLETE, QuestRewarded = QuestComplete + 1;
 
-		/// <summary>Takes a quest the character may take: its level reached, its previous quests rewarded. Opens the spots it names.</summary>
+		/// <summary>How long a search quest stays offered.</summary>
+		public const int SearchQuestOpenHours = 24;
+
+		/// <summary>Whether the character may take the quest now: its level reached, its previous quests rewarded, not taken (or repeatable and rewarded).</summary>
+		static bool CanTakeQuest(Character c, QuestData data)
+		{
+			if (c.Level < data.LevelLimit)
+				return false;
+			foreach (QuestData.PREVQUEST prev in data.StructPREVQUEST)
+				if (prev.PrevQuestIndex != 0 && !c.Quests.Exists(x => x.QuestId == prev.PrevQuestIndex && x.Status == QuestRewarded))
+					return false;
+			Quest quest = c.Quests.Find(x => x.QuestId == data.Index);
+			return quest == null || data.Repeatable && quest.Status == QuestRewarded;
+		}
+
+		/// <summary>
+		/// The search quests open to the character: each SEARCH quest of the table it may take is offered
+		/// once, for SearchQuestOpenHours; an offer is open until then or until taken.
+		/// </summary>
+		List<SearchQuestOffer> OpenSearchQuests(Character c)
+		{
+			foreach (QuestData data in Tables.GetQuestData())
+				if (data.QuestType == QUESTTYPE.SEARCH && !c.SearchQuests.Exists(o => o.QuestId == data.Index) && CanTakeQuest(c, data))
+					c.SearchQuests.Add(new SearchQuestOffer { QuestId = data.Index, ClosesAt = DateTime.UtcNow.AddHours(SearchQuestOpenHours) });
+			return c.SearchQuests.FindAll(o => SecondsLeft(o.ClosesAt) > 0 && CanTakeQuest(c, Tables.GetQuestData(o.QuestId)));
+		}
+
+		/// <summary>The open search quests and their time left in milliseconds.</summary>
+		void QuestGetListSearchMap(PacketRequest q, PacketStream w)
+		{
+			Account a;
+			Character c;
+			if (!SessionChar(q, w, ERR_ID.ERR_QUEST_GET_LIST_SEARCH_MAP_NOT_EXIST_USER, ERR_ID.ERR_QUEST_GET_LIST_SEARCH_MAP_NOT_EXIST_CHAR, out a, out c))
+				return;
+			List<SearchQuestOffer> open = OpenSearchQuests(c);
+			w.writeInt(ERR_ID.ERR_OK);
+			w.writeInt(open.Count);
+			foreach (SearchQuestOffer o in open)
+			{
+				w.writeInt(o.QuestId);
+				w.writeInt(SecondsLeft(o.ClosesAt) * 1000);
+			}
+		}
+
+		/// <summary>Takes a quest the character may take: its level reached, its previous quests rewarded, a search quest while offered. Opens the spots it names.</summary>
 		void QuestAccept(PacketRequest q, PacketStream w)
 		{
 			Account a;
@@ -210,9 +255,20 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_QUEST_ACCEPT_ALREADY_ACCEPT_QUEST);
 				return;
 			}
+			SearchQuestOffer offer = null;
+			if (data.QuestType == QUESTTYPE.SEARCH)
+			{
+				offer = OpenSearchQuests(c).Find(o => o.QuestId == questId);
+				if (offer == null)
+				{
+					w.writeInt(ERR_ID.ERR_QUEST_ACCEPT_NOT_EXIST_SEARCHMAP_QUEST);
+					return;
+				}
+			}
 			if (quest == null)
 				c.Quests.Add(quest = new Quest { QuestId = questId });
 			quest.Status = QuestIng;
+			quest.RemainOpenTime = offer != null ? SecondsLeft(offer.ClosesAt) : 0;
 			quest.ClearStages.Clear();
 
 			var opened = new List<int>();

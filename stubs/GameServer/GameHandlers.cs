@@ -331,9 +331,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The city summary, from the account: its post box, searches, chest slots, mines, wandering
-		/// shop, star-point chest and review step. The stand-in has no corps battle, bar, search
-		/// quests, events or world boss, so those are zero and their lists empty; missions and
+		/// The city summary, from the account: its post box, searches, search quests offered, chest
+		/// slots, mines, wandering shop, star-point chest and review step. The stand-in has no corps
+		/// battle, bar, events or world boss, so those are zero and their lists empty; missions and
 		/// achievements the client counts itself; its shop offers come from the shop tables and its
 		/// monthly pass time is the account's (-1: it has none).
 		/// </summary>
@@ -347,7 +347,7 @@ namespace GameServer
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeByte(0);   // corps battle exists
 			w.writeInt(a.Posts.FindAll(p => p.ExpireAt > DateTime.UtcNow && (p.Box == Post.BoxReceived ? p.Read == 0 : p.Box != Post.BoxSent && (p.TakeItem == 0 || p.Read == 0))).Count); // unread posts, as UIPopupPost.getCountBadge counts them
-			w.writeInt(0);    // search quests
+			w.writeInt(OpenSearchQuests(c).Count); // search quests
 			w.writeByte(0);   // user in bar
 			w.writeByte((byte)(WanderHere(a) ? 1 : 0)); // wander shop
 			w.writeInt(a.Data.MonthlyNextRecvTime); // monthly remain time

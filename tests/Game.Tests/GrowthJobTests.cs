@@ -12,7 +12,7 @@ public class GrowthJobTests
 {
 	const int Spirit = 400000001;
 	const int Special1 = 1010001, Special1Lv2 = 1010002, Special2 = 1020001;
-	const int FirstQuest = 1001, EnhanceStone = 1700000001;
+	const int FirstQuest = 1001, SearchQuest = 9001, EnhanceStone = 1700000001;
 
 	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
 	static GameServerHost GrowthServer(Action<AccountSeed, Character> setup)
@@ -143,37 +143,36 @@ public class GrowthJobTests
 	}
 
 	[Fact]
-	public void Quest_AcceptedFromItsMarkerIsListedInProgress()
+	public void Quest_SearchQuestAcceptedFromItsCityMarkerIsListedInProgress()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			CityMenu(d);
-			QuestInfo_Client quest = User.GetQuestListAcceptWithIng().Find(q => q.Info == null && q.Data.Index == FirstQuest);
-			Assert.NotNull(quest);
-			// the city's marker for the quest, as UICity makes it
-			UIQuestIndicator marker = ResourceMgr.Inst.LoadQuestIndicator(UnityEngine.Object.FindObjectOfType<UICity>().transform);
-			marker.InitInCity(User.GetCurrSpot(), quest);
+			// the city's marker of the search quest the server offers
+			UIQuestIndicator marker = Shown<UIQuestIndicator>(d);
+			Assert.NotNull(marker);
 			marker.OnClick();
 			UIPopupQuestAccept accept = Shown<UIPopupQuestAccept>(d);
 			Assert.NotNull(accept);
 			accept.OnClickAccept();
 
-			Quest q1 = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == FirstQuest);
-			Assert.Equal((byte)QUESTSTATUS.ING, q1.Status);
-			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == FirstQuest);
+			Quest taken = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == SearchQuest);
+			Assert.Equal((byte)QUESTSTATUS.ING, taken.Status);
+			Assert.InRange(taken.RemainOpenTime, 1, GameHandlers.SearchQuestOpenHours * 3600);
+			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == SearchQuest);
 		}
 	}
 
 	[Fact]
-	public void Quest_ClearedQuestRewardIsClaimedOnce()
+	public void Quest_ClearedQuestRewardIsClaimedOnceOnTheFieldMap()
 	{
 		using (var server = GrowthServer((s, c) => c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE })))
 		{
 			Driver d = StartTests.ToCity(server);
-			CityMenu(d);
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupQuestClear", FirstQuest);   // as the field map does for a cleared quest
-			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d);
+			CityMenu(d).SendMessage("OnClickAdventure");
+			Shown<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
+			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d, 300);   // the field map shows a cleared quest first
 			Assert.NotNull(clear);
 			clear.OnClick_Comfirm();
 
