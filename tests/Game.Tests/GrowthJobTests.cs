@@ -251,10 +251,11 @@ public class GrowthJobTests
 			}
 			Assert.NotNull(popup);
 			Frames(d, 100);   // the popup claims the day by itself after a moment
-			// the first day's cell is drawn and checked
-			var today = Driver.Field<UIEventAttendRewardIconInfo[]>(popup, "_rewardList")[0];
-			Assert.Equal("x" + amount.ToString("#,0"), Driver.Field<UILabel>(today, "_lblName").text);
-			Assert.True(Driver.Field<GameObject>(today, "_goCheck").activeSelf);
+			// the week's cells are drawn, the first day's checked
+			var days = Driver.Field<UIEventAttendRewardIconInfo[]>(popup, "_rewardList");
+			Assert.Equal("x" + amount.ToString("#,0"), Driver.Field<UILabel>(days[0], "_lblName").text);
+			Assert.True(Driver.Field<GameObject>(days[0], "_goCheck").activeSelf);
+			Assert.Equal("x100", Driver.Field<UILabel>(days[6], "_lblName").text);
 
 			Account a = AccountOf(server);
 			Post gift = Assert.Single(a.Posts);   // the day's reward waits in the post box
