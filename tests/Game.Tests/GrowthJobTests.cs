@@ -200,8 +200,11 @@ public class GrowthJobTests
 			Driver d = StartTests.ToCity(server);
 			UIPopupMission popup = Open<UIPopupMission>(d, "OnClick_Menu_Mission");
 			popup.OnClick_TabDaily();
-			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY)[0];
+			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY).Find(m => m.Data.Index == 2001);
 			Assert.Equal(1, daily.Info.mReward);
+			// the mission's row, then the reward button
+			int index = User.GetListMissionDetail(MISSIONTYPE.DAILY).IndexOf(daily);
+			Array.Find(popup.GetComponentsInChildren<UIScrollMissionCategory>(), r => r.ListItem.Index == index).OnClick();
 			popup.OnClick_TakeReward();
 
 			Account a = AccountOf(server);
