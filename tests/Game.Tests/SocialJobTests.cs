@@ -37,10 +37,10 @@ public class SocialJobTests
 		return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
 	}
 
-	/// <summary>The post list's shown row for a list index.</summary>
-	static UIScrollPostContent PostRow(UIPopupPost post, int index)
+	/// <summary>A list's shown row for a list index.</summary>
+	static T Row<T>(MonoBehaviour popup, int index) where T : UIScrollListBase
 	{
-		return Driver.Field<UIDraggableRecyclePanel>(post, "_dragPostList").GetComponentsInChildren<UIScrollPostContent>().Single(r => r.ListItem.Index == index);
+		return popup.GetComponentsInChildren<T>().Single(r => r.ListItem.Index == index);
 	}
 
 	static Account Me(GameServerHost server)
@@ -97,8 +97,8 @@ public class SocialJobTests
 			UIPopupPost post = Popup<UIPopupPost>();
 
 			// receive: the gift tab opens first; its two posts' reward buttons
-			PostRow(post, 0).OnClick_Reward();
-			PostRow(post, 0).OnClick_Reward();
+			Row<UIScrollPostContent>(post, 0).OnClick_Reward();
+			Row<UIScrollPostContent>(post, 0).OnClick_Reward();
 			lock (server.Sync)
 			{
 				Assert.Equal(ruby + 50, me.Data.Ruby);
@@ -110,7 +110,7 @@ public class SocialJobTests
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
-			PostRow(post, 0).OnClick_Read();
+			Row<UIScrollPostContent>(post, 0).OnClick_Read();
 			Assert.Equal("Welcome to town", Driver.Field<UILabel>(post, "_lblMessageBoxContent").text);
 			Assert.Equal("Postman", Driver.Field<UILabel>(post, "_lblMessageBoxSender").text);
 			lock (server.Sync)
@@ -118,7 +118,7 @@ public class SocialJobTests
 			post.SendMessage("OnClick_ExitMessageBox");
 
 			// delete: confirmed yes in the message box
-			PostRow(post, 0).OnClick_Delete();
+			Row<UIScrollPostContent>(post, 0).OnClick_Delete();
 			Assert.Equal("Delete this letter?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxReceived);
@@ -168,9 +168,9 @@ public class SocialJobTests
 			friends.SendMessage("OnClick_AddFriend");
 			var requests = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listReqFriends");
 			Assert.Equal(new[] { "Asker", "Pest" }, requests.Select(r => r.Info.mNickname).OrderBy(n => n));
-			friends.AcceptReqFriend(requests.FindIndex(r => r.Info.mNickname == "Asker"));
+			Row<UIScrollFriendRequest>(friends, requests.FindIndex(r => r.Info.mNickname == "Asker")).OnClick_Add();
 			Assert.Equal("Accept Asker as a friend?", AnswerMessageBox("OnButtonYes"));
-			friends.DenyReqFriend(requests.FindIndex(r => r.Info.mNickname == "Pest"));
+			Row<UIScrollFriendRequest>(friends, requests.FindIndex(r => r.Info.mNickname == "Pest")).OnClick_Delete();
 			Assert.Equal("Turn down Pest?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 			{
@@ -185,7 +185,7 @@ public class SocialJobTests
 			friends.SendMessage("OnSubmitSearchKey");
 			var promote = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listPromoteFriends");
 			Assert.Equal("Wanderer", promote.Single().Info.mNickname);
-			friends.AddPromoteFriend(0);
+			Row<UIScrollFriendPromote>(friends, 0).OnClick_Add();
 			Assert.Equal("Ask Wanderer to be friends?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.Equal(new[] { me.UserIdx }, wanderer.FriendRequests);
@@ -195,7 +195,7 @@ public class SocialJobTests
 			var list = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listGameFriends");
 			Assert.Equal("Asker", list.Single().Info.mNickname);
 			int points = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint;
-			friends.SendGiftTo(0);
+			Row<UIScrollFriendGame>(friends, 0).OnClick_SendGift();
 			Assert.False(list[0].IsSendGift);
 			lock (server.Sync)
 			{
@@ -206,7 +206,7 @@ public class SocialJobTests
 			}
 			Assert.Equal(points + GameHandlers.FriendGiftSenderPoints, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint);
 
-			friends.SendMessage("onDeleteFriend", 0);
+			Row<UIScrollFriendGame>(friends, 0).OnClick_DeleteFriend();
 			Assert.Equal("Remove Asker from your friends?", AnswerMessageBox("OnButtonYes"));
 			Assert.Empty(list);
 			lock (server.Sync)
@@ -297,7 +297,7 @@ public class SocialJobTests
 			Popup<UICityMenu>().SendMessage("OnClick_Menu_Friend");
 			RunUntil(d, () => Popup<UIPopupFriends>() != null);
 			// the avatar of the friend's row
-			Popup<UIPopupFriends>().ShowDetailInfo(0);
+			Row<UIScrollFriendGame>(Popup<UIPopupFriends>(), 0).OnClick_DetailInfo();
 			RunUntil(d, () => Popup<UIPopupUserDetailInfo>() != null);
 
 			UIPopupUserDetailInfo info = Popup<UIPopupUserDetailInfo>();
