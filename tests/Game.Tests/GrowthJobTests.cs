@@ -165,11 +165,20 @@ public class GrowthJobTests
 	}
 
 	[Fact]
-	public void Quest_ClearedQuestRewardIsClaimedOnceOnTheFieldMap()
+	public void Quest_InProgressIsListedAndAClearedOnesRewardIsClaimedOnceOnTheFieldMap()
 	{
-		using (var server = GrowthServer((s, c) => c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE })))
+		using (var server = GrowthServer((s, c) =>
+		{
+			c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE });
+			c.Quests.Add(new Quest { QuestId = SearchQuest, Status = (byte)QUESTSTATUS.ING, RemainOpenTime = 3600 });
+		}))
 		{
 			Driver d = StartTests.ToCity(server);
+			// the quest list draws the quest in progress
+			UIPopupQuestList list = Open<UIPopupQuestList>(d, "OnClick_Menu_Quest");
+			Assert.Contains(list.GetComponentsInChildren<UIScrollQuestTitle>(), r => Driver.Field<QuestInfo_Client>(r, "_questinfoclient").Data.Index == SearchQuest);
+			list.SendMessage("OnClick_Exit");
+
 			CityMenu(d).SendMessage("OnClickAdventure");
 			Shown<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
 			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d, 300);   // the field map shows a cleared quest first
