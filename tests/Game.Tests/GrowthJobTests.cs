@@ -11,8 +11,8 @@ using Xunit;
 public class GrowthJobTests
 {
 	const int Spirit = 400000001;
-	const int Special1 = 1010001, Special1Lv2 = 1010002;
-	const int FirstQuest = 1001, EnhanceStone = 1700000001;
+	const int Special1 = 1010001, Special1Lv2 = 1010002, Special2 = 1020001;
+	const int FirstQuest = 1001, SearchQuest = 9001, EnhanceStone = 1700000001;
 
 	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
 	static GameServerHost GrowthServer(Action<AccountSeed, Character> setup)
@@ -31,11 +31,6 @@ public class GrowthJobTests
 	{
 		lock (server.Sync)
 			return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	static UserInfo User { get { return ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo; } }
@@ -87,26 +82,38 @@ public class GrowthJobTests
 		return screen;
 	}
 
-	[Fact]
-	public void Skill_UpgradePaysSpiritAndGoldForTheNextLevel()
+	/// <summary>The skill list's row of a skill, as the popup's list draws it.</summary>
+	static UIGameSkillSimpleInfo SkillRow(UIPopupSkill popup, int skillId)
 	{
-		using (var server = GrowthServer((s, c) => c.Items.Add(new Item { Id = Spirit, Count = 3 })))
+		return Array.Find(popup.GetComponentsInChildren<UIGameSkillSimpleInfo>(), r => r._index == skillId);
+	}
+
+	[Fact]
+	public void Skill_UpgradedTwiceAndASecondSkillPaySpiritAndGoldForTheNextLevel()
+	{
+		using (var server = GrowthServer((s, c) => c.Items.Add(new Item { Id = Spirit, Count = 5 })))
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
-			popup.RefreshSkillList(Special1, true);   // the list entry's tap
-			popup.Onclick_SkillEnhance();
+			foreach (int skill in new[] { Special1, Special1Lv2, Special2 })
+			{
+				SkillRow(popup, skill).Onclick();
+				popup.Onclick_SkillEnhance();
+				Frames(d, 90);   // the upgrade's effect and banner end before the next
+			}
 
 			Account a = AccountOf(server);
 			Character c = a.FindCharacter(101);
-			Assert.Contains(Special1Lv2, c.Skills);
-			Assert.DoesNotContain(Special1, c.Skills);
-			Assert.Equal(Special1Lv2, c.Presets[0].ActiveSkills[0]);
-			Assert.Equal(900, a.Data.GameMoney);
-			Assert.Equal(2, c.Items.Find(i => i.Id == Spirit).Count);
-			Assert.Equal(900, User.Gold);
-			Assert.True(User.IsObtainActiveSkill(Special1Lv2));
-			Assert.Equal(2, User.GetItemMgr().GetItemCount(ITEMTYPE.SPIRIT, Spirit));
+			Assert.Contains(Special1 + 2, c.Skills);
+			Assert.Contains(Special2 + 1, c.Skills);
+			Assert.DoesNotContain(Special1Lv2, c.Skills);
+			Assert.Equal(new[] { Special1 + 2, Special2 + 1 }, c.Presets[0].ActiveSkills);
+			Assert.Equal(600, a.Data.GameMoney);   // 100 + 200 + 100
+			Assert.Equal(1, c.Items.Find(i => i.Id == Spirit).Count);   // 1 + 2 + 1
+			Assert.Equal(600, User.Gold);
+			Assert.True(User.IsObtainActiveSkill(Special1 + 2));
+			Assert.Equal(1, User.GetItemMgr().GetItemCount(ITEMTYPE.SPIRIT, Spirit));
+			Assert.NotNull(SkillRow(popup, Special2 + 1));
 		}
 	}
 
@@ -117,66 +124,64 @@ public class GrowthJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupSkill popup = Open<UIPopupSkill>(d, "OnClick_Sub_Skill");
-			popup.RefreshSkillList(Special1, true);
-			popup.OnClickLift(SKILLTYPE.SPECIAL);
+			SkillRow(popup, Special1).Onclick();
+			SkillRow(popup, Special1).OnClickLift();
 			Preset preset = AccountOf(server).FindCharacter(101).Presets[0];
-			Assert.Equal(new[] { 0, 1020001 }, preset.ActiveSkills);
+			Assert.Equal(new[] { 0, Special2 }, preset.ActiveSkills);
 
-			// the equip panel's two active slots, as its prefab holds them
+			// the equip panel's first active slot takes the selected skill
+			SkillRow(popup, Special1).OnClickEquip();
 			UIEquipSkill panel = Driver.Field<UIEquipSkill>(popup, "_skillEquipPopup");
-			var slots = new UISkillSlot[2];
-			for (int i = 0; i < slots.Length; i++)
-			{
-				slots[i] = new GameObject("slot" + i).AddComponent<UISkillSlot>();
-				SetField(slots[i], "_skillType", SKILLTYPE.SPECIAL);
-				SetField(slots[i], "_slotNum", i);
-				SetField(slots[i], "_arrow", new GameObject("arrow"));
-				SetField(slots[i], "_sprLock", new GameObject("lock"));
-				SetField(slots[i], "_skillIcon", new GameObject("icon").AddComponent<UISprite>());
-			}
-			SetField(panel, "_activeSkillSlot", slots);
-
-			popup.OnClickEquip();
-			slots[0].OnClickSlot(Special1);
+			Assert.True(panel.gameObject.activeSelf);
+			Driver.Field<UISkillSlot[]>(panel, "_activeSkillSlot")[0].OnClickSlot(popup._selectSkillIndex);
 			panel.OnClick_Ok();
 
-			Assert.Equal(new[] { Special1, 1020001 }, preset.ActiveSkills);
-			Assert.Equal(new[] { Special1, 1020001 }, User.UsingPresetInfo.mActiveSkillID);
+			Assert.False(panel.gameObject.activeSelf);
+			Assert.Equal(new[] { Special1, Special2 }, preset.ActiveSkills);
+			Assert.Equal(new[] { Special1, Special2 }, User.UsingPresetInfo.mActiveSkillID);
 		}
 	}
 
 	[Fact]
-	public void Quest_AcceptedFromItsMarkerIsListedInProgress()
+	public void Quest_SearchQuestAcceptedFromItsCityMarkerIsListedInProgress()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			CityMenu(d);
-			QuestInfo_Client quest = User.GetQuestListAcceptWithIng().Find(q => q.Info == null && q.Data.Index == FirstQuest);
-			Assert.NotNull(quest);
-			// the city's marker for the quest, as UICity makes it
-			UIQuestIndicator marker = ResourceMgr.Inst.LoadQuestIndicator(UnityEngine.Object.FindObjectOfType<UICity>().transform);
-			marker.InitInCity(User.GetCurrSpot(), quest);
+			// the city's marker of the search quest the server offers
+			UIQuestIndicator marker = Shown<UIQuestIndicator>(d);
+			Assert.NotNull(marker);
 			marker.OnClick();
 			UIPopupQuestAccept accept = Shown<UIPopupQuestAccept>(d);
 			Assert.NotNull(accept);
 			accept.OnClickAccept();
 
-			Quest q1 = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == FirstQuest);
-			Assert.Equal((byte)QUESTSTATUS.ING, q1.Status);
-			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == FirstQuest);
+			Quest taken = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == SearchQuest);
+			Assert.Equal((byte)QUESTSTATUS.ING, taken.Status);
+			Assert.InRange(taken.RemainOpenTime, 1, GameHandlers.SearchQuestOpenHours * 3600);
+			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == SearchQuest);
 		}
 	}
 
 	[Fact]
-	public void Quest_ClearedQuestRewardIsClaimedOnce()
+	public void Quest_InProgressIsListedAndAClearedOnesRewardIsClaimedOnceOnTheFieldMap()
 	{
-		using (var server = GrowthServer((s, c) => c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE })))
+		using (var server = GrowthServer((s, c) =>
+		{
+			c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE });
+			c.Quests.Add(new Quest { QuestId = SearchQuest, Status = (byte)QUESTSTATUS.ING, RemainOpenTime = 3600 });
+		}))
 		{
 			Driver d = StartTests.ToCity(server);
-			CityMenu(d);
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupQuestClear", FirstQuest);   // as the field map does for a cleared quest
-			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d);
+			// the quest list draws the quest in progress
+			UIPopupQuestList list = Open<UIPopupQuestList>(d, "OnClick_Menu_Quest");
+			Assert.Contains(list.GetComponentsInChildren<UIScrollQuestTitle>(), r => Driver.Field<QuestInfo_Client>(r, "_questinfoclient").Data.Index == SearchQuest);
+			list.SendMessage("OnClick_Exit");
+
+			CityMenu(d).SendMessage("OnClickAdventure");
+			Shown<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
+			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d, 300);   // the field map shows a cleared quest first
 			Assert.NotNull(clear);
 			clear.OnClick_Comfirm();
 
@@ -204,8 +209,11 @@ public class GrowthJobTests
 			Driver d = StartTests.ToCity(server);
 			UIPopupMission popup = Open<UIPopupMission>(d, "OnClick_Menu_Mission");
 			popup.OnClick_TabDaily();
-			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY)[0];
+			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY).Find(m => m.Data.Index == 2001);
 			Assert.Equal(1, daily.Info.mReward);
+			// the mission's row, then the reward button
+			int index = User.GetListMissionDetail(MISSIONTYPE.DAILY).IndexOf(daily);
+			Array.Find(popup.GetComponentsInChildren<UIScrollMissionCategory>(), r => r.ListItem.Index == index).OnClick();
 			popup.OnClick_TakeReward();
 
 			Account a = AccountOf(server);
@@ -222,15 +230,12 @@ public class GrowthJobTests
 		using (var server = GrowthServer((s, c) => c.Missions.Add(new MissionProgress { MissionId = 3001, Point = 5 })))
 		{
 			Driver d = StartTests.ToCity(server);
-			CityMenu(d);
-			// the finish-type list's entries, as the popup's prefab holds them
-			BasePopup prefab = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup("UIPopupAchievement");
-			SetField(prefab, "_stringID_FinishType", new[] { 102178, 102178, 102178 });
 			UIPopupAchievement popup = Open<UIPopupAchievement>(d, "OnClick_Menu_Achievement");
 			var shown = Driver.Field<List<AchievementInfo_Client>>(popup, "_showAchievementList");
 			int index = shown.FindIndex(x => x.Data.Index == 3001);
 			Assert.Equal(1, shown[index].Info.mReward);
-			popup.OnClickAchievementContent(index, null);
+			// the row's reward button
+			Array.Find(popup.GetComponentsInChildren<UIScrollAchievementContent>(), r => r.ListItem.Index == index).OnClick_RewardButton();
 
 			Account a = AccountOf(server);
 			Assert.Equal(150, a.Data.Ruby);
@@ -258,6 +263,11 @@ public class GrowthJobTests
 			}
 			Assert.NotNull(popup);
 			Frames(d, 100);   // the popup claims the day by itself after a moment
+			// the week's cells are drawn, the first day's checked
+			var days = Driver.Field<UIEventAttendRewardIconInfo[]>(popup, "_rewardList");
+			Assert.Equal("x" + amount.ToString("#,0"), Driver.Field<UILabel>(days[0], "_lblName").text);
+			Assert.True(Driver.Field<GameObject>(days[0], "_goCheck").activeSelf);
+			Assert.Equal("x100", Driver.Field<UILabel>(days[6], "_lblName").text);
 
 			Account a = AccountOf(server);
 			Post gift = Assert.Single(a.Posts);   // the day's reward waits in the post box

@@ -37,11 +37,10 @@ public class SocialJobTests
 		return popup != null && popup.gameObject.activeInHierarchy ? popup : null;
 	}
 
-	/// <summary>Sets a serialized field of a lobby popup's loaded instance, as its prefab would hold it.</summary>
-	static void Prefab<T>(string field, object value) where T : BasePopup
+	/// <summary>A list's shown row for a list index.</summary>
+	static T Row<T>(MonoBehaviour popup, int index) where T : UIScrollListBase
 	{
-		BasePopup popup = MonoBehaviourSingleton<LobbyMgr>.Inst.GetUIPopupBy(typeof(T).Name);
-		typeof(T).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(popup, value);
+		return popup.GetComponentsInChildren<T>().Single(r => r.ListItem.Index == index);
 	}
 
 	static Account Me(GameServerHost server)
@@ -93,15 +92,13 @@ public class SocialJobTests
 				other.SendLetter(me, "Hello", "Welcome to town");
 			}
 
-			// what the popup's prefab holds (this tree has no prefabs): the friend kinds' string ids
-			Prefab<UIPopupPost>("_stringID_FriendType", new[] { 111218, 111219, 111220 });
 			UnityEngine.Object.FindObjectOfType<UICityTopMenu>().SendMessage("OnClickPost");
 			RunUntil(d, () => Popup<UIPopupPost>() != null);
 			UIPopupPost post = Popup<UIPopupPost>();
 
 			// receive: the gift tab opens first; its two posts' reward buttons
-			post.SendMessage("onClickPostReward", 0);
-			post.SendMessage("onClickPostReward", 0);
+			Row<UIScrollPostContent>(post, 0).OnClick_Reward();
+			Row<UIScrollPostContent>(post, 0).OnClick_Reward();
 			lock (server.Sync)
 			{
 				Assert.Equal(ruby + 50, me.Data.Ruby);
@@ -113,7 +110,7 @@ public class SocialJobTests
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
-			post.SendMessage("onClickPostRead", 0);
+			Row<UIScrollPostContent>(post, 0).OnClick_Read();
 			Assert.Equal("Welcome to town", Driver.Field<UILabel>(post, "_lblMessageBoxContent").text);
 			Assert.Equal("Postman", Driver.Field<UILabel>(post, "_lblMessageBoxSender").text);
 			lock (server.Sync)
@@ -121,7 +118,7 @@ public class SocialJobTests
 			post.SendMessage("OnClick_ExitMessageBox");
 
 			// delete: confirmed yes in the message box
-			post.SendMessage("onClickBtnDelete", 0);
+			Row<UIScrollPostContent>(post, 0).OnClick_Delete();
 			Assert.Equal("Delete this letter?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxReceived);
@@ -171,9 +168,9 @@ public class SocialJobTests
 			friends.SendMessage("OnClick_AddFriend");
 			var requests = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listReqFriends");
 			Assert.Equal(new[] { "Asker", "Pest" }, requests.Select(r => r.Info.mNickname).OrderBy(n => n));
-			friends.AcceptReqFriend(requests.FindIndex(r => r.Info.mNickname == "Asker"));
+			Row<UIScrollFriendRequest>(friends, requests.FindIndex(r => r.Info.mNickname == "Asker")).OnClick_Add();
 			Assert.Equal("Accept Asker as a friend?", AnswerMessageBox("OnButtonYes"));
-			friends.DenyReqFriend(requests.FindIndex(r => r.Info.mNickname == "Pest"));
+			Row<UIScrollFriendRequest>(friends, requests.FindIndex(r => r.Info.mNickname == "Pest")).OnClick_Delete();
 			Assert.Equal("Turn down Pest?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 			{
@@ -188,7 +185,7 @@ public class SocialJobTests
 			friends.SendMessage("OnSubmitSearchKey");
 			var promote = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listPromoteFriends");
 			Assert.Equal("Wanderer", promote.Single().Info.mNickname);
-			friends.AddPromoteFriend(0);
+			Row<UIScrollFriendPromote>(friends, 0).OnClick_Add();
 			Assert.Equal("Ask Wanderer to be friends?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.Equal(new[] { me.UserIdx }, wanderer.FriendRequests);
@@ -198,7 +195,7 @@ public class SocialJobTests
 			var list = Driver.Field<System.Collections.Generic.List<FriendDetailInfo>>(friends, "_listGameFriends");
 			Assert.Equal("Asker", list.Single().Info.mNickname);
 			int points = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint;
-			friends.SendGiftTo(0);
+			Row<UIScrollFriendGame>(friends, 0).OnClick_SendGift();
 			Assert.False(list[0].IsSendGift);
 			lock (server.Sync)
 			{
@@ -209,7 +206,7 @@ public class SocialJobTests
 			}
 			Assert.Equal(points + GameHandlers.FriendGiftSenderPoints, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.FriendPoint);
 
-			friends.SendMessage("onDeleteFriend", 0);
+			Row<UIScrollFriendGame>(friends, 0).OnClick_DeleteFriend();
 			Assert.Equal("Remove Asker from your friends?", AnswerMessageBox("OnButtonYes"));
 			Assert.Empty(list);
 			lock (server.Sync)
@@ -267,6 +264,15 @@ public class SocialJobTests
 			RunUntil(d, () => text().Contains("Hi there"), 2000);
 			Assert.Contains("[u]Chatter[/u]: Hi there", text());
 			Assert.Contains(lines, l => l.UserName == "Chatter" && l.UserIdx == other.UserIdx);
+
+			// the line's sender card asks them to be friends
+			UIScrollChatLabel row = chat.GetComponentsInChildren<UIScrollChatLabel>().First(r => lines[r.ListItem.Index].UserIdx == other.UserIdx);
+			row.OnClick_Label();
+			Assert.True(Driver.Field<GameObject>(chat, "_goUserInfo").activeSelf);
+			chat.SendMessage("OnClick_RequestFriend");
+			Assert.Equal("Ask Chatter to be friends?", AnswerMessageBox("OnButtonYes"));
+			lock (server.Sync)
+				Assert.Equal(new[] { me.UserIdx }, other.FriendRequests);
 		}
 	}
 
@@ -291,7 +297,7 @@ public class SocialJobTests
 			Popup<UICityMenu>().SendMessage("OnClick_Menu_Friend");
 			RunUntil(d, () => Popup<UIPopupFriends>() != null);
 			// the avatar of the friend's row
-			Popup<UIPopupFriends>().ShowDetailInfo(0);
+			Row<UIScrollFriendGame>(Popup<UIPopupFriends>(), 0).OnClick_DetailInfo();
 			RunUntil(d, () => Popup<UIPopupUserDetailInfo>() != null);
 
 			UIPopupUserDetailInfo info = Popup<UIPopupUserDetailInfo>();
