@@ -270,7 +270,7 @@ public class SocialJobTests
 			row.OnClick_Label();
 			Assert.True(Driver.Field<GameObject>(chat, "_goUserInfo").activeSelf);
 			chat.SendMessage("OnClick_RequestFriend");
-			Assert.Equal("Ask Chatter to be friends?", AnswerMessageBox("OnButtonYes"));
+			Assert.Equal("Send Chatter a friend request?", AnswerMessageBox("OnButtonYes"));
 			lock (server.Sync)
 				Assert.Equal(new[] { me.UserIdx }, other.FriendRequests);
 		}
