@@ -1,17 +1,15 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using Play;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4, 5, 6 (stage play and its rewards, field map). The field map's spot buttons, the star
-/// slots of the start and result screens and a stage's rooms are art this tree doesn't have: the
-/// tests place the spot buttons and star slots in the blank prefabs as the prefabs would hold them.
-/// A stage's rooms can't be placed, so no fight runs: the stage is left where the game ends it,
-/// at the result screen InGameUIHandler makes when a stage is cleared.
+/// Jobs 3-6 and 39 (city, field map, stage play and its rewards, tutorial), from the start with
+/// nothing set: the screens' parts come from their prefab files. A stage's rooms are level art
+/// this tree doesn't have, so no fight runs: the stage is left where the game ends it, at the
+/// result screen InGameUIHandler makes when a stage is cleared.
 /// </summary>
 [Collection("Game")]
 public class StageJobTests
@@ -31,46 +29,6 @@ public class StageJobTests
 	static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
-	}
-
-	static int s_part;
-
-	/// <summary>Gives an array field of a prefab's component n slots, each part a blank placeholder of its type.</summary>
-	static void Slots(object target, string field, int n)
-	{
-		FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		Type et = f.FieldType.GetElementType();
-		Array a = Array.CreateInstance(et, n);
-		for (int i = 0; i < n; i++)
-			a.SetValue(Part(et, field), i);
-		f.SetValue(target, a);
-	}
-
-	static object Part(Type t, string name)
-	{
-		if (typeof(UnityEngine.Object).IsAssignableFrom(t))
-			return Resources.Load("art/" + name + "_" + (s_part++), t);
-		object v = Activator.CreateInstance(t);
-		foreach (FieldInfo pf in t.GetFields())
-			if (typeof(UnityEngine.Object).IsAssignableFrom(pf.FieldType))
-				pf.SetValue(v, Part(pf.FieldType, name + pf.Name));
-		return v;
-	}
-
-	/// <summary>The art the jobs' screens index into: spot buttons 1-1 and 1-2 on the first map, three star slots on the start and result screens, the level-up tooltip's three stat rows.</summary>
-	static void PlaceArt()
-	{
-		UISpotMgr spotMgr = Driver.Field<UISpotMgr>(Resources.Load<GameObject>("UI/Lobby/Popup/UImapEASTERNLERAD").GetComponent<UIMap>(), "_spotMgr");
-		foreach (int id in new[] { Spot1_1, Spot1_2 })
-		{
-			UISpot spot = Resources.Load<UISpot>("art/UISpot_" + id);
-			spot.transform.SetParent(spotMgr.transform, false);
-			spot.SpotID = id;
-			spotMgr.SpotList.Add(spot);
-		}
-		Slots(Driver.Field<UIStarGroup>(Resources.Load<GameObject>("UI/Lobby/Popup/UIPopupStartStage").GetComponent<UIPopupStartStage>(), "_clearLevel"), "_Stars", 3);
-		Slots(Driver.Field<UIStarGroup>(Resources.Load<UIResultNormalStage>("UI/Ingame/Result/UIResultNormalStage"), "_starGroup"), "_Stars", 3);
-		Slots(Resources.Load<GameObject>("UI/tooltip/UITooltipLevelUp").GetComponent<UITooltipLevelUp>(), "_levelUpStates", 3);
 	}
 
 	/// <summary>City → adventure → field map, as the player taps it.</summary>
@@ -120,7 +78,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			InGameUIHandler stage = StartStage1_1(d);
 			Assert.NotNull(stage);
 			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
@@ -177,7 +134,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
 			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
 			ClearStage(d, StartStage1_1(d)).SendMessage("OnClick_ToFieldmap");
@@ -217,7 +173,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			InGameUIHandler stage = StartStage1_1(d);
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ListDropItemInfo[0].mDropItemCount = 99;
 			stage.SendMessage("showResultSuccess");
@@ -239,7 +194,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
 			int free = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.RemainGambleCount;
 			Assert.Equal((int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.GAMBLEHAMMER_DAILYLIMIT), free);
@@ -265,7 +219,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
 			result.SendMessage("OnClick_ToFieldmap");
 			UIFieldMapMenu map = null;
@@ -297,7 +250,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			// the review prompt the result screen asks for after clearing spot 1-10
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp = true;
 			UIFieldMapMenu map = ToFieldMap(d);
