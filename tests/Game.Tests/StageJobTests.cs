@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GameServer;
 using Play;
@@ -14,7 +15,7 @@ using Xunit;
 [Collection("Game")]
 public class StageJobTests
 {
-	const int Spot1_1 = 1301010000, Spot1_2 = 1301020000, Stage1_1 = 10101;
+	const int Spot1_1 = 1301010000, Spot1_2 = 1301020000, Spot1_10 = 1301100000, Spot2_1 = 1302010000, Stage1_1 = 10101;
 
 	static void Frames(Driver d, int n, Func<bool> until, bool answer = true)
 	{
@@ -65,6 +66,20 @@ public class StageJobTests
 		Frames(d, 300, () => Find<UIResultNormalStage>() != null && Driver.Field<bool>(Find<UIResultNormalStage>(), "_isLevelUp") == false
 			&& Find<UIResultNormalStage>().ListAddItem != null);
 		return Find<UIResultNormalStage>();
+	}
+
+	/// <summary>The city server's seed (StartTests.CityServer) with one more spot open for each character.</summary>
+	static GameServerHost ServerWithSpot(int spot)
+	{
+		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		foreach (Character c in seed.Characters)
+			c.Spots.Add(new Spot { SpotId = spot });
+		string file = Path.Combine(StartTests.NewFolder(), "account.json");
+		File.WriteAllText(file, seed.ToJson());
+		var server = new GameServerHost(accountFile: file) { Logger = null };
+		server.Start();
+		return server;
 	}
 
 	static Account AccountOf(GameServerHost server)
@@ -224,6 +239,8 @@ public class StageJobTests
 			UIFieldMapMenu map = null;
 			Frames(d, 300, () => (map = Find<UIFieldMapMenu>()) != null && Find<UISpot>() != null);
 			UIStarPointReward chest = Driver.Field<UIStarPointReward>(map, "_uiStarPointReward");
+			Assert.Equal("Star rewards", Driver.Field<UILabel>(chest, "_mainLabel").text);
+			Assert.Equal("3/3", Driver.Field<UILabel>(chest, "_rewardLabel").text);
 
 			chest.SendMessage("OnClickGetReward");
 			lock (server.Sync)
@@ -241,30 +258,68 @@ public class StageJobTests
 				Assert.Equal(3, c.RewardClearStar);
 				Assert.DoesNotContain(c.Items, i => i.Id == 700000002);
 			}
+			// the reward list shows both chests, the claimed one locked
+			chest.SendMessage("OnClickRewardList");
+			Frames(d, 30, () => Find<UIPopupStarPointReward>() != null);
+			UIScrollStarPointReward[] rows = UnityEngine.Object.FindObjectsOfType<UIScrollStarPointReward>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+			Assert.Equal(2, rows.Length);
+			Assert.Single(rows, r => Driver.Field<GameObject>(r, "_lock").activeSelf);
 		}
 	}
 
+	/// <summary>
+	/// Job 3: spot 1-10's first clear flags the review prompt, which the field map answers by setting
+	/// the star watch on the server, and opens spot 2-1, the first of a map in another city's theme:
+	/// the world map's area takes the player there, and leaving the adventure loads that city's lobby.
+	/// </summary>
 	[Fact]
-	public void FieldMap_ShowsTheOpenSpotsAndAReviewPromptSetsTheStarWatch()
+	public void FieldMap_Spot1_10SetsTheStarWatchAndASpotOfAnotherCityLoadsItsLobby()
 	{
-		using (var server = StartTests.CityServer())
+		using (var server = ServerWithSpot(Spot1_10))
 		{
 			Driver d = StartTests.ToCity(server);
-			// the review prompt the result screen asks for after clearing spot 1-10
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp = true;
 			UIFieldMapMenu map = ToFieldMap(d);
-			Assert.NotNull(map);
-			Frames(d, 60, () => ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp == false);
-
 			Assert.False(SpotButton(Spot1_1).IsLock);
 			Assert.True(SpotButton(Spot1_2).IsLock);
-			lock (server.Sync)
-				Assert.Equal(1, AccountOf(server).Data.AndroidStarWatch);
-
 			// a locked spot opens no start popup
 			SpotButton(Spot1_2).SendMessage("OnClick");
 			Frames(d, 30, () => false);
 			Assert.Null(Find<UIPopupStartStage>());
+
+			SpotButton(Spot1_10).SendMessage("OnClick");
+			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+			Find<UIPopupStartStage>().SendMessage("OnGameStart");
+			Frames(d, 300, () => Find<InGameUIHandler>() != null && Time.timeSinceLevelLoad > 1f);
+			ClearStage(d, Find<InGameUIHandler>()).SendMessage("OnClick_ToFieldmap");
+			Frames(d, 300, () => (map = Find<UIFieldMapMenu>()) != null && Find<UISpot>() != null
+				&& ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp == false);
+			lock (server.Sync)
+			{
+				Assert.Equal(1, AccountOf(server).Data.AndroidStarWatch);
+				Assert.Contains(AccountOf(server).FindCharacter(AccountOf(server).ActivePCID).Spots, s => s.SpotId == Spot2_1);
+			}
+
+			map.SendMessage("OnClickWorldMap");
+			Frames(d, 30, () => Find<UIPopupWorldMap>() != null);
+			Driver.Field<System.Collections.Generic.List<UIAreaButton>>(Find<UIPopupWorldMap>(), "_areaList")[0].SendMessage("OnClickButton");
+			Frames(d, 5, () => false);
+			Assert.Equal(THEME.NORTHERNSCUTUM, Driver.Field<UIMap>(map, "_currentUIMap").Theme);
+			map.SendMessage("GotoPrevMap");
+			Frames(d, 5, () => false);
+			Assert.Equal(THEME.EASTERNLERAD, Driver.Field<UIMap>(map, "_currentUIMap").Theme);
+			Assert.True(Driver.Field<GameObject>(map, "_nextMapButton").activeSelf);
+			map.SendMessage("GotoNextMap");
+			Frames(d, 5, () => false);
+
+			SpotButton(Spot2_1).SendMessage("OnClick");
+			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+			Find<UIPopupStartStage>().OnClick_Exit();
+			Driver.Field<UIMap>(map, "_currentUIMap").SendMessage("GotoCity");
+			Frames(d, 30, () => Find<UIPopupAdventure>() != null, false);
+			Find<UIPopupAdventure>().OnClick_Exit();
+			Frames(d, 300, () => Application.loadedLevelName == "Lobby_stone" && Find<UICity>() != null);
+			Assert.Equal("Lobby_stone", Application.loadedLevelName);
+			Assert.Equal(THEME.SCUTUM, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.MyCity);
 		}
 	}
 
