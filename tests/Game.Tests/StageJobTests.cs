@@ -323,6 +323,37 @@ public class StageJobTests
 		}
 	}
 
+	/// <summary>Class switch from the city menu: the select page shows the tapped class, whose character becomes the active one on the server, and nothing logs an error.</summary>
+	[Fact]
+	public void ClassSwitch_FromTheCityMenuMakesTheTappedClassActiveWithNoError()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Frames(d, 300, () => Find<UICityMenu>() != null);
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				Find<UICityMenu>().SendMessage("OnClick_Menu_Class");
+				UIPageSelectClass page = Find<UIPageSelectClass>();
+				page.SendMessage("OnClickPhaedra");
+				Assert.True(Driver.Field<GameObject[]>(page, "_goClassDesc")[1].activeSelf);
+				Assert.False(Driver.Field<GameObject[]>(page, "_goClassDesc")[0].activeSelf);
+				page.SendMessage("OnClick_SelectClass");
+				Frames(d, 60, () => AccountOf(server).ActivePCID == 102, false);
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.Equal(102, AccountOf(server).ActivePCID);
+			Assert.Equal(102, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterID);
+			Assert.Empty(errors);
+		}
+	}
+
 	/// <summary>
 	/// Job 39: the tutorials the server lists as cleared (Tutorial_GetCompleteList on the city's
 	/// entry) keep the player in the city; a new account, whose battle tutorial can't be cleared
