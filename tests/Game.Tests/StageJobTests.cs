@@ -264,6 +264,15 @@ public class StageJobTests
 			UIScrollStarPointReward[] rows = UnityEngine.Object.FindObjectsOfType<UIScrollStarPointReward>().Where(r => r.gameObject.activeInHierarchy).ToArray();
 			Assert.Equal(2, rows.Length);
 			Assert.Single(rows, r => Driver.Field<GameObject>(r, "_lock").activeSelf);
+
+			// job 39: the list's first opening shows its tutorial step, which a tap clears on the server
+			UITutorialPageInfo step = UnityEngine.Object.FindObjectsOfType<UITutorialPageInfo>().Single(p => p.transform.parent == ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.transform);
+			// the tap is taken once the page's opening effect has played
+			Frames(d, 60, () => Driver.Field<bool>(step, "isFinalEffect"));
+			step.SendMessage("OnClick");
+			lock (server.Sync)
+				Assert.Contains(1002001, AccountOf(server).Data.Tutorials);
+			Assert.Contains(1002001, ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ListTutorialClear);
 		}
 	}
 
