@@ -109,6 +109,8 @@ public class StageJobTests
 
 			UIResultNormalStage result = ClearStage(d, stage);
 			Assert.NotNull(result);
+			Assert.True(Driver.Field<UIStarGroup>(result, "_starGroup").gameObject.activeSelf);
+			Assert.Contains(result.ListAddItem, i => i.mID == 600000001);
 			lock (server.Sync)
 			{
 				Account a = AccountOf(server);
