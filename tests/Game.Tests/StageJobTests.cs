@@ -230,6 +230,10 @@ public class StageJobTests
 		}
 	}
 
+	/// <summary>
+	/// The field map's star chest: its labels count the clears' stars, the first chest is paid once,
+	/// its reward list shows both chests, and the list's first opening shows a city tutorial step.
+	/// </summary>
 	[Fact]
 	public void StarPointChest_ThreeStarsOfClearsPayTheFirstChestOnce()
 	{
