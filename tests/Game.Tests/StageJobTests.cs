@@ -1,22 +1,21 @@
 using System;
+using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using Play;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4, 5, 6 (stage play and its rewards, field map). The field map's spot buttons, the star
-/// slots of the start and result screens and a stage's rooms are art this tree doesn't have: the
-/// tests place the spot buttons and star slots in the blank prefabs as the prefabs would hold them.
-/// A stage's rooms can't be placed, so no fight runs: the stage is left where the game ends it,
-/// at the result screen InGameUIHandler makes when a stage is cleared.
+/// Jobs 3-6 and 39 (city, field map, stage play and its rewards, tutorial), from the start with
+/// nothing set: the screens' parts come from their prefab files. A stage's rooms are level art
+/// this tree doesn't have, so no fight runs: the stage is left where the game ends it, at the
+/// result screen InGameUIHandler makes when a stage is cleared.
 /// </summary>
 [Collection("Game")]
 public class StageJobTests
 {
-	const int Spot1_1 = 1301010000, Spot1_2 = 1301020000, Stage1_1 = 10101;
+	const int Spot1_1 = 1301010000, Spot1_2 = 1301020000, Spot1_10 = 1301100000, Spot2_1 = 1302010000, Stage1_1 = 10101;
 
 	static void Frames(Driver d, int n, Func<bool> until, bool answer = true)
 	{
@@ -31,46 +30,6 @@ public class StageJobTests
 	static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
-	}
-
-	static int s_part;
-
-	/// <summary>Gives an array field of a prefab's component n slots, each part a blank placeholder of its type.</summary>
-	static void Slots(object target, string field, int n)
-	{
-		FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-		Type et = f.FieldType.GetElementType();
-		Array a = Array.CreateInstance(et, n);
-		for (int i = 0; i < n; i++)
-			a.SetValue(Part(et, field), i);
-		f.SetValue(target, a);
-	}
-
-	static object Part(Type t, string name)
-	{
-		if (typeof(UnityEngine.Object).IsAssignableFrom(t))
-			return Resources.Load("art/" + name + "_" + (s_part++), t);
-		object v = Activator.CreateInstance(t);
-		foreach (FieldInfo pf in t.GetFields())
-			if (typeof(UnityEngine.Object).IsAssignableFrom(pf.FieldType))
-				pf.SetValue(v, Part(pf.FieldType, name + pf.Name));
-		return v;
-	}
-
-	/// <summary>The art the jobs' screens index into: spot buttons 1-1 and 1-2 on the first map, three star slots on the start and result screens, the level-up tooltip's three stat rows.</summary>
-	static void PlaceArt()
-	{
-		UISpotMgr spotMgr = Driver.Field<UISpotMgr>(Resources.Load<GameObject>("UI/Lobby/Popup/UImapEASTERNLERAD").GetComponent<UIMap>(), "_spotMgr");
-		foreach (int id in new[] { Spot1_1, Spot1_2 })
-		{
-			UISpot spot = Resources.Load<UISpot>("art/UISpot_" + id);
-			spot.transform.SetParent(spotMgr.transform, false);
-			spot.SpotID = id;
-			spotMgr.SpotList.Add(spot);
-		}
-		Slots(Driver.Field<UIStarGroup>(Resources.Load<GameObject>("UI/Lobby/Popup/UIPopupStartStage").GetComponent<UIPopupStartStage>(), "_clearLevel"), "_Stars", 3);
-		Slots(Driver.Field<UIStarGroup>(Resources.Load<UIResultNormalStage>("UI/Ingame/Result/UIResultNormalStage"), "_starGroup"), "_Stars", 3);
-		Slots(Resources.Load<GameObject>("UI/tooltip/UITooltipLevelUp").GetComponent<UITooltipLevelUp>(), "_levelUpStates", 3);
 	}
 
 	/// <summary>City → adventure → field map, as the player taps it.</summary>
@@ -109,6 +68,20 @@ public class StageJobTests
 		return Find<UIResultNormalStage>();
 	}
 
+	/// <summary>The city server's seed (StartTests.CityServer) with one more spot open for each character.</summary>
+	static GameServerHost ServerWithSpot(int spot)
+	{
+		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		foreach (Character c in seed.Characters)
+			c.Spots.Add(new Spot { SpotId = spot });
+		string file = Path.Combine(StartTests.NewFolder(), "account.json");
+		File.WriteAllText(file, seed.ToJson());
+		var server = new GameServerHost(accountFile: file) { Logger = null };
+		server.Start();
+		return server;
+	}
+
 	static Account AccountOf(GameServerHost server)
 	{
 		return server.FindAccountByLoginId(HiveMgr.UserInfo.VID);
@@ -120,7 +93,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			InGameUIHandler stage = StartStage1_1(d);
 			Assert.NotNull(stage);
 			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
@@ -137,6 +109,8 @@ public class StageJobTests
 
 			UIResultNormalStage result = ClearStage(d, stage);
 			Assert.NotNull(result);
+			Assert.True(Driver.Field<UIStarGroup>(result, "_starGroup").gameObject.activeSelf);
+			Assert.Contains(result.ListAddItem, i => i.mID == 600000001);
 			lock (server.Sync)
 			{
 				Account a = AccountOf(server);
@@ -177,7 +151,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			StageData data = Singleton<DataMgr>.Inst.GetStageData(Stage1_1);
 			GameMgr game = ImmortalMonoBehaviourSingleton<GameMgr>.Inst;
 			ClearStage(d, StartStage1_1(d)).SendMessage("OnClick_ToFieldmap");
@@ -217,7 +190,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			InGameUIHandler stage = StartStage1_1(d);
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ListDropItemInfo[0].mDropItemCount = 99;
 			stage.SendMessage("showResultSuccess");
@@ -239,7 +211,6 @@ public class StageJobTests
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
 			int free = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.RemainGambleCount;
 			Assert.Equal((int)Singleton<DataMgr>.Inst.GetFormulaValue(FORMULA.GAMBLEHAMMER_DAILYLIMIT), free);
@@ -259,18 +230,23 @@ public class StageJobTests
 		}
 	}
 
+	/// <summary>
+	/// The field map's star chest: its labels count the clears' stars, the first chest is paid once,
+	/// its reward list shows both chests, and the list's first opening shows a city tutorial step.
+	/// </summary>
 	[Fact]
 	public void StarPointChest_ThreeStarsOfClearsPayTheFirstChestOnce()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
 			UIResultNormalStage result = ClearStage(d, StartStage1_1(d));
 			result.SendMessage("OnClick_ToFieldmap");
 			UIFieldMapMenu map = null;
 			Frames(d, 300, () => (map = Find<UIFieldMapMenu>()) != null && Find<UISpot>() != null);
 			UIStarPointReward chest = Driver.Field<UIStarPointReward>(map, "_uiStarPointReward");
+			Assert.Equal("Star rewards", Driver.Field<UILabel>(chest, "_mainLabel").text);
+			Assert.Equal("3/3", Driver.Field<UILabel>(chest, "_rewardLabel").text);
 
 			chest.SendMessage("OnClickGetReward");
 			lock (server.Sync)
@@ -288,31 +264,108 @@ public class StageJobTests
 				Assert.Equal(3, c.RewardClearStar);
 				Assert.DoesNotContain(c.Items, i => i.Id == 700000002);
 			}
+			// the reward list shows both chests, the claimed one locked
+			chest.SendMessage("OnClickRewardList");
+			Frames(d, 30, () => Find<UIPopupStarPointReward>() != null);
+			UIScrollStarPointReward[] rows = UnityEngine.Object.FindObjectsOfType<UIScrollStarPointReward>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+			Assert.Equal(2, rows.Length);
+			Assert.Single(rows, r => Driver.Field<GameObject>(r, "_lock").activeSelf);
+
+			// job 39: the list's first opening shows its tutorial step, which a tap clears on the server
+			UITutorialPageInfo step = UnityEngine.Object.FindObjectsOfType<UITutorialPageInfo>().Single(p => p.transform.parent == ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.transform);
+			// the tap is taken once the page's opening effect has played
+			Frames(d, 60, () => Driver.Field<bool>(step, "isFinalEffect"));
+			step.SendMessage("OnClick");
+			lock (server.Sync)
+				Assert.Contains(1002001, AccountOf(server).Data.Tutorials);
+			Assert.Contains(1002001, ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ListTutorialClear);
 		}
 	}
 
+	/// <summary>
+	/// Job 3: spot 1-10's first clear flags the review prompt, which the field map answers by setting
+	/// the star watch on the server, and opens spot 2-1, the first of a map in another city's theme:
+	/// the world map's area takes the player there, and leaving the adventure loads that city's lobby.
+	/// </summary>
 	[Fact]
-	public void FieldMap_ShowsTheOpenSpotsAndAReviewPromptSetsTheStarWatch()
+	public void FieldMap_Spot1_10SetsTheStarWatchAndASpotOfAnotherCityLoadsItsLobby()
 	{
-		using (var server = StartTests.CityServer())
+		using (var server = ServerWithSpot(Spot1_10))
 		{
 			Driver d = StartTests.ToCity(server);
-			PlaceArt();
-			// the review prompt the result screen asks for after clearing spot 1-10
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp = true;
 			UIFieldMapMenu map = ToFieldMap(d);
-			Assert.NotNull(map);
-			Frames(d, 60, () => ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp == false);
-
 			Assert.False(SpotButton(Spot1_1).IsLock);
 			Assert.True(SpotButton(Spot1_2).IsLock);
-			lock (server.Sync)
-				Assert.Equal(1, AccountOf(server).Data.AndroidStarWatch);
-
 			// a locked spot opens no start popup
 			SpotButton(Spot1_2).SendMessage("OnClick");
 			Frames(d, 30, () => false);
 			Assert.Null(Find<UIPopupStartStage>());
+
+			SpotButton(Spot1_10).SendMessage("OnClick");
+			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+			Find<UIPopupStartStage>().SendMessage("OnGameStart");
+			Frames(d, 300, () => Find<InGameUIHandler>() != null && Time.timeSinceLevelLoad > 1f);
+			ClearStage(d, Find<InGameUIHandler>()).SendMessage("OnClick_ToFieldmap");
+			Frames(d, 300, () => (map = Find<UIFieldMapMenu>()) != null && Find<UISpot>() != null
+				&& ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ShowReivewPopUp == false);
+			lock (server.Sync)
+			{
+				Assert.Equal(1, AccountOf(server).Data.AndroidStarWatch);
+				Assert.Contains(AccountOf(server).FindCharacter(AccountOf(server).ActivePCID).Spots, s => s.SpotId == Spot2_1);
+			}
+
+			map.SendMessage("OnClickWorldMap");
+			Frames(d, 30, () => Find<UIPopupWorldMap>() != null);
+			Driver.Field<System.Collections.Generic.List<UIAreaButton>>(Find<UIPopupWorldMap>(), "_areaList")[0].SendMessage("OnClickButton");
+			Frames(d, 5, () => false);
+			Assert.Equal(THEME.NORTHERNSCUTUM, Driver.Field<UIMap>(map, "_currentUIMap").Theme);
+			map.SendMessage("GotoPrevMap");
+			Frames(d, 5, () => false);
+			Assert.Equal(THEME.EASTERNLERAD, Driver.Field<UIMap>(map, "_currentUIMap").Theme);
+			Assert.True(Driver.Field<GameObject>(map, "_nextMapButton").activeSelf);
+			map.SendMessage("GotoNextMap");
+			Frames(d, 5, () => false);
+
+			SpotButton(Spot2_1).SendMessage("OnClick");
+			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+			Find<UIPopupStartStage>().OnClick_Exit();
+			Driver.Field<UIMap>(map, "_currentUIMap").SendMessage("GotoCity");
+			Frames(d, 30, () => Find<UIPopupAdventure>() != null, false);
+			Find<UIPopupAdventure>().OnClick_Exit();
+			Frames(d, 300, () => Application.loadedLevelName == "Lobby_stone" && Find<UICity>() != null);
+			Assert.Equal("Lobby_stone", Application.loadedLevelName);
+			Assert.Equal(THEME.SCUTUM, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.MyCity);
+		}
+	}
+
+	/// <summary>Class switch from the city menu: the select page shows the tapped class, whose character becomes the active one on the server, and nothing logs an error.</summary>
+	[Fact]
+	public void ClassSwitch_FromTheCityMenuMakesTheTappedClassActiveWithNoError()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			Frames(d, 300, () => Find<UICityMenu>() != null);
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += onLog;
+			try
+			{
+				Find<UICityMenu>().SendMessage("OnClick_Menu_Class");
+				UIPageSelectClass page = Find<UIPageSelectClass>();
+				page.SendMessage("OnClickPhaedra");
+				Assert.True(Driver.Field<GameObject[]>(page, "_goClassDesc")[1].activeSelf);
+				Assert.False(Driver.Field<GameObject[]>(page, "_goClassDesc")[0].activeSelf);
+				page.SendMessage("OnClick_SelectClass");
+				Frames(d, 60, () => AccountOf(server).ActivePCID == 102, false);
+			}
+			finally
+			{
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.Equal(102, AccountOf(server).ActivePCID);
+			Assert.Equal(102, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterID);
+			Assert.Empty(errors);
 		}
 	}
 
