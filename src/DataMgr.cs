@@ -184,6 +184,10 @@ public class DataMgr : Singleton<DataMgr>
                 { return GetSpiritItemData(dataID); }
 
             case ITEMTYPE.MATERIAL:
+            case ITEMTYPE.DRILLINGTOOL:
+            case ITEMTYPE.MASKPIECE:
+            case ITEMTYPE.ENHANCESTONE:
+            case ITEMTYPE.METEORPOWDER:
                 { return GetMaterialItemData(dataID); }
 
             case ITEMTYPE.GOODS:
@@ -213,6 +217,10 @@ public class DataMgr : Singleton<DataMgr>
                 { return GetSpiritItemData(dataID); }
 
             case ITEMTYPE.MATERIAL:
+            case ITEMTYPE.DRILLINGTOOL:
+            case ITEMTYPE.MASKPIECE:
+            case ITEMTYPE.ENHANCESTONE:
+            case ITEMTYPE.METEORPOWDER:
                 { return GetMaterialItemData(dataID); }
 
             case ITEMTYPE.GOODS:

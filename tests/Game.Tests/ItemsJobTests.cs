@@ -14,7 +14,7 @@ public class ItemsJobTests
 	const int Sword1 = 110011000, Sword2 = 110012000, Chest1 = 110211000;
 	const int Greatsword2 = 110022000, Greatsword3 = 110023000, Greatsword4 = 110024000, Greatsword6 = 110026000;
 	const int MeteorPowder = 1800000001, EnhanceStone = 1700000001, MaskShard = 600000001;
-	const int PlainMask = 201001000, PlainMask1 = 201001001;
+	const int PlainMask = 201001000, IronMask = 201002000;
 
 	/// <summary>
 	/// The city server's seed (StartTests.CityServer) with items for the Lambast the tests play:
@@ -36,6 +36,8 @@ public class ItemsJobTests
 		c.Items.Add(new Item { Id = EnhanceStone, Count = 5 });
 		c.Items.Add(new Item { Id = MaskShard, Count = 5 });
 		c.Masks.Add(PlainMask);
+		c.Masks.Add(IronMask);
+		c.UseMaskId = c.Presets[0].MaskId = PlainMask;
 		string file = Path.Combine(StartTests.NewFolder(), "account.json");
 		File.WriteAllText(file, seed.ToJson());
 		var server = new GameServerHost(accountFile: file) { Logger = null };
@@ -147,20 +149,33 @@ public class ItemsJobTests
 		return inv;
 	}
 
-	/// <summary>Taps an equip's icon in the inventory (its OnClickItemIcon is the inventory's onClick_ItemIcon) and waits for the detail popup.</summary>
-	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e)
+	/// <summary>A tap on an object: its button runs what the prefab wires to it.</summary>
+	static void Tap(Component c)
 	{
-		Invoke(inv, "onClick_ItemIcon", e.Idx, e.Id);
-		UIPopupEquipItemDetailInfo info = Frames<UIPopupEquipItemDetailInfo>(d);
+		c.SendMessage("OnClick");
+	}
+
+	/// <summary>The item's icon among the rows a list built and shows.</summary>
+	static UIGameItemIconInfo IconIn(Component list, long idx)
+	{
+		UIGameItemIconInfo icon = list.GetComponentsInChildren<UIGameItemIconInfo>().FirstOrDefault(i => Driver.Field<BaseItem_Client>(i, "_itemBaseClient")?.ItemIdx == idx);
+		Assert.NotNull(icon);
+		return icon;
+	}
+
+	/// <summary>Taps the item's icon in the inventory's list (of the tab it is on) and waits for the detail popup.</summary>
+	static T OpenDetail<T>(Driver d, UIPopupInventory inv, long idx) where T : MonoBehaviour
+	{
+		Tap(IconIn(Driver.Field<UIDraggableRecyclePanel>(inv, "_dragPanelItem"), idx));
+		T info = Frames<T>(d);
 		Assert.NotNull(info);
 		return info;
 	}
 
-	/// <summary>Calls a screen's non-public handler with arguments (an icon's click delegate).</summary>
-	static void Invoke(object target, string method, params object[] args)
-	{
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-	}
+	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e) => OpenDetail<UIPopupEquipItemDetailInfo>(d, inv, e.Idx);
+
+	/// <summary>The material list of an enhance, compose, reroll or reforge popup.</summary>
+	static UIDraggableRecyclePanel Materials(UIPopupInventoryModifyItemBase popup) => Driver.Field<UIDraggableRecyclePanel>(popup, "_dragPanelMaterialItems");
 
 	/// <summary>
 	/// Gives the popup as the game will open it (UIWndMgr keeps one instance per class) the parts its
@@ -198,7 +213,12 @@ public class ItemsJobTests
 				Assert.Equal(sword.Idx, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
 			Assert.True(Items.GetEquipItemByItemIdx(sword.Idx).IsEquipped);
 
-			OpenDetail(d, inv, sword).SendMessage("OnClick_UnequipItem");
+			// the worn sword's slot (its button calls OnClick_Icon)
+			UIEquipmentSlot slot = Driver.Field<UIEquipmentSlot>(Driver.Field<UIEquipmentSlotList>(inv, "_equipSlotList"), "_slotWeapon");
+			slot.SendMessage("OnClick_Icon");
+			UIPopupEquipItemDetailInfo worn = Frames<UIPopupEquipItemDetailInfo>(d);
+			Assert.Same(Items.GetEquipItemByItemIdx(sword.Idx), Driver.Field<EquipItem_Client>(worn, "_equipItemClient"));
+			worn.SendMessage("OnClick_UnequipItem");
 			Run(d, 5);
 			lock (server.Sync)
 				Assert.Equal(0, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
@@ -216,6 +236,7 @@ public class ItemsJobTests
 			Equip chest = EquipOf(server, Chest1);
 			int gold = Gold(server);
 
+			inv.SendMessage("OnClick_Armor");
 			UIPopupEquipItemDetailInfo info = OpenDetail(d, inv, chest);
 			info.SendMessage("OnClick_Lock");
 			Assert.Equal(1, EquipOf(server, Chest1).Lock);
@@ -252,8 +273,9 @@ public class ItemsJobTests
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
 			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
 			Assert.NotNull(enhance);
-			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
-			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
+			enhance.SendMessage("OnClick_ConsumableTab");
+			Tap(IconIn(Materials(enhance), stones));
+			Tap(IconIn(Materials(enhance), stones));
 			enhance.SendMessage("OnClick_Enhance");
 			Run(d, 120);
 
@@ -332,7 +354,7 @@ public class ItemsJobTests
 			OpenDetail(d, inv, first).SendMessage("OnClick_Compose");
 			UIPopupEquipItemCompose compose = Frames<UIPopupEquipItemCompose>(d);
 			Assert.NotNull(compose);
-			Invoke(compose, "onDelegateMaterialItemClick", second.Idx, second.Id);
+			Tap(IconIn(Materials(compose), second.Idx));
 			compose.SendMessage("OnClick_Compose");
 			AnswerYes();
 			Run(d, 120);
@@ -361,7 +383,7 @@ public class ItemsJobTests
 			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
 			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
 			Assert.NotNull(change);
-			Invoke(change, "onDelegateMaterialItemClick", material.Idx, material.Id);
+			Tap(IconIn(Materials(change), material.Idx));
 			change.SendMessage("OnClick_Reset");
 			Run(d, 120);
 
@@ -379,8 +401,17 @@ public class ItemsJobTests
 		}
 	}
 
+	/// <summary>The mask's icon among the rows the mask screen's list built and shows.</summary>
+	static UIGameMaskItemIconInfo MaskIcon(UIPopupMask masks, int id)
+	{
+		UIGameMaskItemIconInfo icon = Driver.Field<UIDraggableRecyclePanel>(masks, "_dragPanelMasks").GetComponentsInChildren<UIGameMaskItemIconInfo>()
+			.FirstOrDefault(i => Driver.Field<MaskItem_Client>(i, "_maskItemClient").ItemID == id);
+		Assert.NotNull(icon);
+		return icon;
+	}
+
 	[Fact]
-	public void Mask_ThePlainMaskIsWornThenEnhancedForShards()
+	public void Mask_TheIronMaskIsWornInsteadOfThePlainOneThenEnhancedTwiceForShards()
 	{
 		using (var server = ItemsServer())
 		{
@@ -388,73 +419,68 @@ public class ItemsJobTests
 			CityMenu().SendMessage("OnClick_Sub_Mask");
 			UIPopupMask masks = Frames<UIPopupMask>(d);
 			Assert.NotNull(masks);
-			MaskItem_Client plain = Items.GetMaskItemList().Find(m => m.ItemID == PlainMask);
+			MaskIcon(masks, PlainMask);
 
-			// what the mask's icon (UIGameMaskItemIconInfo.OnClick_Select) opens for an owned mask not worn
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, true);
+			Tap(MaskIcon(masks, IronMask));
 			UIPopupMaskItemInfo info = Frames<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Equip");
 			Run(d, 5);
 			lock (server.Sync)
 			{
-				Assert.Equal(PlainMask, Lambast(server).Presets[0].MaskId);
-				Assert.Equal(PlainMask, Lambast(server).UseMaskId);
+				Assert.Equal(IronMask, Lambast(server).Presets[0].MaskId);
+				Assert.Equal(IronMask, Lambast(server).UseMaskId);
 			}
-			Assert.Equal(PlainMask, Me.UsingPresetInfo.mMaskID);
+			Assert.Equal(IronMask, Me.UsingPresetInfo.mMaskID);
 
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, false);
+			Tap(MaskIcon(masks, IronMask));
 			info = Frames<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Enhance");
 			UIPopupMaskItemEnhance enhance = Frames<UIPopupMaskItemEnhance>(d);
 			Assert.NotNull(enhance);
 			enhance.SendMessage("OnClick_Enhance");
-			Run(d, 120);
+			Run(d, 90);
+			enhance.SendMessage("OnClick_Enhance");
+			Run(d, 90);
 
-			// the plain mask's row: 1 shard and 100 gold; the worn mask follows to its next level
+			// the iron mask's rows +0 and +1: 2 shards each, 200 and 250 gold; the worn mask follows to +2
 			lock (server.Sync)
 			{
-				Assert.Equal(new[] { PlainMask1 }, Lambast(server).Masks);
-				Assert.Equal(PlainMask1, Lambast(server).Presets[0].MaskId);
+				Assert.Equal(new[] { PlainMask, IronMask + 2 }, Lambast(server).Masks);
+				Assert.Equal(IronMask + 2, Lambast(server).Presets[0].MaskId);
 			}
-			Assert.Equal(1000 - 100, Gold(server));
-			Assert.Equal(4, CountOf(server, MaskShard));
-			Assert.Equal(PlainMask1, Me.UsingPresetInfo.mMaskID);
+			Assert.Equal(1000 - 450, Gold(server));
+			Assert.Equal(1, CountOf(server, MaskShard));
+			Assert.Equal(IronMask + 2, Me.UsingPresetInfo.mMaskID);
 		}
 	}
 
 	[Fact]
-	public void Sell_ALockedShardOfferedFromTheMaskScreenIsRefusedAndKept()
+	public void Sell_ThreeShardsOfTheStackPickedInTheMaskScreensPieceList()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			UIPopupInventory inv = OpenInventory(d);
-			long shards = IdxOf(server, MaskShard);
 			int gold = Gold(server);
-			Invoke(inv, "onClick_ItemIcon", shards, MaskShard);
-			UIPopupItemDetailInfo info = Frames<UIPopupItemDetailInfo>(d);
-			Assert.NotNull(info);
-			info.SendMessage("OnClick_Lock");
-			inv.SendMessage("OnClick_Exit");
-			Run(d, 5);
-
-			// the mask screen's piece list sells without looking at the lock: the server refuses
 			CityMenu().SendMessage("OnClick_Sub_Mask");
 			UIPopupMask masks = Frames<UIPopupMask>(d);
 			Assert.NotNull(masks);
 			masks.SendMessage("OnClick_Tab_MaskPiece");
-			Invoke(masks, "selectedMaskPieceItem", 0);
+			Tap(Driver.Field<UIDraggableRecyclePanel>(masks, "_dragPanelMaskPieces").GetComponentInChildren<UIGameMaskPieceItemIconInfo>());
 			masks.SendMessage("OnClick_Sell_MaskPiece");
 			UIPopupItemSell sell = Frames<UIPopupItemSell>(d);
 			Assert.NotNull(sell);
+			sell.SendMessage("OnClick_AddCount");
+			sell.SendMessage("OnClick_AddCount");
 			sell.SendMessage("OnClick_Sell");
+			Run(d, 5);
 
-			Assert.Contains("[" + masquerade_netmodule.ERR_ID.ERR_ITEM_SELL_LOCK + "]", Play.Driver.Field<UILabel>(ShownBox(), "_contents").text);
-			Assert.Equal(5, CountOf(server, MaskShard));
-			Assert.Equal(gold, Gold(server));
-			Assert.Equal(5, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
+			// 5 gold a shard
+			Assert.Equal(2, CountOf(server, MaskShard));
+			Assert.Equal(gold + 15, Gold(server));
+			Assert.Equal(gold + 15, Me.Gold);
+			Assert.Equal(2, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
 		}
 	}
 
