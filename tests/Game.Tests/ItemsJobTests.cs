@@ -177,27 +177,6 @@ public class ItemsJobTests
 	/// <summary>The material list of an enhance, compose, reroll or reforge popup.</summary>
 	static UIDraggableRecyclePanel Materials(UIPopupInventoryModifyItemBase popup) => Driver.Field<UIDraggableRecyclePanel>(popup, "_dragPanelMaterialItems");
 
-	/// <summary>
-	/// Gives the popup as the game will open it (UIWndMgr keeps one instance per class) the parts its
-	/// prefab holds in a serialized array: blank copies of the part's prefab (the blank popup has none).
-	/// </summary>
-	static T[] PrefabParts<T>(string popupClass, string field, int count) where T : Component
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		GameObject part = Resources.Load<GameObject>(typeof(T).Name);
-		T[] parts = Enumerable.Range(0, count).Select(i =>
-		{
-			GameObject go = UnityEngine.Object.Instantiate(part);
-			go.transform.SetParent(popup.transform, false);
-			return go.GetComponent<T>();
-		}).ToArray();
-		Type type = popup.GetType();
-		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-			type = type.BaseType;
-		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, parts);
-		return parts;
-	}
-
 	[Fact]
 	public void Equip_TheTappedWeaponIsWornInTheUsingPresetAndTakenOffAgain()
 	{
@@ -383,6 +362,7 @@ public class ItemsJobTests
 			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
 			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
 			Assert.NotNull(change);
+			UIGameItemSimpleIconInfo[] icons = Driver.Field<UIGameItemSimpleIconInfo[]>(change, "_itemIcons");
 			Tap(IconIn(Materials(change), material.Idx));
 			change.SendMessage("OnClick_Reset");
 			Run(d, 120);
@@ -491,13 +471,12 @@ public class ItemsJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupInventory inv = OpenInventory(d);
-			// the prefab's icon slots, indexed by MINORPARTS
-			UIGameItemSimpleIconInfo[] icons = PrefabParts<UIGameItemSimpleIconInfo>("UIPopupItemAutoChange", "_itemIcons", (int)MINORPARTS.Max);
 			Equip greatsword = EquipOf(server, Greatsword6), chest = EquipOf(server, Chest1);
 
 			inv.SendMessage("OnClick_AutoEquip");
 			UIPopupItemAutoChange change = Frames<UIPopupItemAutoChange>(d);
 			Assert.NotNull(change);
+			UIGameItemSimpleIconInfo[] icons = Driver.Field<UIGameItemSimpleIconInfo[]>(change, "_itemIcons");
 
 			// the highest main ability of each part: the 6-star greatsword and the only armor
 			lock (server.Sync)
@@ -531,14 +510,13 @@ public class ItemsJobTests
 			info.SendMessage("OnClick_Lock");
 			info.SendMessage("OnClick_Exit");
 			int gold = Gold(server);
-			// the prefab's star toggles, one a grade
-			UIToggle[] stars = PrefabParts<UIToggle>("UIPopupItemAutoSell", "_toggleStars", 7);
 
 			inv.SendMessage("OnClick_AutoSell");
 			UIPopupItemAutoSell sell = Frames<UIPopupItemAutoSell>(d);
 			Assert.NotNull(sell);
-			stars[1].value = true;
-			sell.SendMessage("OnClick_Star_2");
+			// a tap on the 2-star toggle (NGUI flips it; its change calls OnClick_Star_2)
+			UIToggle star2 = ((UIToggle[])typeof(UIBaseItemAutoSelect).GetField("_toggleStars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sell))[1];
+			star2.value = !star2.value;
 			sell.SendMessage("OnClick_Sell");
 			Run(d, 5);
 
