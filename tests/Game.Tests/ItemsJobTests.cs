@@ -174,6 +174,14 @@ public class ItemsJobTests
 
 	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e) => OpenDetail<UIPopupEquipItemDetailInfo>(d, inv, e.Idx);
 
+	/// <summary>The item the result popup (UIPopupEquipItemSimpleInfo) shows in its icon.</summary>
+	static ItemBaseData ShownResult(Driver d)
+	{
+		UIPopupEquipItemSimpleInfo result = Frames<UIPopupEquipItemSimpleInfo>(d);
+		Assert.NotNull(result);
+		return Driver.Field<ItemBaseData>(Driver.Field<UIBaseItemIconInfo>(result, "_equipItemIconInfo"), "_itemBaseData");
+	}
+
 	/// <summary>The material list of an enhance, compose, reroll or reforge popup.</summary>
 	static UIDraggableRecyclePanel Materials(UIPopupInventoryModifyItemBase popup) => Driver.Field<UIDraggableRecyclePanel>(popup, "_dragPanelMaterialItems");
 
@@ -289,6 +297,7 @@ public class ItemsJobTests
 			Assert.Equal(9, CountOf(server, MeteorPowder));
 			Assert.Equal(1000 - 100, Gold(server));
 			Assert.Equal(Sword2, Items.GetEquipItemByItemIdx(sword.Idx).ItemID);
+			Assert.Equal(Sword2, ShownResult(d).Index);
 		}
 	}
 
@@ -307,12 +316,13 @@ public class ItemsJobTests
 			reforge.SendMessage("OnClick_Reforge");
 			Run(d, 120);
 
-			// Reforge row 2: 200 gold and 2 meteor powder. (The popup swaps in the reforged item 1 s
-			// into the effect; a blank effect ends at once, before that, so only the gold shows here.)
+			// Reforge row 2: 200 gold and 2 meteor powder; the popup swaps in the reforged item 1 s into the 2 s effect
 			Assert.Equal(2, EquipOf(server, Greatsword6).ReforgeId);
 			Assert.Equal(8, CountOf(server, MeteorPowder));
 			Assert.Equal(1000 - 200, Gold(server));
 			Assert.Equal(1000 - 200, Me.Gold);
+			Assert.Equal(2, Items.GetEquipItemByItemIdx(greatsword.Idx).ItemInfo.mReforgeID);
+			Assert.Equal(8, Items.GetItemCount(ITEMTYPE.METEORPOWDER, MeteorPowder));
 		}
 	}
 
@@ -346,6 +356,7 @@ public class ItemsJobTests
 			Assert.Null(Items.GetEquipItemByItemIdx(first.Idx));
 			Assert.Null(Items.GetEquipItemByItemIdx(second.Idx));
 			Assert.Equal(Greatsword3, Items.GetEquipItemByItemIdx(made.Idx).ItemID);
+			Assert.Equal(Greatsword3, ShownResult(d).Index);
 		}
 	}
 
@@ -362,7 +373,6 @@ public class ItemsJobTests
 			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
 			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
 			Assert.NotNull(change);
-			UIGameItemSimpleIconInfo[] icons = Driver.Field<UIGameItemSimpleIconInfo[]>(change, "_itemIcons");
 			Tap(IconIn(Materials(change), material.Idx));
 			change.SendMessage("OnClick_Reset");
 			Run(d, 120);
