@@ -542,4 +542,41 @@ public class ItemsJobTests
 			Assert.Equal("40", Driver.Field<UILabel>(Frames<UIPopupItemSellReward>(d), "_lblGold").text);
 		}
 	}
+	[Fact]
+	public void Compare_AnInspectedFriendsStrongerWeaponShowsAgainstTheBareCharacter()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			lock (server.Sync)
+			{
+				Account other = server.Login("Knight-id", out bool isNew), me = AccountOf(server);
+				other.Data.Name = "Knight";
+				other.ActivePCID = 101;
+				Character c = other.ActiveCharacter;
+				c.Equips.Add(new Equip { Idx = 900, Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 } });
+				other.ActivePreset.Equip[(int)MINORPARTS.WEAPON] = 900;
+				me.Friends.Add(other.UserIdx);
+				other.Friends.Add(me.UserIdx);
+			}
+			CityMenu().SendMessage("OnClick_Menu_Friend");
+			UIPopupFriends friends = Frames<UIPopupFriends>(d);
+			Assert.NotNull(friends);
+			// the friend row's avatar
+			friends.ShowDetailInfo(0);
+			UIPopupUserDetailInfo info = Frames<UIPopupUserDetailInfo>(d);
+			Assert.NotNull(info);
+			info.SendMessage("OnClick_Compare");
+			UIPopupUserCompare compare = Frames<UIPopupUserCompare>(d);
+			Assert.NotNull(compare);
+
+			// the attack row (the first): the friend's against the player's, marked as higher
+			UIGameAbilitySimpleInfo attack = Driver.Field<UIGameAbilitySimpleInfo[]>(compare, "_abilities")[0];
+			float theirs = float.Parse(Driver.Field<UILabel>(attack, "_value").text), mine = float.Parse(Driver.Field<UILabel>(attack, "_nextValue").text);
+			Assert.True(theirs > mine);
+			UISprite mark = Driver.Field<UISprite[]>(compare, "_compareImgs")[0];
+			Assert.True(mark.gameObject.activeSelf);
+			Assert.Equal("icon_small", mark.spriteName);
+		}
+	}
 }
