@@ -184,10 +184,6 @@ public class DataMgr : Singleton<DataMgr>
                 { return GetSpiritItemData(dataID); }
 
             case ITEMTYPE.MATERIAL:
-            case ITEMTYPE.DRILLINGTOOL:
-            case ITEMTYPE.MASKPIECE:
-            case ITEMTYPE.ENHANCESTONE:
-            case ITEMTYPE.METEORPOWDER:
                 { return GetMaterialItemData(dataID); }
 
             case ITEMTYPE.GOODS:
@@ -217,10 +213,6 @@ public class DataMgr : Singleton<DataMgr>
                 { return GetSpiritItemData(dataID); }
 
             case ITEMTYPE.MATERIAL:
-            case ITEMTYPE.DRILLINGTOOL:
-            case ITEMTYPE.MASKPIECE:
-            case ITEMTYPE.ENHANCESTONE:
-            case ITEMTYPE.METEORPOWDER:
                 { return GetMaterialItemData(dataID); }
 
             case ITEMTYPE.GOODS:

@@ -13,7 +13,7 @@ public class ItemsJobTests
 {
 	const int Sword1 = 110011000, Sword2 = 110012000, Chest1 = 110211000;
 	const int Greatsword2 = 110022000, Greatsword3 = 110023000, Greatsword4 = 110024000, Greatsword6 = 110026000;
-	const int MeteorPowder = 1800000001, EnhanceStone = 1700000001, MaskShard = 600000001;
+	const int MeteorPowder = 1800000001, MaskShard = 600000001;
 	const int PlainMask = 201001000, IronMask = 201002000;
 
 	/// <summary>
@@ -33,7 +33,6 @@ public class ItemsJobTests
 		c.Equips.Add(new Equip { Id = Greatsword4, MainAbility = 50, SubAbility = new float[] { 0.05f, 0, 0 } });
 		c.Equips.Add(new Equip { Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 }, ReforgeId = 1 });
 		c.Items.Add(new Item { Id = MeteorPowder, Count = 10 });
-		c.Items.Add(new Item { Id = EnhanceStone, Count = 5 });
 		c.Items.Add(new Item { Id = MaskShard, Count = 5 });
 		c.Masks.Add(PlainMask);
 		c.Masks.Add(IronMask);
@@ -79,12 +78,6 @@ public class ItemsJobTests
 			Item i = Lambast(server).Items.Find(x => x.Id == id);
 			return i == null ? (short)0 : i.Count;
 		}
-	}
-
-	static long IdxOf(GameServerHost server, int id)
-	{
-		lock (server.Sync)
-			return Lambast(server).Items.Find(x => x.Id == id).Idx;
 	}
 
 	static int Gold(GameServerHost server)
@@ -248,30 +241,29 @@ public class ItemsJobTests
 	}
 
 	[Fact]
-	public void Enhance_TwoStonesGiveTheSwordALevelForTheirCost()
+	public void Enhance_TwoGreatswordsFedToTheSwordGiveItALevelForTheirCost()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupInventory inv = OpenInventory(d);
-			Equip sword = EquipOf(server, Sword1);
-			long stones = IdxOf(server, EnhanceStone);
+			Equip sword = EquipOf(server, Sword1), six = EquipOf(server, Greatsword6), four = EquipOf(server, Greatsword4);
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
 			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
 			Assert.NotNull(enhance);
-			enhance.SendMessage("OnClick_ConsumableTab");
-			Tap(IconIn(Materials(enhance), stones));
-			Tap(IconIn(Materials(enhance), stones));
+			Tap(IconIn(Materials(enhance), six.Idx));
+			Tap(IconIn(Materials(enhance), four.Idx));
 			enhance.SendMessage("OnClick_Enhance");
 			Run(d, 120);
 
-			// a stone's star level is its id's (0): ENHANCESTONEEXP_2 (50) exp and ENHANCECOST_1 (10) gold each
+			// EQUIPMENTEXP_6 + EQUIPMENTEXP_4 (60 + 40) exp, one EXPPER_LV_1 (100) level; ENHANCECOST_6 + ENHANCECOST_4 gold
 			Assert.Equal(100, EquipOf(server, Sword1).Exp);
-			Assert.Equal(3, CountOf(server, EnhanceStone));
-			Assert.Equal(1000 - 20, Gold(server));
+			Assert.Null(EquipAt(server, six.Idx));
+			Assert.Null(EquipAt(server, four.Idx));
+			Assert.Equal(1000 - 100, Gold(server));
 			Assert.Equal(2, Items.GetEquipItemByItemIdx(sword.Idx).EnhanceLevel);
-			Assert.Equal(3, Items.GetItemCount(ITEMTYPE.ENHANCESTONE, EnhanceStone));
+			Assert.Null(Items.GetEquipItemByItemIdx(six.Idx));
 		}
 	}
 
@@ -542,6 +534,7 @@ public class ItemsJobTests
 			Assert.Equal("40", Driver.Field<UILabel>(Frames<UIPopupItemSellReward>(d), "_lblGold").text);
 		}
 	}
+
 	[Fact]
 	public void Compare_AnInspectedFriendsStrongerWeaponShowsAgainstTheBareCharacter()
 	{
