@@ -264,6 +264,8 @@ public class ItemsJobTests
 			Assert.Equal(1000 - 100, Gold(server));
 			Assert.Equal(2, Items.GetEquipItemByItemIdx(sword.Idx).EnhanceLevel);
 			Assert.Null(Items.GetEquipItemByItemIdx(six.Idx));
+			// the list offered after the 2.5 s effect no longer holds the eaten greatsword
+			Assert.DoesNotContain(Materials(enhance).GetComponentsInChildren<UIGameItemIconInfo>(), i => Driver.Field<BaseItem_Client>(i, "_itemBaseClient")?.ItemIdx == six.Idx);
 		}
 	}
 
