@@ -382,6 +382,10 @@ public class ItemsJobTests
 			Assert.Equal(0, Me.Ruby);
 			Assert.Equal(rerolled.RandomAbilityId[0], Items.GetEquipItemByItemIdx(sword.Idx).ItemInfo.mRandomAbilityID[0]);
 			Assert.Null(Items.GetEquipItemByItemIdx(material.Idx));
+			// the popup's option rows: the sword's one slot shown
+			UIGameAbilitySimpleInfo[] rows = Driver.Field<UIGameAbilitySimpleInfo[]>(change, "_abilities");
+			Assert.True(rows[0].gameObject.activeSelf);
+			Assert.False(rows[1].gameObject.activeSelf);
 		}
 	}
 
