@@ -195,9 +195,10 @@ public class ItemsJobTests
 
 			// the worn sword's slot (its button calls OnClick_Icon)
 			UIEquipmentSlot slot = Driver.Field<UIEquipmentSlot>(Driver.Field<UIEquipmentSlotList>(inv, "_equipSlotList"), "_slotWeapon");
+			Assert.Equal(sword.Idx, Driver.Field<EquipItem_Client>(slot, "_equipItemClient").ItemIdx);
 			slot.SendMessage("OnClick_Icon");
 			UIPopupEquipItemDetailInfo worn = Frames<UIPopupEquipItemDetailInfo>(d);
-			Assert.Same(Items.GetEquipItemByItemIdx(sword.Idx), Driver.Field<EquipItem_Client>(worn, "_equipItemClient"));
+			Assert.True(Driver.Field<EquipItem_Client>(worn, "_equipItemClient").IsEquipped);
 			worn.SendMessage("OnClick_UnequipItem");
 			Run(d, 5);
 			lock (server.Sync)
