@@ -13,8 +13,8 @@ public class ItemsJobTests
 {
 	const int Sword1 = 110011000, Sword2 = 110012000, Chest1 = 110211000;
 	const int Greatsword2 = 110022000, Greatsword3 = 110023000, Greatsword4 = 110024000, Greatsword6 = 110026000;
-	const int MeteorPowder = 1800000001, EnhanceStone = 1700000001, MaskShard = 600000001;
-	const int PlainMask = 201001000, PlainMask1 = 201001001;
+	const int MeteorPowder = 1800000001, MaskShard = 600000001;
+	const int PlainMask = 201001000, IronMask = 201002000;
 
 	/// <summary>
 	/// The city server's seed (StartTests.CityServer) with items for the Lambast the tests play:
@@ -33,9 +33,10 @@ public class ItemsJobTests
 		c.Equips.Add(new Equip { Id = Greatsword4, MainAbility = 50, SubAbility = new float[] { 0.05f, 0, 0 } });
 		c.Equips.Add(new Equip { Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 }, ReforgeId = 1 });
 		c.Items.Add(new Item { Id = MeteorPowder, Count = 10 });
-		c.Items.Add(new Item { Id = EnhanceStone, Count = 5 });
 		c.Items.Add(new Item { Id = MaskShard, Count = 5 });
 		c.Masks.Add(PlainMask);
+		c.Masks.Add(IronMask);
+		c.UseMaskId = c.Presets[0].MaskId = PlainMask;
 		string file = Path.Combine(StartTests.NewFolder(), "account.json");
 		File.WriteAllText(file, seed.ToJson());
 		var server = new GameServerHost(accountFile: file) { Logger = null };
@@ -77,12 +78,6 @@ public class ItemsJobTests
 			Item i = Lambast(server).Items.Find(x => x.Id == id);
 			return i == null ? (short)0 : i.Count;
 		}
-	}
-
-	static long IdxOf(GameServerHost server, int id)
-	{
-		lock (server.Sync)
-			return Lambast(server).Items.Find(x => x.Id == id).Idx;
 	}
 
 	static int Gold(GameServerHost server)
@@ -147,41 +142,41 @@ public class ItemsJobTests
 		return inv;
 	}
 
-	/// <summary>Taps an equip's icon in the inventory (its OnClickItemIcon is the inventory's onClick_ItemIcon) and waits for the detail popup.</summary>
-	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e)
+	/// <summary>A tap on an object: its button runs what the prefab wires to it.</summary>
+	static void Tap(Component c)
 	{
-		Invoke(inv, "onClick_ItemIcon", e.Idx, e.Id);
-		UIPopupEquipItemDetailInfo info = Frames<UIPopupEquipItemDetailInfo>(d);
+		c.SendMessage("OnClick");
+	}
+
+	/// <summary>The item's icon among the rows a list built and shows.</summary>
+	static UIGameItemIconInfo IconIn(Component list, long idx)
+	{
+		UIGameItemIconInfo icon = list.GetComponentsInChildren<UIGameItemIconInfo>().FirstOrDefault(i => Driver.Field<BaseItem_Client>(i, "_itemBaseClient")?.ItemIdx == idx);
+		Assert.NotNull(icon);
+		return icon;
+	}
+
+	/// <summary>Taps the item's icon in the inventory's list (of the tab it is on) and waits for the detail popup.</summary>
+	static T OpenDetail<T>(Driver d, UIPopupInventory inv, long idx) where T : MonoBehaviour
+	{
+		Tap(IconIn(Driver.Field<UIDraggableRecyclePanel>(inv, "_dragPanelItem"), idx));
+		T info = Frames<T>(d);
 		Assert.NotNull(info);
 		return info;
 	}
 
-	/// <summary>Calls a screen's non-public handler with arguments (an icon's click delegate).</summary>
-	static void Invoke(object target, string method, params object[] args)
+	static UIPopupEquipItemDetailInfo OpenDetail(Driver d, UIPopupInventory inv, Equip e) => OpenDetail<UIPopupEquipItemDetailInfo>(d, inv, e.Idx);
+
+	/// <summary>The item the result popup (UIPopupEquipItemSimpleInfo) shows in its icon.</summary>
+	static ItemBaseData ShownResult(Driver d)
 	{
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+		UIPopupEquipItemSimpleInfo result = Frames<UIPopupEquipItemSimpleInfo>(d);
+		Assert.NotNull(result);
+		return Driver.Field<ItemBaseData>(Driver.Field<UIBaseItemIconInfo>(result, "_equipItemIconInfo"), "_itemBaseData");
 	}
 
-	/// <summary>
-	/// Gives the popup as the game will open it (UIWndMgr keeps one instance per class) the parts its
-	/// prefab holds in a serialized array: blank copies of the part's prefab (the blank popup has none).
-	/// </summary>
-	static T[] PrefabParts<T>(string popupClass, string field, int count) where T : Component
-	{
-		BasePopup popup = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePopup(popupClass);
-		GameObject part = Resources.Load<GameObject>(typeof(T).Name);
-		T[] parts = Enumerable.Range(0, count).Select(i =>
-		{
-			GameObject go = UnityEngine.Object.Instantiate(part);
-			go.transform.SetParent(popup.transform, false);
-			return go.GetComponent<T>();
-		}).ToArray();
-		Type type = popup.GetType();
-		while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-			type = type.BaseType;
-		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, parts);
-		return parts;
-	}
+	/// <summary>The material list of an enhance, compose, reroll or reforge popup.</summary>
+	static UIDraggableRecyclePanel Materials(UIPopupInventoryModifyItemBase popup) => Driver.Field<UIDraggableRecyclePanel>(popup, "_dragPanelMaterialItems");
 
 	[Fact]
 	public void Equip_TheTappedWeaponIsWornInTheUsingPresetAndTakenOffAgain()
@@ -198,7 +193,13 @@ public class ItemsJobTests
 				Assert.Equal(sword.Idx, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
 			Assert.True(Items.GetEquipItemByItemIdx(sword.Idx).IsEquipped);
 
-			OpenDetail(d, inv, sword).SendMessage("OnClick_UnequipItem");
+			// the worn sword's slot (its button calls OnClick_Icon)
+			UIEquipmentSlot slot = Driver.Field<UIEquipmentSlot>(Driver.Field<UIEquipmentSlotList>(inv, "_equipSlotList"), "_slotWeapon");
+			Assert.Equal(sword.Idx, Driver.Field<EquipItem_Client>(slot, "_equipItemClient").ItemIdx);
+			slot.SendMessage("OnClick_Icon");
+			UIPopupEquipItemDetailInfo worn = Frames<UIPopupEquipItemDetailInfo>(d);
+			Assert.True(Driver.Field<EquipItem_Client>(worn, "_equipItemClient").IsEquipped);
+			worn.SendMessage("OnClick_UnequipItem");
 			Run(d, 5);
 			lock (server.Sync)
 				Assert.Equal(0, Lambast(server).Presets[0].Equip[(int)MINORPARTS.WEAPON]);
@@ -216,6 +217,7 @@ public class ItemsJobTests
 			Equip chest = EquipOf(server, Chest1);
 			int gold = Gold(server);
 
+			inv.SendMessage("OnClick_Armor");
 			UIPopupEquipItemDetailInfo info = OpenDetail(d, inv, chest);
 			info.SendMessage("OnClick_Lock");
 			Assert.Equal(1, EquipOf(server, Chest1).Lock);
@@ -240,29 +242,31 @@ public class ItemsJobTests
 	}
 
 	[Fact]
-	public void Enhance_TwoStonesGiveTheSwordALevelForTheirCost()
+	public void Enhance_TwoGreatswordsFedToTheSwordGiveItALevelForTheirCost()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupInventory inv = OpenInventory(d);
-			Equip sword = EquipOf(server, Sword1);
-			long stones = IdxOf(server, EnhanceStone);
+			Equip sword = EquipOf(server, Sword1), six = EquipOf(server, Greatsword6), four = EquipOf(server, Greatsword4);
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
 			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
 			Assert.NotNull(enhance);
-			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
-			Invoke(enhance, "onDelegateMaterialItemClick", stones, EnhanceStone);
+			Tap(IconIn(Materials(enhance), six.Idx));
+			Tap(IconIn(Materials(enhance), four.Idx));
 			enhance.SendMessage("OnClick_Enhance");
 			Run(d, 120);
 
-			// a stone's star level is its id's (0): ENHANCESTONEEXP_2 (50) exp and ENHANCECOST_1 (10) gold each
+			// EQUIPMENTEXP_6 + EQUIPMENTEXP_4 (60 + 40) exp, one EXPPER_LV_1 (100) level; ENHANCECOST_6 + ENHANCECOST_4 gold
 			Assert.Equal(100, EquipOf(server, Sword1).Exp);
-			Assert.Equal(3, CountOf(server, EnhanceStone));
-			Assert.Equal(1000 - 20, Gold(server));
+			Assert.Null(EquipAt(server, six.Idx));
+			Assert.Null(EquipAt(server, four.Idx));
+			Assert.Equal(1000 - 100, Gold(server));
 			Assert.Equal(2, Items.GetEquipItemByItemIdx(sword.Idx).EnhanceLevel);
-			Assert.Equal(3, Items.GetItemCount(ITEMTYPE.ENHANCESTONE, EnhanceStone));
+			Assert.Null(Items.GetEquipItemByItemIdx(six.Idx));
+			// the list offered after the 2.5 s effect no longer holds the eaten greatsword
+			Assert.DoesNotContain(Materials(enhance).GetComponentsInChildren<UIGameItemIconInfo>(), i => Driver.Field<BaseItem_Client>(i, "_itemBaseClient")?.ItemIdx == six.Idx);
 		}
 	}
 
@@ -288,6 +292,7 @@ public class ItemsJobTests
 			Assert.Equal(9, CountOf(server, MeteorPowder));
 			Assert.Equal(1000 - 100, Gold(server));
 			Assert.Equal(Sword2, Items.GetEquipItemByItemIdx(sword.Idx).ItemID);
+			Assert.Equal(Sword2, ShownResult(d).Index);
 		}
 	}
 
@@ -306,12 +311,13 @@ public class ItemsJobTests
 			reforge.SendMessage("OnClick_Reforge");
 			Run(d, 120);
 
-			// Reforge row 2: 200 gold and 2 meteor powder. (The popup swaps in the reforged item 1 s
-			// into the effect; a blank effect ends at once, before that, so only the gold shows here.)
+			// Reforge row 2: 200 gold and 2 meteor powder; the popup swaps in the reforged item 1 s into the 2 s effect
 			Assert.Equal(2, EquipOf(server, Greatsword6).ReforgeId);
 			Assert.Equal(8, CountOf(server, MeteorPowder));
 			Assert.Equal(1000 - 200, Gold(server));
 			Assert.Equal(1000 - 200, Me.Gold);
+			Assert.Equal(2, Items.GetEquipItemByItemIdx(greatsword.Idx).ItemInfo.mReforgeID);
+			Assert.Equal(8, Items.GetItemCount(ITEMTYPE.METEORPOWDER, MeteorPowder));
 		}
 	}
 
@@ -332,7 +338,7 @@ public class ItemsJobTests
 			OpenDetail(d, inv, first).SendMessage("OnClick_Compose");
 			UIPopupEquipItemCompose compose = Frames<UIPopupEquipItemCompose>(d);
 			Assert.NotNull(compose);
-			Invoke(compose, "onDelegateMaterialItemClick", second.Idx, second.Id);
+			Tap(IconIn(Materials(compose), second.Idx));
 			compose.SendMessage("OnClick_Compose");
 			AnswerYes();
 			Run(d, 120);
@@ -345,6 +351,7 @@ public class ItemsJobTests
 			Assert.Null(Items.GetEquipItemByItemIdx(first.Idx));
 			Assert.Null(Items.GetEquipItemByItemIdx(second.Idx));
 			Assert.Equal(Greatsword3, Items.GetEquipItemByItemIdx(made.Idx).ItemID);
+			Assert.Equal(Greatsword3, ShownResult(d).Index);
 		}
 	}
 
@@ -361,7 +368,7 @@ public class ItemsJobTests
 			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
 			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
 			Assert.NotNull(change);
-			Invoke(change, "onDelegateMaterialItemClick", material.Idx, material.Id);
+			Tap(IconIn(Materials(change), material.Idx));
 			change.SendMessage("OnClick_Reset");
 			Run(d, 120);
 
@@ -376,11 +383,24 @@ public class ItemsJobTests
 			Assert.Equal(0, Me.Ruby);
 			Assert.Equal(rerolled.RandomAbilityId[0], Items.GetEquipItemByItemIdx(sword.Idx).ItemInfo.mRandomAbilityID[0]);
 			Assert.Null(Items.GetEquipItemByItemIdx(material.Idx));
+			// the popup's option rows: the sword's one slot shown
+			UIGameAbilitySimpleInfo[] rows = Driver.Field<UIGameAbilitySimpleInfo[]>(change, "_abilities");
+			Assert.True(rows[0].gameObject.activeSelf);
+			Assert.False(rows[1].gameObject.activeSelf);
 		}
 	}
 
+	/// <summary>The mask's icon among the rows the mask screen's list built and shows.</summary>
+	static UIGameMaskItemIconInfo MaskIcon(UIPopupMask masks, int id)
+	{
+		UIGameMaskItemIconInfo icon = Driver.Field<UIDraggableRecyclePanel>(masks, "_dragPanelMasks").GetComponentsInChildren<UIGameMaskItemIconInfo>()
+			.FirstOrDefault(i => Driver.Field<MaskItem_Client>(i, "_maskItemClient").ItemID == id);
+		Assert.NotNull(icon);
+		return icon;
+	}
+
 	[Fact]
-	public void Mask_ThePlainMaskIsWornThenEnhancedForShards()
+	public void Mask_TheIronMaskIsWornInsteadOfThePlainOneThenEnhancedTwiceForShards()
 	{
 		using (var server = ItemsServer())
 		{
@@ -388,73 +408,68 @@ public class ItemsJobTests
 			CityMenu().SendMessage("OnClick_Sub_Mask");
 			UIPopupMask masks = Frames<UIPopupMask>(d);
 			Assert.NotNull(masks);
-			MaskItem_Client plain = Items.GetMaskItemList().Find(m => m.ItemID == PlainMask);
+			MaskIcon(masks, PlainMask);
 
-			// what the mask's icon (UIGameMaskItemIconInfo.OnClick_Select) opens for an owned mask not worn
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, true);
+			Tap(MaskIcon(masks, IronMask));
 			UIPopupMaskItemInfo info = Frames<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Equip");
 			Run(d, 5);
 			lock (server.Sync)
 			{
-				Assert.Equal(PlainMask, Lambast(server).Presets[0].MaskId);
-				Assert.Equal(PlainMask, Lambast(server).UseMaskId);
+				Assert.Equal(IronMask, Lambast(server).Presets[0].MaskId);
+				Assert.Equal(IronMask, Lambast(server).UseMaskId);
 			}
-			Assert.Equal(PlainMask, Me.UsingPresetInfo.mMaskID);
+			Assert.Equal(IronMask, Me.UsingPresetInfo.mMaskID);
 
-			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopupAsChild(masks, "UIPopupMaskItemInfo", plain, true, false);
+			Tap(MaskIcon(masks, IronMask));
 			info = Frames<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Enhance");
 			UIPopupMaskItemEnhance enhance = Frames<UIPopupMaskItemEnhance>(d);
 			Assert.NotNull(enhance);
 			enhance.SendMessage("OnClick_Enhance");
-			Run(d, 120);
+			Run(d, 90);
+			enhance.SendMessage("OnClick_Enhance");
+			Run(d, 90);
 
-			// the plain mask's row: 1 shard and 100 gold; the worn mask follows to its next level
+			// the iron mask's rows +0 and +1: 2 shards each, 200 and 250 gold; the worn mask follows to +2
 			lock (server.Sync)
 			{
-				Assert.Equal(new[] { PlainMask1 }, Lambast(server).Masks);
-				Assert.Equal(PlainMask1, Lambast(server).Presets[0].MaskId);
+				Assert.Equal(new[] { PlainMask, IronMask + 2 }, Lambast(server).Masks);
+				Assert.Equal(IronMask + 2, Lambast(server).Presets[0].MaskId);
 			}
-			Assert.Equal(1000 - 100, Gold(server));
-			Assert.Equal(4, CountOf(server, MaskShard));
-			Assert.Equal(PlainMask1, Me.UsingPresetInfo.mMaskID);
+			Assert.Equal(1000 - 450, Gold(server));
+			Assert.Equal(1, CountOf(server, MaskShard));
+			Assert.Equal(IronMask + 2, Me.UsingPresetInfo.mMaskID);
 		}
 	}
 
 	[Fact]
-	public void Sell_ALockedShardOfferedFromTheMaskScreenIsRefusedAndKept()
+	public void Sell_ThreeShardsOfTheStackPickedInTheMaskScreensPieceList()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
-			UIPopupInventory inv = OpenInventory(d);
-			long shards = IdxOf(server, MaskShard);
 			int gold = Gold(server);
-			Invoke(inv, "onClick_ItemIcon", shards, MaskShard);
-			UIPopupItemDetailInfo info = Frames<UIPopupItemDetailInfo>(d);
-			Assert.NotNull(info);
-			info.SendMessage("OnClick_Lock");
-			inv.SendMessage("OnClick_Exit");
-			Run(d, 5);
-
-			// the mask screen's piece list sells without looking at the lock: the server refuses
 			CityMenu().SendMessage("OnClick_Sub_Mask");
 			UIPopupMask masks = Frames<UIPopupMask>(d);
 			Assert.NotNull(masks);
 			masks.SendMessage("OnClick_Tab_MaskPiece");
-			Invoke(masks, "selectedMaskPieceItem", 0);
+			Tap(Driver.Field<UIDraggableRecyclePanel>(masks, "_dragPanelMaskPieces").GetComponentInChildren<UIGameMaskPieceItemIconInfo>());
 			masks.SendMessage("OnClick_Sell_MaskPiece");
 			UIPopupItemSell sell = Frames<UIPopupItemSell>(d);
 			Assert.NotNull(sell);
+			sell.SendMessage("OnClick_AddCount");
+			sell.SendMessage("OnClick_AddCount");
 			sell.SendMessage("OnClick_Sell");
+			Run(d, 5);
 
-			Assert.Contains("[" + masquerade_netmodule.ERR_ID.ERR_ITEM_SELL_LOCK + "]", Play.Driver.Field<UILabel>(ShownBox(), "_contents").text);
-			Assert.Equal(5, CountOf(server, MaskShard));
-			Assert.Equal(gold, Gold(server));
-			Assert.Equal(5, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
+			// 5 gold a shard
+			Assert.Equal(2, CountOf(server, MaskShard));
+			Assert.Equal(gold + 15, Gold(server));
+			Assert.Equal(gold + 15, Me.Gold);
+			Assert.Equal(2, Items.GetItemCount(ITEMTYPE.MASKPIECE, MaskShard));
 		}
 	}
 
@@ -465,13 +480,12 @@ public class ItemsJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupInventory inv = OpenInventory(d);
-			// the prefab's icon slots, indexed by MINORPARTS
-			UIGameItemSimpleIconInfo[] icons = PrefabParts<UIGameItemSimpleIconInfo>("UIPopupItemAutoChange", "_itemIcons", (int)MINORPARTS.Max);
 			Equip greatsword = EquipOf(server, Greatsword6), chest = EquipOf(server, Chest1);
 
 			inv.SendMessage("OnClick_AutoEquip");
 			UIPopupItemAutoChange change = Frames<UIPopupItemAutoChange>(d);
 			Assert.NotNull(change);
+			UIGameItemSimpleIconInfo[] icons = Driver.Field<UIGameItemSimpleIconInfo[]>(change, "_itemIcons");
 
 			// the highest main ability of each part: the 6-star greatsword and the only armor
 			lock (server.Sync)
@@ -505,14 +519,13 @@ public class ItemsJobTests
 			info.SendMessage("OnClick_Lock");
 			info.SendMessage("OnClick_Exit");
 			int gold = Gold(server);
-			// the prefab's star toggles, one a grade
-			UIToggle[] stars = PrefabParts<UIToggle>("UIPopupItemAutoSell", "_toggleStars", 7);
 
 			inv.SendMessage("OnClick_AutoSell");
 			UIPopupItemAutoSell sell = Frames<UIPopupItemAutoSell>(d);
 			Assert.NotNull(sell);
-			stars[1].value = true;
-			sell.SendMessage("OnClick_Star_2");
+			// a tap on the 2-star toggle (NGUI flips it; its change calls OnClick_Star_2)
+			UIToggle star2 = ((UIToggle[])typeof(UIBaseItemAutoSelect).GetField("_toggleStars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sell))[1];
+			star2.value = !star2.value;
 			sell.SendMessage("OnClick_Sell");
 			Run(d, 5);
 
@@ -526,6 +539,44 @@ public class ItemsJobTests
 			Assert.Null(Items.GetEquipItemByItemIdx(sword.Idx));
 			Assert.NotNull(Items.GetEquipItemByItemIdx(locked.Idx));
 			Assert.Equal("40", Driver.Field<UILabel>(Frames<UIPopupItemSellReward>(d), "_lblGold").text);
+		}
+	}
+
+	[Fact]
+	public void Compare_AnInspectedFriendsStrongerWeaponShowsAgainstTheBareCharacter()
+	{
+		using (var server = ItemsServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			lock (server.Sync)
+			{
+				Account other = server.Login("Knight-id", out bool isNew), me = AccountOf(server);
+				other.Data.Name = "Knight";
+				other.ActivePCID = 101;
+				Character c = other.ActiveCharacter;
+				c.Equips.Add(new Equip { Idx = 900, Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 } });
+				other.ActivePreset.Equip[(int)MINORPARTS.WEAPON] = 900;
+				me.Friends.Add(other.UserIdx);
+				other.Friends.Add(me.UserIdx);
+			}
+			CityMenu().SendMessage("OnClick_Menu_Friend");
+			UIPopupFriends friends = Frames<UIPopupFriends>(d);
+			Assert.NotNull(friends);
+			// the friend row's avatar
+			friends.ShowDetailInfo(0);
+			UIPopupUserDetailInfo info = Frames<UIPopupUserDetailInfo>(d);
+			Assert.NotNull(info);
+			info.SendMessage("OnClick_Compare");
+			UIPopupUserCompare compare = Frames<UIPopupUserCompare>(d);
+			Assert.NotNull(compare);
+
+			// the attack row (the first): the friend's against the player's, marked as higher
+			UIGameAbilitySimpleInfo attack = Driver.Field<UIGameAbilitySimpleInfo[]>(compare, "_abilities")[0];
+			float theirs = float.Parse(Driver.Field<UILabel>(attack, "_value").text), mine = float.Parse(Driver.Field<UILabel>(attack, "_nextValue").text);
+			Assert.True(theirs > mine);
+			UISprite mark = Driver.Field<UISprite[]>(compare, "_compareImgs")[0];
+			Assert.True(mark.gameObject.activeSelf);
+			Assert.Equal("icon_small", mark.spriteName);
 		}
 	}
 }
