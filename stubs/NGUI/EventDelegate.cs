@@ -1,5 +1,6 @@
 // NGUI stand-in: EventDelegate, the callback lists that buttons, toggles, inputs, popup lists and tweens fire.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class EventDelegate
 {
@@ -9,13 +10,33 @@ public class EventDelegate
 
 	Callback mCallback;
 
+	// a prefab's wired event: a method of a component, its parameters left at their defaults as an unset inspector leaves them
+	MonoBehaviour mTarget;
+	string mMethodName;
+
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;
 	}
 
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		mTarget = target;
+		mMethodName = methodName;
+	}
+
 	public bool Execute()
 	{
+		if (mTarget != null)
+		{
+			System.Reflection.MethodInfo m = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			System.Reflection.ParameterInfo[] ps = m.GetParameters();
+			object[] args = new object[ps.Length];
+			for (int i = 0; i < ps.Length; ++i)
+				args[i] = ps[i].ParameterType.IsValueType ? System.Activator.CreateInstance(ps[i].ParameterType) : null;
+			m.Invoke(mTarget, args);
+			return true;
+		}
 		if (mCallback == null)
 			return false;
 		mCallback();

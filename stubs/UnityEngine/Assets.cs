@@ -36,7 +36,7 @@ namespace UnityEngine
 
 	internal static class Assets
 	{
-		static readonly string[] s_textExt = { ".bytes", ".txt", ".json", ".xml", ".csv", ".prefab" };
+		static readonly string[] s_textExt = { ".bytes", ".txt", ".json", ".xml", ".csv", ".prefab", ".asset" };
 
 		// the file for an asset path, with or without its extension; names match regardless of case, as on the device
 		internal static string FindFile(string folder, string path)
@@ -64,6 +64,8 @@ namespace UnityEngine
 		{
 			if (file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
 				return type == typeof(TextAsset) ? null : Prefabs.Load(file, path, type);
+			if (file.EndsWith(".asset", StringComparison.OrdinalIgnoreCase))
+				return typeof(ScriptableObject).IsAssignableFrom(type) ? Prefabs.LoadAsset(file, type) : null;
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file), LastSegment(path));
 			return null;
 		}
