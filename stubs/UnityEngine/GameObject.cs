@@ -101,7 +101,11 @@ namespace UnityEngine
 		}
 		IEnumerable<Component> InChildren(bool inactive) => Subtree(inactive).SelectMany(g => g.m_components.Where(Alive).ToArray());
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().FirstOrDefault();
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			T found = InChildren(includeInactive).OfType<T>().FirstOrDefault();
+			return found != null || !typeof(Component).IsAssignableFrom(typeof(T)) ? found : (T)(object)Blank(typeof(T));
+		}
 		public Component GetComponentInChildren(Type type) => InChildren(false).FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().ToArray();
