@@ -1,4 +1,4 @@
-// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress, search quests offered).
+// Game server stand-in: what an account keeps for the growth jobs (mission and achievement progress, search quests offered, quest objectives cleared).
 using System;
 using System.Collections.Generic;
 
@@ -29,6 +29,19 @@ namespace GameServer
 		public MissionProgress FindMission(int missionId)
 		{
 			return Missions.Find(m => m.MissionId == missionId);
+		}
+
+		/// <summary>
+		/// Records a cleared stage on a quest taken, if it is one of the quest's objective stages;
+		/// whether that stage was the last of them to be cleared.
+		/// </summary>
+		public bool AddQuestClearStage(Quest quest, QuestData data, int stageId)
+		{
+			if (!Array.Exists(data.StructOBJECTIVE, o => o.ObjectiveStageIndex == stageId))
+				return false;
+			if (!quest.ClearStages.Contains(stageId))
+				quest.ClearStages.Add(stageId);
+			return Array.TrueForAll(data.StructOBJECTIVE, o => o.ObjectiveStageIndex == 0 || quest.ClearStages.Contains(o.ObjectiveStageIndex));
 		}
 
 		/// <summary>Adds count of a stacked item (material, spirit, goods) to its stack, or makes a new stack.</summary>

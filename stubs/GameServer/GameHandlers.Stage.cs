@@ -276,12 +276,17 @@ namespace GameServer
 				}
 			}
 
-			// the stage counts for the quests in progress that have it as an objective
+			// the stage counts for the quests in progress that have it as an objective; a quest
+			// whose objective stages are all cleared is complete, its reward to be claimed
+			var clearedQuests = new List<int>();
 			foreach (int questId in quests)
 			{
 				Quest quest = c.Quests.Find(x => x.QuestId == questId);
-				if (quest != null && !quest.ClearStages.Contains(stageId))
-					quest.ClearStages.Add(stageId);
+				QuestData questData = Tables.GetQuestData(questId);
+				if (quest == null || quest.Status != QuestIng || questData == null || !c.AddQuestClearStage(quest, questData, stageId))
+					continue;
+				quest.Status = QuestComplete;
+				clearedQuests.Add(questId);
 			}
 
 			var clear = new StageClear { StageId = stageId };
@@ -302,7 +307,9 @@ namespace GameServer
 			w.writeInt(openSpots.Count);
 			foreach (int open in openSpots)
 				w.writeInt(open);
-			w.writeInt(0); // quests cleared: quest completion is the quest job's
+			w.writeInt(clearedQuests.Count);
+			foreach (int questId in clearedQuests)
+				w.writeInt(questId);
 			WriteStageItems(w, items);
 			w.writeInt(0); // jewels
 			WriteStageEquips(w, equips);

@@ -12,7 +12,7 @@ public class GrowthJobTests
 {
 	const int Spirit = 400000001;
 	const int Special1 = 1010001, Special1Lv2 = 1010002, Special2 = 1020001;
-	const int FirstQuest = 1001, SearchQuest = 9001, EnhanceStone = 1700000001;
+	const int SearchQuest = 9001, Spot1_1 = 1301010000, Stage1_1 = 10101;
 
 	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
 	static GameServerHost GrowthServer(Action<AccountSeed, Character> setup)
@@ -142,62 +142,63 @@ public class GrowthJobTests
 		}
 	}
 
+	/// <summary>
+	/// The search quest the city's marker offers is taken, which opens its stage (spot 1-1) on the
+	/// field map; the clear completes it, and back on the field map its clear popup claims the
+	/// reward, once.
+	/// </summary>
 	[Fact]
-	public void Quest_SearchQuestAcceptedFromItsCityMarkerIsListedInProgress()
+	public void Quest_TakenFromItsCityMarkerIsClearedOnItsStageAndItsRewardClaimedOnce()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			CityMenu(d);
-			// the city's marker of the search quest the server offers
 			UIQuestIndicator marker = Shown<UIQuestIndicator>(d);
 			Assert.NotNull(marker);
 			marker.OnClick();
-			UIPopupQuestAccept accept = Shown<UIPopupQuestAccept>(d);
-			Assert.NotNull(accept);
-			accept.OnClickAccept();
-
-			Quest taken = AccountOf(server).FindCharacter(101).Quests.Find(q => q.QuestId == SearchQuest);
-			Assert.Equal((byte)QUESTSTATUS.ING, taken.Status);
-			Assert.InRange(taken.RemainOpenTime, 1, GameHandlers.SearchQuestOpenHours * 3600);
-			Assert.Contains(User.GetQuestListIng(), q => q.Data.Index == SearchQuest);
-		}
-	}
-
-	[Fact]
-	public void Quest_InProgressIsListedAndAClearedOnesRewardIsClaimedOnceOnTheFieldMap()
-	{
-		using (var server = GrowthServer((s, c) =>
-		{
-			c.Quests.Add(new Quest { QuestId = FirstQuest, Status = (byte)QUESTSTATUS.COMPLETE });
-			c.Quests.Add(new Quest { QuestId = SearchQuest, Status = (byte)QUESTSTATUS.ING, RemainOpenTime = 3600 });
-		}))
-		{
-			Driver d = StartTests.ToCity(server);
-			// the quest list draws the quest in progress
-			UIPopupQuestList list = Open<UIPopupQuestList>(d, "OnClick_Menu_Quest");
-			Assert.Contains(list.GetComponentsInChildren<UIScrollQuestTitle>(), r => Driver.Field<QuestInfo_Client>(r, "_questinfoclient").Data.Index == SearchQuest);
-			list.SendMessage("OnClick_Exit");
-
-			CityMenu(d).SendMessage("OnClickAdventure");
-			Shown<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
-			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d, 300);   // the field map shows a cleared quest first
-			Assert.NotNull(clear);
-			clear.OnClick_Comfirm();
+			Shown<UIPopupQuestAccept>(d).OnClickAccept();
 
 			Account a = AccountOf(server);
 			Character c = a.FindCharacter(101);
-			Assert.Equal(1500, a.Data.GameMoney);
-			Assert.Equal(110, a.Data.Ruby);
-			Assert.Equal(100, c.Exp);
-			Assert.Equal(2, c.Level);
-			Assert.Equal(2, c.Items.Find(i => i.Id == EnhanceStone).Count);
-			Assert.Equal(1500, User.Gold);
-			Assert.Equal(2, User.GetLevel());
+			Quest taken = c.Quests.Find(q => q.QuestId == SearchQuest);
+			Assert.Equal((byte)QUESTSTATUS.ING, taken.Status);
+			Assert.InRange(taken.RemainOpenTime, 1, GameHandlers.SearchQuestOpenHours * 3600);
+			// the accept goes to the field map and offers the quest's stage at its objective's spot
+			UIPopupStartStage start = Shown<UIPopupStartStage>(d, 300);
+			Assert.Equal(Spot1_1, User.GetCurrSpot().Data.Index);
+			Assert.Equal(Stage1_1, Driver.Field<int>(start, "_targetStageID"));
+			start.SendMessage("OnGameStart");
+			InGameUIHandler stage = null;
+			for (int i = 0; i < 300 && (stage == null || Time.timeSinceLevelLoad <= 1f); i++, Frames(d, 1))
+				stage = UnityEngine.Object.FindObjectOfType<InGameUIHandler>();
+			lock (server.Sync)
+				Assert.Equal(SearchQuest, a.StagePlaying.QuestId);
+
+			// the game's step after a win: the result ends the stage, which completes the quest
+			stage.SendMessage("showResultSuccess");
+			UIResultNormalStage result = Shown<UIResultNormalStage>(d, 300);
+			Frames(d, 120);
+			Assert.Equal((byte)QUESTSTATUS.COMPLETE, taken.Status);
+			Assert.Equal(new[] { Stage1_1 }, taken.ClearStages);
+			Assert.Contains(User.GetQuestListInComplete(), q => q.Data.Index == SearchQuest);
+			int gold = a.Data.GameMoney, exp = c.Exp;
+
+			// back on the field map the clear popup claims the reward
+			result.SendMessage("OnClick_ToFieldmap");
+			UIPopupQuestClear clear = Shown<UIPopupQuestClear>(d, 300);
+			Assert.NotNull(clear);
+			clear.OnClick_Comfirm();
+			QuestRewardData reward = Singleton<DataMgr>.Inst.GetQuestRewardData(SearchQuest);
+			Assert.Equal(gold + reward.Reward_Money, a.Data.GameMoney);
+			Assert.Equal(exp + reward.Reward_Exp, c.Exp);
+			Assert.Equal(a.Data.GameMoney, User.Gold);
+			Assert.Equal(c.Exp, User.GetExp());
+			Assert.Equal(c.Level, User.GetLevel());
 
 			// a second claim is refused and gives nothing
 			clear.OnClick_Comfirm();
-			Assert.Equal(1500, a.Data.GameMoney);
+			Assert.Equal(gold + reward.Reward_Money, a.Data.GameMoney);
 		}
 	}
 
