@@ -12,7 +12,7 @@ public class GrowthJobTests
 {
 	const int Spirit = 400000001;
 	const int Special1 = 1010001, Special1Lv2 = 1010002, Special2 = 1020001;
-	const int SearchQuest = 9001, Spot1_1 = 1301010000, Stage1_1 = 10101;
+	const int SearchQuest = 9001, Spot1_1 = 1301010000, Stage1_1 = 10101, EnhanceStone = 1700000001;
 
 	/// <summary>The city server's seed (StartTests.CityServer) with what a test's Lambast has earned before.</summary>
 	static GameServerHost GrowthServer(Action<AccountSeed, Character> setup)
@@ -182,6 +182,7 @@ public class GrowthJobTests
 			Assert.Equal((byte)QUESTSTATUS.COMPLETE, taken.Status);
 			Assert.Equal(new[] { Stage1_1 }, taken.ClearStages);
 			Assert.Contains(User.GetQuestListInComplete(), q => q.Data.Index == SearchQuest);
+			Assert.False(Driver.Field<GameObject>(result, "_goRetryStage").activeSelf);   // a quest clear offers no retry
 			int gold = a.Data.GameMoney, exp = c.Exp;
 
 			// back on the field map the clear popup claims the reward
@@ -192,6 +193,8 @@ public class GrowthJobTests
 			QuestRewardData reward = Singleton<DataMgr>.Inst.GetQuestRewardData(SearchQuest);
 			Assert.Equal(gold + reward.Reward_Money, a.Data.GameMoney);
 			Assert.Equal(exp + reward.Reward_Exp, c.Exp);
+			Assert.Equal(2, c.Items.Find(i => i.Id == EnhanceStone).Count);
+			Assert.Equal(2, User.GetItemMgr().GetItemCount(ITEMTYPE.ENHANCESTONE, EnhanceStone));
 			Assert.Equal(a.Data.GameMoney, User.Gold);
 			Assert.Equal(c.Exp, User.GetExp());
 			Assert.Equal(c.Level, User.GetLevel());
@@ -199,6 +202,25 @@ public class GrowthJobTests
 			// a second claim is refused and gives nothing
 			clear.OnClick_Comfirm();
 			Assert.Equal(gold + reward.Reward_Money, a.Data.GameMoney);
+		}
+	}
+
+	[Fact]
+	public void Quest_InProgressIsListedAndItsRowLeadsToItsStage()
+	{
+		using (var server = GrowthServer((s, c) => c.Quests.Add(new Quest { QuestId = SearchQuest, Status = (byte)QUESTSTATUS.ING, RemainOpenTime = 3600 })))
+		{
+			Driver d = StartTests.ToCity(server);
+			UIPopupQuestList list = Open<UIPopupQuestList>(d, "OnClick_Menu_Quest");
+			UIScrollQuestTitle row = Array.Find(list.GetComponentsInChildren<UIScrollQuestTitle>(), r => Driver.Field<QuestInfo_Client>(r, "_questinfoclient").Data.Index == SearchQuest);
+			Assert.NotNull(row);
+			row.OnClick_QuestSimpleInfo();
+			list.OnClick_GotoQuestSpot();
+
+			UIPopupStartStage start = Shown<UIPopupStartStage>(d, 300);
+			Assert.NotNull(start);
+			Assert.Equal(SearchQuest, Driver.Field<QuestInfo_Client>(start, "_questInfoClient").Data.Index);
+			Assert.Equal(Spot1_1, User.GetCurrSpot().Data.Index);
 		}
 	}
 
