@@ -212,6 +212,10 @@ public class DataMgr : Singleton<DataMgr>
             case ITEMTYPE.SPIRIT:
                 { return GetSpiritItemData(dataID); }
 
+            case ITEMTYPE.DRILLINGTOOL:
+            case ITEMTYPE.MASKPIECE:
+            case ITEMTYPE.ENHANCESTONE:
+            case ITEMTYPE.METEORPOWDER:
             case ITEMTYPE.MATERIAL:
                 { return GetMaterialItemData(dataID); }
 
