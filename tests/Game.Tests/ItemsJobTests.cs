@@ -13,7 +13,7 @@ public class ItemsJobTests
 {
 	const int Sword1 = 110011000, Sword2 = 110012000, Chest1 = 110211000;
 	const int Greatsword2 = 110022000, Greatsword3 = 110023000, Greatsword4 = 110024000, Greatsword6 = 110026000;
-	const int MeteorPowder = 1800000001, MaskShard = 600000001;
+	const int MeteorPowder = 1800000001, EnhanceStone = 1700000001, MaskShard = 600000001;
 	const int PlainMask = 201001000, IronMask = 201002000;
 
 	/// <summary>
@@ -33,6 +33,7 @@ public class ItemsJobTests
 		c.Equips.Add(new Equip { Id = Greatsword4, MainAbility = 50, SubAbility = new float[] { 0.05f, 0, 0 } });
 		c.Equips.Add(new Equip { Id = Greatsword6, MainAbility = 70, SubAbility = new float[] { 0.08f, 0, 0 }, ReforgeId = 1 });
 		c.Items.Add(new Item { Id = MeteorPowder, Count = 10 });
+		c.Items.Add(new Item { Id = EnhanceStone, Count = 3 });
 		c.Items.Add(new Item { Id = MaskShard, Count = 5 });
 		c.Masks.Add(PlainMask);
 		c.Masks.Add(IronMask);
@@ -196,7 +197,7 @@ public class ItemsJobTests
 			// the worn sword's slot (its button calls OnClick_Icon)
 			UIEquipmentSlot slot = Driver.Field<UIEquipmentSlot>(Driver.Field<UIEquipmentSlotList>(inv, "_equipSlotList"), "_slotWeapon");
 			Assert.Equal(sword.Idx, Driver.Field<EquipItem_Client>(slot, "_equipItemClient").ItemIdx);
-			slot.SendMessage("OnClick_Icon");
+			Tap(slot);
 			UIPopupEquipItemDetailInfo worn = Frames<UIPopupEquipItemDetailInfo>(d);
 			Assert.True(Driver.Field<EquipItem_Client>(worn, "_equipItemClient").IsEquipped);
 			worn.SendMessage("OnClick_UnequipItem");
@@ -242,31 +243,32 @@ public class ItemsJobTests
 	}
 
 	[Fact]
-	public void Enhance_TwoGreatswordsFedToTheSwordGiveItALevelForTheirCost()
+	public void Enhance_TwoEnhanceStonesFedToTheSwordGiveItALevelForTheirCost()
 	{
 		using (var server = ItemsServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupInventory inv = OpenInventory(d);
-			Equip sword = EquipOf(server, Sword1), six = EquipOf(server, Greatsword6), four = EquipOf(server, Greatsword4);
+			Equip sword = EquipOf(server, Sword1);
+			long stones;
+			lock (server.Sync)
+				stones = Lambast(server).Items.Find(x => x.Id == EnhanceStone).Idx;
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
 			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
 			Assert.NotNull(enhance);
-			Tap(IconIn(Materials(enhance), six.Idx));
-			Tap(IconIn(Materials(enhance), four.Idx));
+			enhance.SendMessage("OnClick_ConsumableTab");
+			Tap(IconIn(Materials(enhance), stones));
+			Tap(IconIn(Materials(enhance), stones));
 			enhance.SendMessage("OnClick_Enhance");
 			Run(d, 120);
 
-			// EQUIPMENTEXP_6 + EQUIPMENTEXP_4 (60 + 40) exp, one EXPPER_LV_1 (100) level; ENHANCECOST_6 + ENHANCECOST_4 gold
+			// two ENHANCESTONEEXP_2 (50) exp, one EXPPER_LV_1 (100) level; the stone's id gives no star, so ENHANCECOST_1 (10) each
 			Assert.Equal(100, EquipOf(server, Sword1).Exp);
-			Assert.Null(EquipAt(server, six.Idx));
-			Assert.Null(EquipAt(server, four.Idx));
-			Assert.Equal(1000 - 100, Gold(server));
+			Assert.Equal(1, CountOf(server, EnhanceStone));
+			Assert.Equal(1000 - 20, Gold(server));
 			Assert.Equal(2, Items.GetEquipItemByItemIdx(sword.Idx).EnhanceLevel);
-			Assert.Null(Items.GetEquipItemByItemIdx(six.Idx));
-			// the list offered after the 2.5 s effect no longer holds the eaten greatsword
-			Assert.DoesNotContain(Materials(enhance).GetComponentsInChildren<UIGameItemIconInfo>(), i => Driver.Field<BaseItem_Client>(i, "_itemBaseClient")?.ItemIdx == six.Idx);
+			Assert.Equal(1, Items.GetItemCount(ITEMTYPE.ENHANCESTONE, EnhanceStone));
 		}
 	}
 
@@ -562,8 +564,8 @@ public class ItemsJobTests
 			CityMenu().SendMessage("OnClick_Menu_Friend");
 			UIPopupFriends friends = Frames<UIPopupFriends>(d);
 			Assert.NotNull(friends);
-			// the friend row's avatar
-			friends.ShowDetailInfo(0);
+			// the avatar of the friend's row
+			friends.GetComponentsInChildren<UIScrollFriendGame>().Single(r => r.ListItem.Index == 0).SendMessage("OnClick_DetailInfo");
 			UIPopupUserDetailInfo info = Frames<UIPopupUserDetailInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Compare");
