@@ -221,6 +221,8 @@ public class GrowthJobTests
 			Assert.NotNull(start);
 			Assert.Equal(SearchQuest, Driver.Field<QuestInfo_Client>(start, "_questInfoClient").Data.Index);
 			Assert.Equal(Spot1_1, User.GetCurrSpot().Data.Index);
+			// the field map behind it marks the quest's spot
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIQuestIndicator>(), q => q.GetComponentInParent<UISpot>().SpotID == Spot1_1);
 		}
 	}
 
