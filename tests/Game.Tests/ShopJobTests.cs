@@ -466,9 +466,9 @@ public class ShopJobTests
 			Account a = AccountOf(server);
 			int ruby = a.Data.Ruby;
 
-			// the free draw: pick box 5 and confirm
+			// the free draw: tap box 6 (slot 5) and confirm
 			board.OnClick_Buy_One_Free();
-			board.OnClick_SelectItem(5);
+			Driver.Field<UIShopRandomBoardItemClick[]>(board, "_listRBItems")[5].SendMessage("OnClick");
 			board.OnClick_Buy_Real();
 			Frames(d, 3);
 			lock (server.Sync)
