@@ -130,6 +130,13 @@ namespace UnityEngine
 			if (v is Object u) return map.TryGetValue(u, out var m) ? m : u;
 			if (v is Delegate d) return Rebind(d, map);
 			Type t = v.GetType();
+			if (t.IsValueType && t.IsSerializable && !IsEngineType(t) && depth <= 8)
+			{
+				// a serialized struct of the game's (e.g. a list entry holding a button): its references re-aimed at the copies
+				var n = s_memberwise.Invoke(v, null);
+				foreach (var f in Fields(t, false)) f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
+				return n;
+			}
 			if (t.IsValueType || depth > 8) return v;
 			if (v is Array a)
 			{

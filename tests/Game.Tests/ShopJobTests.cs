@@ -511,9 +511,10 @@ public class ShopJobTests
 			set.OnClick_ShowLanguagePanel();
 			UIPopupSelectLanguage languages = OpenedPopup<UIPopupSelectLanguage>(d);
 
-			languages.SendMessage(chosen == SystemLanguage.Korean ? "OnClick_LanguageKR" : "OnClick_LanguageUS", Vector3.zero);
+			// the player taps the language's button, then OK
+			Driver.Field<List<UIPopupSelectLanguage.SelectLanguageData>>(languages, "_selectLanguageDataList").Find(l => l.Language == chosen).BtnLanguage.SendMessage("OnClick");
 			LobbyMgr lobby = MonoBehaviourSingleton<LobbyMgr>.Inst;
-			languages.OnClick_LanguageOK();
+			languages.transform.Find("btn_ok").SendMessage("OnClick");
 			Frames(d, 1); // the restart question is answered yes
 			Assert.Equal(chosen.ToString(), PlayerPrefs.GetString("Set_Language"));
 			Assert.Equal(chosen, Singleton<LocalizeMgr>.Inst.LocalizeLanguage);
