@@ -164,7 +164,7 @@ public class ShopJobTests
 	[Fact]
 	public void CashOffers_OpenedAndLeftUnpaid_NothingGiven()
 	{
-		using (var server = SeededServer(seed => seed.GameMoney = 0))
+		using (var server = SeededServer(seed => { seed.GameMoney = 0; seed.Stamina = 0; }))
 		{
 			var gameLog = new List<string>();
 			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
@@ -189,10 +189,27 @@ public class ShopJobTests
 				Assert.Equal(60000005, Driver.Field<ShopData>(special, "_shopData").Index);
 				special.OnClick_BuyItem();
 				Frames(d, 3);
+				special.SendMessage("OnClick_Exit");
+				shop.SendMessage("OnClick_Exit");
+				Frames(d, 3);
 
-				Assert.Equal(3, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
+				// a stage start without stamina: the stamina box, then the action pack is offered
+				CityMenu().SendMessage("OnClickAdventure");
+				OpenedPopup<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
+				for (int i = 0; i < 120 && UnityEngine.Object.FindObjectOfType<UISpot>() == null; i++)
+					Frames(d, 1);
+				Array.Find(UnityEngine.Object.FindObjectsOfType<UISpot>(), s => s.SpotID == 1301010000).SendMessage("OnClick"); // spot 1-1
+				OpenedPopup<UIPopupStartStage>(d).SendMessage("OnGameStart");
+				special = OpenedPopup<UIPopupShopSpecialPackage>(d);
+				Assert.Equal(60000004, Driver.Field<ShopData>(special, "_shopData").Index);
+				special.OnClick_BuyItem();
+				Frames(d, 3);
+
+				Assert.Equal(4, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
 				lock (server.Sync)
 				{
+					Assert.Null(a.StagePlaying);
+					Assert.Equal(0, a.Data.Stamina);
 					Assert.Equal(100, a.Data.Ruby);
 					Assert.Equal(0, a.Data.GameMoney);
 					Assert.Empty(a.Data.ShopBought);
