@@ -164,7 +164,7 @@ public class ShopJobTests
 	[Fact]
 	public void CashOffers_OpenedAndLeftUnpaid_NothingGiven()
 	{
-		using (var server = SeededServer(seed => seed.GameMoney = 0))
+		using (var server = SeededServer(seed => { seed.GameMoney = 0; seed.Stamina = 0; }))
 		{
 			var gameLog = new List<string>();
 			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
@@ -189,10 +189,27 @@ public class ShopJobTests
 				Assert.Equal(60000005, Driver.Field<ShopData>(special, "_shopData").Index);
 				special.OnClick_BuyItem();
 				Frames(d, 3);
+				special.SendMessage("OnClick_Exit");
+				shop.SendMessage("OnClick_Exit");
+				Frames(d, 3);
 
-				Assert.Equal(3, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
+				// a stage start without stamina: the stamina box, then the action pack is offered
+				CityMenu().SendMessage("OnClickAdventure");
+				OpenedPopup<UIPopupAdventure>(d).SendMessage("OnClick_Adventre");
+				for (int i = 0; i < 120 && UnityEngine.Object.FindObjectOfType<UISpot>() == null; i++)
+					Frames(d, 1);
+				Array.Find(UnityEngine.Object.FindObjectsOfType<UISpot>(), s => s.SpotID == 1301010000).SendMessage("OnClick"); // spot 1-1
+				OpenedPopup<UIPopupStartStage>(d).SendMessage("OnGameStart");
+				special = OpenedPopup<UIPopupShopSpecialPackage>(d);
+				Assert.Equal(60000004, Driver.Field<ShopData>(special, "_shopData").Index);
+				special.OnClick_BuyItem();
+				Frames(d, 3);
+
+				Assert.Equal(4, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
 				lock (server.Sync)
 				{
+					Assert.Null(a.StagePlaying);
+					Assert.Equal(0, a.Data.Stamina);
 					Assert.Equal(100, a.Data.Ruby);
 					Assert.Equal(0, a.Data.GameMoney);
 					Assert.Empty(a.Data.ShopBought);
@@ -466,9 +483,9 @@ public class ShopJobTests
 			Account a = AccountOf(server);
 			int ruby = a.Data.Ruby;
 
-			// the free draw: pick box 5 and confirm
+			// the free draw: tap box 6 (slot 5) and confirm
 			board.OnClick_Buy_One_Free();
-			board.OnClick_SelectItem(5);
+			Driver.Field<UIShopRandomBoardItemClick[]>(board, "_listRBItems")[5].SendMessage("OnClick");
 			board.OnClick_Buy_Real();
 			Frames(d, 3);
 			lock (server.Sync)
@@ -511,9 +528,10 @@ public class ShopJobTests
 			set.OnClick_ShowLanguagePanel();
 			UIPopupSelectLanguage languages = OpenedPopup<UIPopupSelectLanguage>(d);
 
-			languages.SendMessage(chosen == SystemLanguage.Korean ? "OnClick_LanguageKR" : "OnClick_LanguageUS", Vector3.zero);
+			// the player taps the language's button, then OK
+			Driver.Field<List<UIPopupSelectLanguage.SelectLanguageData>>(languages, "_selectLanguageDataList").Find(l => l.Language == chosen).BtnLanguage.SendMessage("OnClick");
 			LobbyMgr lobby = MonoBehaviourSingleton<LobbyMgr>.Inst;
-			languages.OnClick_LanguageOK();
+			languages.transform.Find("btn_ok").SendMessage("OnClick");
 			Frames(d, 1); // the restart question is answered yes
 			Assert.Equal(chosen.ToString(), PlayerPrefs.GetString("Set_Language"));
 			Assert.Equal(chosen, Singleton<LocalizeMgr>.Inst.LocalizeLanguage);
