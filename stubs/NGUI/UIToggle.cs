@@ -1,4 +1,4 @@
-// NGUI stand-in: UIToggle, an on/off state that fires its onChange list when it changes.
+// NGUI stand-in: UIToggle, an on/off state that a click flips and that fires its onChange list when it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,6 +12,12 @@ public class UIToggle : MonoBehaviour
 	{
 		get { return mIsActive; }
 		set { Set(value); }
+	}
+
+	void OnClick()
+	{
+		if (enabled)
+			value = !value;
 	}
 
 	public void Set(bool state)

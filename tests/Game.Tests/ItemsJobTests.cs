@@ -525,9 +525,9 @@ public class ItemsJobTests
 			inv.SendMessage("OnClick_AutoSell");
 			UIPopupItemAutoSell sell = Frames<UIPopupItemAutoSell>(d);
 			Assert.NotNull(sell);
-			// a tap on the 2-star toggle (NGUI flips it; its change calls OnClick_Star_2)
+			// a tap on the 2-star toggle flips it; its change calls OnClick_Star_2
 			UIToggle star2 = ((UIToggle[])typeof(UIBaseItemAutoSelect).GetField("_toggleStars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sell))[1];
-			star2.value = !star2.value;
+			star2.SendMessage("OnClick");
 			sell.SendMessage("OnClick_Sell");
 			Run(d, 5);
 
