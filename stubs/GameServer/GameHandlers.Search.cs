@@ -937,19 +937,6 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Every account the stand-in keeps (user idx are handed out from 1 upward).</summary>
-		IEnumerable<Account> SearchAllAccounts()
-		{
-			int misses = 0;
-			for (long idx = 1; misses < 64; idx++)
-			{
-				Account a = _host.FindAccount(idx);
-				if (a == null) { misses++; continue; }
-				misses = 0;
-				yield return a;
-			}
-		}
-
 		/// <summary>Plunder targets for a plunder site: the other accounts' mines being dug.</summary>
 		void MineGetPlunderList(PacketRequest q, PacketStream w)
 		{
@@ -964,7 +951,7 @@ namespace GameServer
 				return;
 			}
 			var targets = new List<KeyValuePair<Account, Mine>>();
-			foreach (Account other in SearchAllAccounts())
+			foreach (Account other in _host.Accounts)
 			{
 				if (other == a)
 					continue;
@@ -1000,7 +987,7 @@ namespace GameServer
 		/// <summary>Finds an account's mine by its idx.</summary>
 		Mine FindMine(long mineIdx, out Account owner)
 		{
-			foreach (Account a in SearchAllAccounts())
+			foreach (Account a in _host.Accounts)
 			{
 				Mine m = a.Search.Mines.Find(x => x.Idx == mineIdx);
 				if (m != null) { owner = a; return m; }

@@ -561,18 +561,14 @@ namespace GameServer
 			return c != null ? c.Level : (short)0;
 		}
 
-		/// <summary>The accounts that match; user idx are handed out one after another from 1 and never taken back.</summary>
+		/// <summary>The accounts that match.</summary>
 		List<Account> FindAccounts(Predicate<Account> match)
 		{
 			var list = new List<Account>();
-			for (long idx = 1; ; idx++)
-			{
-				Account u = _host.FindAccount(idx);
-				if (u == null)
-					return list;
+			foreach (Account u in _host.Accounts)
 				if (match(u))
 					list.Add(u);
-			}
+			return list;
 		}
 
 		List<Account> Accounts(List<long> userIdx)

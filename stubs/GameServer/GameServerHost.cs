@@ -33,7 +33,8 @@ namespace GameServer
 		AccountSeed _seed;
 		readonly Dictionary<string, Account> _byLoginId = new Dictionary<string, Account>();
 		readonly Dictionary<long, Account> _byUserIdx = new Dictionary<long, Account>();
-		long _nextUserIdx = 1;
+		/// <summary>Players are numbered above the ids the client gives others: system senders (100 or less, UIPopupPost) and the player's own characters as searchers (101-103, UISearchMap).</summary>
+		long _nextUserIdx = 1001;
 		string _savedState;
 
 		/// <summary>Held while a request is answered; take it to look at accounts from a test.</summary>
@@ -140,6 +141,9 @@ namespace GameServer
 			Account a;
 			return _byUserIdx.TryGetValue(userIdx, out a) ? a : null;
 		}
+
+		/// <summary>Every account, in the order they were made.</summary>
+		public IEnumerable<Account> Accounts { get { return _byUserIdx.Values; } }
 
 		public Account FindAccountByLoginId(string loginId)
 		{

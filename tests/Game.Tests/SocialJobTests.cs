@@ -90,6 +90,7 @@ public class SocialJobTests
 				me.SendGift(null, Post.BoxGift, (byte)GIFT_TYPE.DIA, 50);
 				me.SendGift(null, Post.BoxGift, Post.GiftItem, day.Amount).ItemIndex = itemId;
 				other.SendLetter(me, "Hello", "Welcome to town");
+				me.SendGift(other, Post.BoxFriendPoint, (byte)GIFT_TYPE.FRIENDPOINT, 10);
 			}
 
 			UnityEngine.Object.FindObjectOfType<UICityTopMenu>().SendMessage("OnClickPost");
@@ -107,6 +108,10 @@ public class SocialJobTests
 			}
 			Assert.Equal(ruby + 50, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
 			Assert.Equal(day.Amount, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetItemCount(ITEMTYPE.GOODS, itemId));
+
+			// the friend's gift: the friendship-point tab names its sender
+			post.SendMessage("OnClick_FriendPoint");
+			Assert.Equal("Postman", Driver.Field<UILabel>(Row<UIScrollPostContent>(post, 0), "_lblNickName").text);
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
