@@ -334,8 +334,8 @@ namespace GameServer
 		/// The city summary, from the account: its post box, searches, search quests offered, chest
 		/// slots, mines, wandering shop, star-point chest and review step. The stand-in has no corps
 		/// battle, bar, events or world boss, so those are zero and their lists empty; missions and
-		/// achievements the client counts itself; its shop offers come from the shop tables and its
-		/// monthly pass time is the account's (-1: it has none).
+		/// achievements count the rewards waiting (goal reached, not taken); its shop offers come from
+		/// the shop tables and its monthly pass time is the account's (-1: it has none).
 		/// </summary>
 		void GetCityInfo(PacketRequest q, PacketStream w)
 		{
@@ -356,8 +356,8 @@ namespace GameServer
 			w.writeByte((byte)a.Search.Mines.Count); // mines
 			w.writeInt(searchesDone); // search map complete
 			w.writeLong(0);   // friend version
-			w.writeInt(0);    // mission rewards
-			w.writeInt(0);    // achievement rewards
+			w.writeInt(c.Missions.FindAll(m => !m.Rewarded && Tables.GetMissionData(m.MissionId) is MissionData row && m.Point >= row.GoalCount).Count); // mission rewards waiting
+			w.writeInt(c.Missions.FindAll(m => !m.Rewarded && Tables.GetAchievementData(m.MissionId) is AchievementData row && m.Point >= row.GoalCount).Count); // achievement rewards waiting
 			w.writeByte((byte)(EventGachaRows(c).Count > 0 ? 1 : 0)); // event gacha
 			w.writeInt(0);    // special popup shop id
 			w.writeByte(0);   // growth pack

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GameServer;
 using Play;
 using UnityEngine;
@@ -15,11 +16,23 @@ public class CityInfoTests
 	}
 
 	[Fact]
-	public void City_ShowsThePostWanderShopSearchChestAndMineTheAccountHolds()
+	public void City_ShowsTheRewardsPostWanderShopSearchChestAndMineTheAccountHolds()
 	{
-		using (var server = StartTests.CityServer())
+		// a player who reached a daily mission's and an achievement's goal without taking their rewards
+		AccountSeed seed = AccountSeed.Load(Path.Combine(AppContext.BaseDirectory, "account.json"));
+		seed.Tutorials.Add(1001001);
+		seed.Characters.Find(x => x.CharId == 101).Missions.AddRange(new[] { new MissionProgress { MissionId = 2001, Point = 3 }, new MissionProgress { MissionId = 3001, Point = 5 } });
+		string file = Path.Combine(StartTests.NewFolder(), "account.json");
+		File.WriteAllText(file, seed.ToJson());
+		using (var server = new GameServerHost(accountFile: file) { Logger = null })
 		{
+			server.Start();
 			Driver d = StartTests.ToCity(server);
+			// on entry the city menu shows the mission and achievement rewards waiting
+			UICityMenu menu = UnityEngine.Object.FindObjectOfType<UICityMenu>();
+			Assert.True(Driver.Field<NSUIBadgeButton>(menu, "_btnMission").IsShowBadge());
+			Assert.True(Driver.Field<NSUIBadgeButton>(menu, "_btnAchive").IsShowBadge());
+
 			BasePage top = MonoBehaviourSingleton<UIWndMgr>.Inst.GetBasePage("UICityTopMenu");
 			NSUIBadgeButton post = Driver.Field<NSUIBadgeButton>(top, "_btnPost");
 			lock (server.Sync)
