@@ -8,7 +8,8 @@ namespace GameServer
 	/// <summary>
 	/// Battles can't be fought here (stage rooms are level art), so the stand-in keeps what the
 	/// screens and start/end calls need: tickets, points, damage, floors and play sessions. It gives
-	/// no drop rewards: the reward lists it answers are empty and the balances unchanged. The rewards the
+	/// no drop rewards, only the clear rewards the rows name (the daily dungeon's item, the tower
+	/// floor's gold); the other reward lists it answers are empty. The rewards the
 	/// client tells were sent to the post box (arena join and season rewards, world boss first join and
 	/// victory) are posted as gifts.
 	/// </summary>
@@ -937,13 +938,28 @@ namespace GameServer
 				return;
 			}
 			b.DungeonSession = null;
+			DungeonData row = Tables.GetDungeonData(b.DungeonId);
+			Item reward = null;
 			if (clear == 1)
+			{
 				b.PlayedDungeonId = b.DungeonId;
+				// the row's clear reward (the data's rows give items)
+				if (row != null && row.ClearReward_Type == REWARDTYPE.ITEM && row.ClearRewardItem_Count > 0)
+				{
+					reward = c.AddStackItem(a, row.ClearRewardItem_Index, row.ClearRewardItem_Count);
+					c.ItemVersion++;
+				}
+			}
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(a.Data.Ruby);
 			w.writeInt(a.Data.GameMoney);
 			w.writeLong(c.ItemVersion);
-			WriteNoRewardItems(w);
+			w.writeInt(reward != null ? 1 : 0);
+			if (reward != null)
+				WriteItemLeft(w, reward);
+			w.writeInt(0); // jewels
+			w.writeInt(0); // equipment
+			w.writeInt(0); // new masks
 		}
 
 		void WeekDungeonContinueStage(PacketRequest q, PacketStream w)
@@ -1076,6 +1092,9 @@ namespace GameServer
 				return;
 			}
 			b.TowerSession = null;
+			InfiniteTowerData floor = Tables.GetInfiniteTowerData(stageId);
+			if (win == 1 && floor != null && floor.ClearRewardItem_Type == ITEMTYPE.GOLD)
+				a.Data.GameMoney += floor.ClearRewardItem_Count; // the floor's clear gold
 			if (win == 1 && b.TowerStageId < TowerLastFloor)
 				b.TowerStageId++;
 			w.writeInt(ERR_ID.ERR_OK);

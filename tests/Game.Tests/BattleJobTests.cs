@@ -177,7 +177,7 @@ public class BattleJobTests
 	}
 
 	[Fact]
-	public void DailyDungeon_StartsTodaysDungeonForATicket()
+	public void DailyDungeon_StartsTodaysDungeonForATicketAndItsClearPaysTheRowsReward()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -196,11 +196,19 @@ public class BattleJobTests
 			Assert.Equal(2, a.Battle.DungeonTickets.Current);
 			Assert.Equal(a.Battle.DungeonSession, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.DailyDungeon, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
+
+			// the game's step after a won stage: the result screen shows the Dungeon row's clear reward, 3 enhance stones
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			Shown<UIResultDailyDungeon>(d);
+			lock (server.Sync)
+				Assert.Equal(3, a.FindCharacter(a.ActivePCID).Items.Find(i => i.Id == 1700000001).Count);
+			Assert.Equal(3, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetItemCount(ITEMTYPE.ENHANCESTONE, 1700000001));
 		}
 	}
 
 	[Fact]
-	public void InfiniteTower_OpenedFromTheChallengesAGoldBoxThenTheCurrentFloorForTickets()
+	public void InfiniteTower_OpenedFromTheChallengesAGoldBoxThenTheCurrentFloorForTicketsAndItsGold()
 	{
 		using (var server = StartTests.CityServer())
 		{
@@ -230,6 +238,15 @@ public class BattleJobTests
 			Assert.Equal(1, game.UserInfo.InfiniteTowerTicketCount);
 			Assert.Equal(a.Battle.TowerSession, game.BattleSesssionKey);
 			Assert.Equal(STAGE_TYPE.InfiniteTower, game.StageType);
+
+			// the game's step after a won stage: the result screen shows the InfiniteTower row's gold for floor 1
+			Frames(d, 60);
+			UnityEngine.Object.FindObjectOfType<InGameUIHandler>().SendMessage("showResultSuccess");
+			UIResultSpecialStage result = Shown<UIResultSpecialStage>(d);
+			Assert.Equal(gold + 200, a.Data.GameMoney);
+			Assert.Equal(gold + 200, game.UserInfo.Gold);
+			masquerade_netmodule.ItemInfo shown = Driver.Field<System.Collections.Generic.List<masquerade_netmodule.ItemInfo>>(result, "_showRewardItemList")[0];
+			Assert.Equal(new[] { 1, 100 }, new[] { shown.mID, shown.mCnt }); // gold
 		}
 	}
 
