@@ -31,8 +31,12 @@ namespace GameServer
 
 		/// <summary>The merchant's refreshes a visit: one, at MERCHANT_REFRESHRUBY_1ST (the client shows one price).</summary>
 		const int WanderRefreshMax = 1;
+		/// <summary>How long the merchant a search found stays (the data names no stay).</summary>
+		const int WanderStayHours = 2;
 
 		long _nextSearchIdx = 1;
+		/// <summary>Draws the searches' outcomes (a fixed seed, as the gacha's).</summary>
+		readonly Random _searchRandom = new Random(53);
 
 		partial void RegisterSearch(PacketServer game)
 		{
@@ -273,9 +277,133 @@ namespace GameServer
 			w.writeInt(a.Data.Ruby);
 		}
 
+		/// <summary>One finished search's outcome: what the result names in its item id and amount, and an equip it gave.</summary>
+		class SearchFind
+		{
+			public SEARCHMAP_RESULT Result;
+			public int ItemId;
+			public int Amount;
+			public int CorpsTickets;
+			public Equip Equip;
+		}
+
+		/// <summary>The Mine row of a mine a search finds: the last row of the character's level or below.</summary>
+		MineData SearchMineRow(Character c)
+		{
+			return Tables.Mines.FindLast(m => m.Level <= c.Level);
+		}
+
+		/// <summary>The row's equip for the character's class (Item4Lambast, Item4Phaedra, Item4Reaper).</summary>
+		EquipItemData SearchItemRow(Character c, SearchData row)
+		{
+			CHARACTERCLASS cls = ClassOf(c);
+			int id = cls == CHARACTERCLASS.LAMBAST ? row.Item4Lambast : cls == CHARACTERCLASS.PHAEDRA ? row.Item4Phaedra : cls == CHARACTERCLASS.REAPER ? row.Item4Reaper : 0;
+			return id != 0 ? Tables.GetEquipItemData(id) : null;
+		}
+
+		/// <summary>Whether another account has a mine being dug, the target a plunder site needs.</summary>
+		bool PlunderTargetExists(Account a)
+		{
+			foreach (Account other in _host.Accounts)
+			{
+				if (other == a)
+					continue;
+				foreach (Mine m in other.Search.Mines)
+				{
+					UpdateMine(m);
+					if (m.Type == (byte)MINE_TYPE.DIG)
+						return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>
-		/// Takes the finished searches in: each finds a normal chest box (added to the account's chests),
-		/// and its searcher goes to rest for SEARCH_BREAKTIME.
+		/// Draws a finished search's outcome by its Search row's rates, all weights of one draw, leaving out
+		/// what can't be found now, and gives it: a chest, a corps battle ticket, the merchant for
+		/// WanderStayHours, an empty mine or a plunder site, gold, ruby or the class's equip. MIA is the
+		/// searcher gone missing, Pub nothing found; Chest is a normal chest (TREASUREBOX_BAD, the sprite
+		/// UIChestboxItem draws a normal chest with), RareChest a rare one (TREASUREBOX_NORMAL, chest_good).
+		/// </summary>
+		SearchFind SearchFindOf(Account a, Character c, SearchDispatch d)
+		{
+			SearchData row = Tables.GetSearchData(d.MapId);
+			MineData mine = SearchMineRow(c);
+			EquipItemData equip = SearchItemRow(c, row);
+			List<SearchQuestOffer> quests = OpenSearchQuests(c);
+			var rates = new (SEARCHMAP_RESULT Result, double Rate)[]
+			{
+				(SEARCHMAP_RESULT.CHARACTER_DIE, row.Rate_MIA),
+				(SEARCHMAP_RESULT.COMPLETE, row.Rate_Pub),
+				(SEARCHMAP_RESULT.COROSEUM, row.Rate_CorpsBattle),
+				(SEARCHMAP_RESULT.QUEST, quests.Count > 0 ? row.Rate_Quest : 0),
+				(SEARCHMAP_RESULT.TREASUREBOX_BAD, row.Rate_Chest),
+				(SEARCHMAP_RESULT.TREASUREBOX_NORMAL, row.Rate_RareChest),
+				(SEARCHMAP_RESULT.WANDERSHOP, row.Rate_Merchant),
+				(SEARCHMAP_RESULT.MINE_EMPTY, mine != null ? row.Rate_Mine : 0),
+				(SEARCHMAP_RESULT.MINE_ATTACK, mine != null && PlunderTargetExists(a) ? row.Rate_PlunderMine : 0),
+				(SEARCHMAP_RESULT.BUFF_ITEM, equip != null ? row.Rate_Item : 0),
+				(SEARCHMAP_RESULT.BUFF_GOLD, row.Rate_Gold),
+				(SEARCHMAP_RESULT.BUFF_RUBY, row.Rate_Ruby),
+			};
+			double total = 0;
+			foreach (var r in rates)
+				total += r.Rate;
+			double roll = _searchRandom.NextDouble() * total;
+			var find = new SearchFind { Result = SEARCHMAP_RESULT.COMPLETE };
+			foreach (var r in rates)
+			{
+				if (r.Rate <= 0 || (roll -= r.Rate) >= 0)
+					continue;
+				find.Result = r.Result;
+				break;
+			}
+
+			switch (find.Result)
+			{
+			case SEARCHMAP_RESULT.COROSEUM:
+				Battle(a).CorpsTickets.Add(1);
+				find.CorpsTickets = Battle(a).CorpsTickets.Current;
+				break;
+			case SEARCHMAP_RESULT.QUEST:
+				find.ItemId = quests[0].QuestId;
+				break;
+			case SEARCHMAP_RESULT.TREASUREBOX_BAD:
+			case SEARCHMAP_RESULT.TREASUREBOX_NORMAL:
+				find.ItemId = find.Result == SEARCHMAP_RESULT.TREASUREBOX_BAD ? NormalChestId : RareChestId;
+				find.Amount = 1;
+				a.SearchAddChest(find.ItemId, 1);
+				break;
+			case SEARCHMAP_RESULT.WANDERSHOP:
+				a.SearchOpenWanderShop(TimeSpan.FromHours(WanderStayHours));
+				break;
+			case SEARCHMAP_RESULT.MINE_EMPTY:
+			case SEARCHMAP_RESULT.MINE_ATTACK:
+				find.ItemId = mine.Index;
+				a.SearchAddMine((byte)(find.Result == SEARCHMAP_RESULT.MINE_EMPTY ? MINE_TYPE.EMPTY : MINE_TYPE.PLUNDER), mine.Index, d.MapId);
+				break;
+			case SEARCHMAP_RESULT.BUFF_GOLD:
+				find.Amount = _searchRandom.Next(row.Gold_min, row.Gold_max + 1);
+				a.Data.GameMoney += find.Amount;
+				break;
+			case SEARCHMAP_RESULT.BUFF_RUBY:
+				find.Amount = _searchRandom.Next(row.Ruby_min, row.Ruby_max + 1);
+				a.Data.Ruby += find.Amount;
+				break;
+			case SEARCHMAP_RESULT.BUFF_ITEM:
+				find.Equip = NewEquip(a, equip);
+				c.Equips.Add(find.Equip);
+				c.ItemVersion++;
+				find.ItemId = equip.Index;
+				find.Amount = 1;
+				break;
+			}
+			return find;
+		}
+
+		/// <summary>
+		/// Takes the finished searches in: each finds what SearchFindOf draws, and its searcher goes to
+		/// rest for SEARCH_BREAKTIME.
 		/// </summary>
 		void SearchMapConfirmResult(PacketRequest q, PacketStream w)
 		{
@@ -306,12 +434,14 @@ namespace GameServer
 				w.writeInt(ERR_ID.ERR_SEARCH_MAP_CONFIRM_RESULT_INPUTDATA);
 				return;
 			}
+			var finds = new List<SearchFind>();
 			foreach (SearchDispatch d in done)
 			{
 				a.Search.Dispatches.Remove(d);
 				a.Search.Resting[d.SearcherIdx] = DateTime.UtcNow.AddMinutes(SearchBreakMinutes);
-				a.SearchAddChest(NormalChestId, 1);
+				finds.Add(SearchFindOf(a, c, d));
 			}
+			List<SearchFind> equips = finds.FindAll(f => f.Equip != null);
 
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(done[0].Idx);
@@ -319,23 +449,26 @@ namespace GameServer
 			w.writeInt(a.Data.Ruby);
 			w.writeInt(0); // items
 			w.writeInt(0); // jewels
-			w.writeInt(0); // equipment
+			w.writeInt(equips.Count);
+			foreach (SearchFind f in equips)
+				WriteEquip(w, f.Equip);
 			w.writeInt(0); // new masks
 			w.writeInt(done.Count);
-			foreach (SearchDispatch d in done)
+			for (int i = 0; i < done.Count; i++)
 			{
+				SearchDispatch d = done[i];
 				w.writeLong(d.Idx);
 				w.writeInt(d.MapId);
-				w.writeByte((byte)SEARCHMAP_RESULT.TREASUREBOX_NORMAL);
-				w.writeInt(NormalChestId);
-				w.writeInt(1);
+				w.writeByte((byte)finds[i].Result);
+				w.writeInt(finds[i].ItemId);
+				w.writeInt(finds[i].Amount);
 				w.writeByte(0); // find disappear
 				w.writeLong(d.SearcherIdx);
 				w.writeInt(d.CharId);
 				w.writeInt(d.BadgeId);
 				w.writeShort(d.Level);
 				w.write(d.Name);
-				w.writeInt(0); // corps battle tickets
+				w.writeInt(finds[i].CorpsTickets);
 			}
 		}
 

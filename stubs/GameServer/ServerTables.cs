@@ -15,6 +15,7 @@ namespace GameServer
 		public List<EquipItemData> Equips { get { return _equipItemDataTable; } }
 		public List<RandomOptionData> RandomOptions { get { return _randomOptionDataTable; } }
 		public List<MerchantData> Merchants { get { return _merchantDataTable; } }
+		public List<MineData> Mines { get { return _mineDataTable; } }
 
 		public static ServerTables Read(string dataDir)
 		{

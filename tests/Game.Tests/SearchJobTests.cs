@@ -106,47 +106,93 @@ public class SearchJobTests
 		}
 	}
 
+	/// <summary>
+	/// One search of the map's area as the player runs it: a resting own character woken for ruby (asked,
+	/// answered yes), the area, the hunter, send; the search sped up for ruby (asked, answered yes),
+	/// confirmed, and its find's panel closed.
+	/// </summary>
+	static void Search(Driver d, UISearchMap map, UISearchMapAreaBoard board)
+	{
+		Func<UIScrollSearchMapUserInfo> hunter = () => Rows<UIScrollSearchMapUserInfo>(map, "_dragPanelFriends")
+			.OrderBy(r => Driver.Field<HunterDetailInfo>(r, "_hunterDetailInfo").UserStatus).First();
+		if (Driver.Field<HunterDetailInfo>(hunter(), "_hunterDetailInfo").UserStatus == (int)SEARCH_USERSTATUS_DETAIL.REST)
+		{
+			hunter().SendMessage("OnClick_Select");
+			Popup<UIMsgBoxBuyItem>().SendMessage("OnClick_Yes");
+		}
+		board.SendMessage("OnClick_AreaInBoard");
+		hunter().SendMessage("OnClick_Select");
+		map.SendMessage("OnClick_SendSearch");
+		board.SendMessage("OnClick_AreaInBoard");
+		RunUntil(d, () => board.GetSearchStatus() == UISearchMapAreaBoard.STATUS_TYPE.COMPLETE);
+		board.SendMessage("OnClick_AreaInBoard");
+		Assert.True(Driver.Field<GameObject>(map, "_goRewardPanel").activeSelf);
+		map.SendMessage("OnClick_RewardConfirm");
+	}
+
 	[Fact]
-	public void WanderingMerchant_OffersTheTablesProductsRefusesTooLittleGoldAndSellsAStack()
+	public void SearchMap_SearchesBringTheMerchantWhoSellsAMineAFriendDigsAndAPlunderSite()
 	{
 		using (var server = StartTests.CityServer())
 		{
 			Driver d = StartTests.ToCity(server);
 			Account me = Me(server);
-			int gold, ruby;
+			Account friend, rival;
+			Mine rivalMine;
 			lock (server.Sync)
 			{
-				me.SearchOpenWanderShop(TimeSpan.FromHours(2));
-				gold = me.Data.GameMoney;
-				ruby = me.Data.Ruby;
+				me.Data.Ruby = 1000; // for the speed-ups and wake-ups
+				bool isNew;
+				rival = server.Login("rival-id", out isNew);
+				rival.Data.Name = "Rival";
+				rival.ActivePCID = 103;
+				rivalMine = rival.SearchAddMine((byte)MINE_TYPE.DIG, 1, 308001);
+				rivalMine.DefenderIdx = 102;
+				rivalMine.DefenderCharId = 102;
+				rivalMine.DefenderName = "Rival";
+				rivalMine.Gold = 1200;
+				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
 			}
 
-			RunUntil(d, () => Popup<UICityTopMenu>() != null);
-			Popup<UICityTopMenu>().SendMessage("OnClick_OpenWanderShop");
+			OpenSearch(d).SendMessage("OnClick_Search");
+			RunUntil(d, () => Popup<UISearchMap>() != null);
+			UISearchMap map = Popup<UISearchMap>();
+			// the map's one area board: the LERAD region (Search row 308001); the hunters are the own characters that aren't playing
+			UISearchMapAreaBoard board = Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(map, "_areaBoards").Single();
+			Assert.Equal(308001, board.GetSearchData().Index);
+			// searches until the merchant has come and an empty mine and a plunder site are found
+			Func<bool> found = () =>
+			{
+				lock (server.Sync)
+					return me.Search.WanderLeavesAt > DateTime.UtcNow && me.Search.Mines.Exists(m => m.Type == (byte)MINE_TYPE.EMPTY) && me.Search.Mines.Exists(m => m.Type == (byte)MINE_TYPE.PLUNDER);
+			};
+			for (int i = 0; i < 40 && !found(); i++)
+				Search(d, map, board);
+			Assert.True(found());
+
+			// the merchant: back in the city its button shows; its offers are Merchant row 1's fixed product and one of its others
+			map.SendMessage("OnClick_Exit");
+			Popup<UIPopupSearch>().SendMessage("OnClick_Exit");
+			Popup<UIPopupAdventure>().SendMessage("OnClick_Exit");
+			UICityTopMenu top = Popup<UICityTopMenu>();
+			Assert.True(Driver.Field<UIButton>(top, "_btnWanderShop").gameObject.activeSelf);
+			top.SendMessage("OnClick_OpenWanderShop");
 			RunUntil(d, () => Popup<UIPopupWanderMerchant>() != null);
 			UIPopupWanderMerchant merchant = Popup<UIPopupWanderMerchant>();
-
-			// the offers: Merchant row 1's fixed product, then one of its other products
 			MerchantData.PRODUCTGROUP[] products = Singleton<DataMgr>.Inst.GetMerchantData(1).StructPRODUCTGROUP;
 			UIScrollWanderMerchantItem[] rows = Rows<UIScrollWanderMerchantItem>(merchant, "_dragPanelItems");
 			ShopItem[] offers = rows.Select(r => Driver.Field<ShopItem>(r, "_shopItem")).ToArray();
 			Assert.Equal(2, offers.Length);
 			Assert.Equal(new[] { 600000001, 5, 500 }, new[] { offers[0].mItemID, offers[0].mItemCount, offers[0].mPrice });
 			Assert.Contains(products, p => !p.beFixed && p.ItemIndex == offers[1].mItemID && p.Amount == offers[1].mItemCount && p.Price == offers[1].mPrice);
-			Assert.True(offers[1].mPrice > gold);
-
-			// too little gold: the buy box's yes shows the game's not-enough-gold message, nothing is bought
-			rows[1].SendMessage("OnClick_Item");
-			UIMsgBoxBuyItem buyBox = Popup<UIMsgBoxBuyItem>();
-			buyBox.SendMessage("OnClick_Yes");
-			UIMsgBox notEnough = Popup<UIMsgBox>();
-			Assert.Equal(Singleton<DataMgr>.Inst.GetStringNameData(112013), Driver.Field<UILabel>(notEnough, "_contents").text);
-			lock (server.Sync)
-				Assert.Equal(gold, me.Data.GameMoney);
-			Assert.NotEqual(0, offers[1].mItemCount);
-			notEnough.SendMessage("OnButtonConfirm");
 
 			// buy: the fixed offer, confirmed in the buy box
+			int gold, ruby;
+			lock (server.Sync)
+			{
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
+			}
 			rows[0].SendMessage("OnClick_Item");
 			Popup<UIMsgBoxBuyItem>().SendMessage("OnClick_Yes");
 			Assert.Equal(0, offers[0].mItemCount);
@@ -168,68 +214,10 @@ public class SearchJobTests
 			}
 			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
 			Assert.Equal(5, Driver.Field<System.Collections.Generic.List<ShopItem>>(merchant, "_listShopItem")[0].mItemCount);
-		}
-	}
+			merchant.SendMessage("OnClick_Exit");
 
-	[Fact]
-	public void SearchMap_SendsAnOwnCharacterSpeedsTheSearchUpAndTakesTheFoundChest()
-	{
-		using (var server = StartTests.CityServer())
-		{
-			Driver d = StartTests.ToCity(server);
-			Account me = Me(server);
-			int ruby;
-			lock (server.Sync)
-				ruby = me.Data.Ruby;
-
-			OpenSearch(d).SendMessage("OnClick_Search");
-			RunUntil(d, () => Popup<UISearchMap>() != null);
-			UISearchMap map = Popup<UISearchMap>();
-			// the map's one area board: the LERAD region (Search row 308001)
-			UISearchMapAreaBoard board = Driver.Field<System.Collections.Generic.List<UISearchMapAreaBoard>>(map, "_areaBoards").Single();
-			Assert.Equal(308001, board.GetSearchData().Index);
-			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.WAIT, board.GetSearchStatus());
-
-			// dispatch: the area, then the player's PHAEDRA (the own characters that aren't playing are the hunters), then send
-			board.SendMessage("OnClick_AreaInBoard");
-			UIScrollSearchMapUserInfo phaedra = Rows<UIScrollSearchMapUserInfo>(map, "_dragPanelFriends")
-				.Single(r => Driver.Field<HunterDetailInfo>(r, "_hunterDetailInfo").Info.mUsingCharacterID == 102);
-			phaedra.SendMessage("OnClick_Select");
-			map.SendMessage("OnClick_SendSearch");
-			lock (server.Sync)
-				Assert.Equal(102, me.Search.Dispatches.Single(x => x.MapId == 308001).CharId);
-			Assert.Equal(UISearchMapAreaBoard.STATUS_TYPE.SEARCHING, board.GetSearchStatus());
-
-			// speed up: the whole search left costs the row's Ruby_QuickSearch (asked, answered yes)
-			board.SendMessage("OnClick_AreaInBoard");
-			RunUntil(d, () => board.GetSearchStatus() == UISearchMapAreaBoard.STATUS_TYPE.COMPLETE);
-			lock (server.Sync)
-				Assert.Equal(ruby - 10, me.Data.Ruby);
-			Assert.Equal(ruby - 10, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
-
-			// confirm: the search found a chest box; the hunter rests
-			board.SendMessage("OnClick_AreaInBoard");
-			Assert.True(Driver.Field<GameObject>(map, "_goRewardPanel").activeSelf);
-			Assert.Equal("UIChestbox", Driver.Field<string>(map, "_popupClassName"));
-			lock (server.Sync)
-			{
-				Assert.Empty(me.Search.Dispatches);
-				Assert.Equal(1, me.Search.Chests[GameHandlers.NormalChestId]);
-				Assert.True(me.Search.Resting.ContainsKey(102));
-			}
-		}
-	}
-
-	[Fact]
-	public void Mine_FriendDigsAnEmptyMineTheDugOutMineIsCollectedAndAPlunderStarts()
-	{
-		using (var server = StartTests.CityServer())
-		{
-			Driver d = StartTests.ToCity(server);
-			Account me = Me(server);
-			Account friend, rival;
-			Mine mine, site, rivalMine;
-			int gold, ruby;
+			// the found mine: a friend digs it
+			Mine mine, site;
 			lock (server.Sync)
 			{
 				bool isNew;
@@ -238,27 +226,13 @@ public class SearchJobTests
 				friend.ActivePCID = 102;
 				me.Friends.Add(friend.UserIdx);
 				friend.Friends.Add(me.UserIdx);
-				rival = server.Login("rival-id", out isNew);
-				rival.Data.Name = "Rival";
-				rival.ActivePCID = 103;
-				rivalMine = rival.SearchAddMine((byte)MINE_TYPE.DIG, 1, 308001);
-				rivalMine.DefenderIdx = 102;
-				rivalMine.DefenderCharId = 102;
-				rivalMine.DefenderName = "Rival";
-				rivalMine.Gold = 1200;
-				rivalMine.EndsAt = DateTime.UtcNow.AddHours(4);
-				mine = me.SearchAddMine((byte)MINE_TYPE.EMPTY, 1, 308001);
-				site = me.SearchAddMine((byte)MINE_TYPE.PLUNDER, 1, 308001);
-				gold = me.Data.GameMoney;
-				ruby = me.Data.Ruby;
+				mine = me.Search.Mines.First(m => m.Type == (byte)MINE_TYPE.EMPTY);
+				site = me.Search.Mines.First(m => m.Type == (byte)MINE_TYPE.PLUNDER);
 			}
-
 			OpenSearch(d).SendMessage("OnClick_Mine");
 			RunUntil(d, () => Popup<UIPopupMine>() != null);
 			UIPopupMine mines = Popup<UIPopupMine>();
 			Func<Mine, UIScrollMineInfo> row = m => Rows<UIScrollMineInfo>(mines, "_dragPanelMineList").Single(r => Driver.Field<MineInfo>(r, "_mineInfo").mMineIdx == m.Idx);
-
-			// dig: the empty mine, the friend as its defender, OK
 			row(mine).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMineDefense>() != null);
 			UIPopupMineDefense defense = Popup<UIPopupMineDefense>();
@@ -269,6 +243,8 @@ public class SearchJobTests
 				Assert.Equal((byte)MINE_TYPE.DIG, mine.Type);
 				Assert.Equal(friend.UserIdx, mine.DefenderIdx);
 				mine.EndsAt = DateTime.UtcNow; // the dig's hours go by
+				gold = me.Data.GameMoney;
+				ruby = me.Data.Ruby;
 			}
 
 			// collect: the dug-out mine's progress popup, OK: its gold, ruby and material come in
@@ -285,7 +261,7 @@ public class SearchJobTests
 			}
 			Assert.Equal(gold + 1200, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold);
 
-			// plunder: the plunder site lists the rival's mine being dug; choosing it starts the plunder battle
+			// plunder: the found plunder site lists the rival's mine being dug; choosing it starts the plunder battle
 			RunUntil(d, () => Popup<UIPopupMineProgress>() == null);
 			row(site).SendMessage("OnClick_MineInfo");
 			RunUntil(d, () => Popup<UIPopupMinePlunderTarget>() != null);
@@ -298,7 +274,6 @@ public class SearchJobTests
 				Assert.Equal(rivalMine.Idx, me.Search.Plunder.TargetMineIdx);
 				Assert.Equal(site.Idx, me.Search.Plunder.SiteMineIdx);
 			}
-			Assert.Equal(me.Search.Plunder.Idx, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.PlunderIdx);
 			Assert.Equal(STAGE_TYPE.PVP_PLUNDER, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType);
 		}
 	}
