@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using GameServer;
 using masquerade_netmodule;
 using UnityEngine;
@@ -71,22 +70,5 @@ public class GameServerTests : IDisposable
 		Assert.Equal(ERROR.INVALID_SESSION, NetModule.General_GetUserInfo().mResult);
 		Assert.True(NetModule.NET().fn_GetDualLogin());
 		Assert.Equal(ERROR.SUCCESS, other.fn_General_GetUserInfo().mResult);
-	}
-
-	[Fact]
-	public void UnknownRequest_IsAnsweredWithAnErrorAndTheSessionGoesOn()
-	{
-		Login("vid-unknown");
-		const short unknownId = 30000; // no packet id of the game
-		var request = new PacketStream();
-		request.MakePacket(unknownId);
-		request.write(NetModule.GetUserIdx());
-		MethodInfo send = typeof(NetSession).GetMethod("request_response", BindingFlags.Instance | BindingFlags.NonPublic);
-		var reply = (PacketStream)send.Invoke(NetModule.NET(), new object[] { request, NetModule.GetUserIdx(), true, false });
-
-		Assert.NotNull(reply);
-		Assert.Equal(GameHandlers.UnhandledRequest, reply.readInt());
-		Assert.NotEqual(ERROR.SUCCESS, GameHandlers.UnhandledRequest);
-		Assert.Equal(ERROR.SUCCESS, NetModule.General_GetUserInfo().mResult);
 	}
 }

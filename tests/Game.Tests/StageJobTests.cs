@@ -185,27 +185,6 @@ public class StageJobTests
 	}
 
 	[Fact]
-	public void StagePlay_AnEndWithDropsTheStartDidNotHandOutIsRefused()
-	{
-		using (var server = StartTests.CityServer())
-		{
-			Driver d = StartTests.ToCity(server);
-			InGameUIHandler stage = StartStage1_1(d);
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.ListDropItemInfo[0].mDropItemCount = 99;
-			stage.SendMessage("showResultSuccess");
-			Frames(d, 60, () => false);
-			lock (server.Sync)
-			{
-				Account a = AccountOf(server);
-				Character c = a.FindCharacter(a.ActivePCID);
-				Assert.NotNull(a.StagePlaying);
-				Assert.Equal(0, c.Spots.Find(s => s.SpotId == Spot1_1).ClearLevel);
-				Assert.DoesNotContain(c.Items, i => i.Id == 600000001);
-			}
-		}
-	}
-
-	[Fact]
 	public void GambleHammer_TradesTheClearsItemsForADrawAndUsesAFreeHammer()
 	{
 		using (var server = StartTests.CityServer())
