@@ -3,8 +3,8 @@ using masquerade_netmodule;
 
 /// <summary>
 /// One product row of the shop: icon, name, price in its currency (the list price struck out when
-/// discounted) and, for limited items, how many can still be bought. A tap buys it after the
-/// buy box's yes: a random box through the draw's popup, any other row at once.
+/// discounted) and, for limited items, how many can still be bought. A tap buys a cash row through
+/// the store; any other after the buy box's yes: a random box through the draw's popup, the rest at once.
 /// </summary>
 public class UIShopAwesomeItemInfo : UIScrollListBase
 {
@@ -67,8 +67,7 @@ public class UIShopAwesomeItemInfo : UIScrollListBase
 
 	public void OnClick_Item()
 	{
-		// A cash row is bought through the store, which this tap doesn't start.
-		if (_shopItem == null || _isBuyingProcess || _shopItem.Data.Currency == CURRENCY.CASH)
+		if (_shopItem == null || _isBuyingProcess)
 			return;
 
 		if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().CheckInventoryFull())
@@ -77,6 +76,12 @@ public class UIShopAwesomeItemInfo : UIScrollListBase
 		// A limited row that is sold out takes no tap.
 		if (_shopItem.mMaxStockCnt > 0 && _shopItem.mBuyCanCnt <= 0)
 			return;
+
+		if (_shopItem.Data.Currency == CURRENCY.CASH)
+		{
+			buyCashItem();
+			return;
+		}
 
 		if (!GlobalFunction.CheckGoodsInSufficient(_shopItem.Data.Currency, _shopItem.RealPrice))
 			return;
@@ -129,6 +134,65 @@ public class UIShopAwesomeItemInfo : UIScrollListBase
 			if (_parent != null)
 				_parent.SendMessage("updateBuyCanCount", _shopItem, SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	private void buyCashItem()
+	{
+		string productId = Singleton<DataMgr>.Inst.GetProductID(_shopItem.Data.PriceValue);
+		if (string.IsNullOrEmpty(productId))
+			return;
+		_isBuyingProcess = true;
+		Singleton<UIThrobber>.Inst.ShowThrobber(string.Empty);
+		ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Purchase(productId, 1, onInappPurchaseCallback);
+	}
+
+	/// <summary>
+	/// The store's answer: a paid purchase's receipt goes to the server, and the store transaction
+	/// is finished only after the server took it; then the row takes the server's counts.
+	/// </summary>
+	private void onInappPurchaseCallback(C2SModule.Parameter arg, C2SModule.Error err)
+	{
+		Singleton<UIThrobber>.Inst.HideThrobber();
+		if (err != null && err.code != C2SModule.Error.Code.NONE)
+		{
+			Debug.Log("##[info] Failed to purchase shop item !!! : errcode : " + err.code);
+			ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(false);
+			_isBuyingProcess = false;
+			return;
+		}
+		if (arg == null || !arg.ContainsKey("pid"))
+			return;
+
+		InAppProductList.Proudctreceipt.PID = arg["pid"] as string;
+		InAppProductList.Proudctreceipt.Quantity = 1;
+		System.Collections.Generic.Dictionary<string, object> receipt = arg["receipt"] as System.Collections.Generic.Dictionary<string, object>;
+		InAppProductList.Proudctreceipt.ReceiptData = (string)receipt["GOOGLEPLAY_RECEIPT"];
+		InAppProductList.Proudctreceipt.Signature = (string)receipt["GOOGLEPLAY_SIGNATURE"];
+		string localPrice = string.Empty;
+		float microPrice = 0f;
+		InAppProductList.GetPriceInfo(InAppProductList.Proudctreceipt.PID, ref localPrice, ref microPrice);
+
+		Res_Shop_BuyPackageItem_Money res = NetModule.Shop_BuyPackageItem_Money(_shopItem.Data.Index, InAppProductList.Proudctreceipt, InAppProductList.Proudctreceipt.Signature, localPrice, microPrice);
+		_isBuyingProcess = false;
+		if (res == null)
+		{
+			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
+			return;
+		}
+		if (res.mResult != 0)
+		{
+			ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(res.mResult);
+			return;
+		}
+		ImmortalMonoBehaviourSingleton<HiveMgr>.Inst.Inapp_Finish(true);
+		ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowMessageBox(string.Format(Singleton<DataMgr>.Inst.GetStringNameData(102317), Singleton<DataMgr>.Inst.GetStringNameData(_shopItem.Data.StringIndex)), MODAL_TYPE.OK);
+		LobbyInfo.General_CityInfo.mNonReadPostCnt += res.mAddPostCount;
+		MonoBehaviourSingleton<LobbyMgr>.Inst.SendMessageToPage("UICityTopMenu", "onSetPostBadge", LobbyInfo.General_CityInfo.mNonReadPostCnt);
+
+		_shopItem.mMaxStockCnt = res.mMaxBuyCount;
+		_shopItem.mBuyCanCnt = res.mBuyCanCount;
+		if (_parent != null)
+			_parent.SendMessage("updateBuyCanCount", _shopItem, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void buyGachaItem()

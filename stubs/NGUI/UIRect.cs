@@ -12,13 +12,16 @@ public abstract class UIRect : MonoBehaviour
 	/// </summary>
 	public abstract float finalAlpha { get; }
 
+	// NGUI order: OnInit first from Start, then again on each later enable.
 	protected virtual void OnEnable()
 	{
-		OnInit();
+		if (m_started)
+			OnInit();
 	}
 
 	protected virtual void Start()
 	{
+		OnInit();
 		OnStart();
 	}
 

@@ -145,6 +145,25 @@ public class ShopJobTests
 			open.OnClick_Confirm();
 			Frames(d, 3);
 			Assert.True(open.IsClosed);
+
+			// a row sold for cash, paid at the store: 100 ruby
+			int ruby = a.Data.Ruby;
+			EventDelegate.Execute(tabs[2].GetComponent<UIButton>().onClick);
+			try
+			{
+				C2SModule.Inapp.TestOnlyPaid = true;
+				EventDelegate.Execute(Row(shop, 10000001).GetComponent<UIButton>().onClick);
+			}
+			finally
+			{
+				C2SModule.Inapp.TestOnlyPaid = false;
+			}
+			Frames(d, 3);
+			lock (server.Sync)
+			{
+				Assert.Equal(ruby + 100, a.Data.Ruby);
+				Assert.StartsWith("test-receipt:ruby_100", Assert.Single(a.Data.ShopReceipts));
+			}
 		}
 	}
 
@@ -167,7 +186,8 @@ public class ShopJobTests
 		using (var server = SeededServer(seed => { seed.GameMoney = 0; seed.Stamina = 0; }))
 		{
 			var gameLog = new List<string>();
-			Application.LogCallback onLog = (text, stack, type) => gameLog.Add(text);
+			var errors = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { gameLog.Add(text); if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
 			Application.logMessageReceived += onLog;
 			try
 			{
@@ -179,6 +199,13 @@ public class ShopJobTests
 					offer.SendMessage("OnClick_BuyItem");
 					Frames(d, 3);
 				}
+				// a tap beside the growth pack (its background's button; the offer hides only the background's image) closes it
+				UIPopupShopBeginner beginner = OpenedPopup<UIPopupShopBeginner>(d);
+				UIPanel back = ((Stack<UIPanel>)typeof(BasePopup).GetField("_backPanelStack", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(beginner)).Peek();
+				Assert.False(back.GetComponentInChildren<UISprite>(true).gameObject.activeSelf);
+				back.SendMessage("OnClick");
+				Frames(d, 3);
+				Assert.True(beginner.IsClosed);
 				// the shop's gold row without gold: the gold pack is offered
 				CloseBanners(d);
 				TapCityButton("btn_shop");
@@ -190,6 +217,12 @@ public class ShopJobTests
 				special.OnClick_BuyItem();
 				Frames(d, 3);
 				special.SendMessage("OnClick_Exit");
+				// the ruby tab's row sold for cash (100 ruby) goes to the store
+				errors.Clear();
+				EventDelegate.Execute(Driver.Field<UIToggle[]>(shop, "_toggleButtons")[2].GetComponent<UIButton>().onClick);
+				EventDelegate.Execute(Row(shop, 10000001).GetComponent<UIButton>().onClick);
+				Frames(d, 3);
+				Assert.Empty(errors);
 				shop.SendMessage("OnClick_Exit");
 				Frames(d, 3);
 
@@ -205,7 +238,7 @@ public class ShopJobTests
 				special.OnClick_BuyItem();
 				Frames(d, 3);
 
-				Assert.Equal(4, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
+				Assert.Equal(5, gameLog.FindAll(l => l.Contains("Failed to purchase")).Count);
 				lock (server.Sync)
 				{
 					Assert.Null(a.StagePlaying);

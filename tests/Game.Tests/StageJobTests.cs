@@ -296,6 +296,10 @@ public class StageJobTests
 			UIFieldMapMenu map = ToFieldMap(d);
 			Assert.False(SpotButton(Spot1_1).IsLock);
 			Assert.True(SpotButton(Spot1_2).IsLock);
+			// a spot tap runs only the spot: nothing logs an error
+			var errors = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += onLog;
 			// a locked spot opens no start popup
 			SpotButton(Spot1_2).SendMessage("OnClick");
 			Frames(d, 30, () => false);
@@ -303,6 +307,8 @@ public class StageJobTests
 
 			SpotButton(Spot1_10).SendMessage("OnClick");
 			Frames(d, 60, () => Find<UIPopupStartStage>() != null);
+			Application.logMessageReceived -= onLog;
+			Assert.Empty(errors);
 			Find<UIPopupStartStage>().SendMessage("OnGameStart");
 			Frames(d, 300, () => Find<InGameUIHandler>() != null && Time.timeSinceLevelLoad > 1f);
 			ClearStage(d, Find<InGameUIHandler>()).SendMessage("OnClick_ToFieldmap");
@@ -316,6 +322,9 @@ public class StageJobTests
 
 			map.SendMessage("OnClickWorldMap");
 			Frames(d, 30, () => Find<UIPopupWorldMap>() != null);
+			Frames(d, 2, () => false);
+			// the title is the string the popup's Init names, the first time it opens
+			Assert.Equal("World map", Driver.Field<NSLabel>(Find<UIPopupWorldMap>(), "_name").text);
 			Driver.Field<System.Collections.Generic.List<UIAreaButton>>(Find<UIPopupWorldMap>(), "_areaList")[0].SendMessage("OnClickButton");
 			Frames(d, 5, () => false);
 			Assert.Equal(THEME.NORTHERNSCUTUM, Driver.Field<UIMap>(map, "_currentUIMap").Theme);
