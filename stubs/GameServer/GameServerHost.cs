@@ -142,7 +142,7 @@ namespace GameServer
 			return _byUserIdx.TryGetValue(userIdx, out a) ? a : null;
 		}
 
-		/// <summary>Every account, in the order they were made.</summary>
+		/// <summary>Every account.</summary>
 		public IEnumerable<Account> Accounts { get { return _byUserIdx.Values; } }
 
 		public Account FindAccountByLoginId(string loginId)

@@ -104,7 +104,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T found = InChildren(includeInactive).OfType<T>().FirstOrDefault();
-			return found != null || !typeof(Component).IsAssignableFrom(typeof(T)) ? found : (T)(object)Blank(typeof(T));
+			if (found != null || !m_blank || m_destroyed || !typeof(Component).IsAssignableFrom(typeof(T))) return found;
+			// asked of the children, the blank is made on a child, so the object's own messages don't reach it
+			var child = new GameObject(typeof(T).Name, m_asset) { m_blank = true };
+			child.transform.SetParent(m_transform, false);
+			return (T)(object)child.Blank(typeof(T));
 		}
 		public Component GetComponentInChildren(Type type) => InChildren(false).FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
