@@ -259,11 +259,15 @@ public class GrowthJobTests
 			var shown = Driver.Field<List<AchievementInfo_Client>>(popup, "_showAchievementList");
 			int index = shown.FindIndex(x => x.Data.Index == 3001);
 			Assert.Equal(1, shown[index].Info.mReward);
-			// the row's reward button
-			Array.Find(popup.GetComponentsInChildren<UIScrollAchievementContent>(), r => r.ListItem.Index == index).OnClick_RewardButton();
+			UIScrollAchievementContent row = Array.Find(popup.GetComponentsInChildren<UIScrollAchievementContent>(), r => r.ListItem.Index == index);
+			// the row's reward: the ruby in the item slot, the VIP exp in its own
+			Assert.Equal("x 50", Driver.Field<UILabel>(row, "_lblRewardInfoCount").text);
+			Assert.Equal("10", Driver.Field<UILabel>(row, "_lblRewardVIPEXP").text);
+			row.OnClick_RewardButton();
 
 			Account a = AccountOf(server);
 			Assert.Equal(150, a.Data.Ruby);
+			Assert.Equal(10, a.Data.VipExp);
 			Assert.True(a.FindCharacter(101).FindMission(3001).Rewarded);
 			Assert.Equal(150, User.Ruby);
 			Assert.Equal(2, shown[index].Info.mReward);
