@@ -70,10 +70,14 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The REWARDTYPE a cash package's PRODUCTTYPE is posted as (NONE: not posted).</summary>
+		static readonly REWARDTYPE[] ProductRewardTypes = { REWARDTYPE.NONE, REWARDTYPE.RUBY, REWARDTYPE.GOLD, REWARDTYPE.ITEM, REWARDTYPE.NONE, REWARDTYPE.NONE, REWARDTYPE.ACTIONPOINT, REWARDTYPE.GACHA };
+
 		/// <summary>
 		/// A store purchase handed on by the client. The stand-in checks only what the request
 		/// carries: the product id is the one the shop row is sold under, a receipt and signature
-		/// came with it and the receipt wasn't taken before. Then the package goes to the account.
+		/// came with it and the receipt wasn't taken before. Then the package goes to the post box,
+		/// a gift post for each product, as the client counts them on its post badge.
 		/// </summary>
 		void ShopBuyPackageItemMoney(PacketRequest q, PacketStream w)
 		{
@@ -102,15 +106,16 @@ namespace GameServer
 			}
 
 			byte first = TakePurchase(a, s, p);
+			int posts = a.Posts.Count;
 			foreach (ShopPackageData.PRODUCTGROUP g in package.StructPRODUCTGROUP)
-				GiveProduct(a, c, g.ProductType, g.Index, g.Amount);
+				PostReward(a, ProductRewardTypes[(int)g.ProductType], g.Index, g.Amount, s.StringIndex);
 			_host.Log("game: user idx " + a.UserIdx + " bought shop " + shopId + " (" + p.mPID + ")");
 
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeInt(s.Index);
 			w.writeShort((short)s.MaxStock);
 			w.writeShort(CanBuyCount(a, s));
-			w.writeInt(0); // the package goes straight to the account, none by post
+			w.writeInt(a.Posts.Count - posts); // the package comes by post: the client adds this to its post badge
 			w.writeByte(first);
 		}
 

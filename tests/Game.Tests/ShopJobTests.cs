@@ -146,7 +146,7 @@ public class ShopJobTests
 			Frames(d, 3);
 			Assert.True(open.IsClosed);
 
-			// a row sold for cash, paid at the store: 100 ruby
+			// a row sold for cash, paid at the store: 100 ruby, by post
 			int ruby = a.Data.Ruby;
 			EventDelegate.Execute(tabs[2].GetComponent<UIButton>().onClick);
 			try
@@ -161,7 +161,8 @@ public class ShopJobTests
 			Frames(d, 3);
 			lock (server.Sync)
 			{
-				Assert.Equal(ruby + 100, a.Data.Ruby);
+				Assert.Equal(ruby, a.Data.Ruby);
+				Assert.Equal(100, Assert.Single(a.Posts, p => p.GiftType == (byte)GIFT_TYPE.DIA).Amount);
 				Assert.StartsWith("test-receipt:ruby_100", Assert.Single(a.Data.ShopReceipts));
 			}
 		}
@@ -311,6 +312,7 @@ public class ShopJobTests
 				UIPopupShopBeginner beginner = OpenedPopup<UIPopupShopBeginner>(d);
 				Account a = AccountOf(server);
 				int ruby = a.Data.Ruby;
+				int unread = LobbyInfo.General_CityInfo.mNonReadPostCnt;
 				try
 				{
 					C2SModule.Inapp.TestOnlyPaid = true;
@@ -321,9 +323,14 @@ public class ShopJobTests
 					C2SModule.Inapp.TestOnlyPaid = false;
 				}
 				Frames(d, 5);
+				// package 1 (100 ruby) comes by post, counted on the city's post badge
+				Assert.Equal(unread + 1, LobbyInfo.General_CityInfo.mNonReadPostCnt);
 				lock (server.Sync)
 				{
-					Assert.Equal(ruby + 100, a.Data.Ruby); // package 1: 100 ruby
+					Assert.Equal(ruby, a.Data.Ruby);
+					Post gift = Assert.Single(a.Posts);
+					Assert.Equal((byte)GIFT_TYPE.DIA, gift.GiftType);
+					Assert.Equal(100, gift.Amount);
 					Assert.Equal(1, a.ShopBoughtCount(60000001));
 					Assert.StartsWith("test-receipt:growth_pack", Assert.Single(a.Data.ShopReceipts));
 				}
