@@ -932,8 +932,8 @@ public class ActionMgr
 			if (animState != null)
 			{
 				// Example: clip length 2, SlowMotionStartTime 0.5, SlowMotionScale 0.5 gives 0.5 +
-				// (2 - 0.5) * 0.5 = 1.25 as the reported length.
-				animLength = stuff.SlowMotionStartTime + (animState.length - stuff.SlowMotionStartTime) * stuff.SlowMotionScale;
+				// (2 - 0.5) / 0.5 = 3.5 as the reported length.
+				animLength = stuff.SlowMotionStartTime + (animState.length - stuff.SlowMotionStartTime) / stuff.SlowMotionScale;
 				_character.StartCoroutine(playSlowmotion(stuff.Anim.AnimationName, stuff.SlowMotionStartTime, stuff.SlowMotionScale));
 			}
 		}
