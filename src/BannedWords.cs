@@ -160,9 +160,13 @@ public class BannedWords
 		}
 		else if (bannedWord.Dic[str[0]][0].Dic == null)
 		{
-			dicDicFirstIndex = 1;
-			bannedWord.Dic[str[0]].Add(new BannedWord());
-			bannedWord.Dic[str[0]][dicDicFirstIndex].Dic = new Dictionary<char, List<BannedWord>>();
+			dicDicFirstIndex = bannedWord.Dic[str[0]].FindIndex((BannedWord data) => data.Dic != null && data.Dic.ContainsKey(str[1]));
+			if (dicDicFirstIndex == -1)
+			{
+				dicDicFirstIndex = bannedWord.Dic[str[0]].Count;
+				bannedWord.Dic[str[0]].Add(new BannedWord());
+				bannedWord.Dic[str[0]][dicDicFirstIndex].Dic = new Dictionary<char, List<BannedWord>>();
+			}
 		}
 		else
 		{
@@ -250,7 +254,8 @@ public class BannedWords
 			{
 				return index;
 			}
-			return -1;
+			int nextIndex = bannedWord.Dic[str[index]].FindIndex((BannedWord data) => data.Dic != null && data.Dic.ContainsKey(str[index + 1]));
+			return nextIndex == -1 ? -1 : getIndexNumBannedWordContain(bannedWord.Dic[str[index]][nextIndex], str, index + 1, isTypeLike);
 		}
 		else
 		{
