@@ -49,6 +49,8 @@ public class ChainLightning : BaseSkillObject
         
         if (this._damagedTarget == null)
             this._damagedTarget = new List<CommonChar>();
+        else
+            this._damagedTarget.Clear();
 
         // The first target is marked as damaged before any search, so a bolt never jumps back to
         // it.
@@ -141,9 +143,9 @@ public class ChainLightning : BaseSkillObject
 
                 distance = targetPos - targetList[i].ProjectileTransform.position;
 
-                // A squared distance is compared with a linear step, so arrival triggers sooner
-                // than a true distance check would, roughly within the square root of the step.
-                if (distance.sqrMagnitude > moveValue)
+                // A squared distance is compared with the squared step, so arrival triggers once
+                // the bolt is within one step of the target.
+                if (distance.sqrMagnitude > moveValue * moveValue)
                 {
                     distance.Normalize();
                     targetList[i].ProjectileTransform.position += distance * moveValue;
