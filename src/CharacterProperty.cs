@@ -582,10 +582,10 @@ public class CharacterProperty
                 ElementArmor = ElementResistance_Dark + _abilityMgr.INC_RESISTDARK + _abilityMgr.INC_RESISTALLELEMENT;
                 break;
         }
-        // Resistance plus resistance divided by attacker level times Factor_Element. Example:
-        // resistance 20, level 10, factor 2 gives 20/20 + 20 = 21. A negative sum is clamped to
-        // zero below; a zero level or zero factor divides by zero.
-        ElementArmor = (ElementArmor) / (attackerLevel * Singleton<DataMgr>.Inst.Factor_Element) + ElementArmor;
+        // Resistance over resistance plus attacker level times Factor_Element. Example:
+        // resistance 20, level 10, factor 2 gives 20/(20 + 20) = 0.5. A negative result is clamped to
+        // zero below; zero resistance with a zero level or zero factor divides zero by zero.
+        ElementArmor = (ElementArmor) / (attackerLevel * Singleton<DataMgr>.Inst.Factor_Element + ElementArmor);
         if (ElementArmor < 0.0f)
             ElementArmor = 0.0f;
         return ElementArmor;
