@@ -680,7 +680,7 @@ public class DataMgr : Singleton<DataMgr>
             }
         }
 
-        return null;
+        return (_expDataTable.Count > 0) ? _expDataTable[_expDataTable.Count - 1] : null;
     }
 
     public int GetExpDataLevel(int exp)
@@ -693,7 +693,7 @@ public class DataMgr : Singleton<DataMgr>
             }
         }
 
-        return 0;
+        return (_expDataTable.Count > 0) ? _expDataTable[_expDataTable.Count - 1].Index : 0;
     }
 
     public int GetExpDataPureExp(int exp)
