@@ -121,7 +121,7 @@ public class DropDelayedBomb : BaseSkillObject
                                                                                   startPos,
                                                                                   Quaternion.identity,
                                                                                   true);
-        if(_fxData.MeshAnimStuff.FirstAnimName != string.Empty)
+        if(null != bomb && _fxData.MeshAnimStuff.FirstAnimName != string.Empty)
         {
             Animation animation = bomb.GetComponent<Animation>();
             if (null != animation
@@ -165,15 +165,15 @@ public class DropDelayedBomb : BaseSkillObject
 			yield return null;
 		}
 
-        // bombTransform is used from here on without a null check, so a bomb that fails to load
-        // cannot get past this point.
-        MonoBehaviourSingleton<InGameMain>.Inst.PlayFXStuff(_fxData.SecondFX, bombTransform.position ,_ownerChar, bombDelayTime);
+        // currPos matches the bomb's position, so a bomb that fails to load still explodes where
+        // it would have landed.
+        MonoBehaviourSingleton<InGameMain>.Inst.PlayFXStuff(_fxData.SecondFX, currPos ,_ownerChar, bombDelayTime);
 
         yield return new WaitForSeconds(bombDelayTime);        
 
-        MonoBehaviourSingleton<InGameMain>.Inst.PlayFXStuff(_fxData.ExtraFXs[0], bombTransform.position);
+        MonoBehaviourSingleton<InGameMain>.Inst.PlayFXStuff(_fxData.ExtraFXs[0], currPos);
 
-        List<TargetInfo> targetList = ImmortalMonoBehaviourSingleton<StageMgr>.Inst.FindTargetInRange(_targetLayer, bombTransform.position, bombRange);
+        List<TargetInfo> targetList = ImmortalMonoBehaviourSingleton<StageMgr>.Inst.FindTargetInRange(_targetLayer, currPos, bombRange);
 
         if (null != targetList)
         {
