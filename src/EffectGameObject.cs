@@ -253,6 +253,18 @@ public class EffectGameObject : MonoBehaviour
 
 
             this.gameObject.Recycle();
+            _isDestructing = false;
+
+            if(_meshRenderers != null)
+            {
+                for(int i = 0; i < _meshRenderers.Length; i++)
+                {
+                    if(_meshRenderers[i] != null)
+                    {
+                        _meshRenderers[i].SetActive(true);
+                    }
+                }
+            }
 
             if( _owner!= null)
             {
