@@ -395,9 +395,9 @@ public static class GlobalFunction
                 continue;
             }
 
-            // A new icon is added only while the list is under maxCnt. It is assumed to land at
-            // index i, which holds only when the list grows one slot per pass.
-            if (listItemIcon.Count < maxCnt)
+            // A new icon is added only when the pool has no icon at index i yet, so it lands at
+            // index i.
+            if (listItemIcon.Count <= i)
             {
                 UIGameItemSimpleIconInfo tempUIGameItemSimpleIconInfo = MonoBehaviourSingleton<ResourceMgr>.Inst.LoadUIGameItemSimpleIconInfo(parent);
                 listItemIcon.Add(tempUIGameItemSimpleIconInfo);
