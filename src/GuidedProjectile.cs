@@ -52,9 +52,10 @@ public class GuidedProjectile : BaseSkillObject
         GameObject projectile = _ownerChar.InstProjectileObj;
         if (projectile == null && _fxData.MeshAnimStuff.Mesh != null)
             projectile = MonoBehaviourSingleton<ResourceMgr>.Inst.LoadGameObject(_fxData.MeshAnimStuff.Mesh, _startPos, Quaternion.identity, true);
-        // Assumes a projectile object was found or loaded; with neither an owner instance nor a
-        // mesh, projectile stays null here.
-        projectile.transform.rotation = Quaternion.LookRotation(_ownerChar.IsRight ? Vector3.right : Vector3.left);
+        // With neither an owner instance nor a mesh, projectile stays null here and the flight runs
+        // without a visible object.
+        if (projectile != null)
+            projectile.transform.rotation = Quaternion.LookRotation(_ownerChar.IsRight ? Vector3.right : Vector3.left);
 
         _guidedProjectileData.StartPos = _startPos;
         _guidedProjectileData.projectileObj = projectile;
@@ -102,7 +103,7 @@ public class GuidedProjectile : BaseSkillObject
 			}
         }
 
-        Animation animation = guidedprojectiledata.projectileObj.GetComponent<Animation>();
+        Animation animation = (guidedprojectiledata.projectileObj != null) ? guidedprojectiledata.projectileObj.GetComponent<Animation>() : null;
         if (animation)
         {
 			if ( guidedprojectiledata.spawnAnim != string.Empty )
@@ -146,8 +147,8 @@ public class GuidedProjectile : BaseSkillObject
         
         // Uses the transform position, which already includes the ground snap done above, so the
         // curve starts where the object actually sits.
-        Vector3 flyingStartPoint = projectileTransform.position;
-        Vector3 flyingCurvePoint = projectileTransform.position;
+        Vector3 flyingStartPoint = (projectileTransform != null) ? projectileTransform.position : currPos;
+        Vector3 flyingCurvePoint = flyingStartPoint;
         // The control point is raised by a random amount between the min and max curve rates, so
         // each shot arcs differently.
         flyingCurvePoint.y = flyingStartPoint.y + Random.Range(guidedprojectiledata.minCurveRate, guidedprojectiledata.maxCurveRate);
@@ -173,7 +174,7 @@ public class GuidedProjectile : BaseSkillObject
                 }
                 else
                 {
-                    currPos += ((targetPos - projectileTransform.position).normalized * (guidedprojectiledata.velocity * Time.deltaTime));
+                    currPos += ((targetPos - ((projectileTransform != null) ? projectileTransform.position : currPos)).normalized * (guidedprojectiledata.velocity * Time.deltaTime));
                 }
 
                 if ( guidedprojectiledata.isMoveOnGround )
