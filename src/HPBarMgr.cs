@@ -10,6 +10,7 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 	{
 		public bool IsUsed = false;
 		public UIProgressBar SprBar;
+		public CommonChar Target;
 	}
 	[SerializeField] int _bufferSize = 30;
 
@@ -30,7 +31,7 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 		if (target == null || !target.gameObject.activeInHierarchy || target.IsDead())
 			return - 1;
 
-		// Only the last target is kept, and UpdateBar uses its HIDE status for every bar.
+		// Only the last target is kept here; each bar keeps its own target for UpdateBar.
 		_target = target;
 
 		if (_usedBarInfoList == null) {
@@ -93,6 +94,7 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 			else if (!_usedBarInfoList[i].IsUsed)
 			{
 				_usedBarInfoList[i].IsUsed = true;
+				SetTypeSprite(_usedBarInfoList[i].SprBar, target);
 				InGameUIHandler.Inst.SetParentDefaultIngameUI(_usedBarInfoList[i].SprBar.transform, Vector3.one, Vector3.zero, Quaternion.identity);
 				var followTarget = _usedBarInfoList[i].SprBar.gameObject.GetComponent<UIFollowTarget>();
 				
@@ -113,6 +115,7 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 		NGUITools.SetActive(_usedBarInfoList[resultIndex].SprBar.gameObject, false);
 		
 		_usedBarInfoList[resultIndex].SprBar.value = value;
+		_usedBarInfoList[resultIndex].Target = target;
 		
 		return resultIndex;
 	}
@@ -124,7 +127,7 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 
 		_usedBarInfoList[index].SprBar.value = value;
 
-	    if (GlobalFunction.IsStatus(_target.CurStatus, STATUS.HIDE))
+	    if (GlobalFunction.IsStatus(_usedBarInfoList[index].Target.CurStatus, STATUS.HIDE))
 	        return;
 
         // A full or empty bar stays hidden until the value is strictly between 0 and 1.
@@ -150,5 +153,28 @@ public class HPBarMgr : MonoBehaviourSingleton<HPBarMgr>
 	public void ShowBar(int index, bool isShow)
 	{
 		NGUITools.SetActive(_usedBarInfoList[index].SprBar.gameObject, isShow);
+	}
+
+	private void SetTypeSprite(UIProgressBar bar, CommonChar target)
+	{
+		var type_sprites = bar.gameObject.GetComponentsInChildren<UISprite>(true);
+		for (int j = 0; j < type_sprites.Length; j++)
+		{
+			if (!type_sprites[j].gameObject.name.Contains("Type"))
+				continue;
+			type_sprites[j].enabled = false;
+			if (target.CharProp.CharClass != CHARACTERCLASS.NPC)
+				continue;
+			if (target.CharProp.GetNPCData().MonsterType == MONSTERTYPE.GIANT)
+			{
+				type_sprites[j].enabled = true;
+				type_sprites[j].spriteName = "m_g";
+			}
+			else if (target.CharProp.GetNPCData().MonsterType == MONSTERTYPE.HUMAN)
+			{
+				type_sprites[j].enabled = true;
+				type_sprites[j].spriteName = "m_h";
+			}
+		}
 	}
 }
