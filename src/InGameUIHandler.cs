@@ -2129,7 +2129,7 @@ public class InGameUIHandler : MonoBehaviourSingleton<InGameUIHandler>
     {
         try
         {
-            UIResultSpecialStage uiAsset = AssetBundleMgr.LoadAssetInStage<UIResultSpecialStage>("assets/resource/ui/ingame/result/uiresultspecialstage", "UI/Ingame/Result/UIResultSpecialStage");
+            UIResultSpecialStage uiAsset = AssetBundleMgr.LoadAssetInStage<UIResultSpecialStage>("assets/resources/ui/ingame/result/uiresultspecialstage", "UI/Ingame/Result/UIResultSpecialStage");
 
             if (uiAsset == null)
             {
