@@ -195,6 +195,10 @@ public class LobbyChar : MonoBehaviour
 				_animation.Play(animState.name);
 				yield return new WaitForSeconds(animState.length);
 			}
+			else
+			{
+				yield return null;
+			}
 		}
 	}
 
