@@ -130,6 +130,7 @@ public class Logo : MonoBehaviour
         _sprCIImage.spriteName = _ciNames[_curCIindex];
         _goCI.SetActive(true);
         _tweenAlpha.ResetToBeginning();        
+        _tweenAlpha.PlayForward();
     }
 
     void onFinishedShowingCI()
