@@ -220,6 +220,10 @@ public class ManneguinChar : MonoBehaviour
 				_animation.Play(animState.name);
 				yield return new WaitForSeconds(animState.length);
 			}
+			else
+			{
+				yield return null;
+			}
 		}
 	}
 
