@@ -118,6 +118,11 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 									totalSize += listPatchFile[i].FL;
 								}
 							}
+							else
+							{
+								downloadingListPatchFile.Add(listPatchFile[i]);
+								totalSize += listPatchFile[i].FL;
+							}
 						}
 						else
 						{
@@ -197,6 +202,11 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 					_delePatchProcess(msg, 0);
 
 					yield return StartCoroutine(downloadFiles(msg, downloadingListPatchFile[i].Name, string.Empty, buffer));
+
+					if (File.Exists(_downloadTargetFolder.Str() + downloadingListPatchFile[i].Name) == false)
+					{
+						listFailed.Add(downloadingListPatchFile[i]);
+					}
 				}
 
 				Debug.Log("##[info] it takes time to finish to patch : " + (Time.realtimeSinceStartup - startTimeforPatch));
@@ -575,6 +585,11 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 		if (isInsideDownloadFolder(fullPath) == false || isInsideDownloadFolder(targetFolder) == false)
 		{
 			Debug.LogError("##[Error] extract path is outside of the download folder: ".Str(fullPath, " -> ", targetFolder));
+			yield break;
+		}
+
+		if (File.Exists(fullPath) == false)
+		{
 			yield break;
 		}
 
