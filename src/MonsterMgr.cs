@@ -370,9 +370,9 @@ public class MonsterMgr
 		// For a sector wider than 180 degrees, every monster inside the radius is taken with no
 		// angle test.
 		bool isWideSector = (halfAngle > 90.0f);
-		// Mathf.Sin takes radians while halfAngle is in degrees, so this value does not equal the
-		// sine of the half angle in degrees.
-		float sinAngle = Mathf.Sin(halfAngle);
+		// Threshold compared against (1 - dot): a direction is inside the sector when its cosine
+		// to direction is at least the cosine of the half angle in degrees.
+		float sinAngle = 1.0f - Mathf.Cos(halfAngle * Mathf.Deg2Rad);
 
 		List<NPC> list = null;
 
