@@ -42,6 +42,7 @@ public class MoviePlayer : MonoBehaviour
 
     List<SubtitleData> _subtitleDataList;
     Coroutine _coroutineShowSubtitle = null;
+    Coroutine _coroutinePlay = null;
 
     bool _initialized = false;
     public bool Initialized
@@ -99,7 +100,7 @@ public class MoviePlayer : MonoBehaviour
         // Must be removed again in Stop, or a later Play would add a second handler.
         _movie.OnEnd += OnFinished;
 
-        StartCoroutine(progressPlay());
+        _coroutinePlay = StartCoroutine(progressPlay());
     }
 
 	public void ClearPlayedCount()
@@ -138,6 +139,12 @@ public class MoviePlayer : MonoBehaviour
         _movie.Stop();
         _movie.UnLoad();
         _movie.gameObject.SetActive(false);
+
+        if (_coroutinePlay != null)
+        {
+            StopCoroutine(_coroutinePlay);
+            _coroutinePlay = null;
+        }
 
         if (_coroutineShowSubtitle != null)
         {
@@ -290,15 +297,19 @@ public class MoviePlayer : MonoBehaviour
             {
                 // For a token like SYNC Start=1500 the value after "Start" gives 1500 / 1000 = 1.5
                 // seconds.
-                string[] tokens = subtitles[line].Split(new char[] { ' ', '=' });
+                string[] tokens = subtitles[line].Split(new char[] { ' ', '=' }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 1; i < tokens.Length; )
                 {
                     if (tokens[i++].CompareTo("Start") != 0) { continue; }
 
+                    if (i >= tokens.Length) { break; }
+
                     string value = tokens[i].Trim(new char[] { '"', ' ' });
 
-                    float time = Convert.ToSingle(value) / 1000f;
+                    float time;
+                    if (float.TryParse(value, out time) == false) { break; }
+                    time /= 1000f;
 
                     // A caption is complete when the next SYNC arrives: its end is the next start
                     // time and its text is what was gathered in between, so text after the last
