@@ -12,7 +12,7 @@ public class UIFXStuff {
 	[Range(0.0f, 10.0f)]public float	DelayTime;
 	public UISndStuff	Snd;
 	/// <summary>
-	/// Fx may be null; processPlay checks it, though Stop and play call it directly.
+	/// Fx may be null; Stop, play and processPlay check it.
 	/// </summary>
 	public ParticleControlComp Fx;	// 파티클, 트레일, 애니메이션 중 하나.
 }
@@ -28,7 +28,8 @@ public class NSUIEffect : MonoBehaviour {
 	public void Stop() {
 		
 		for (int i = 0; i < _fx.Length; ++i) {
-			_fx[i].Fx.Stop();
+			if (_fx[i].Fx != null)
+				_fx[i].Fx.Stop();
 		}
 		
 		gameObject.SetActive(false);
@@ -47,7 +48,8 @@ public class NSUIEffect : MonoBehaviour {
 		float	animDuration = 0.0f;
 		for (int i = 0; i < _fx.Length; ++i) {
 			// Only the last entry's duration is kept and returned, not the longest.
-			animDuration = _fx[i].Fx.GetDuration();
+			if (_fx[i].Fx != null)
+				animDuration = _fx[i].Fx.GetDuration();
 			
 			Debug.Log(Text.Str("##[Info] animDuration : ", animDuration));
 			StartCoroutine(processPlay(_fx[i]));
