@@ -266,6 +266,7 @@ public class PassiveSkillComp : MonoBehaviour
         while ((isNoLimit || _elapsedTime <= _duration) && !_owner.IsDead() && dotDmgInfo.Attacker != null)
         {
             // Nothing fails if the owner has no OnApplyDamage receiver.
+            dotDmgInfo.SkillDmgRate = _value;
             _owner.SendMessage("OnApplyDamage", dotDmgInfo, SendMessageOptions.DontRequireReceiver);
 
             yield return new WaitForSeconds(_interval);
