@@ -81,6 +81,13 @@ public class ScaleTransform : MonoBehaviour
 
     private void SwapScaleOriginTarget()
     {
+        if( _IsRelative )
+        {
+            _originScale = _originScale + _targetScale;
+            _targetScale = -_targetScale;
+            return;
+        }
+
         Vector3 tempScale = _originScale;
         _originScale = _targetScale;
         _targetScale = tempScale;
