@@ -89,7 +89,10 @@ public class Shield : BaseSkillObject
 					flashesOn = !flashesOn;
 					flashesInterval -= flashesIntervalRatio;
 					restFlashesTime = Math.Max(flashesInterval, flashesIntervalRatio);
-					_shieldEffects.gameObject.SetActive(flashesOn);
+					if (_shieldEffects != null)
+					{
+						_shieldEffects.gameObject.SetActive(flashesOn);
+					}
 				}
 			}
 			yield return null;
