@@ -281,6 +281,10 @@ public class SkillComp : MonoBehaviour
         // Stopping the coroutine skips the finish, cooldown and ATTACK-removal steps, so this
         // method resets them by hand.
         StopCoroutine("skillProcess");
+        if(IsInvoking("InvokeSkillStateReady"))
+            CancelInvoke("InvokeSkillStateReady");
+        if(IsInvoking("InvokeRemoveStatusATTACK"))
+            CancelInvoke("InvokeRemoveStatusATTACK");
 
         _coolStartTime = 0.0f;
         _skillState = Skill_State.Ready;
