@@ -440,14 +440,14 @@ public class SkillMgr {
 				if(skillData == null)	{ return; }
 			}
 			// The skill ID encodes a variant in its thousands digit: for 1002003, 1002003 % 10000
-			// = 2003, so 2003 / 1000 = 2 is subtracted, giving 1002001. The result is looked up
+			// = 2003, so 2003 / 1000 = 2 thousands are subtracted, giving 1000003. The result is looked up
 			// again below, and if no data exists for it nothing is registered.
 			int levelRemainder = skillID % 10000;
 
 			if(levelRemainder >= 1000)
 			{
 				levelRemainder /= 1000;
-				skillID -= levelRemainder;
+				skillID -= levelRemainder * 1000;
 
 			}
 			skillData = Singleton<DataMgr>.Inst.GetActiveSkillData(skillID);
