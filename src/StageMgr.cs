@@ -453,9 +453,11 @@ public class StageMgr : ImmortalMonoBehaviourSingleton<StageMgr>
 			{
 				BattleEnd();
 
-				// Both lists can be empty at once; then the first branch is taken and
-				// AllyPCList[0] is read from an empty list.
-				if (EnemyPCList.Count <= 0)
+				// Both lists can be empty at once; then no PC is left to show, and the failure
+				// result is shown.
+				if (AllyPCList.Count <= 0 && EnemyPCList.Count <= 0)
+					stageEndByFail();
+				else if (EnemyPCList.Count <= 0)
 					StartCoroutine(processStageEnd(true, AllyPCList[0]));
 				else
 					StartCoroutine(processStageEnd(false, EnemyPCList[0]));
@@ -943,24 +945,31 @@ public class StageMgr : ImmortalMonoBehaviourSingleton<StageMgr>
 	{
 		List<TargetInfo> listTarget = null;
 
-		// Because of the else-if chain, the all-layer value only searches monsters and never adds
-		// PC lists.
+		// The all-layer value searches monsters and both PC lists.
 		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.NPCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
 			listTarget = MonsterMgr.FindTargetInRange(pos, range);
 
-		else if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.PCLayerNumber)
+		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.PCLayerNumber)
 		{
 			if (listTarget == null)
 				listTarget = FindTargetInRange(AllyPCList, pos, range);
 			else
-				listTarget.AddRange(FindTargetInRange(AllyPCList, pos, range));
+			{
+				List<TargetInfo> allyTargets = FindTargetInRange(AllyPCList, pos, range);
+				if (allyTargets != null)
+					listTarget.AddRange(allyTargets);
+			}
 		}
-		else if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.EnemyPCLayerNumber)
+		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.EnemyPCLayerNumber)
 		{
 			if (listTarget == null)
 				listTarget = FindTargetInRange(EnemyPCList, pos, range);
 			else
-				listTarget.AddRange(FindTargetInRange(EnemyPCList, pos, range));
+			{
+				List<TargetInfo> enemyTargets = FindTargetInRange(EnemyPCList, pos, range);
+				if (enemyTargets != null)
+					listTarget.AddRange(enemyTargets);
+			}
 		}
 
 		if (listTarget != null)
@@ -1014,19 +1023,27 @@ public class StageMgr : ImmortalMonoBehaviourSingleton<StageMgr>
 
 		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.NPCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
 			listTargets = MonsterMgr.FindTargetInMainCamera();
-		else if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.PCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
+		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.PCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
 		{
 			if (listTargets == null)
 				listTargets = FindTargetInMainCamera(AllyPCList);
 			else
-				listTargets.AddRange(FindTargetInMainCamera(AllyPCList));
+			{
+				List<TargetInfo> allyTargets = FindTargetInMainCamera(AllyPCList);
+				if (allyTargets != null)
+					listTargets.AddRange(allyTargets);
+			}
 		}
-		else if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.EnemyPCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
+		if (targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.EnemyPCLayerNumber || targetLayer == MonoBehaviourSingleton<InGameMain>.Inst.AllLayerNumber)
 		{
 			if (listTargets == null)
 				listTargets = FindTargetInMainCamera(EnemyPCList);
 			else
-				listTargets.AddRange(FindTargetInMainCamera(EnemyPCList));
+			{
+				List<TargetInfo> enemyTargets = FindTargetInMainCamera(EnemyPCList);
+				if (enemyTargets != null)
+					listTargets.AddRange(enemyTargets);
+			}
 		}
 
 		if (listTargets != null)
