@@ -94,12 +94,14 @@ public class StageRoomMgr : MonoBehaviour
         }
 
         CurrStageRoom.IsClear = true;
-        CurrStageRoom.EndGate.Open = true;
+        if (CurrStageRoom.EndGate != null)
+            CurrStageRoom.EndGate.Open = true;
 
         var nextRoom = GetNextStageRoom();
         if(nextRoom != null)
         {
-            nextRoom.StartGate.Open = true;
+            if (nextRoom.StartGate != null)
+                nextRoom.StartGate.Open = true;
             // Arms the next room's triggers so entering it can close its gates.
             nextRoom.OnActiveTriggerGate();
         }
