@@ -59,9 +59,10 @@ public class TimeScaleIndependentAnimation : TimeScaleIndependentUpdate
 		_elapsedTime = 0.0f;
         _currentState = _animation[stateName];
 
-        // For an unknown state name this logs, returns 0 and leaves _playing as it was.
+        // For an unknown state name this logs, returns 0 and stops playing.
         if (_currentState == null)
         {
+            _playing = false;
             Debug.LogWarning("##[Warning]## Animation [" + stateName + "] is null !!!");
 		    return 0.0f;
 		}
