@@ -25,8 +25,8 @@ public class TimeScaleIndependentCamera : TimeScaleIndependentUpdate
         _targetPosition = transform.localPosition + transform.forward * deep;
         transform.localPosition = _targetPosition;
 
-        _targetRotation = transform.localRotation;
-        _targetRotation.z = Mathf.Deg2Rad * rot;
+        Vector3 targetEuler = transform.localRotation.eulerAngles;
+        _targetRotation = Quaternion.Euler(targetEuler.x, targetEuler.y, rot);
         transform.localRotation = _targetRotation;
 
         _completionHandler = completionHandler;
