@@ -323,12 +323,15 @@ public class UIBadgeMgr : Singleton<UIBadgeMgr>
 		int count = 0;
 		for (int i = _listNewItemIdx.Count - 1; i >= 0; i--)
 		{
-			// Any id that is not an equipment item, including consumables and mask pieces, is
-			// removed from the new list here as a side effect of counting.
+			// Ids that are not equipment items, such as consumables and mask pieces, are skipped.
+			// Only ids whose item no longer exists are removed from the new list here.
 			EquipItem_Client item = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetEquipItemByItemIdx(_listNewItemIdx[i]);
 			if (item == null)
 			{
-				_listNewItemIdx.Remove(_listNewItemIdx[i]);
+				if (ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetBaseItemClientByItemIdx(_listNewItemIdx[i]) == null)
+				{
+					_listNewItemIdx.Remove(_listNewItemIdx[i]);
+				}
 				continue;
 			}
 			else if (item.ItemData.MajorParts == parts)
