@@ -105,6 +105,7 @@ public class UIBossHPBar : MonoBehaviour
         }
 
         _isMaxHp = false;
+        _prevHp = HP;
 
         // Example with three bars (size 1/3): 50% gives index 1 and a 0.5 fill within that bar.
         barIndex = ( int )( percent / _guageSize );
