@@ -100,6 +100,19 @@ public class UIChat : MonoBehaviour
 		_lblTemp = null;
 	}
 
+	void OnEnable()
+	{
+		if( _listChatInfo.Count > 0)
+		{
+			StartCoroutine(processCheckMessageList());
+		}
+	}
+
+	void OnDisable()
+	{
+		_processGetMessageByNetModule = null;
+	}
+
 	void Awake()
 	{
 		List<ChatDetailInfo> listChatInfo_0 = new List<ChatDetailInfo>() ;							// _tabType == TAB_NORMAL의 _draggablePanelChat 리스트
@@ -517,7 +530,9 @@ public class UIChat : MonoBehaviour
 					// For received whispers, {0} becomes the sender (underlined) and {1} becomes
 					// the local player's name.
 					detailInfo.Content = detailInfo.Content.Replace("{1}", GameMgr.Inst.UserInfo.BaseInfo.mName);
+					string fullContent = detailInfo.Content;
 					insertListChatDetail(TabType.TAB_NORMAL, detailInfo);
+					detailInfo.Content = fullContent;
 					insertListChatDetail(TabType.TAB_WHISPER, detailInfo);
 				}
 				break;
@@ -526,7 +541,9 @@ public class UIChat : MonoBehaviour
 					ChatDetailInfo detailInfo = CreateChatDetailInfoForWhisper(listChatInfo[i], GameUIMgr.Inst.UITextColorOption.ColorTextWhisper);
 					if( detailInfo != null)
 					{
+						string fullContent = detailInfo.Content;
 						insertListChatDetail(TabType.TAB_NORMAL, detailInfo) ;
+						detailInfo.Content = fullContent;
 						insertListChatDetail(TabType.TAB_WHISPER, detailInfo) ;
 					}
 				}
@@ -1173,7 +1190,7 @@ public class UIChat : MonoBehaviour
 		// character shorter is kept as this line, and the rest is returned for the next pass.
 		// Example: if the label first wraps at i = 21, the line is text[0..19] and the rest starts
 		// at index 20.
-		for(int i = 0; i < text.Length; ++i)
+		for(int i = 0; i <= text.Length; ++i)
 		{
 			_lblTemp.text = text.Substring(0, i);
 			if(_lblTemp.fontSize < _lblTemp.printedSize.y)
@@ -1245,8 +1262,9 @@ public class UIChat : MonoBehaviour
 
 	public Req_Chat_GetMessage GetReq_Chat_GetMessage()
 	{
-		if( _reqChatGetMessage == null)
+		if( _isLoadMultiLanguage == false)
 		{
+			_isLoadMultiLanguage = true;
 			_reqChatGetMessage = new Req_Chat_GetMessage();
 			deviceLoadMultiLanguage();
 
@@ -1294,6 +1312,7 @@ public class UIChat : MonoBehaviour
 	[SerializeField] UIDraggableRecyclePanel _draggableMultiLanguage;
 
 	private Req_Chat_GetMessage _reqChatGetMessage = new Req_Chat_GetMessage();
+	private bool _isLoadMultiLanguage = false;
 	
 	public void OnClick_MultiLanguage()
 	{
