@@ -42,6 +42,10 @@ public class UIControlExpGrowth : MonoBehaviour {
 		if (curLv >= 50)
 		{
 			showExpUI(curLv, 1.0f);
+			if (_deleFinish != null)
+			{
+				_deleFinish();
+			}
 		}
 		else
 		{
@@ -108,9 +112,9 @@ public class UIControlExpGrowth : MonoBehaviour {
 					showExpUI(curLv, 1.0f);
 					
 					
-					// Reaching the cap ends the coroutine early, so neither the tooltip chain nor
-					// the finish delegate runs from here.
-					yield break;
+					// Reaching the cap ends the animation early; the tooltip chain or the finish
+					// delegate still runs below.
+					break;
 				}
 				else
 				{
@@ -154,6 +158,7 @@ public class UIControlExpGrowth : MonoBehaviour {
 	/// </summary>
 	public void skipExpGrowth(DefaultDelegate nextflow = null)
 	{
+		StopAllCoroutines();
 		if (_oldLevel >= _newLevel)
 		{
 			if (true == ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.IsLobby())
