@@ -168,9 +168,9 @@ public class UIDraggableRecyclePanel:UIScrollView
 
 	public void Refresh(int count)
 	{
-		// A count smaller than the pool needs fewer views, so the whole list is rebuilt; otherwise
-		// the existing views are only re-filled.
-		if (mMinShowCount > count)
+		// A count smaller than the pool needs fewer views, and a pool not yet full needs more, so
+		// the whole list is rebuilt; otherwise the existing views are only re-filled.
+		if (mMinShowCount > count || mList.Count < mMinShowCount)
 			Init(count, mCallback);
 		else
 		{
@@ -304,15 +304,15 @@ public class UIDraggableRecyclePanel:UIScrollView
 		
 		if (Arrangement == EArrangement.Vertical)
 		{
-			mFirstTemplate.localPosition = new Vector3(startX, startY, 0);
+			mFirstTemplate.localPosition = new Vector3(startX, startY * _direction, 0);
 			// (count-1)/LineCount is integer division, giving the last item's line; 10 items in 2
 			// columns put it on line 4.
-			mLastTemplate.localPosition = new Vector3(startX + (LineCount -1) * CellWidth, startY * _direction - CellHeight * ((count-1)/LineCount), 0);
+			mLastTemplate.localPosition = new Vector3(startX + (LineCount -1) * CellWidth, (startY - CellHeight * ((count-1)/LineCount)) * _direction, 0);
 		}
 		else
 		{
-			mFirstTemplate.localPosition = new Vector3(startX, startY, 0);
-			mLastTemplate.localPosition = new Vector3(startX + CellWidth * ((count-1)/LineCount), startY * _direction - (LineCount-1) * CellHeight, 0);
+			mFirstTemplate.localPosition = new Vector3(startX, startY * _direction, 0);
+			mLastTemplate.localPosition = new Vector3(startX + CellWidth * ((count-1)/LineCount), (startY - (LineCount-1) * CellHeight) * _direction, 0);
 		}
 		
 		mCalculatedBounds = true;
@@ -399,23 +399,24 @@ public class UIDraggableRecyclePanel:UIScrollView
 	public void UpdateItemByIndex(int index)
 	{
 		// index is a pool position, not a logical item index, and the callback receives that
-		// position.
+		// view's logical index.
 		if (index < 0 || index >= mList.Count) return;
-		mCallback(mList[index], index);
+		mCallback(mList[index], mList[index].Index);
 	}
 	
 	public void ViewItemByIndex(int index)
 	{
 		if (index < 0 || index >= ItemCount) return;
-		int newIdx = index;
+		int newIdx = index / LineCount;
 		int rangeMax = Arrangement == EArrangement.Horizontal ? maxCol : maxRow;
+		int lineTotal = (ItemCount + LineCount - 1) / LineCount;
 		// No scrolling when every item fits in the view.
 		if (ItemCount < rangeMax * LineCount) return;
 		bool arrange = false;
 		// 아직 뷰상에 나타나지 않는가.
-		if (ItemCount - newIdx < rangeMax)
+		if (lineTotal - newIdx < rangeMax)
 		{
-			newIdx -= (rangeMax - (ItemCount - newIdx));
+			newIdx -= (rangeMax - (lineTotal - newIdx));
 			arrange = true;
 		}
 		
@@ -423,12 +424,12 @@ public class UIDraggableRecyclePanel:UIScrollView
 		Vector3 by = Vector3.zero;
 		if (Arrangement == EArrangement.Horizontal)
 		{
-			by.x = (newIdx - Head.Index) * CellWidth;
-			if (arrange) by.x += rangeMax * CellWidth - panel.finalClipRegion.z;
+			by.x = -(newIdx - Head.Index / LineCount) * CellWidth;
+			if (arrange) by.x -= rangeMax * CellWidth - panel.finalClipRegion.z;
 		}
 		else
 		{
-			by.y = (newIdx - Head.Index) * CellHeight;
+			by.y = (newIdx - Head.Index / LineCount) * CellHeight;
 			if (arrange) by.y += rangeMax * CellHeight - panel.finalClipRegion.w;
 		}
 		MoveRelative(by);
@@ -445,12 +446,12 @@ public class UIDraggableRecyclePanel:UIScrollView
 		Vector3 by = Vector3.zero;
 		if (Arrangement == EArrangement.Horizontal)
 		{
-			by.x = (newIdx - Tail.Index) * CellWidth;
-			if (arrange) by.x += rangeMax * CellWidth - panel.finalClipRegion.z;
+			by.x = -(newIdx / LineCount - Tail.Index / LineCount) * CellWidth;
+			if (arrange) by.x -= rangeMax * CellWidth - panel.finalClipRegion.z;
 		}
 		else
 		{
-			by.y = (newIdx - Tail.Index) * CellHeight;
+			by.y = (newIdx / LineCount - Tail.Index / LineCount) * CellHeight;
 			if (arrange) by.y += rangeMax * CellHeight - panel.finalClipRegion.w;
 		}
 		MoveRelative(by);
@@ -577,8 +578,9 @@ public class UIDraggableRecyclePanel:UIScrollView
 	public void AddItem(int index)
 	{
 		// Views are added only while the count still fits within the pool; beyond that the
-		// existing views are just re-indexed.
+		// existing views are just re-indexed and re-filled.
 		ItemCount++;
+		SetTemplate(ItemCount);
 		
 		// 보이는 앵글 갯수보다 같거나 작으면 인스턴스 생성.
 		if (ItemCount <= mMinShowCount)
@@ -604,6 +606,7 @@ public class UIDraggableRecyclePanel:UIScrollView
 		
 		// Renumbers the whole pool from the head so indices stay contiguous after the insert.
 		SetIndexHeadtoTail(Head.Index);
+		Refresh();
 		
 		UpdatePosition();
 	}
@@ -615,6 +618,7 @@ public class UIDraggableRecyclePanel:UIScrollView
 		if (item.Prev != null) item.Prev.Next = item.Next;
 		if (item.Next != null) item.Next.Prev = item.Prev;
 		ItemCount--;
+		SetTemplate(ItemCount);
 		// Below the pool size the last view is recycled; otherwise the head steps back one so the
 		// pool still ends at the last item.
 		if (ItemCount < mMinShowCount)
@@ -627,6 +631,7 @@ public class UIDraggableRecyclePanel:UIScrollView
 		else if (Head.Index > 0) Head.Index--;
 		
 		SetIndexHeadtoTail(Head.Index);
+		Refresh();
 		
 		UpdatePosition();
 	}
