@@ -201,12 +201,12 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
     }
 
     /// <summary>
-    /// When count is smaller than the view pool, Init builds a smaller pool; otherwise the existing
-    /// views are only rebound.
+    /// When count is smaller than the view pool, or the pool is not yet full, Init rebuilds the
+    /// pool; otherwise the existing views are only rebound.
     /// </summary>
     public void Refresh( int count )
     {
-        if( mMinShowCount > count )
+        if( mMinShowCount > count || _listView.Count < mMinShowCount )
         {
             Init( count, mCallback );
         }
@@ -574,13 +574,13 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
     }
 
     /// <summary>
-    /// The index here is a position in the pool, and the same number is passed as the entry index.
+    /// The index here is a position in the pool; the view is rebound to the entry index it holds.
     /// </summary>
     public void UpdateItemByIndex(int index)
     {
         if( index < 0 || index >= _listView.Count )
             return;
-        mCallback(_listView[index], index);
+        mCallback(_listView[index], _listView[index].Index);
     }
 
     /// <summary>
@@ -591,8 +591,9 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
     {
 		if (index < 0 || index >= ItemCount) return;
 
-        int showIndex = index;
+        int showIndex = index / LineCount;
 		int itemNum     = Arrangement == EArrangement.Horizontal ? maxCol : maxRow;
+		int lineTotal   = (ItemCount + LineCount - 1) / LineCount;
 
         // Lists that fit entirely on screen are not moved.
         if( ItemCount < (itemNum * LineCount) )
@@ -601,22 +602,22 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
         }
 
         bool bIsTailCase = false;
-        if( ItemCount - showIndex < itemNum )
+        if( lineTotal - showIndex < itemNum )
         {
-            showIndex -= (itemNum - (ItemCount - showIndex));
+            showIndex -= (itemNum - (lineTotal - showIndex));
             bIsTailCase = true;
         }
 
         Vector3 moveRelative = Vector3.zero;
         if( Arrangement == EArrangement.Horizontal )
         {
-            moveRelative.x = (showIndex - Head.Index) * CellWidth;
+            moveRelative.x = -(showIndex - Head.Index / LineCount) * CellWidth;
             if( bIsTailCase )
-                moveRelative.x += (itemNum * CellWidth) - panel.finalClipRegion.z;
+                moveRelative.x -= (itemNum * CellWidth) - panel.finalClipRegion.z;
         }
         else
         {
-            moveRelative.y = (showIndex - Head.Index) * CellHeight;
+            moveRelative.y = (showIndex - Head.Index / LineCount) * CellHeight;
             if( bIsTailCase )
                 moveRelative.y += (itemNum * CellHeight) - panel.finalClipRegion.w;
         }
@@ -711,6 +712,7 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
     public void AddItem( int index )
     {
         ItemCount++;
+        SetTemplate( ItemCount );
 
         if( ItemCount <= mMinShowCount )
         {
@@ -764,6 +766,7 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
             item.Next.Prev = item.Prev;
 
         ItemCount--;
+        SetTemplate( ItemCount );
 
         if( ItemCount < mMinShowCount )
         {
@@ -773,9 +776,9 @@ public class UIDraggableRecyclePanelExtensions : UIScrollView
 			ObjectPoolExtensions.Recycle(Tail.Target);
             _listView.Remove( Tail );
 
-            // Once any view has been recycled and others remain, the method returns before the
+            // Once the last view has been recycled, the method returns before the
             // rebind.
-            if( _listView.Count > 0 )
+            if( _listView.Count <= 0 )
                 return;
         }
         else
