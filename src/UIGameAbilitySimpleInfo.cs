@@ -190,11 +190,12 @@ public class UIGameAbilitySimpleInfo : UIScrollListBase
         }
         else
         {
-            // _comparisonDiffValue is left unchanged here, so a reused row keeps any earlier
-            // difference text.
+            // _comparisonDiffValue is cleared here as well, so a reused row does not keep any
+            // earlier difference text.
             _abilType.text = string.Empty;
             _value.text = string.Empty;
             _nextValue.text = string.Empty;
+            _comparisonDiffValue.text = string.Empty;
         }
     }
 
