@@ -80,15 +80,15 @@ public class UIGameSkillIconInfo : UIScrollListBase
 
 	/// <summary>
 	/// The ID is tried as an active skill first and then as a passive one; the passive call ends
-	/// with _isActiveSkill false even on failure. shouldEquipOther is not passed on, so a failed
-	/// lookup here always hides the equip-other button.
+	/// with _isActiveSkill false even on failure. shouldEquipOther is passed on, so a failed
+	/// lookup here shows the equip-other button when it is set.
 	/// </summary>
 	public bool InitSkill(GameObject parentUI, int skillID, bool selected = false, bool shouldEquipOther = false)
 	{
-		bool	ret = InitActiveSkill(parentUI, skillID, selected);
+		bool	ret = InitActiveSkill(parentUI, skillID, selected, shouldEquipOther);
 
 		if( ret == false )
-			ret = InitPassiveSkill(parentUI, skillID, selected);
+			ret = InitPassiveSkill(parentUI, skillID, selected, shouldEquipOther);
 
 		return ret;
 	}
