@@ -47,11 +47,12 @@ public class UIGuildCreateDetailInfo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Init resets the level to 1 but does not refresh the buttons or the label.
+	/// Init resets the level to 1 and refreshes the buttons and the label.
 	/// </summary>
 	public void Init()
 	{
 		_minLevel = 1;
+		OnRefreshLevelButtons();
 	}
 
 	public void OnClick_LevelDown()
@@ -75,6 +76,7 @@ public class UIGuildCreateDetailInfo : MonoBehaviour
 		_minLevel = Mathf.Min(_minLevel, 99);
 		_minLevelDownButton.enabled = _minLevel > 1;
 		_minLevelUpButton.enabled = _minLevel < 99;
+		_minLevelLabel.text = _minLevel.ToString();
 	}
 
 	public void OnClick_SetGuildFlag()
