@@ -30,7 +30,8 @@ public class UIPopupAlbum : BasePopup
 	
 	void OnDestroy()
 	{
-		
+		UICamera.onPress -= onPressEvent;
+		UICamera.onDrag -= onDragEvent;
 	}
 	
 	public override bool Init(params object[] paramList)
@@ -39,8 +40,10 @@ public class UIPopupAlbum : BasePopup
 		
 		try
 		{
-			// These are global NGUI camera events and must be removed. Only OnClick_Exit removes
-			// them, so closing by another path leaves the handlers attached.
+			// These are global NGUI camera events and must be removed. OnClick_Exit, OnDestroy and
+			// a failed Init remove them.
+			UICamera.onPress -= onPressEvent;
+			UICamera.onDrag -= onDragEvent;
 			UICamera.onPress += onPressEvent;
 			UICamera.onDrag += onDragEvent;
 		
@@ -85,6 +88,8 @@ public class UIPopupAlbum : BasePopup
 		catch(Exception e)
 		{
 			CrashReportToolWrapper.LogHandledException(e);
+			UICamera.onPress -= onPressEvent;
+			UICamera.onDrag -= onDragEvent;
 			return false;
 		}
 	}
