@@ -70,7 +70,8 @@ public class UIPopupAlbumEquipSimpleInfo : BasePopup
 			// abilityIdx counts only non-NONE sub-abilities and runs on across the fixed and
 			// random loops, so the random ones are placed after the fixed ones.
 			_abilityContainer.SetFixedSubAbility(abilityIdx, ability, 
-				_equipItemClient.GetFixedSubAbilityValue(i), _equipItemClient.IsGoodFixedSubAbility(abilityIdx++));
+				_equipItemClient.GetFixedSubAbilityValue(i), _equipItemClient.IsGoodFixedSubAbility(i));
+			abilityIdx++;
 		}
 		
 		// 랜덤
@@ -80,7 +81,8 @@ public class UIPopupAlbumEquipSimpleInfo : BasePopup
 			if(ability == ABILITY.NONE)
 				continue;
 			_abilityContainer.SetRandomSubAbility(abilityIdx, ability, 
-				_equipItemClient.GetRandomSubAbilityValue(i), _equipItemClient.IsGoodRandomSubAbility(abilityIdx++));
+				_equipItemClient.GetRandomSubAbilityValue(i), _equipItemClient.IsGoodRandomSubAbility(i));
+			abilityIdx++;
 		}
 		
 		_abilityContainer.Sort();
