@@ -114,6 +114,7 @@ public class UIPopupEquipItemSubAbilityChange : UIPopupInventoryModifyItemBase
             }
             else
             {
+                returnSelectedMaterial();
                 _materialItemIdx = itemIdx;
                 _insertMaterialEff.Play(null);
             }
@@ -131,6 +132,7 @@ public class UIPopupEquipItemSubAbilityChange : UIPopupInventoryModifyItemBase
             }
             else
             {
+                returnSelectedMaterial();
                 _materialItemIdx = itemIdx;
                 _insertMaterialEff.Play(null);
 
@@ -162,8 +164,24 @@ public class UIPopupEquipItemSubAbilityChange : UIPopupInventoryModifyItemBase
             return;
         }
 
+        returnSelectedMaterial();
+
         MonoBehaviourSingleton<LobbyMgr>.Inst.SendMessageToPopup("UIPopupInventory", "refreshUI");
         _equipItemClient = null;
+    }
+
+    /// <summary>
+    /// Gives back the unit taken from a stackable material when it was selected, and clears the
+    /// selection.
+    /// </summary>
+    private void returnSelectedMaterial()
+    {
+        BaseItem_Client selectedItemClient = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetBaseItemClientByItemIdx(_materialItemIdx);
+        if (selectedItemClient != null && selectedItemClient.ItemType != ITEMTYPE.EQUIPMENT)
+        {
+            ++selectedItemClient.ItemCnt;
+        }
+        _materialItemIdx = 0;
     }
 
     private void refreshMaterialList()
@@ -421,9 +439,9 @@ public class UIPopupEquipItemSubAbilityChange : UIPopupInventoryModifyItemBase
         if (_res_Equip_ResetSubability == null)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowAlertDisconnectedMsgbox();
-            // On failure the material selection is dropped, so a stackable material's local count,
-            // reduced on selection, is not restored here.
-            _materialItemIdx = 0;
+            // On failure the material selection is dropped, and a stackable material's local count,
+            // reduced on selection, is given back.
+            returnSelectedMaterial();
             _materialItemIconInfo.InitEmpty();
             _isProgressing = false;
             return;
@@ -432,7 +450,7 @@ public class UIPopupEquipItemSubAbilityChange : UIPopupInventoryModifyItemBase
         if (_res_Equip_ResetSubability.mResult != 0)
         {
             ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.ShowServerErrorMessageBox(_res_Equip_ResetSubability.mResult);
-            _materialItemIdx = 0;
+            returnSelectedMaterial();
             _materialItemIconInfo.InitEmpty();
             _isProgressing = false;
             return;
