@@ -353,11 +353,11 @@ public class UIPopupInfiniteTower : BasePopup
         else
             _friendDicByFloor.Clear();
 
-        // Keys are 0..Count-1, so a floor number equal to Count gets no bucket, and friends on
-        // that floor are dropped by the ContainsKey check.
+        // Keys are 1..Count, matching floor numbers; friends on a floor without a bucket are
+        // dropped by the ContainsKey check.
         for (int i = 0; i < Singleton<DataMgr>.Inst.InfiniteTowerDataList.Count; ++i)
         {
-            _friendDicByFloor.Add(i, new List<masquerade_netmodule.Infinite_FriendInfo>());
+            _friendDicByFloor.Add(i + 1, new List<masquerade_netmodule.Infinite_FriendInfo>());
         }
 
         InfiniteTowerData towerData = null;
