@@ -119,7 +119,9 @@ public class UIPopupItemSell : BasePopup
         // The count is read again from the input text instead of _curCount, so what is sent is
         // what the field shows.
         string value = _inputCount.value.Replace(",", string.Empty);
-        short number = short.Parse(value);
+        short number;
+        if (!short.TryParse(value, out number))
+            return;
         _sellItemlist.Add(new SellItem() { mItemIdx = _baseItemClient.ItemIdx, mCount = number });
 
         // When gold is near its cap, a confirmation box is shown and the sale goes ahead only
