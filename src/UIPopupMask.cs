@@ -426,8 +426,9 @@ public class UIPopupMask : BasePopup
 			return maskPiece1.ItemData.Index.CompareTo(maskPiece2.ItemData.Index);
 		});
 
-		// The piece list is re-fetched and re-sorted by index, and _selectedMaskPieceIndex is
-		// kept. After a sale the same index can select a different piece or go past the end.
+		// The piece list is re-fetched and re-sorted by index, so _selectedMaskPieceIndex is
+		// cleared and Sell does nothing until a piece is chosen again.
+		_selectedMaskPieceIndex = -1;
 		_dragPanelMaskPieces.Init( _listMaskPiece.Count, callbackMaskPieceInfo );
 
 
