@@ -292,6 +292,8 @@ public class UIPopupMaskItemEnhance : BasePopup
             _goSuccess.gameObject.SetActive(true);
             _effSuccess.Play(onFinishEffObj);
         }
+        else
+            onFinishEffObj();
     }
 
     // 강화 성공 텍스트,이펙트 애니메이션 종료 처리
