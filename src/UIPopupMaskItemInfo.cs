@@ -112,11 +112,13 @@ public class UIPopupMaskItemInfo : BasePopup
         if (_btnEnhance != null)
             _btnEnhance.SetActive(_isMine && _maskItemClient.EnhanceLevel < _maskItemClient.EnhanceMaxLevel);
 
+        bool isWorn = _isMine && ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.ActiveCharacterSlot.Info.mUseMaskID == _maskItemClient.ItemID;
+
         if (_btnEquip != null)
-            _btnEquip.SetActive(_isShowEquip);
+            _btnEquip.SetActive(_isShowEquip && _isMine && !isWorn);
 
         if (_goEquipMsg != null)
-            _goEquipMsg.SetActive(_isShowEquip);
+            _goEquipMsg.SetActive(_isShowEquip && isWorn);
     }
 
     /// <summary>
