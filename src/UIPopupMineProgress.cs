@@ -108,6 +108,9 @@ public class UIPopupMineProgress : BasePopup
     {
         base.Init(paramList);
 
+        // A failed poll in Update switches this off; the reused popup must poll again when reopened.
+        enabled = true;
+
         try
         {
             _mineInfo = (MineInfo)paramList[0];
@@ -184,14 +187,18 @@ public class UIPopupMineProgress : BasePopup
             // frame while the modulo is at most 1, which is roughly once a minute.
             if (_remainTime % 60f <= 1) // 실시간 갱신은 안되서, 근似값으로 처리 함.
             {
-                refreshMineStatus();
-                refreshPlundererList();
+                if (refreshMineStatus())
+                    refreshPlundererList();
+                else
+                    enabled = false;
             }
         }
         else
         {
-            refreshMineStatus();
-            refreshPlundererList();
+            if (refreshMineStatus())
+                refreshPlundererList();
+            else
+                enabled = false;
         }
     }
 
