@@ -82,7 +82,7 @@ public class UIPopupMission : BasePopup
 			// _curTabType is set to Max before the same tab is passed in again. Otherwise the
 			// equality guard in onClick_TabOnPanel would skip the rebuild when the popup reopens
 			// on its previous tab.
-			MISSIONTYPE	tempType	= _curTabType;
+			MISSIONTYPE	tempType	= (_curTabType == MISSIONTYPE.Max) ? MISSIONTYPE.DAILY : _curTabType;
 
 			_curTabType = MISSIONTYPE.Max;
 
