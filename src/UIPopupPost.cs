@@ -354,8 +354,12 @@ public class UIPopupPost : BasePopup
 		}
 		_isOnClickPostRead = true;
 
+		bool isMessage = getPostDetailList(_curTabType)[index].PostInfo.mIsMessage != 0;
 		onClickPostReward(index);
-		showMessageBox(index);
+		if (isMessage)
+		{
+			showMessageBox(index);
+		}
 
 		_isOnClickPostRead = false;
 	}
@@ -781,11 +785,11 @@ public class UIPopupPost : BasePopup
 								string[] param = systemGiftData.mTitle.Split(',');
 								
 								// For these two title IDs the first argument is taken from a
-								// string ID parsed from the whole title; int.Parse throws when the
-								// title is not a single number, and Init then returns false.
+								// string ID parsed from that argument; int.Parse throws when it
+								// is not a number, and Init then returns false.
 								if (param.Length >= 1 && (systemGiftData.mTitleStringID == 102294 || systemGiftData.mTitleStringID == 102316))
 								{
-									string str = Singleton<DataMgr>.Inst.GetStringNameData(int.Parse(detailInfo.PostInfo.mTitle));
+									string str = Singleton<DataMgr>.Inst.GetStringNameData(int.Parse(param[0]));
 									if (!string.IsNullOrEmpty(str))
 									{
 										param[0] = str;
