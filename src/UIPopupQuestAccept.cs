@@ -47,11 +47,13 @@ public class UIPopupQuestAccept : BasePopup {
 		}
 		OnClick_Exit();
 		MonoBehaviourSingleton<LobbyMgr>.Inst.SendMessageToPage("UIFieldMapMenu", "onRefreshUI", null);
-		// This reads StructOBJECTIVE[0] without the length check above, so a quest with no
-		// objectives throws here.
-		MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupStartStage", new object[] {
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetCurrSpot(), _questInfoClient, _questInfoClient.Data.StructOBJECTIVE[0].ObjectiveStageIndex
-		});
+		// This reads StructOBJECTIVE[0], so the start-stage popup opens only when the quest
+		// has objectives.
+		if(_questInfoClient.Data.StructOBJECTIVE.Length > 0) {
+			MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupStartStage", new object[] {
+				ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetCurrSpot(), _questInfoClient, _questInfoClient.Data.StructOBJECTIVE[0].ObjectiveStageIndex
+			});
+		}
 	}
 
 	public override bool Init(params object[] paramList) {
