@@ -182,7 +182,7 @@ public class UIPopupQuestClear : BasePopup {
 		_goGold.SetActive(num4 > 0);
 		_lblRewardGold.text = num4.ToString("#,0");
 		ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Gold = res_Quest_Reward.mGameMoney;
-		for(int i = 0; i < res_Quest_Reward.mNewSkill.Count; i = checked(i + 1)) {
+		for(int i = 0; res_Quest_Reward.mNewSkill != null && i < res_Quest_Reward.mNewSkill.Count; i = checked(i + 1)) {
 			if(res_Quest_Reward.mNewSkill[i].mNewSkillID != 0) {
 				// Entries with mGetPos 0 are skills granted by the quest itself rather than by
 				// reaching a level.
