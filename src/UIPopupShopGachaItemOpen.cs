@@ -490,6 +490,7 @@ public class UIPopupShopGachaItemOpen : BasePopup
 			_isOnClick_OpenAll = false;
 		}
 		refreshRemainCost();
+		_isOnClick_Buy = true;
 		if (_buyCount <= 1)
 		{
 			_animEffContainerOne.Play("shop_gacha_1", onResultAnimOne, true);
