@@ -395,7 +395,7 @@ public class UIPopupWorldBoss : BasePopup
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.WorldBossFullHP = resStartGame.mBossFullHP;
 			// Uses the rank from the ranking fetch made when the popup opened; if that fetch
 			// failed, _res_Worldboss_GetRanking can be null here.
-			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.WorldBossMyRank = _res_Worldboss_GetRanking.mMyRank;
+			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.WorldBossMyRank = (null != _res_Worldboss_GetRanking) ? _res_Worldboss_GetRanking.mMyRank : 0;
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.StageType = STAGE_TYPE.WorldBoss;
 			ImmortalMonoBehaviourSingleton<GameMgr>.Inst.BattleSesssionKey = resStartGame.mBattleSession;
 
