@@ -69,7 +69,7 @@ public class UIRepeatBattle : MonoBehaviour {
 		}
 		
 		// The flag is set only after every check passes; the confirmation path through
-		// deleCheckFullGoodsByStartBattle starts the countdown without setting it.
+		// deleCheckFullGoodsByStartBattle sets it before starting the countdown.
 		GameMgr.Inst.IsRepeatBattle = true;
 		startCountDown();
 	}
@@ -100,6 +100,7 @@ public class UIRepeatBattle : MonoBehaviour {
 	{
 		if( result == MSGBOX_RESULT.YES )
 		{
+			GameMgr.Inst.IsRepeatBattle = true;
 			startCountDown();
 			return;
 		}
