@@ -97,10 +97,10 @@ public class UIScrollInfiniteTowerFloor : UIScrollListBase
 
     public void OnClick_FriendIcons()
     {
-        // The index is passed as the floor key; ShowFriendList returns quietly when no bucket
+        // The floor is passed as the floor key; ShowFriendList returns quietly when no bucket
         // exists for it.
         if (_parent != null)
-            _parent.ShowFriendList(_index);
+            _parent.ShowFriendList(_floor);
     }
 
     public void OnChangedFloor(int selectedFloor)
