@@ -183,6 +183,13 @@ public class UISearchMap : BasePopup
 		bool isAllComplete = true;
 		for(int i=0; i<_areaBoards.Count; i++)
 		{
+			// A board whose theme has no search data is only locked; its Index cannot be read.
+			if(_areaBoards[i].GetSearchData() == null)
+			{
+				_areaBoards[i].Lock();
+				continue;
+			}
+
 			SearchMap_Dispatch_Result dispatch = _searchMapViewStatus.mListSearchMapResult.Find (data => data.mSearchMapID == _areaBoards[i].GetSearchData().Index);
 			if(dispatch != null)
 			{
@@ -531,7 +538,7 @@ public class UISearchMap : BasePopup
 			if(resBase.mListSearchResult[i].mSearchResultType != (int)SEARCHMAP_RESULT.CHARACTER_DIE && resBase.mListSearchResult[i].mSearchResultType != (int)SEARCHMAP_RESULT.COMPLETE)
 				continue;
 
-			if(_listDispatchResult != null && ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UserIdx != _listDispatchResult[i].mSearchUserIdx)
+			if(_listDispatchResult != null && ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.UserIdx != resBase.mListSearchResult[i].mSearchUserIdx)
 			{
 				HunterDetailInfo findHunter = _listHunters.Find (data => data.Info.mUserIdx == resBase.mListSearchResult[i].mSearchUserIdx);
 				if(findHunter != null)
@@ -734,9 +741,9 @@ public class UISearchMap : BasePopup
 				QuestInfo_Client questInfo = new QuestInfo_Client();
 				questInfo.Info = questInfoClient;
 				questInfo.Data = questData;
-				// The quest popup is opened at the spot of the first objective. This needs
-				// StructOBJECTIVE to have at least one entry.
-				MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup(_popupClassName, questInfo, questInfo.Data.StructOBJECTIVE[0].ObjectiveSpotIndex);
+				// The quest popup is opened at the spot of the first objective, or at spot 0 when
+				// the quest has no objectives.
+				MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup(_popupClassName, questInfo, (questInfo.Data.StructOBJECTIVE.Length > 0) ? questInfo.Data.StructOBJECTIVE[0].ObjectiveSpotIndex : 0);
 			}
 			// _questID being nonzero is the flag that marks the current reward as a quest, so it
 			// is cleared once handled.
