@@ -109,9 +109,9 @@ public class UISearchMapAreaBoard : MonoBehaviour
 
 	public void Lock()
 	{
-		// Lock is reached when GetSearchData() returned null, so this line dereferences that null
-		// result.
-		var stageData = Singleton<DataMgr>.Inst.GetStageDataBySearchRegion(GetSearchData().Index);
+		// Lock is also reached when GetSearchData() returned null, so the stage lookup is skipped
+		// then.
+		var stageData = GetSearchData() != null ? Singleton<DataMgr>.Inst.GetStageDataBySearchRegion(GetSearchData().Index) : null;
 		if (stageData != null)
 		{
 			var spotData = Singleton<DataMgr>.Inst.GetSpotDataByStage(stageData.Index);
@@ -347,14 +347,14 @@ public class UISearchMapAreaBoard : MonoBehaviour
 	{
 		// The saved key must keep this exact spelling, or saved flags no longer match.
 		var isOpen = GlobalFunction.GetPlayerPrefsBool(Text.Str("SearchAreaOpne_", _searchData.Index), false);
-		// The highlight runs only when the flag is already true, and then writes true again.
-		if (!isOpen)
+		// The highlight runs only when the flag is not yet set, and then sets it.
+		if (isOpen)
 		{
 			return;
 		}
 
 		GlobalFunction.SetPlayerPrefsBool(Text.Str("SearchAreaOpne_", _searchData.Index), true);
-		_tweenAlphaSelect.gameObject.SetActive(isOpen);
+		_tweenAlphaSelect.gameObject.SetActive(!isOpen);
 		StartCoroutine(processTwinkle());
 	}
 
