@@ -38,7 +38,7 @@ public class UISortBehavior : MonoBehaviour
                 _curTargetWidget = TargetWidgetSecond;
             }
 
-            if ( _curTargetWidget == null ) {
+            if ( _curTargetWidget == null || _curTargetWidget.drawCall == null ) {
                 return;
             }
 
