@@ -33,9 +33,9 @@ public class UISortedList : MonoBehaviour
             pos = ItemList[ 0 ].transform.localPosition.x;
         }
 
-        // The start position is shifted half the first item's length away from zero, so the first
-        // item's centre moves from its current position.
-        pos = pos < 0.0f ? pos + ( ItemList[ 0 ].SortLength * -0.5f ) : pos + ItemList[ 0 ].SortLength * 0.5f;
+        // The start position is shifted half the first item's length against the layout direction, so the first
+        // item's centre stays at its current position.
+        pos = Vertical ? pos + ItemList[ 0 ].SortLength * 0.5f : pos + ( ItemList[ 0 ].SortLength * -0.5f );
 
         float adder = 0.0f;
 
