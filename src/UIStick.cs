@@ -304,6 +304,14 @@ public class UIStick : MonoBehaviour
 
     private void touchCanceled(int fingerId, Vector2 touchPos)
     {
+        if (_fingerCurrentDragIndex != fingerId)
+            return;
+
+        _fingerCurrentDragIndex = -1;
+
+        _stickTransform.localPosition = Vector3.zero;
+        _moveDir = Vector3.zero;
+
         TweenAlpha.Begin(SpriteStick.gameObject, 0.30f, 0.0f);
         TweenAlpha.Begin(SpriteStickArrow.gameObject, 0.30f, 0.0f);
     }
