@@ -56,9 +56,10 @@ public class UISystemMessage : MonoBehaviour
         TweenAlpha.enabled = false;
         
         // A zero Duration leaves the message on screen with no fade, and a running fade coroutine
-        // from an earlier message is not stopped.
+        // from an earlier message is stopped.
         if(option.Duration == 0)
         {
+            StopAllCoroutines();
             return;
         }
 
