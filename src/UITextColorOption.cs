@@ -52,8 +52,8 @@ public class UITextColorOption : ScriptableObject
     public Color GetColorBy( ITEMTYPE itemType, int starLevel )
     {
         // Clamps high star levels to the last colour; a level of zero or below is not guarded.
-        if ( starLevel >= ColorByStarLv.Length ) {
-            starLevel = ColorByStarLv.Length - 1;
+        if ( starLevel > ColorByStarLv.Length ) {
+            starLevel = ColorByStarLv.Length;
         }
 
         if ( itemType == ITEMTYPE.EQUIPMENT ) {
