@@ -52,10 +52,10 @@ public class UITooltipOpenContent : MonoBehaviour
             _backPanel = null;
         }
 
-        // With a delay of 0, Invoke runs the callback on a later frame, after this object is
+        // The callback runs directly, after this object is
         // deactivated.
         gameObject.SetActive(false);
-        Invoke("invokeDelegateConfirmFunc",0.0f);
+        invokeDelegateConfirmFunc();
     }
     private void invokeDelegateConfirmFunc()
     {
