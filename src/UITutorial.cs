@@ -181,8 +181,8 @@ public class UITutorial : MonoBehaviour
 				if (isClearTutorialByGroup(list[i].Index) == true)
 					continue;
 				
-				// Add throws if two uncleared OPENPOPUP rows use the same popup name.
-				_dicPopupOpenEvent.Add(list[i].Start_Condition_Argu.Trim().ToLower(), list[i].Start_Condition_Type);
+				// Uncleared OPENPOPUP rows that use the same popup name share one entry.
+				_dicPopupOpenEvent[list[i].Start_Condition_Argu.Trim().ToLower()] = list[i].Start_Condition_Type;
 			}
 		}
 		
@@ -206,7 +206,7 @@ public class UITutorial : MonoBehaviour
 		if (dataList == null)
 			return null;
 
-		List<TutorialData>	list = dataList.FindAll((TutorialData data) => { return data.Start_Condition_Argu.Trim().ToLower() == key; });
+		List<TutorialData>	list = dataList.FindAll((TutorialData data) => { return data.Start_Condition_Argu != null && data.Start_Condition_Argu.Trim().ToLower() == key; });
 		if (list == null)
 			return null;
 
@@ -607,7 +607,7 @@ public class UITutorial : MonoBehaviour
 		{
 		case TUTORIALSTARTTYPE.OPENPOPUP:
 			// UITutorialManager에서 ShowUIPopup에 대한 Callback은 사용하지 못함. (무한재귀형태가 되버리는 문제때문에)
-			if (tutorialData.Start_Condition_Argu.Trim().ToLower() == "UIPopupShop".ToLower() && ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.IsLobby() == true)
+			if (tutorialData.Start_Condition_Argu != null && tutorialData.Start_Condition_Argu.Trim().ToLower() == "UIPopupShop".ToLower() && ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.IsLobby() == true)
 				MonoBehaviourSingleton<LobbyMgr>.Inst.SendMessageToPopup("UIPopupShop", "showShopCategory", SHOPCATEGORY.HOTEVENT);
 			break;
 		}
