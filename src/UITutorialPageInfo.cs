@@ -601,7 +601,7 @@ public class UITutorialPageInfo : MonoBehaviour
     /// </summary>
     private void deleOnActive(bool isOn)
     {
-        ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.OnCameraUse(isOn);
+        ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.OnCameraUse(!isOn);
         gameObject.SetActive(isOn);
     }
 
