@@ -1382,7 +1382,7 @@ public class UserInfo
 		{
 			int skillID = activeSkillID[i];
 			// The key ignores the last four digits. If a higher-level owned version is found, the
-			// id is raised to it, but the result is not stored anywhere here.
+			// id is raised to it before it is stored in the preset slot.
 			int mergedKey = skillID / 10000;
 			
 			// 스킬의 레벨 업 버전이 있으면 변경해준다..
@@ -1396,6 +1396,8 @@ public class UserInfo
 					}
 				}
 			}
+
+			UsingPresetInfo.mActiveSkillID[i] = skillID;
 		}
 	}
 
