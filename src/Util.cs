@@ -245,9 +245,9 @@ public class Util
             b = a;
             d = n - a;
 
+            v = Mathf.Pow( 1 - mu, n - a );
             r = u * v;
             u *= mu;
-            v /= 1 - mu;
 
             // Builds C(n,a) by multiplying n..1 while dividing by a! and (n-a)! as it goes, which
             // keeps r small. For n=3, a=1 this gives 3.
@@ -503,8 +503,8 @@ public class Util
     /// </summary>
     public static bool CompareFileWithByte( string source, string target )
     {
-        var sourceStream = new FileStream( source, FileMode.Open );
-        var targetStream = new FileStream( target, FileMode.Open );
+        var sourceStream = new FileStream( source, FileMode.Open, FileAccess.Read, FileShare.ReadWrite );
+        var targetStream = new FileStream( target, FileMode.Open, FileAccess.Read, FileShare.ReadWrite );
 
         int sourceValue = sourceStream.ReadByte();
         int targetValue = targetStream.ReadByte();
