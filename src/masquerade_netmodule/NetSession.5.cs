@@ -101,9 +101,8 @@ namespace masquerade_netmodule {
 			Res_Preset_InstallEquip p = new Res_Preset_InstallEquip();
 			p.mResult = r.readInt();
 			checkResponse(p);
-			// This check returns only for positive results. Zero or a negative code goes on to
-			// read the body, unlike the "!= 0" check in the other handlers.
-			if( p.mResult > 0 )
+			// Any non-zero code returns before the body, like the "!= 0" check in the other handlers.
+			if( p.mResult != 0 )
 				return p;
 			
 			p.mPresetID = r.readByte();
@@ -140,8 +139,8 @@ namespace masquerade_netmodule {
 			Res_Preset_InstallMask p = new Res_Preset_InstallMask();
 			p.mResult = r.readInt();
 			checkResponse(p);
-			// As with the equip reply, only positive codes skip the body.
-			if( p.mResult > 0 )
+			// As with the equip reply, any non-zero code returns before the body.
+			if( p.mResult != 0 )
 				return p;
 			
 			p.mPresetID = r.readByte();
