@@ -166,9 +166,9 @@ namespace masquerade_netmodule
                 send_stream.SetUserIdx(user_idx);
                 send_stream.FlushPacket();
                 
-                // This increment happens on every pass, but the send above has already used the
-                // original id. Only the id passed to blockingRead is the reply id.
-                recv_packet_id++;
+                // The send above uses the original id on every pass. Only the id passed to
+                // blockingRead is the reply id.
+                Int16 reply_packet_id = (Int16)(recv_packet_id + 1);
 
                 if (sendPacket(ref send_stream) == false)
                 {
@@ -186,7 +186,7 @@ namespace masquerade_netmodule
                     mSequenceID_Request++;
                 }
 
-                rs = blockingRead(recv_packet_id);
+                rs = blockingRead(reply_packet_id);
 
                 // Session checks come from inside the recovery path itself. Returning here
                 // whatever was read, even null, keeps that path from recursing into another
@@ -440,9 +440,11 @@ namespace masquerade_netmodule
                 }
                 catch (System.IO.IOException)
                 {
+                    yield break;
                 }
                 catch (Exception)
                 {
+                    yield break;
                 }
 
                 int checkTime = Environment.TickCount;
@@ -458,9 +460,12 @@ namespace masquerade_netmodule
                     {
                         try
                         {
-                            // EndRead returns 0 once the peer has closed, which adds nothing; the
-                            // header check below then sends the loop into another read.
-                            net_info.mRead_size += net_info.mStream.EndRead(IAR);
+                            // EndRead returns 0 once the peer has closed; the read then ends
+                            // with no reply, as on a timeout.
+                            int nRead = net_info.mStream.EndRead(IAR);
+                            if (nRead <= 0)
+                                yield break;
+                            net_info.mRead_size += nRead;
                         }
                         catch (Exception)
                         {
