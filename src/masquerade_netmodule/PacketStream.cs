@@ -309,7 +309,7 @@ namespace masquerade_netmodule
 		
 		public void GetBytes(byte[] dst)
 		{
-			dst = ms.GetBuffer();
+			Array.Copy(mBuffer, dst, Math.Min(mBuffer.Length, dst.Length));
 		}
 
 		public MemoryStream GetMemoryStream()
