@@ -2183,7 +2183,7 @@ public class GameUIMgr : ImmortalMonoBehaviourSingleton<GameUIMgr>
         // exists, the result counts as cleared.
         TutorialData data = list.Find(delegate (TutorialData tempData)
         {
-            return tempData.Start_Condition_Argu.Trim().ToLower() == conditionArgu;
+            return tempData.Start_Condition_Argu != null && tempData.Start_Condition_Argu.Trim().ToLower() == conditionArgu;
         });
 
         if (data == null) {
