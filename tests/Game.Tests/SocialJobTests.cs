@@ -112,6 +112,10 @@ public class SocialJobTests
 			// the friend's gift: the friendship-point tab names its sender
 			post.SendMessage("OnClick_FriendPoint");
 			Assert.Equal("Postman", Driver.Field<UILabel>(Row<UIScrollPostContent>(post, 0), "_lblNickName").text);
+			// opening that gift takes it, and the letters below still open
+			Row<UIScrollPostContent>(post, 0).OnClick_Read();
+			lock (server.Sync)
+				Assert.DoesNotContain(me.Posts, p => p.Box == Post.BoxFriendPoint);
 
 			// read: the received letters
 			post.SendMessage("OnClick_Message");
