@@ -141,6 +141,26 @@ public class StageJobTests
 		}
 	}
 
+	/// <summary>A clear past the last level's experience leaves the character at the last level.</summary>
+	[Fact]
+	public void StagePlay_AClearPastTheLastLevelsExpKeepsTheLastLevel()
+	{
+		using (var server = StartTests.CityServer())
+		{
+			Driver d = StartTests.ToCity(server);
+			EXPData last = Singleton<DataMgr>.Inst.GetExpDataLast();
+			lock (server.Sync)
+			{
+				Account a = AccountOf(server);
+				Character c = a.FindCharacter(a.ActivePCID);
+				c.Exp = last.Accumulate_EXP;
+				c.Level = (short)last.Index;
+			}
+			ClearStage(d, StartStage1_1(d));
+			Assert.Equal(last.Index, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetLevel());
+		}
+	}
+
 	/// <summary>
 	/// Repeat battle, unlocked by a 3-star clear: the start popup's repeat button counts down and
 	/// starts the stage; the next clear's result counts down again and starts it from there.
