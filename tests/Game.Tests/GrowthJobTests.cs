@@ -233,6 +233,7 @@ public class GrowthJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			UIPopupMission popup = Open<UIPopupMission>(d, "OnClick_Menu_Mission");
+			Assert.NotEmpty(popup.GetComponentsInChildren<UIScrollMissionCategory>());   // the first open shows the daily list
 			popup.OnClick_TabDaily();
 			MissionInfo_Client daily = User.GetListMissionDetail(MISSIONTYPE.DAILY).Find(m => m.Data.Index == 2001);
 			Assert.Equal(1, daily.Info.mReward);
