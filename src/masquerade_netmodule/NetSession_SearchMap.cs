@@ -149,8 +149,8 @@ namespace masquerade_netmodule
         #region 프로토콜_파견지도결과확인
         /// <summary>
         /// Confirms finished dispatches by index and receives the rewards for them. The reply
-        /// holds, in this fixed order: remaining gold and ruby, items, jewels, equipment, new
-        /// masks, then per-map results. Each list is prefixed by its own count.
+        /// holds, in this fixed order: the map's idx, remaining gold and ruby, items, jewels,
+        /// equipment, new masks, then per-map results. Each list is prefixed by its own count.
         /// </summary>
         public Res_SearchMap_ConfirmResult fn_SearchMap_ConfirmResult(Req_SearchMap_ConfirmResult param)
         {

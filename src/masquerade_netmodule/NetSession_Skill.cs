@@ -32,8 +32,8 @@ namespace masquerade_netmodule
 		}
 
 		/// <summary>
-		/// The material comes back as a long idx, an int id and a short count, after the money and
-		/// the item version.
+		/// The material comes back as a long idx, an int id and a short count, after the money, the
+		/// item version and the skill's new id.
 		/// </summary>
 		private Res_Skill_Upgrade Handle_Skill_Upgrade(PacketStream r)
 		{
