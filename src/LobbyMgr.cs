@@ -1112,8 +1112,8 @@ public class LobbyMgr : MonoBehaviourSingleton<LobbyMgr>
 		}
 
 		for( int i = 0; i < Res_Mine_GetList.mlistMineInfo.Count; ++i ) {
-			// Mine type 1 never raises a badge. Other mines raise one until a PlayerPrefs key for
-			// that mine index exists.
+			// Mine type 1 never raises a badge. Other mines raise one until the PlayerPrefs key
+			// that UIScrollMineInfo writes for the mine, its index plus 3, exists.
 			if( Res_Mine_GetList.mlistMineInfo[i].mMineType == 1 ) continue;
 			
 			if( UnityEngine.PlayerPrefs.HasKey("UIMineBadge_" + (Res_Mine_GetList.mlistMineInfo[i].mMineIdx+3L)) )

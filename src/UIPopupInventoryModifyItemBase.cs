@@ -112,8 +112,8 @@ public class UIPopupInventoryModifyItemBase : BasePopup
 
     protected void refreshMaterialList(ITEMTYPE materialItemType, int minStarGrade = 1, int maxStarGrade = 7)
     {
-        // The star-grade arguments are not passed on; the query always uses the fixed range 0 to
-        // 7.
+        // Stones and powders read star grade 0 from their ids, so the query keeps the fixed range 0 to 7
+        // rather than the star-grade arguments.
         _materialItemList = ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.GetItemMgr().GetMaterialItemList(materialItemType, 0, 7);
     }
 
