@@ -15,7 +15,7 @@ namespace GameServer
 	/// </summary>
 	public partial class GameHandlers
 	{
-		// Rows of the game data the stand-in has to name itself (it doesn't read GameData.bytes).
+		// Rows and values of the game data that the stand-in names itself.
 		/// <summary>worldboss row 1: its NPC 50002 and BossHP.</summary>
 		const int WorldBossId = 1;
 		const long WorldBossFullHP = 1000000;

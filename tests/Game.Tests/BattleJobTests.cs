@@ -4,7 +4,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 25-29: arena, world boss, corps battle, daily dungeon, infinite tower, from the city.</summary>
+/// <summary>Arena, world boss, corps battle, daily dungeon, infinite tower, from the city.</summary>
 [Collection("Game")]
 public class BattleJobTests
 {

@@ -6,7 +6,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15-19: skills, quests, missions, achievements and attendance, reached from the city.</summary>
+/// <summary>Skills, quests, missions, achievements and attendance, reached from the city.</summary>
 [Collection("Game")]
 public class GrowthJobTests
 {

@@ -7,7 +7,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7-14: the inventory's equip items, consumables and masks, reached from the city's menu.</summary>
+/// <summary>The inventory's equip items, consumables and masks, reached from the city's menu.</summary>
 [Collection("Game")]
 public class ItemsJobTests
 {

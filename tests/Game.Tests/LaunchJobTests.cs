@@ -4,7 +4,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1 from the city: Hive sign-out and sign-in from the settings popup restart the game.</summary>
+/// <summary>From the city: Hive sign-out and sign-in from the settings popup restart the game.</summary>
 [Collection("Game")]
 public class LaunchJobTests
 {

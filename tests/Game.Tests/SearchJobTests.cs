@@ -6,7 +6,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 30-33: search-map dispatch, mines, chest boxes and the wandering merchant, from the city.</summary>
+/// <summary>Search-map dispatch, mines, chest boxes and the wandering merchant, from the city.</summary>
 [Collection("Game")]
 public class SearchJobTests
 {

@@ -5,7 +5,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 34-38: shop, cash packages, monthly pass, gacha and settings, reached from the city.</summary>
+/// <summary>Shop, cash packages, monthly pass, gacha and settings, reached from the city.</summary>
 [Collection("Game")]
 public class ShopJobTests
 {

@@ -6,7 +6,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 20-24: post box, friends, SNS invites, chat and another player's info, from the city.</summary>
+/// <summary>Post box, friends, SNS invites, chat and another player's info, from the city.</summary>
 [Collection("Game")]
 public class SocialJobTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 3-6 and 39 (city, field map, stage play and its rewards, tutorial), from the start with
+/// The city, field map, stage play and its rewards and the tutorial, from the start with
 /// nothing set: the screens' parts come from their prefab files. A stage's rooms are level art
 /// this tree doesn't have, so no fight runs: the stage is left where the game ends it, at the
 /// result screen InGameUIHandler makes when a stage is cleared.
@@ -270,7 +270,7 @@ public class StageJobTests
 			Assert.Equal(2, rows.Length);
 			Assert.Single(rows, r => Driver.Field<GameObject>(r, "_lock").activeSelf);
 
-			// job 39: the list's first opening shows its tutorial step, which a tap clears on the server
+			// the list's first opening shows its tutorial step, which a tap clears on the server
 			UITutorialPageInfo step = UnityEngine.Object.FindObjectsOfType<UITutorialPageInfo>().Single(p => p.transform.parent == ImmortalMonoBehaviourSingleton<GameUIMgr>.Inst.transform);
 			// the tap is taken once the page's opening effect has played
 			Frames(d, 60, () => Driver.Field<bool>(step, "isFinalEffect"));
@@ -282,7 +282,7 @@ public class StageJobTests
 	}
 
 	/// <summary>
-	/// Job 3: spot 1-10's first clear flags the review prompt, which the field map answers by setting
+	/// Spot 1-10's first clear flags the review prompt, which the field map answers by setting
 	/// the star watch on the server, and opens spot 2-1, the first of a map in another city's theme:
 	/// the world map's area takes the player there, and leaving the adventure loads that city's lobby.
 	/// </summary>
@@ -378,7 +378,7 @@ public class StageJobTests
 	}
 
 	/// <summary>
-	/// Job 39: the tutorials the server lists as cleared (Tutorial_GetCompleteList on the city's
+	/// The tutorials the server lists as cleared (Tutorial_GetCompleteList on the city's
 	/// entry) keep the player in the city; a new account, whose battle tutorial can't be cleared
 	/// here (its step is saved when the battle starts, and a stage's rooms are art this tree
 	/// doesn't have), is sent back to the tutorial stage.

@@ -5,7 +5,7 @@ using Play;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-3: from the first scene, as the start joins them, to the city.</summary>
+/// <summary>From the first scene, as the start joins them, to the city.</summary>
 [Collection("Game")]
 public class StartTests
 {
