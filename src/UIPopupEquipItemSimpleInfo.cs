@@ -79,7 +79,7 @@ public class UIPopupEquipItemSimpleInfo : BasePopup
 		_equipItemIconInfo.InitByDataID(_equipItemClient.ItemID, false, false);
 		// The cast only succeeds if the icon is a UIGameItemIconInfo; otherwise the enhance and
 		// reforge levels are not set.
-		UIGameItemIconInfo uIGameItemIconInfo = (object)_equipItemIconInfo as UIGameItemIconInfo;
+		UIGameItemIconInfo uIGameItemIconInfo = _equipItemIconInfo as UIGameItemIconInfo;
 		if (uIGameItemIconInfo != null)
 		{
 			uIGameItemIconInfo.SetEnhanceLevel(_equipItemClient.EnhanceLevel);

@@ -126,7 +126,7 @@ public class UIPopupItemSell : BasePopup
 
         // When gold is near its cap, a confirmation box is shown and the sale goes ahead only
         // through deleCheckFullGoods on OK.
-        if (GlobalFunction.CheckFullGoodsByContentAction((DelegateMsgBoxResult)deleCheckFullGoods, REWARDTYPE.GOLD))
+        if (GlobalFunction.CheckFullGoodsByContentAction(deleCheckFullGoods, REWARDTYPE.GOLD))
         {
             return;
         }

@@ -818,10 +818,9 @@ namespace GameServer
 				cb.Status = (byte)CorpBattleInfo.ECorpBattleStage.BossAppearOver;
 				cb.Rewarded.Add(a.UserIdx); // the boss fight's reward is this reply's
 			}
-			Character pc = c;
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeLong(cb.Idx);
-			w.writeLong(pc.ItemVersion);
+			w.writeLong(c.ItemVersion);
 			w.writeInt(0); // items
 			w.writeInt(0); // jewels
 			w.writeInt(0); // equips

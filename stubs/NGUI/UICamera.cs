@@ -60,7 +60,7 @@ public class UICamera : MonoBehaviour
 				continue;
 
 			Ray ray = cam.ScreenPointToRay(inPos);
-			int mask = cam.cullingMask & (int)uiCam.eventReceiverMask;
+			int mask = cam.cullingMask & uiCam.eventReceiverMask;
 			float dist = uiCam.rangeDistance > 0f ? uiCam.rangeDistance : cam.farClipPlane - cam.nearClipPlane;
 			RaycastHit[] hits = Physics.RaycastAll(ray, dist, mask);
 

@@ -286,7 +286,7 @@ public class ShopJobTests
 			Driver d = StartTests.ToCity(server);
 			CloseBanners(d);
 			UnityEngine.Object.FindObjectOfType<UICity>().SendMessage("OnClick_ChangeFrame");
-			UIPopupSet frames = (UIPopupSet)OpenedPopup<BasePopup>(d, name: "UIPopupChangeFrame");
+			UIPopupSet frames = OpenedPopup<UIPopupSet>(d, name: "UIPopupChangeFrame");
 			UIGameFrameSimpleInfo vipFrame = Array.Find(frames.GetComponentsInChildren<UIGameFrameSimpleInfo>(), f => Driver.Field<int>(f, "_index") == 2000);
 			EventDelegate.Execute(vipFrame.GetComponent<UIButton>().onClick);
 			Frames(d, 3);
