@@ -8,7 +8,8 @@ namespace GameServer
 	public class Post
 	{
 		/// <summary>The post box kinds: the list type the client asks for (UIPopupPost.TabType).</summary>
-		public const byte BoxGift = 1, BoxFriendPoint = 2, BoxGacha = 3, BoxReceived = 4, BoxSent = 5;
+		public const byte BoxGift = (byte)UIPopupPost.TabType.TAB_GIFT, BoxFriendPoint = (byte)UIPopupPost.TabType.TAB_FRIENDPOINT,
+			BoxGacha = (byte)UIPopupPost.TabType.TAB_GACHA, BoxReceived = (byte)UIPopupPost.TabType.TAB_MESSAGE_RECV, BoxSent = (byte)UIPopupPost.TabType.TAB_MESSAGE_SEND;
 		/// <summary>The gift type of an item post (GIFT_TYPE names none; the post screen shows 11 as an item).</summary>
 		public const byte GiftItem = 11;
 

@@ -134,12 +134,12 @@ namespace GameServer
 			byte skillType = q.Body.readByte();
 			byte slot = q.Body.readByte();
 			int skillId = q.Body.readInt();
-			if (skillType > 1)
+			if (skillType > (byte)SKILL_TYPE.ACITVE)
 			{
 				w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_INPUT_DATA);
 				return;
 			}
-			int[] slots = presetId < c.Presets.Count ? (skillType == 1 ? c.Presets[presetId].ActiveSkills : c.Presets[presetId].PassiveSkills) : null;
+			int[] slots = presetId < c.Presets.Count ? (skillType == (byte)SKILL_TYPE.ACITVE ? c.Presets[presetId].ActiveSkills : c.Presets[presetId].PassiveSkills) : null;
 			if (slots == null || slot >= slots.Length)
 			{
 				w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_OVERFLOW_PRESET_SLOT);
@@ -152,19 +152,19 @@ namespace GameServer
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_SKILL);
 					return;
 				}
-				if (skillType == 1 && Tables.GetActiveSkillData(skillId) == null)
+				if (skillType == (byte)SKILL_TYPE.ACITVE && Tables.GetActiveSkillData(skillId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_ACTIVE_EXCEL);
 					return;
 				}
-				if (skillType == 0 && Tables.GetPassiveSkillData(skillId) == null)
+				if (skillType == (byte)SKILL_TYPE.PASSIVE && Tables.GetPassiveSkillData(skillId) == null)
 				{
 					w.writeInt(ERR_ID.ERR_PRESET_INSTALL_SKILL_NOT_EXIST_PASSIVE_EXCEL);
 					return;
 				}
 			}
 			slots[slot] = skillId;
-			_host.Log("game: user idx " + a.UserIdx + " preset " + presetId + (skillType == 1 ? " active" : " passive") + " slot " + slot + " = skill " + skillId);
+			_host.Log("game: user idx " + a.UserIdx + " preset " + presetId + (skillType == (byte)SKILL_TYPE.ACITVE ? " active" : " passive") + " slot " + slot + " = skill " + skillId);
 
 			w.writeInt(ERR_ID.ERR_OK);
 			w.writeByte(presetId);

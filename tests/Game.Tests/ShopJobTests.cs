@@ -373,7 +373,7 @@ public class ShopJobTests
 			Frames(d, 5);
 			lock (server.Sync)
 			{
-				Assert.Equal(30, a.Data.MonthlyDaysLeft);
+				Assert.Equal(GameHandlers.MonthlyPassDays, a.Data.MonthlyDaysLeft);
 				Assert.Equal(0, a.Data.MonthlyNextRecvTime);
 				Assert.Equal(100, a.Data.MonthlyAddRuby);
 				Assert.Equal(ruby, a.Data.Ruby);
@@ -390,7 +390,7 @@ public class ShopJobTests
 			lock (server.Sync)
 			{
 				Assert.Equal(ruby + 100, a.Data.Ruby);
-				Assert.Equal(29, a.Data.MonthlyDaysLeft);
+				Assert.Equal(GameHandlers.MonthlyPassDays - 1, a.Data.MonthlyDaysLeft);
 				Assert.Equal(GameHandlers.SecondsPerDay, a.Data.MonthlyNextRecvTime);
 			}
 			Assert.Equal(ruby + 100, ImmortalMonoBehaviourSingleton<GameMgr>.Inst.UserInfo.Ruby);
