@@ -372,7 +372,7 @@ public class MonsterMgr
 		bool isWideSector = (halfAngle > 90.0f);
 		// Threshold compared against (1 - dot): a direction is inside the sector when its cosine
 		// to direction is at least the cosine of the half angle in degrees.
-		float sinAngle = 1.0f - Mathf.Cos(halfAngle * Mathf.Deg2Rad);
+		float angleThreshold = 1.0f - Mathf.Cos(halfAngle * Mathf.Deg2Rad);
 
 		List<NPC> list = null;
 
@@ -400,7 +400,7 @@ public class MonsterMgr
 				float	dot = Vector3.Dot(direction, normalizedDir);
 
 				// In Angle.
-				if ( sinAngle >= (1.0f- dot) )
+				if ( angleThreshold >= (1.0f- dot) )
 				{
 					if (list == null)
 						list = new List<NPC>();

@@ -1056,13 +1056,13 @@ namespace GameServer
 			w.writeInt(m.Plunders.Count);
 			foreach (MinePlunder p in m.Plunders)
 			{
-				Account by = _host.FindAccount(p.PlundererUserIdx);
-				Character bc = by != null ? by.FindCharacter(by.ActivePCID) : null;
+				Account plunderer = _host.FindAccount(p.PlundererUserIdx);
+				Character plundererChar = plunderer != null ? plunderer.FindCharacter(plunderer.ActivePCID) : null;
 				w.writeLong(p.PlundererUserIdx);
-				w.writeInt(by != null ? by.ActivePCID : 0);
-				w.writeInt(bc != null ? bc.BadgeId : 0);
-				w.writeShort(bc != null ? bc.Level : (short)1);
-				w.write(by != null ? by.Data.Name : string.Empty);
+				w.writeInt(plunderer != null ? plunderer.ActivePCID : 0);
+				w.writeInt(plundererChar != null ? plundererChar.BadgeId : 0);
+				w.writeShort(plundererChar != null ? plundererChar.Level : (short)1);
+				w.write(plunderer != null ? plunderer.Data.Name : string.Empty);
 				w.writeInt((int)(DateTime.UtcNow - p.At).TotalSeconds);
 				w.writeInt(p.Ruby);
 				w.writeInt(p.Gold);

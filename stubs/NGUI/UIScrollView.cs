@@ -79,16 +79,16 @@ public class UIScrollView : MonoBehaviour
 
 			Vector4 clip = mPanel.finalClipRegion;
 			Bounds b = bounds;
-			float hx = clip.z;
-			float hy = clip.w;
+			float viewWidth = clip.z;
+			float viewHeight = clip.w;
 			if (mPanel.clipping == UIDrawCall.Clipping.SoftClip)
 			{
-				hx -= mPanel.clipSoftness.x * 2f;
-				hy -= mPanel.clipSoftness.y * 2f;
+				viewWidth -= mPanel.clipSoftness.x * 2f;
+				viewHeight -= mPanel.clipSoftness.y * 2f;
 			}
-			if (canMoveHorizontally && b.size.x > hx)
+			if (canMoveHorizontally && b.size.x > viewWidth)
 				return true;
-			if (canMoveVertically && b.size.y > hy)
+			if (canMoveVertically && b.size.y > viewHeight)
 				return true;
 			return false;
 		}

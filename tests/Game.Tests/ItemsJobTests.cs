@@ -92,7 +92,7 @@ public class ItemsJobTests
 	static ItemMgr Items => Me.GetItemMgr();
 
 	/// <summary>Runs frames (the driver answering what it answers) until the screen is shown and active.</summary>
-	static T Frames<T>(Driver d, int frames = 60) where T : MonoBehaviour
+	static T Shown<T>(Driver d, int frames = 60) where T : MonoBehaviour
 	{
 		for (int i = 0; i < frames; i++)
 		{
@@ -138,7 +138,7 @@ public class ItemsJobTests
 	static UIPopupInventory OpenInventory(Driver d)
 	{
 		CityMenu().SendMessage("OnClick_Sub_Inventory");
-		UIPopupInventory inv = Frames<UIPopupInventory>(d);
+		UIPopupInventory inv = Shown<UIPopupInventory>(d);
 		Assert.NotNull(inv);
 		return inv;
 	}
@@ -161,7 +161,7 @@ public class ItemsJobTests
 	static T OpenDetail<T>(Driver d, UIPopupInventory inv, long idx) where T : MonoBehaviour
 	{
 		Tap(IconIn(Driver.Field<UIDraggableRecyclePanel>(inv, "_dragPanelItem"), idx));
-		T info = Frames<T>(d);
+		T info = Shown<T>(d);
 		Assert.NotNull(info);
 		return info;
 	}
@@ -171,7 +171,7 @@ public class ItemsJobTests
 	/// <summary>The item the result popup (UIPopupEquipItemSimpleInfo) shows in its icon.</summary>
 	static ItemBaseData ShownResult(Driver d)
 	{
-		UIPopupEquipItemSimpleInfo result = Frames<UIPopupEquipItemSimpleInfo>(d);
+		UIPopupEquipItemSimpleInfo result = Shown<UIPopupEquipItemSimpleInfo>(d);
 		Assert.NotNull(result);
 		return Driver.Field<ItemBaseData>(Driver.Field<UIBaseItemIconInfo>(result, "_equipItemIconInfo"), "_itemBaseData");
 	}
@@ -198,7 +198,7 @@ public class ItemsJobTests
 			UIEquipmentSlot slot = Driver.Field<UIEquipmentSlot>(Driver.Field<UIEquipmentSlotList>(inv, "_equipSlotList"), "_slotWeapon");
 			Assert.Equal(sword.Idx, Driver.Field<EquipItem_Client>(slot, "_equipItemClient").ItemIdx);
 			Tap(slot);
-			UIPopupEquipItemDetailInfo worn = Frames<UIPopupEquipItemDetailInfo>(d);
+			UIPopupEquipItemDetailInfo worn = Shown<UIPopupEquipItemDetailInfo>(d);
 			Assert.True(Driver.Field<EquipItem_Client>(worn, "_equipItemClient").IsEquipped);
 			worn.SendMessage("OnClick_UnequipItem");
 			Run(d, 5);
@@ -229,7 +229,7 @@ public class ItemsJobTests
 			info.SendMessage("OnClick_Unlock");
 			Assert.Equal(0, EquipOf(server, Chest1).Lock);
 			info.SendMessage("OnClick_Sell");
-			UIMsgBoxGoods confirm = Frames<UIMsgBoxGoods>(d);
+			UIMsgBoxGoods confirm = Shown<UIMsgBoxGoods>(d);
 			Assert.NotNull(confirm);
 			confirm.SendMessage("OnClick_Yes");
 			Run(d, 5);
@@ -255,7 +255,7 @@ public class ItemsJobTests
 				stones = Lambast(server).Items.Find(x => x.Id == EnhanceStone).Idx;
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Enhance");
-			UIPopupEquipItemEnhance enhance = Frames<UIPopupEquipItemEnhance>(d);
+			UIPopupEquipItemEnhance enhance = Shown<UIPopupEquipItemEnhance>(d);
 			Assert.NotNull(enhance);
 			enhance.SendMessage("OnClick_ConsumableTab");
 			Tap(IconIn(Materials(enhance), stones));
@@ -282,7 +282,7 @@ public class ItemsJobTests
 			Equip sword = EquipOf(server, Sword1);
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_Upgrade");
-			UIPopupEquipItemUpgrade upgrade = Frames<UIPopupEquipItemUpgrade>(d);
+			UIPopupEquipItemUpgrade upgrade = Shown<UIPopupEquipItemUpgrade>(d);
 			Assert.NotNull(upgrade);
 			upgrade.SendMessage("OnClick_Upgrade");
 			AnswerYes();
@@ -308,7 +308,7 @@ public class ItemsJobTests
 			Equip greatsword = EquipOf(server, Greatsword6);
 
 			OpenDetail(d, inv, greatsword).SendMessage("OnClick_Reforge");
-			UIPopupEquipItemReforge reforge = Frames<UIPopupEquipItemReforge>(d);
+			UIPopupEquipItemReforge reforge = Shown<UIPopupEquipItemReforge>(d);
 			Assert.NotNull(reforge);
 			reforge.SendMessage("OnClick_Reforge");
 			Run(d, 120);
@@ -338,7 +338,7 @@ public class ItemsJobTests
 			}
 
 			OpenDetail(d, inv, first).SendMessage("OnClick_Compose");
-			UIPopupEquipItemCompose compose = Frames<UIPopupEquipItemCompose>(d);
+			UIPopupEquipItemCompose compose = Shown<UIPopupEquipItemCompose>(d);
 			Assert.NotNull(compose);
 			Tap(IconIn(Materials(compose), second.Idx));
 			compose.SendMessage("OnClick_Compose");
@@ -368,7 +368,7 @@ public class ItemsJobTests
 			Equip material = EquipOf(server, Greatsword4);
 
 			OpenDetail(d, inv, sword).SendMessage("OnClick_ChangeAbility");
-			UIPopupEquipItemSubAbilityChange change = Frames<UIPopupEquipItemSubAbilityChange>(d);
+			UIPopupEquipItemSubAbilityChange change = Shown<UIPopupEquipItemSubAbilityChange>(d);
 			Assert.NotNull(change);
 			Tap(IconIn(Materials(change), material.Idx));
 			change.SendMessage("OnClick_Reset");
@@ -408,12 +408,12 @@ public class ItemsJobTests
 		{
 			Driver d = StartTests.ToCity(server);
 			CityMenu().SendMessage("OnClick_Sub_Mask");
-			UIPopupMask masks = Frames<UIPopupMask>(d);
+			UIPopupMask masks = Shown<UIPopupMask>(d);
 			Assert.NotNull(masks);
 			MaskIcon(masks, PlainMask);
 
 			Tap(MaskIcon(masks, IronMask));
-			UIPopupMaskItemInfo info = Frames<UIPopupMaskItemInfo>(d);
+			UIPopupMaskItemInfo info = Shown<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Equip");
 			Run(d, 5);
@@ -425,10 +425,10 @@ public class ItemsJobTests
 			Assert.Equal(IronMask, Me.UsingPresetInfo.mMaskID);
 
 			Tap(MaskIcon(masks, IronMask));
-			info = Frames<UIPopupMaskItemInfo>(d);
+			info = Shown<UIPopupMaskItemInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Enhance");
-			UIPopupMaskItemEnhance enhance = Frames<UIPopupMaskItemEnhance>(d);
+			UIPopupMaskItemEnhance enhance = Shown<UIPopupMaskItemEnhance>(d);
 			Assert.NotNull(enhance);
 			enhance.SendMessage("OnClick_Enhance");
 			Run(d, 90);
@@ -455,12 +455,12 @@ public class ItemsJobTests
 			Driver d = StartTests.ToCity(server);
 			int gold = Gold(server);
 			CityMenu().SendMessage("OnClick_Sub_Mask");
-			UIPopupMask masks = Frames<UIPopupMask>(d);
+			UIPopupMask masks = Shown<UIPopupMask>(d);
 			Assert.NotNull(masks);
 			masks.SendMessage("OnClick_Tab_MaskPiece");
 			Tap(Driver.Field<UIDraggableRecyclePanel>(masks, "_dragPanelMaskPieces").GetComponentInChildren<UIGameMaskPieceItemIconInfo>());
 			masks.SendMessage("OnClick_Sell_MaskPiece");
-			UIPopupItemSell sell = Frames<UIPopupItemSell>(d);
+			UIPopupItemSell sell = Shown<UIPopupItemSell>(d);
 			Assert.NotNull(sell);
 			sell.SendMessage("OnClick_AddCount");
 			sell.SendMessage("OnClick_AddCount");
@@ -485,7 +485,7 @@ public class ItemsJobTests
 			Equip greatsword = EquipOf(server, Greatsword6), chest = EquipOf(server, Chest1);
 
 			inv.SendMessage("OnClick_AutoEquip");
-			UIPopupItemAutoChange change = Frames<UIPopupItemAutoChange>(d);
+			UIPopupItemAutoChange change = Shown<UIPopupItemAutoChange>(d);
 			Assert.NotNull(change);
 			UIGameItemSimpleIconInfo[] icons = Driver.Field<UIGameItemSimpleIconInfo[]>(change, "_itemIcons");
 
@@ -523,7 +523,7 @@ public class ItemsJobTests
 			int gold = Gold(server);
 
 			inv.SendMessage("OnClick_AutoSell");
-			UIPopupItemAutoSell sell = Frames<UIPopupItemAutoSell>(d);
+			UIPopupItemAutoSell sell = Shown<UIPopupItemAutoSell>(d);
 			Assert.NotNull(sell);
 			// a tap on the 2-star toggle flips it; its change calls OnClick_Star_2
 			UIToggle star2 = ((UIToggle[])typeof(UIBaseItemAutoSelect).GetField("_toggleStars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sell))[1];
@@ -540,7 +540,7 @@ public class ItemsJobTests
 			Assert.Equal(gold + 40, Me.Gold);
 			Assert.Null(Items.GetEquipItemByItemIdx(sword.Idx));
 			Assert.NotNull(Items.GetEquipItemByItemIdx(locked.Idx));
-			Assert.Equal("40", Driver.Field<UILabel>(Frames<UIPopupItemSellReward>(d), "_lblGold").text);
+			Assert.Equal("40", Driver.Field<UILabel>(Shown<UIPopupItemSellReward>(d), "_lblGold").text);
 		}
 	}
 
@@ -562,14 +562,14 @@ public class ItemsJobTests
 				other.Friends.Add(me.UserIdx);
 			}
 			CityMenu().SendMessage("OnClick_Menu_Friend");
-			UIPopupFriends friends = Frames<UIPopupFriends>(d);
+			UIPopupFriends friends = Shown<UIPopupFriends>(d);
 			Assert.NotNull(friends);
 			// the avatar of the friend's row
 			friends.GetComponentsInChildren<UIScrollFriendGame>().Single(r => r.ListItem.Index == 0).SendMessage("OnClick_DetailInfo");
-			UIPopupUserDetailInfo info = Frames<UIPopupUserDetailInfo>(d);
+			UIPopupUserDetailInfo info = Shown<UIPopupUserDetailInfo>(d);
 			Assert.NotNull(info);
 			info.SendMessage("OnClick_Compare");
-			UIPopupUserCompare compare = Frames<UIPopupUserCompare>(d);
+			UIPopupUserCompare compare = Shown<UIPopupUserCompare>(d);
 			Assert.NotNull(compare);
 
 			// the attack row (the first): the friend's against the player's, marked as higher
