@@ -126,9 +126,9 @@ public class GameLaunchTool : MonoBehaviour
 				yield break;
 		}
 
+		saveRegionServerInfo();
 		// 업데이트 기준정보 가져오기 (버전정보, 패치 URL)
 		yield return StartCoroutine(processBranchInfo_Version());
-		saveRegionServerInfo();
 	}
 
 	IEnumerator processBranchInfo_Version()

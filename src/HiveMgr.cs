@@ -541,7 +541,7 @@ public class HiveMgr : ImmortalMonoBehaviourSingleton<HiveMgr>
                         {
                             Debug.Log("##[info] autoLoginType - authorized !!");
 
-                            if (HiveMgrCallback.Show_Login_Hive_Guest != null)
+                            if (HiveMgrCallback.Show_Login_Hive != null)
                             {
                                 HiveMgrCallback.Show_Login_Hive();
                             }
@@ -550,7 +550,7 @@ public class HiveMgr : ImmortalMonoBehaviourSingleton<HiveMgr>
                         {
                             Debug.Log("##[info] autoLoginType - authorized is null !!");
 
-                            if (HiveMgrCallback.Show_Login_Hive != null)
+                            if (HiveMgrCallback.Show_Login_Hive_Guest != null)
                             {
                                 HiveMgrCallback.Show_Login_Hive_Guest();
                             }

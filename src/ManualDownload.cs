@@ -156,7 +156,7 @@ public class PatchMgr : MonoBehaviourSingleton<PatchMgr>
 			
 			freeSpace = Nativefunction.GetFreeMemorySize_MB();
 			#else
-			long freeSpace = 0;
+			long freeSpace = Nativefunction.GetFreeMemorySize_MB();
 			#endif
 			
 			Debug.Log("##[Info] freeSpace:".Str(freeSpace, " < totalSize:", fTotalSize));

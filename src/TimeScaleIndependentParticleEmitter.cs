@@ -7,6 +7,8 @@ public class TimeScaleIndependentParticleEmitter : TimeScaleIndependentUpdate
     void Start()
     {
         _particleEmitter = GetComponent<ParticleEmitter>();
+        // It simulates only while time is stopped, so it must keep its real-time delta then.
+        PauseWhenGameIsPaused = false;
     }
 
     protected override void Update()

@@ -20,6 +20,7 @@ public class UIGameRewardItemSimpleInfo : UIScrollListBase
 	{
 		_parentUI = parentUI;	
 
+		_itemIconInfo.InitByDataID(itemID);
 		_itemName.text = _itemIconInfo.GetItemName();
 		// A count of one or less shows no "x" text, e.g. 1 shows nothing and 3 shows "x3".
 		_itemCount.text = (count > 1 ? Text.Str("x",count) : string.Empty);
@@ -34,6 +35,7 @@ public class UIGameRewardItemSimpleInfo : UIScrollListBase
     { 
 		_parentUI = parentUI;
 		
+        _itemIconInfo.InitByIID(itemIdx);
         _itemName.text = _itemIconInfo.GetItemName();
         _itemCount.text = count > 1 ? Text.Str("x", count) : string.Empty;
         
@@ -59,9 +61,8 @@ public class UIGameRewardItemSimpleInfo : UIScrollListBase
 		case ITEMTYPE.RUBY:
 			_itemName.text = Singleton<DataMgr>.Inst.GetStringNameData(102251);	
 			break;
-		// Uses the same string entry as RUBY.
 		case ITEMTYPE.ACTIONPOINT:
-			_itemName.text = Singleton<DataMgr>.Inst.GetStringNameData(102251);	
+			_itemName.text = Singleton<DataMgr>.Inst.GetStringNameData(120002);	
 			break;
 		}
 		

@@ -31,10 +31,11 @@ public class UIMaskPartsSimpleInfo : MonoBehaviour
 
 		_maskNameLabel.text = string.Format(Singleton<DataMgr>.Inst.GetStringNameData(103106), Singleton<DataMgr>.Inst.GetStringNameData(maskStringIndex));
 
-		// Only item count decides which icons show; icon content is not set here.
+		// One icon per item id; the icons past the list are hidden.
 		for (int i = 0; i < _rewardItems.Length; ++i) {
 			if (i < itemIdList.Count) {
 				_rewardItems[i].gameObject.SetActive(true);
+				_rewardItems[i].InitByDataID(itemIdList[i]);
 			} else {
 				_rewardItems[i].gameObject.SetActive(false);
 			}

@@ -84,13 +84,18 @@ public class UIMsgBoxGoods : MonoBehaviour
 	}
 
 	/// <summary>
-	/// When funds were short, YES is never reported; the caller receives nothing from this button.
+	/// When funds were short, YES is never reported; the button opens the shop at the box's currency
+	/// instead.
 	/// </summary>
 	public void OnClick_Yes()
 	{
         if (!_notEnough)
         {
             _onDelegateMsgBoxResult(MSGBOX_RESULT.YES);
+        }
+        else
+        {
+            MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShop", _sprRuby.gameObject.activeSelf ? SHOPCATEGORY.RUBY : SHOPCATEGORY.GOLD);
         }
 
 		this.gameObject.SetActive(false);

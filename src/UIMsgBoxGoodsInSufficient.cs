@@ -62,6 +62,17 @@ public class UIMsgBoxGoodsInSufficient : MonoBehaviour
                     MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShop", SHOPCATEGORY.RUBY);
                 }
                 break;
+            case 2:
+                if (!isShow)
+                {
+                    MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShop", SHOPCATEGORY.GOLD);
+                }
+                else
+                {
+                    MonoBehaviourSingleton<LobbyMgr>.Inst.CloseUIPopup("UIPopupShop");
+                    MonoBehaviourSingleton<LobbyMgr>.Inst.OpenUIPopup("UIPopupShop", SHOPCATEGORY.GOLD);
+                }
+                break;
             case 3:
                 if (!isShow)
                 {

@@ -69,8 +69,8 @@ public class UIPopupEventAttendReturn : BasePopup
 
             for (int i = 0; i < eventDataList.Count && i < _rewardList.Length; ++i)
             {
-                // No claimed or today flags are passed here, so every cell starts unmarked.
-                _rewardList[i].Init(i + 1, eventDataList[i]);
+                // Days before the next one to claim show as claimed.
+                _rewardList[i].Init(i + 1, eventDataList[i], (eventDataList[i].Index < _res_Event_GetAttendanceInfo.mNextAttendanceID));
                 if (eventDataList[i].Index == _res_Event_GetAttendanceInfo.mNextAttendanceID)
                 {
                     _savedIndex = i;

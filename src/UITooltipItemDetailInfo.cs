@@ -36,6 +36,7 @@ public class UITooltipItemDetailInfo : MonoBehaviour
     {
         _itemIconInfo.InitByDataID(dataID, false, true);
         _name.text = _itemIconInfo.GetItemName();
+        commonFunc(Singleton<DataMgr>.Inst.GetItemData(dataID), isGambleHammer);
     }
 
     public void Init(ItemBaseData itemBaseData, bool isGambleHammer = false)

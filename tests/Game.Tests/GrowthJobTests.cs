@@ -311,6 +311,9 @@ public class GrowthJobTests
 			Frames(d, 100);
 			Assert.Single(a.Posts);
 			Assert.True(a.Data.NextAttendTime > 0);
+			// the claimed day is shown checked when the popup opens again
+			popup = (BasePopup)UnityEngine.Object.FindObjectOfType(popupType);
+			Assert.True(Driver.Field<GameObject>(Driver.Field<UIEventAttendRewardIconInfo[]>(popup, "_rewardList")[0], "_goCheck").activeSelf);
 		}
 	}
 }
